@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class CanvasHelper : MonoBehaviour
+{
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class CoinJackpot : Card {
+	
+	/// <summary>
+	/// Marks the result screen so the jackpot is granted there for this subID.
+	/// </summary>
+	public override void Apply()
+	{
+		base.Apply();
+        references.resultscreen.IsBoostCardActive = true;
+        references.resultscreen.activeBoostcard.Add((int)BOOST_CARDS.COINJACKPOT);
+        references.resultscreen.BoostCardSubID = cardDetails.subID;
+	}
+
+	/// <summary>
+	/// Nothing else is undone here; the result-screen flags stay set for the match.
+	/// </summary>
+	public override void Remove()
+	{
+		if (count >= maxCount)
+		{
+			base.Remove();
+		}
+	}
+}
