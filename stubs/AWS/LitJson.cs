@@ -1,0 +1,17 @@
+// Stand-in for the AWS SDK's copy of LitJson (ThirdParty.Json.LitJson): hands on to the LitJson package.
+namespace ThirdParty.Json.LitJson
+{
+    // Every node of a parsed text is of this type; its members are LitJson's.
+    public class JsonData : global::LitJson.JsonData
+    {
+        public JsonData() { }
+        public JsonData(string value) : base(value) { }
+    }
+
+    public static class JsonMapper
+    {
+        public static JsonData ToObject(string json) => (JsonData)global::LitJson.JsonMapper.ToWrapper(() => new JsonData(), json);
+        public static T ToObject<T>(string json) => global::LitJson.JsonMapper.ToObject<T>(json);
+        public static string ToJson(object obj) => global::LitJson.JsonMapper.ToJson(obj);
+    }
+}

@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults), Social, Profiler, AOT.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    // No Java runs here: calls do nothing and answer default(T).
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T Get<T>(string fieldName) { return default(T); }
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) { return default(T); }
+        public void SetStatic<T>(string fieldName, T val) { }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    // The social platform in use; by default a local one on which sign-in fails (a vendor stand-in may set Active).
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; } = new LocalPlatform();
+        public static ILocalUser localUser { get { return Active.localUser; } }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        void Authenticate(Action<bool> callback);
+        bool authenticated { get; }
+        string userName { get; }
+        string id { get; }
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+    }
+
+    public class LocalPlatform : ISocialPlatform
+    {
+        class User : ILocalUser
+        {
+            public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+            public bool authenticated { get { return false; } }
+            public string userName { get { return ""; } }
+            public string id { get { return "0"; } }
+        }
+        readonly User user = new User();
+        public ILocalUser localUser { get { return user; } }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms.GameCenter
+{
+    public class GameCenterPlatform : LocalPlatform
+    {
+        public static void ShowDefaultAchievementCompletionBanner(bool value) { }
+    }
+}
+
+namespace UnityEngine.Profiling
+{
+    public static class Profiler
+    {
+        public static void BeginSample(string name) { }
+        public static void EndSample() { }
+    }
+}
+
+namespace AOT
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class MonoPInvokeCallbackAttribute : Attribute
+    {
+        public MonoPInvokeCallbackAttribute(Type type) { }
+    }
+}

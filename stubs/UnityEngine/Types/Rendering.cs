@@ -1,0 +1,139 @@
+// Stand-in for the Unity engine (UnityEngine): shaders, materials, meshes and renderers that hold their settings.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
+        /// <summary>Any shader name is known: one Shader object per name.</summary>
+        public static Shader Find(string name)
+        {
+            if (name == null) return null;
+            if (!known.TryGetValue(name, out var s)) known[name] = s = new Shader { name = name };
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
+        public Shader shader;
+        public int renderQueue = -1;
+        /// <summary>A blank material (what a placeholder asset is).</summary>
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source)
+        {
+            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+            foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
+            foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
+            foreach (var kv in source.textures) textures[kv.Key] = kv.Value;
+            foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
+            foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
+        }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
+        public bool HasProperty(string n) => colors.ContainsKey(n) || floats.ContainsKey(n) || textures.ContainsKey(n);
+        /// <summary>An unset colour reads white, as a fresh material's tint does.</summary>
+        public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : Color.white;
+        public void SetColor(string n, Color c) { colors[n] = c; }
+        public float GetFloat(string n) => floats.TryGetValue(n, out var f) ? f : 0f;
+        public void SetFloat(string n, float f) { floats[n] = f; }
+        public int GetInt(string n) => (int)GetFloat(n);
+        public void SetInt(string n, int v) { floats[n] = v; }
+        public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
+        public void SetTexture(string n, Texture t) { textures[n] = t; }
+        public Vector2 GetTextureOffset(string n) => offsets.TryGetValue(n, out var v) ? v : Vector2.zero;
+        public void SetTextureOffset(string n, Vector2 v) { offsets[n] = v; }
+        public Vector2 GetTextureScale(string n) => scales.TryGetValue(n, out var v) ? v : Vector2.one;
+        public void SetTextureScale(string n, Vector2 v) { scales[n] = v; }
+    }
+
+    public class Mesh : Object
+    {
+        Vector3[] verts = new Vector3[0];
+        public Vector2[] uv = new Vector2[0];
+        public int[] triangles = new int[0];
+        public Vector3[] normals = new Vector3[0];
+        public Vector3[] vertices { get => verts; set => verts = value ?? new Vector3[0]; }
+        public int vertexCount => verts.Length;
+        public Bounds bounds { get; private set; }
+        public void Clear() { verts = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; normals = new Vector3[0]; }
+        /// <summary>Per-vertex normals: the normalised sum of the normals of the triangles that use the vertex.</summary>
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[verts.Length];
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
+                if (a >= verts.Length || b >= verts.Length || c >= verts.Length) continue;
+                Vector3 f = Vector3.Cross(verts[b] - verts[a], verts[c] - verts[a]);
+                n[a] += f; n[b] += f; n[c] += f;
+            }
+            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+            normals = n;
+        }
+        public void RecalculateBounds()
+        {
+            if (verts.Length == 0) { bounds = new Bounds(); return; }
+            var b = new Bounds(verts[0], Vector3.zero);
+            foreach (var v in verts) b.Encapsulate(v);
+            bounds = b;
+        }
+    }
+
+    public class MeshFilter : Component
+    {
+        Mesh m;
+        public Mesh sharedMesh { get => m; set => m = value; }
+        /// <summary>A filter without a mesh makes itself an empty one on first read.</summary>
+        public Mesh mesh { get => m ?? (m = new Mesh()); set => m = value; }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] mats = new Material[0];
+        bool ownCopy;
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public bool receiveShadows = true;
+        public bool isVisible => enabled;
+        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { SetFirst(value); ownCopy = false; } }
+        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = value ?? new Material[0]; ownCopy = false; } }
+        /// <summary>The renderer's own copy of its materials, made on first read as Unity does.</summary>
+        public Material material
+        {
+            get { Own(); return mats.Length > 0 ? mats[0] : null; }
+            set { SetFirst(value); ownCopy = true; }
+        }
+        public Material[] materials { get { Own(); return (Material[])mats.Clone(); } set { mats = value ?? new Material[0]; ownCopy = true; } }
+        void SetFirst(Material m) { if (mats.Length == 0) mats = new Material[1]; mats[0] = m; }
+        void Own()
+        {
+            if (ownCopy) return;
+            for (int i = 0; i < mats.Length; i++) if (mats[i] != null) mats[i] = new Material(mats[i]);
+            ownCopy = true;
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class TrailRenderer : Renderer
+    {
+        readonly List<Vector3> points = new List<Vector3>();
+        public float time = 5f, startWidth = 1f, endWidth = 1f, minVertexDistance = 0.1f;
+        public bool emitting = true, autodestruct;
+        public Color startColor = Color.white, endColor = Color.white;
+        public int positionCount => points.Count;
+        public Vector3 GetPosition(int i) => points[i];
+        public void AddPosition(Vector3 p) { points.Add(p); }
+        public void Clear() { points.Clear(); }
+    }
+}
