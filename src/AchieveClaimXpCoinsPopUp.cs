@@ -71,7 +71,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
         
         if (isMegaDealAwardMissing < 0)
         {
-            if (GameManager.Screeninstance.CurrentScreen == ScreenManager.ScreenName.ChallengeScreen)
+            if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.ChallengeScreen)
             {
                 // The same data flag means revenge coins on the challenge screen and daily bonus
                 // coins everywhere else.
@@ -117,7 +117,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
             GameManager.Screeninstance.HideScreen((ScreenManager.ScreenName)GameManager.Screeninstance.CurrentScreen);
         }
 
-        if (GameManager.Screeninstance.CurrentScreen == ScreenManager.ScreenName.QuestPopUp)
+        if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.QuestPopUp)
         {
             GameManager.instance.IsCloseBtnDisabled = true;
         }
@@ -487,7 +487,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
             {
                 if (packType == 1)
                 {
-                    if (GameManager.Screeninstance.CurrentScreen == ScreenManager.ScreenName.MultiCreditCurrencyScreen)
+                    if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MultiCreditCurrencyScreen)
                     {
                         if (packsScreenScript == null)
                         {
@@ -495,7 +495,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
                         }
                         packsScreenScript.RunCoinsAnim(amount);
                     }
-                    else if (GameManager.Screeninstance.CurrentScreen == ScreenManager.ScreenName.MainScreen)
+                    else if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MainScreen)
                     {
                         mainScreenScript.RunCoinsAnim(amount);
                     }
@@ -535,7 +535,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
         {
             PopupManager.popupData warningData = new PopupManager.popupData();
             warningData.isData = true;
-            warningData.data = (int)WarningPopUpToShow.NoInternetCantPlayVideo;
+            warningData.data = (int)WarningMsg.MsgType.NoInternetCantPlayVideo;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, warningData);
             return;
         }
@@ -612,13 +612,13 @@ public class AchieveClaimXpCoinsPopUp : Popup
         {
             CoinsFlyingAnimation animObj = Instantiate(Resources.Load<GameObject>("Coins_Flying_Animation"), GameManager.Screeninstance.canvasObj).GetComponent<CoinsFlyingAnimation>();
             animObj.fromPoint.transform.position = CardImg.gameObject.transform.position;
-            if (GameManager.Screeninstance.PrevScreen == ScreenManager.ScreenName.MainScreen)
+            if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.MainScreen)
             {
                 // From the main screen the coins fly to its credits label. From any other non-null
                 // screen they fly to a fixed local position.
                 animObj.toPoint.transform.position = MainScreen.instance.playerCredits.gameObject.transform.position;
             }
-            else if (GameManager.Screeninstance.PrevScreen != ScreenManager.ScreenName.Null)
+            else if (GameManager.Screeninstance.PrevScreen != (int)ScreenManager.ScreenName.Null)
             {
                 //store coins
                 animObj.toPoint.transform.localPosition = new Vector3(-215, -364, 0);

@@ -84,12 +84,12 @@ public class AchievementsClaimInResultScreen : MonoBehaviour
         {
             case AchievementsReward.GOLD:
                 GameManager.instance.IndexAchieveClaim = msgindex;
-                ProgressManager.instance.playerXps = CONTROLLER.ACHIEVEMENTS_REWARD_VALUE[NotificationManager.instance.AchievementDescribeData.Rewards[msgindex].BadgeNo];
+                ProgressManager.instance.playerMoney = CONTROLLER.ACHIEVEMENTS_REWARD_VALUE[NotificationManager.instance.AchievementDescribeData.Rewards[msgindex].BadgeNo];
                 GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.CoinXpAchievementPopUp);
                 break;
             case AchievementsReward.XP:
                 GameManager.instance.IndexAchieveClaim = msgindex;
-                ProgressManager.instance.playerMoney = CONTROLLER.ACHIEVEMENTS_REWARD_VALUE[NotificationManager.instance.AchievementDescribeData.Rewards[msgindex].BadgeNo];
+                ProgressManager.instance.playerXps = CONTROLLER.ACHIEVEMENTS_REWARD_VALUE[NotificationManager.instance.AchievementDescribeData.Rewards[msgindex].BadgeNo];
                 GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.CoinXpAchievementPopUp);
                 break;
             case AchievementsReward.PACKS:

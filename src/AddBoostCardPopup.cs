@@ -114,7 +114,7 @@ public class AddBoostCardPopup : Popup
 		}
 		// Subscribed on every enable and removed in OnDisable, so a handler is never added twice
 		// while shown.
-		CameraMovement.orientationChanged = (Utilities.orientationChanged)Delegate.Combine(CameraMovement.orientationChanged, new Utilities.orientationChanged(updateScreenPos));
+		CameraMovement.orientationChanged += updateScreenPos;
 		GameManager.instance.IsCloseBtnDisabled = false;
 		AudioManager.instance.playExtraAudio(AudioManager.AudioIndex.UseBoostCard);
 		bool flag = AdIntegrate.instance.hasRewardedVideoAdLoaded();
@@ -172,17 +172,17 @@ public class AddBoostCardPopup : Popup
 			{
 				scoreManager.locationScript.ChangeSide(delegate
 				{
-					AudioManager.instance.startOrEndLocationMusic(playLocationMusic: true);
+					AudioManager.instance.startOrEndLocationMusic(true);
 				});
 			}
 			else
 			{
-				AudioManager.instance.startOrEndLocationMusic(playLocationMusic: true);
+				AudioManager.instance.startOrEndLocationMusic(true);
 			}
 		}
 		else
 		{
-			AudioManager.instance.startOrEndLocationMusic(playLocationMusic: true);
+			AudioManager.instance.startOrEndLocationMusic(true);
 		}
 	}
 
@@ -235,7 +235,7 @@ public class AddBoostCardPopup : Popup
 
 	private void OnDisable()
 	{
-		CameraMovement.orientationChanged = (Utilities.orientationChanged)Delegate.Remove(CameraMovement.orientationChanged, new Utilities.orientationChanged(updateScreenPos));
+		CameraMovement.orientationChanged -= updateScreenPos;
 	}
 
 	private void freeBoostCards()

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using EntryData;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -18,7 +17,8 @@ using UnityEngine.SceneManagement;
 			AIHitBallTouchesTheNET,
 			BallHitsTower,
 			BallOutOfTable,
-			Pause
+			Pause,
+			BallGoing
 		}
 
 		public BallController ballController;

@@ -6,7 +6,7 @@ using System;
 
 public class BlitzTournamentScript : Screens {
 
-	public CenterSnap CenterSnapScript;
+	public UI_AutoSnap CenterSnapScript;
 
 	public GameObject infoTextRect;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using TMPro;
 using DG.Tweening;
 using System.Text.RegularExpressions;
-using Utilities;
+using static Utilities;
 
 public class BoostCards : Screens
 {

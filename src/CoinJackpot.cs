@@ -9,7 +9,7 @@ public class CoinJackpot : Card {
 	{
 		base.Apply();
         references.resultscreen.IsBoostCardActive = true;
-        references.resultscreen.activeBoostcard.Add((int)BOOST_CARDS.COINJACKPOT);
+        references.resultscreen.activeBoostcard.Add((int)ResultScreen.BoostCardList.coinJackpot);
         references.resultscreen.BoostCardSubID = cardDetails.subID;
 	}
 

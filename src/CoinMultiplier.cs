@@ -8,7 +8,7 @@ public class CoinMultiplier : Card {
 		base.Apply();
 		references.scoreManager.coinMultiplierAmount = GameManager.instance.CData.CardTypes[cardDetails.categoryID].card[cardDetails.subID].amount;
         references.resultscreen.IsBoostCardActive = true;
-        references.resultscreen.activeBoostcard.Add((int)BOOST_CARDS.COINMULTIPLIER);
+        references.resultscreen.activeBoostcard.Add((int)ResultScreen.BoostCardList.coinMultipler);
         // Coin bookkeeping is skipped on a resumed game so the bonus is not counted twice.
         if (!references.scoreManager.isResumedGame) { 
             float amount = GameManager.instance.CData.CardTypes[cardDetails.categoryID].card[cardDetails.subID].amount;

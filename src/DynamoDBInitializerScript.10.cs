@@ -9,8 +9,6 @@ using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 using Firebase.Messaging;
 using LitJson;
-using PLAYERCLASSDATA;
-using SpinWheel;
 using UnityEngine;
 using UnityEngine.UI;
 

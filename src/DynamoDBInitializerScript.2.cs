@@ -8,7 +8,6 @@ using Amazon.DynamoDBv2.DataModel;
 using UnityEngine;
 using System;
 using Amazon.CognitoSync.SyncManager;
-using AssemblyCSharp;
 using Firebase;
 using Facebook.Unity;
 using Firebase.Analytics;
@@ -448,8 +447,8 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 	{
 		if (SyncWithServerOnce)
 		{
-			if (ProgressManager.instance.data.syncStartedLoginType == (int)LOGIN_TYPES.GUEST_LOGIN ||
-				ProgressManager.instance.data.LoginType == (int)LOGIN_TYPES.GUEST_LOGIN)
+			if (ProgressManager.instance.data.syncStartedLoginType == (int)LoginTypes.Guest ||
+				ProgressManager.instance.data.LoginType == (int)LoginTypes.Guest)
 			{
 				SyncWithServerOnce = false;
 			}

@@ -13,7 +13,6 @@ using Amazon.DynamoDBv2.DataModel;
 using UnityEngine.SceneManagement;
 using static ProgressManager;
 using static BoosterManager;
-using Stores;
 
 public partial class DynamoDBInitializerScript : MonoBehaviour
 {

@@ -399,16 +399,16 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                         ProgressManager.instance.data.ads = bool.Parse(data["checkguestuser"]["data"]["ads"].ToString());
                         ProgressManager.instance.data.matchesLostInCurrentLeague = int.Parse(data["checkguestuser"]["data"]["matchesLostInCurrentLeague"].ToString());
                         ProgressManager.instance.data.matchesWonInCurrentLeague = int.Parse(data["checkguestuser"]["data"]["matchesWonInCurrentLeague"].ToString());
-                        TU dataTables = JsonUtility.FromJson<TU>(data["checkguestuser"]["data"]["tablesUnlocked"].ToString());
-                        ProgressManager.instance.data.tablesUnlocked = dataTables.tU;
-                        LU dataLocations = JsonUtility.FromJson<LU>(data["checkguestuser"]["data"]["locationsUnlocked"].ToString());
-                        ProgressManager.instance.data.locationsUnlocked = dataLocations.lU;
-                        PSU dataPaddleShapes = JsonUtility.FromJson<PSU>(data["checkguestuser"]["data"]["paddleShapesUnlocked"].ToString());
-                        ProgressManager.instance.data.PaddleShapesUnlocked = dataPaddleShapes.pSU;
-                        PMU dataPaddleMaterials = JsonUtility.FromJson<PMU>(data["checkguestuser"]["data"]["paddleMaterialsUnlocked"].ToString());
-                        ProgressManager.instance.data.PaddleMaterialsUnlocked = dataPaddleMaterials.pMU;
-                        PStU dataPaddlestickers = JsonUtility.FromJson<PStU>(data["checkguestuser"]["data"]["paddleStickersUnlocked"].ToString());
-                        ProgressManager.instance.data.PaddleStickersUnlocked = dataPaddlestickers.pStU;
+                        TU guestDataTables = JsonUtility.FromJson<TU>(data["checkguestuser"]["data"]["tablesUnlocked"].ToString());
+                        ProgressManager.instance.data.tablesUnlocked = guestDataTables.tU;
+                        LU guestDataLocations = JsonUtility.FromJson<LU>(data["checkguestuser"]["data"]["locationsUnlocked"].ToString());
+                        ProgressManager.instance.data.locationsUnlocked = guestDataLocations.lU;
+                        PSU guestDataPaddleShapes = JsonUtility.FromJson<PSU>(data["checkguestuser"]["data"]["paddleShapesUnlocked"].ToString());
+                        ProgressManager.instance.data.PaddleShapesUnlocked = guestDataPaddleShapes.pSU;
+                        PMU guestDataPaddleMaterials = JsonUtility.FromJson<PMU>(data["checkguestuser"]["data"]["paddleMaterialsUnlocked"].ToString());
+                        ProgressManager.instance.data.PaddleMaterialsUnlocked = guestDataPaddleMaterials.pMU;
+                        PStU guestDataPaddlestickers = JsonUtility.FromJson<PStU>(data["checkguestuser"]["data"]["paddleStickersUnlocked"].ToString());
+                        ProgressManager.instance.data.PaddleStickersUnlocked = guestDataPaddlestickers.pStU;
 }
                     }
 

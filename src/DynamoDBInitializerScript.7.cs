@@ -273,7 +273,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
 			List<ProgressManager.PremiumPaddlesProgress> progress = new List<ProgressManager.PremiumPaddlesProgress>(ProgressManager.instance.data.premiumPaddlesProgress);
 			for(int i = 0; i <progress.Count; i++){
 
-				if(progress[i].status == (int)ProgressState.Collected)
+				if(progress[i].status == (int)ProgressManager.CollectableStatus.Collected)
 				{
 					progress.RemoveAt(i);
 					i--;

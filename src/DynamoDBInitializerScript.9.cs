@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using ThirdParty.Json.LitJson;
 using Facebook.Unity;
-using Stores.DataManager.Types;
 using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;
 using Amazon;
@@ -15,7 +14,6 @@ using Amazon.CognitoSync.SyncManager;
 using Amazon.DynamoDBv2.Model;
 using Amazon.DynamoDBv2.DataModel;
 using ThirdParty.Json;
-using UnityEngine.PurchasingDemo;
 public partial class DynamoDBInitializerScript : MonoBehaviour {
 
 	//DynamoDB Post Data Holders

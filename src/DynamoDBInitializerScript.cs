@@ -9,12 +9,16 @@ using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.DynamoDBv2.DataModel;
 using ThirdParty.Json.LitJson;
 using DG.Tweening;
-using DentedPixel;
 using Amazon;
 
 public partial class DynamoDBInitializerScript : MonoBehaviour {
 
 	public static DynamoDBInitializerScript instance;
+
+	// Values of ProgressManager.data.LoginType and syncStartedLoginType; 0 is no login.
+	public enum LoginTypes { FBLogin = 1, GoogleLogin, OwnAccount, Debugging, Guest }
+	// The two guest-like login types.
+	public enum LoginType { Guest_Google = (int)LoginTypes.Debugging, Guest_Facebook = (int)LoginTypes.Guest }
 
 	[HideInInspector]
 	public bool RetrievedChampionshipData = false;

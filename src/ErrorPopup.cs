@@ -46,7 +46,7 @@ public class ErrorPopup : Popup
 		if ((bool)BallController.instance && BallController.instance.isPremiumPaddleRechargeBtnClicked)
 		{
 			BallController.instance.isPremiumPaddleRechargeBtnClicked = false;
-			BallController.instance.scoreManagerScript.CallResumeTimer(resume: true);
+			BallController.instance.scoreManagerScript.CallResumeTimer(true);
 		}
 		else if (!isScreen && !isMessage)
 		{

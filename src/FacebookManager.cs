@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Facebook.Unity;
 using UnityEngine;
-using Utilities;
+using static Utilities;
 
 public class FacebookManager : MonoBehaviour {
     public static boostCardDisolverEvents afterFetchingFBFriends;

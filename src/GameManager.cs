@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using GooglePlayGames;
 using static BoosterManager;
-using static GoogleADUManager;
 
 public class GameManager : GSM
 {
@@ -64,13 +63,36 @@ public class GameManager : GSM
     }
     public enum GameMode//(Order coordinated with board and Progress manager)
     {
-        Towers, Rings, Championship, CoopMode, Exhibition, Mutators, QuickMatch, WorldTour, Blitz, Knockout, Revenge, Tutorial
+        Towers, Rings, Championship, CoopMode, Exhibition, Mutators, QuickMatch, WorldTour, Blitz, Knockout, Revenge, Tutorial,
+        Blackout, ShortSight, BallZapper, ElectroMagnet, EnergizerX, PotKing,
+        // Other names of the towers arcade mode.
+        Tower = Towers, Arcade = Towers, Boosted = Towers, Standard = Towers, StreetTennis = Towers, MainGame = Towers,
+        Friendly = Towers, Practice = Towers, Store = Towers, Challenge = Towers, Tournament = Towers
     }
+    // Mode ids queued for the main screen's lock-breaking animations (MainScreen reads them as GameMode values).
+    public enum GameModeSelection { Tower = (int)GameMode.Towers, Rings = (int)GameMode.Rings, Championship = (int)GameMode.Championship, Mutators = (int)GameMode.Mutators, WorldTour = (int)GameMode.WorldTour, Survival = (int)GameMode.Blitz, Knockout = (int)GameMode.Knockout }
     public GameMode gameMode;
     public enum HardMode//(Order coordinated with board and Progress manager)
     {
-        Beginner, Amateur, SemiPro, Professional, Legendary, Tutorial
+        Beginner, Amateur, SemiPro, Professional, Legendary, Tutorial, None,
+        // Other names of the first league.
+        Rookie = Beginner, Easy = Beginner, One = Beginner
     }
+    public enum BallType { normal }
+    // Order of the rewarded-video options in the tournament replay info popup.
+    public enum RewardedType { EveryMatch, alteredMatch, EveryMatchWith5tries }
+    // Build indices of the scenes: 0 splash, 1 menu (where packs and modes load), 2 game.
+    public enum Scenes { LoadingModeSceneIndex = 1, GameSceneIndex = 2 }
+    public enum SCENE_INDEX { GAME = 2 }
+    // Values of ProgressManager.instance.data.nCScreen.
+    public enum TournamentScreens { TGroupLeagueScreen, TQualifierMatchScreen, TGroupMatchScreen }
+    // TournamentIndex above 0 names a tournament to return to.
+    public enum TrnmntIndex { Invalid = 0 }
+    public enum LOGINTYPE { GOOGLE = (int)DynamoDBInitializerScript.LoginTypes.GoogleLogin }
+    // Values of CardData card rarity, as the store's daily deals order them.
+    public enum CARD_RARITY { COMMON, UNCOMMON, RARE, LEGENDARY }
+    // Saved boost cards with a category at or past TRAIL_LINE no longer exist.
+    public enum CARDS_TYPE { TRAIL_LINE = (int)BoostCardsCategory.BoostCardsType.XP_Jackpot + 1 }
     public HardMode hardMode;
     public GameMode worldTourGameMode;
     public int goToMode;

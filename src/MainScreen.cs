@@ -320,7 +320,7 @@ public class MainScreen : Screens
 			// When the scene transition is still running, this subscribes so that
 			// IsTransistionComplete gets set when it ends. The handler unsubscribes itself, and
 			// OnDisable removes it too, so repeated enables do not stack handlers.
-			GameManager.onTransitionComplete = (Action)Delegate.Combine(GameManager.onTransitionComplete, new Action(transistionCompleteAFter));
+			GameManager.onTransitionComplete += transistionCompleteAFter;
 		}
 		GameManager.instance.IsCloseBtnDisabled = false;
 		checkAndUpdateModesUnlockedForSafety();
@@ -551,7 +551,7 @@ public class MainScreen : Screens
 	private void transistionCompleteAFter()
 	{
 		GameManager.instance.IsTransistionComplete = true;
-		GameManager.onTransitionComplete = (Action)Delegate.Remove(GameManager.onTransitionComplete, new Action(transistionCompleteAFter));
+		GameManager.onTransitionComplete -= transistionCompleteAFter;
 	}
 
 	/// <summary>
@@ -866,7 +866,7 @@ public class MainScreen : Screens
 		{
 			StopCoroutine(currentlyRunningCoroutine);
 		}
-		GameManager.onTransitionComplete = (Action)Delegate.Remove(GameManager.onTransitionComplete, new Action(transistionCompleteAFter));
+		GameManager.onTransitionComplete -= transistionCompleteAFter;
 		CONTROLLER.FROM_NOTIFICATION = false;
 	}
 

@@ -8,6 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public class ModesUnlockDisplayScript : MonoBehaviour
 {
+    // Mode numbers that ModeUnlockWarningScript shows (1 World Tour ... 7 Rings).
+    public enum ModeToDisplay { WorldWonderTour = 1, Championship, Knockout, Blitz, MutatorMode, TowerMode, RingMode }
     public Transform ray;
     LockAnimation lockAnimScript;
     public Button tapToContinuebutton;

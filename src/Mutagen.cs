@@ -12,6 +12,8 @@ using UnityEngine.UI;
 /// </summary>
 public class Mutagen : PooledObject
 {
+    // Values of color, as SetColor picks them (Red is the game-ending Death mutator).
+    public enum MutagenColor { Blue, Yellow, Red, Green }
     public int color;
     public MutatorManager spwanerRef;
     public MutatorManager.Mutator mutatorType;

@@ -1216,7 +1216,7 @@ public class MutatorManager : GSM
         ballComp.ballProjectileHeight = original.ballProjectileHeight;
         ballComp.ballProjectileAnglePerSecond = original.ballProjectileAnglePerSecond;
         ballComp.ballSpeed = original.ballSpeed;
-        ballComp.ballStatus = Ball.BallState.BallGoing;
+        ballComp.BallStatus = Ball.BallState.BallGoing;
         ballComp.aiHittingPosition = original.aiHittingPosition;
         ballComp.userHittingPosition = original.userHittingPosition;
         // The clone's pitch distance is capped at 2.4.

@@ -19,6 +19,8 @@ public class NotificationManager : MonoBehaviour
     }
 
     // subclass enums
+    // Values of NotifyMessages.AchievementReward.RewardType.
+    public enum BadgeReward { XPPOINTS, COINS }
     public enum NotificationType
     {
         AchievementNotification
@@ -128,7 +130,7 @@ public class NotificationManager : MonoBehaviour
     /// For ids 85 to 88 the caller's maxcount is used. Every other id uses the table value. The
     /// percentage is saved before any milestone check.
     /// </summary>
-    public void getDetailsToDisplayNotification(int id, float maxcount)
+    public void getDetailsToDisplayNotification(int id, float maxcount = 0f)
     {
         if (id < 85 || id > 88)
             maxcount = AchievementDescribeData.achievementsMaxCount[id];

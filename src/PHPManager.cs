@@ -18,7 +18,7 @@ public class PHPManager : MonoBehaviour {
             {
                 return string.Empty;
             }
-            return "http://203.0.113.10/wttc/unity/unitytophp.php";
+            return Resources.Load<TextAsset>("PHPServerUrl").text.Trim();
         }
     }
 

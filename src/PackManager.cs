@@ -12,6 +12,8 @@ using System.Linq;
 /// GameManager.Packinstance, so only one instance should exist per scene.
 /// </summary>
 public class PackManager : MonoBehaviour {
+	// Asset types shown by the unlocked-asset popup (popupData.data), numbered as store item types.
+	public enum StoreItemType { Location = 1, Table, Paddle, PremiumPaddle }
 	public GameObject[] packsScreenObjects;
 	public Pack[] packList;
 	public int secondsInAMinute4Pack = 60;

@@ -175,7 +175,7 @@ public class PaddleConfiguratorScreen : Screens
         if (GameManager.Screeninstance.PrevScreen == 5)
             GameManager.Locationinstance.TurnOff();
         else
-            GameManager.Locationinstance.EnableMainCamBG();
+            GameManager.Locationinstance.EnableMainCamBG(1f);
 
         for (int i = 0; i < HeaderSelectionListBGImages.Length; i++)
         {
@@ -1781,7 +1781,7 @@ public class PaddleConfiguratorScreen : Screens
             // The shortfall is shown in the error text. For example, a fee of 500 with 320 coins
             // shows 180.
             int money = GameManager.instance.FeeAmountToPay - ProgressManager.instance.playerMoney;
-            GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("  INSUFFICIENT FUNDS", "You are short of # Coins!\nVisit the store or watch a video for more coins.", "STORE", (int)StoreScreen.RewardItemsList.Credits, 0, true, false, money));
+            GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("  INSUFFICIENT FUNDS", "You are short of # Coins!\nVisit the store or watch a video for more coins.", "STORE", (int)ScreenManager.ScreenName.StoreScreen, 0, true, false, money));
         }
     }
 

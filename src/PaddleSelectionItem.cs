@@ -66,7 +66,7 @@ public class PaddleSelectionItem : MonoBehaviour
                 GameManager.PaddleDesignInstance.purchasedItemSubIndex = ItemIndex;
                 PopupManager.popupData popupdata = new PopupManager.popupData();
                 popupdata.isData = true;
-                popupdata.data = (int)PopupManager.PopupName.PurchaseWarning;
+                popupdata.data = (int)PopupManager.WarningPopups.PurchaseWarning;
                     // coins and packId carry the tier and item indices, not money.
                     popupdata.coins = tierIndex;
                     popupdata.packId = ItemIndex;
@@ -78,7 +78,7 @@ public class PaddleSelectionItem : MonoBehaviour
             {
                 PopupManager.popupData popupdata = new PopupManager.popupData();
                 popupdata.isData = true;
-                popupdata.data = (int)PopupManager.PopupName.PurchaseFail;
+                popupdata.data = (int)PopupManager.WarningPopups.PurchaseFail;
                 GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, popupdata);
             }
         }
@@ -98,7 +98,7 @@ public class PaddleSelectionItem : MonoBehaviour
         {
             PopupManager.popupData popupdata = new PopupManager.popupData();
             popupdata.isData = true;
-            popupdata.data = (int)PopupManager.PopupName.RechargeWarning;
+            popupdata.data = (int)PopupManager.WarningPopups.RechargeWarning;
             popupdata.packId = ItemIndex;
             popupdata.coins = tierIndex;
             // noneText supplies the paddle name here.
@@ -109,7 +109,7 @@ public class PaddleSelectionItem : MonoBehaviour
         {
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("  INSUFFICIENT FUNDS",
                 "You are short of # Coins!\nVisit the store or watch a video for more coins.", "STORE",
-                (int)PopupManager.PopupName.Store, 0, true, false, amount));
+                (int)ScreenManager.ScreenName.StoreScreen, 0, true, false, amount));
         }
 
     }

@@ -155,7 +155,7 @@ public class PausePanelScript : Popup
     {
         PopupManager.popupData item = new PopupManager.popupData();
         item.isData = true;
-        item.data = (int)GlobalWarningPopUp.WarningType.QuitGame;
+        item.data = (int)WarningMsg.MsgType.QuitGame;
         item.isScreen = false;
 
         GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.PausePanelPopUp);
@@ -173,7 +173,7 @@ public class PausePanelScript : Popup
         {
             PopupManager.popupData item = new PopupManager.popupData();
             item.isData = true;
-            item.data = (int)GlobalWarningPopUp.WarningType.QuitGameToReplay;
+            item.data = (int)WarningMsg.MsgType.QuitGameToReplay;
             item.isScreen = false;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, item);
         }

@@ -513,7 +513,7 @@ public class PaymentScript : Popup
                 int resultedFund = ProgressManager.instance.data.storeData.DlyDls[itemType - 1].prchsAmt - (int)ProgressManager.instance.data.playerCredits;
                 // The shortfall is passed as the last argument and replaces the "#" in the
                 // message.
-                GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("  INSUFFICIENT FUNDS", "You are short of # Coins!\nVisit the store or watch a video for more coins.", "STORE", (int)StoreScreen.screenTabs.Coins, 0, true, false, resultedFund));
+                GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("  INSUFFICIENT FUNDS", "You are short of # Coins!\nVisit the store or watch a video for more coins.", "STORE", (int)ScreenManager.ScreenName.StoreScreen, 0, true, false, resultedFund));
 			}
         }
         else

@@ -2,7 +2,6 @@ using UnityEngine.SceneManagement;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using MELLALIO.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 
@@ -13,6 +12,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 [System.Serializable]
 public class PlayerData
 {
+	// Values of LoginType (see DynamoDBInitializerScript.LoginTypes); GameCenter is the game's own account.
+	public enum AccountType { None, Facebook = (int)DynamoDBInitializerScript.LoginTypes.FBLogin, Google = (int)DynamoDBInitializerScript.LoginTypes.GoogleLogin, GameCenter = (int)DynamoDBInitializerScript.LoginTypes.OwnAccount }
 	public string playerName,PlayerEmail,playerPassword;
 	public string CreatedOn;
 	public string playerID,PlayerFBGLID;

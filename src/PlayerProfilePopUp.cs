@@ -138,7 +138,7 @@ public class PlayerProfilePopUp : Popup
 		// Social logins use the already loaded profile picture; other logins load a bundled sprite
 		// named by PicID, and a missing resource leaves the sprite null, so the texture access
 		// below throws.
-		if(ProgressManager.instance.data.LoginType == GameData.LoginType.Facebook || ProgressManager.instance.data.LoginType == GameData.LoginType.GooglePlay)
+		if(ProgressManager.instance.data.LoginType == (int)GoogleManagerScript.LoginType.FaceBook || ProgressManager.instance.data.LoginType == (int)GoogleManagerScript.LoginType.Google)
 		{
 			playerPic.sprite = GameManager.instance.playerProfilePicture;
 		}

@@ -150,8 +150,31 @@ public class PopupManager : MonoBehaviour
         FreeAssetsForOneMatchPopup,
         FreeRewardsByWatchingVideoPopup,
         UnlockedAssetHightlightPopup,
-        ModeUnlockedWarningPopup
+        ModeUnlockedWarningPopup,
+        GifterReward
     }
+
+    // Screens (ScreenManager.ScreenName) that change how popups are shown over them.
+    public enum ScreenNo
+    {
+        OptionScreen = (int)ScreenManager.ScreenName.MainScreen, LeaguesScreen = (int)ScreenManager.ScreenName.LeagueScreen, PlayScreen = (int)ScreenManager.ScreenName.QuickPlayScreen,
+        StoreScreen = (int)ScreenManager.ScreenName.StoreScreen, WorldTourScreen = (int)ScreenManager.ScreenName.WorldTourProgressScreen
+    }
+    public enum ScenesList { MainScene = 1 }
+    // Indices into ScreenManager.BGImgs.
+    public enum BGTypes { DefaultBG, LeaguesBG, WorldTourBG }
+    // Indices into mainScreenParticles.
+    public enum ScreenParticleSystems { ClassicImg }
+    // The error popup's button leads to the screen its data names.
+    public enum ErrorType { insuffiecient_cash = (int)ScreenManager.ScreenName.StoreScreen }
+    // Keys of GameManager.freeAssetsForDaysDisplayed, and the asset types of the unlocked-asset popup.
+    public enum FreeAssetType { Locations = (int)PackManager.StoreItemType.Location }
+    public enum PopUpType { Locked = (int)PackManager.StoreItemType.Location }
+    public enum VideoName { RewardVideo = (int)Utilities.RewardVideoType.SpinWheel }
+    // Message numbers of the warning popup (WarningMsg).
+    public enum WarningPopups { noInternetWhileAds = 7, PurchaseFail = 21, RechargeWarning = 30, PurchaseWarning = 36 }
+    // Data values of the login popups: a warning message number, or the popup's own name.
+    public enum PopupData { ServerCommunicationError = 39, UniqueUsernameFBGLPopUp = (int)PopupName.UniqueUsernameFBGLPopUp }
 
     private void Awake()
     {

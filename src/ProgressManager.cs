@@ -9,6 +9,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class ProgressManager : MonoBehaviour 
 {
 	public static ProgressManager instance;
+	// Achievement indices of the championship achievements.
+	public enum AchievementsNamesChamp { ChampionTitle = 41, WinSamePlayersInGroupStage = 42 }
+	// Values of PremiumPaddlesProgress.status: 0 once bought, 1 while only pieces are collected.
+	public enum CollectableStatus { Unlocked, Collected }
   public bool ShowOnce = false;
 	private string savePath;
 	private string dataPath;

@@ -692,7 +692,7 @@ public class RacketMovement : MonoBehaviour
 						{
 							if (OnBoarding.instance.stepNo == 2)
 							{
-								OnBoarding.instance.spinAnimations[6].GetComponent<SolviraTweenPath>().updateScreenPos(status: true);
+								OnBoarding.instance.spinAnimations[6].GetComponent<SolviraTweenPath>().updateScreenPos(true);
 								if (OnBoarding.instance.nooftime == OnBoarding.instance.totalNoOfTime)
 								{
 									if (currentTouchPosition.x <= touchStartPosition.x)
@@ -715,7 +715,7 @@ public class RacketMovement : MonoBehaviour
 							}
 							else if (OnBoarding.instance.stepNo == 4)
 							{
-								OnBoarding.instance.spinAnimations[6].GetComponent<SolviraTweenPath>().updateScreenPos(status: true);
+								OnBoarding.instance.spinAnimations[6].GetComponent<SolviraTweenPath>().updateScreenPos(true);
 							}
 						}
 					}

@@ -174,7 +174,7 @@ public class ResultScreen : Screens
         {
             PopupManager.popupData pData = new PopupManager.popupData();
             pData.isData = true;
-            pData.data = WarningPopup.popupTypes.PLAYSTORE_RATEUS;
+            pData.data = (int)WarningMsg.MsgType.PLAYSTORE_RATEUS;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, pData);
             // The popup object's scale is set here to full size after display.
             GameManager.PopUpinstance.PopupArray[16].transform.localScale = Vector3.one;
@@ -410,7 +410,7 @@ public class ResultScreen : Screens
         {
             PopupManager.popupData pData = new PopupManager.popupData();
             pData.isData = true;
-            pData.data = WarningPopup.popupTypes.NO_INTERNET;
+            pData.data = (int)WarningMsg.MsgType.NO_INTERNET;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, pData);
         }
         
@@ -2016,31 +2016,31 @@ public class ResultScreen : Screens
                 List<int> tempList = new List<int>();
                 if (ProgressManager.instance.data.WorldTourUnlocked && GameManager.instance.gameMode != GameManager.GameMode.WorldTour)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.WorldWonderTour);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.WorldWonderTour);
                 }
                 if (ProgressManager.instance.data.isChampioshipTournamentUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Championship)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.Championship);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.Championship);
                 }
                 if (ProgressManager.instance.data.isKnockoutTournamentUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Knockout)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.Knockout);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.Knockout);
                 }
                 if (ProgressManager.instance.data.isBlitzTournamentUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Blitz)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.Blitz);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.Blitz);
                 }
                 if (ProgressManager.instance.data.isMutatorModeUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Mutators)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.MutatorMode);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.MutatorMode);
                 }
                 if (ProgressManager.instance.data.isTowerModeUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Towers)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.TowerMode);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.TowerMode);
                 }
                 if (ProgressManager.instance.data.isRingModeUnlocked && GameManager.instance.gameMode != GameManager.GameMode.Rings)
                 {
-                    tempList.Add((int)ModesUnlockDisplay.ModeToDisplay.RingMode);
+                    tempList.Add((int)ModesUnlockDisplayScript.ModeToDisplay.RingMode);
                 }
                 if (tempList.Count > 0)
                 {
@@ -2507,7 +2507,7 @@ public class ResultScreen : Screens
         {
             PopupManager.popupData pData = new PopupManager.popupData();
             pData.isData = true;
-            pData.data = WarningPopup.popupTypes.NO_INTERNET;
+            pData.data = (int)WarningMsg.MsgType.NO_INTERNET;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, pData);
         }
     }
@@ -2567,7 +2567,7 @@ public class ResultScreen : Screens
 		{
 			PopupManager.popupData pData = new PopupManager.popupData();
 			pData.isData = true;
-			pData.data = WarningPopup.popupTypes.NO_INTERNET;
+			pData.data = (int)WarningMsg.MsgType.NO_INTERNET;
 			GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, pData);
 		}
 	}

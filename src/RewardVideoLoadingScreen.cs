@@ -85,7 +85,7 @@ public class RewardVideoLoadingScreen : MonoBehaviour
     {
         PopupManager.popupData data = new PopupManager.popupData();
         data.isData = true;
-        data.data = (int)UIManager_Script.InfoPopupData.noVideos;
+        data.data = (int)WarningMsg.MsgType.noVideos;
         GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, data);
     }
 }

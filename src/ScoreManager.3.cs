@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using DigitalRubyShared;
 using UnityEngine.UI;
 using TMPro;
 public partial class ScoreManager : MonoBehaviour

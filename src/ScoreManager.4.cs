@@ -296,7 +296,7 @@ public partial class ScoreManager : MonoBehaviour
     /// Invoked when a player scores a point
     /// </summary>
     /// <param name="byBall"></param>
-    public void IncrementPlayerScore(GameObject byBall)
+    public void IncrementPlayerScore(GameObject byBall = null)
     {
         ballController.CameraScript.offTheSlowMissionCamera();
         MutatorManager.isInMutatorSlomision = 0;

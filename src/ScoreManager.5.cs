@@ -27,7 +27,7 @@ public partial class ScoreManager : MonoBehaviour
 	/// Handles a point the opponent wins. In replay, nothing is scored; the point either resets the
 	/// service or goes to the post-replay screens. In tutorial, the service just resets after 1s.
 	/// </summary>
-	public void IncrementAIScore(GameObject byBall)
+	public void IncrementAIScore(GameObject byBall = null)
 	{
 		if (!ballController.isEarlyShotByUser || ReplayData.instance.isReplay)
 		{
@@ -406,7 +406,7 @@ public partial class ScoreManager : MonoBehaviour
 		{
 			GameManager.instance.IsCloseBtnDisabled = false;
 			ballController.enabled = true;
-			locationScript.enableObjects();
+			locationScript.enableObjects(true);
 			isGameStartTimer = false;
 			// Start-of-set analytics and boost-card timer reset run only for a fresh start, not
 			// when resuming a saved game or running the resume countdown.

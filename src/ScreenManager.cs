@@ -1,5 +1,3 @@
-using Alias;
-using ElratorStudios;
 using DG.Tweening;
 using LitJson;
 using System.Collections;
@@ -53,8 +51,31 @@ public class ScreenManager : MonoBehaviour
         LeaderBoardScreen,
         AchievementScreen,
         RegistrationLoader,
-        SpinWheel
+        SpinWheel,
+        BonusTournamentLoadingScreen,
+        BoostCarDisplayScreen,
+        CarrerMenu,
+        ColorGuesserScreen,
+        Double_Trouble,
+        Game,
+        GameScreen,
+        Gameplay,
+        HomeScreen,
+        InGameLoadingScreen,
+        LoadingScreen1,
+        LoadingScreenPackBox,
+        MatchSetupBasicScreen,
+        QuestPopUp,
+        // Other names of the screens above; Null is the "no screen" value of CurrentScreen.
+        PackUnlocked = PackUnlockScreen,
+        MultiCreditCurrencyScreen = PackUnlockScreen,
+        RevengeMatch = RevengeScreen,
+        Null = -1
     };
+
+    public enum Scenes { Menu = 1, Pool = 2 }
+
+    public enum LoginType { FacebookType = (int)DynamoDBInitializerScript.LoginTypes.FBLogin, GoogleType = (int)DynamoDBInitializerScript.LoginTypes.GoogleLogin }
 
     [HideInInspector]
     public int CurrentScreen = -1;
@@ -263,10 +284,10 @@ public class ScreenManager : MonoBehaviour
                                 MainScreen.instance.Tournament((int)TournamentScreen.TournamentTypes.Championship);
                                 break;
                             case 3:
-                                MainScreen.instance.Tournament((int)TournamentScreen.TournamentTypes.BlitzTournament);
+                                MainScreen.instance.Tournament((int)TournamentScreen.TournamentTypes.KnockOutTournament);
                                 break;
                             case 4:
-                                MainScreen.instance.Tournament((int)TournamentScreen.TournamentTypes.KnockOutTournament);
+                                MainScreen.instance.Tournament((int)TournamentScreen.TournamentTypes.BlitzTournament);
                                 break;
                             case 5:
                                 MainScreen.instance.Challenges((int)ChallengesScreen.ChallengeTypes.Mutators);
@@ -584,7 +605,7 @@ public class ScreenManager : MonoBehaviour
                     {
                         PopupManager.popupData data = new PopupManager.popupData();
                         data.isData = true;
-                        data.data = (int)WarningPopUp.PopupData.GoBackFromMain;
+                        data.data = (int)WarningMsg.MsgType.GoBackFromMain;
                         GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, data);
                     }
                 }

@@ -19,6 +19,8 @@ public class SpendCoinsORWatchVideoToSpinAgainPopup : Popup
     //2 = restart game 
     int type;
     bool isVideoAvailable;
+    // Values of type: 0 spin again, 1 restart from the result screen, 2 replay from the pause panel.
+    public enum WarningType { QuitGameToReplay = 2 }
     #endregion
 
     #region delegates and events

@@ -135,6 +135,9 @@ public class StoreScreen : Screens
 
 	public int comboDisplayType = 0;
 
+    // Positions in the combo offer lists: the combo pack first (SpclOfrCmb2, starterPack2), its coins at 2.
+    public enum StoreItemType { StatPack = 0, ComboDeal = 0, Decks = 2 }
+
     public enum RewardItemsList
     {
         none,
@@ -2117,7 +2120,7 @@ public class StoreScreen : Screens
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup,
                 new PopupManager.popupData(
 				"  INSUFFICIENT CASH", 
-                    "You're short of cash.\nVisit the STORE for offers on cash packs.","CASH", (int)PopupManager.ErrorType.insuffiecient_cash, 0, true, false, 0, null, null));
+                    "You're short of cash.\nVisit the STORE for offers on cash packs.","CASH", (int)PopupManager.ErrorType.insuffiecient_cash, 0, true, false, 0));
         }
     }
 

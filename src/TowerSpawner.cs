@@ -73,7 +73,7 @@ public class TowerSpawner : GSM {
         
         // Tutorial modes leave the state unchanged so the spawner never switches itself to Idle
         // and deactivates during a tutorial.
-        if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.WorldTourGameMode.Tutorial)) {
+        if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Tutorial)) {
 
         } else {
             currentState = GameState.Idle;
@@ -685,6 +685,7 @@ public class TowerSpawner : GSM {
         A2B,
         Horizontal,
         Vertical,
-        Square
+        Square,
+        VerticalReverse
     }
 }

@@ -1,4 +1,3 @@
-using Amazon.DynamoDBv2.DataModeling;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

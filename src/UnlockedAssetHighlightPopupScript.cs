@@ -43,7 +43,7 @@ public class UnlockedAssetHighlightPopupScript : Popup
         assetPremiumPaddle.transform.parent.gameObject.SetActive(false);
         string text = string.Empty;
 
-        if (assetType == (int)PVPPACKMANAGER.StoreItemType.Location)
+        if (assetType == (int)PackManager.StoreItemType.Location)
         {
             assetLocation.sprite = GameManager.Packinstance.LocationSprites[index];
             text = "<b>" + LocalizationData.instance.getText(CONTROLLER.LocationNames[index]) + "</b>";
@@ -56,7 +56,7 @@ public class UnlockedAssetHighlightPopupScript : Popup
             PlayerPrefs.SetInt("RecentUnlockLocationDisplayedCount", Tempno);
             }
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.Table)
+        else if (assetType == (int)PackManager.StoreItemType.Table)
         {
             assetTable.sprite = GameManager.Packinstance.TableSprites[index];
             text = "<b>" + LocalizationData.instance.getText(CONTROLLER.TableNames[index]) + "</b>";
@@ -68,7 +68,7 @@ public class UnlockedAssetHighlightPopupScript : Popup
             PlayerPrefs.SetInt("RecentUnlockTableDisplayedCount", Tempno);
             }
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.Paddle)
+        else if (assetType == (int)PackManager.StoreItemType.Paddle)
         {
             // For paddles, index picks the design category: 0 is shape, 1 is colour and 2 is
             // sticker, each loaded from its own Resources folder.
@@ -101,7 +101,7 @@ public class UnlockedAssetHighlightPopupScript : Popup
             PlayerPrefs.SetInt("RecentUnlockPaddleDesignDisplayedCount", Tempno);
             }
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.PremiumPaddle)
+        else if (assetType == (int)PackManager.StoreItemType.PremiumPaddle)
         {
             // A premium paddle is looked up by tier (index) and by paddle inside that tier
             // (subIndex).
@@ -136,38 +136,38 @@ public class UnlockedAssetHighlightPopupScript : Popup
     {
         AudioManager.instance.playExtraAudio(AudioManager.AudioIndex.GeneralButtonClick);
         GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.UnlockedAssetHightlightPopup);
-        if (assetType == (int)PVPPACKMANAGER.StoreItemType.Location)
+        if (assetType == (int)PackManager.StoreItemType.Location)
         {
             GameManager.Locationinstance.UserSelection(index);
             GameManager.Locationinstance.ContinueButton();
           
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.Table)
+        else if (assetType == (int)PackManager.StoreItemType.Table)
         {
             GameManager.Tableinstance.OnUserSelection(index);
             GameManager.Tableinstance.ContinueButton();
           
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.Paddle)
+        else if (assetType == (int)PackManager.StoreItemType.Paddle)
         {
             // The category button is pressed before Selection so that subIndex refers to the right
             // list.
-            if (index == (int)PaddleDesignScript.PaddleType.PaddleShape)
+            if (index == (int)UserSelectionDetails.DesignType.PaddleShape)
             {
                 GameManager.PaddleDesignInstance.ListRacketShapes_Button();
             }
-            else if (index == (int)PaddleDesignScript.PaddleType.PaddleColor)
+            else if (index == (int)UserSelectionDetails.DesignType.PaddleColor)
             {
                 GameManager.PaddleDesignInstance.ListRacketMaterials_Button();
             }
-            else if (index == (int)PaddleDesignScript.PaddleType.PaddleSticker)
+            else if (index == (int)UserSelectionDetails.DesignType.PaddleSticker)
             {
                 GameManager.PaddleDesignInstance.ListPaddle_Pattern_Designs_Button();
             }
             GameManager.PaddleDesignInstance.Selection(subIndex);
             GameManager.PaddleDesignInstance.ContinueButton();
         }
-        else if (assetType == (int)PVPPACKMANAGER.StoreItemType.PremiumPaddle)
+        else if (assetType == (int)PackManager.StoreItemType.PremiumPaddle)
         {
             // This flag is set before the premium list opens and the paddle is chosen.
             GameManager.PaddleDesignInstance.isGoingToGame = true;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Amazon.DynamoDBv2.DataModeling;
 using Amazon.DynamoDBv2;
 using Amazon.Runtime;
 

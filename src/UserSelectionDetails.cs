@@ -9,6 +9,8 @@ using Object = System.Object;
 [System.Serializable]
 public class UserSelectionDetails
 {
+    // Paddle design groups, the values of SelectedDesignHeaderIndex.
+    public enum DesignType { PaddleShape, PaddleColor, PaddleSticker, PremiumPaddle }
     public int SelectedDesignHeaderIndex;
     public int MtrlIndx;
     public int MtrlRbrIndx;

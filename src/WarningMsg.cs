@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities;
+using static Utilities;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 
@@ -13,6 +13,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class WarningMsg : Popup
 {
+    // Names for the MsgIndex values that other scripts pass in popupData.data.
+    public enum MsgType { GoBackFromMain = 0, QuitGame = 1, QuitGameToReplay = 2, noVideos = 13, NO_INTERNET = 23, NoInternetCantPlayVideo = 23, PLAYSTORE_RATEUS = 24 }
     public Text loggingOutNoteText, WarningText;
     public RectTransform WarningPanel,WarningPanelRefTop, WarningPanelRefCentre, WarningPanelRefBottom, Button1, Button2, Button3, TextRect;
     public PausePanelScript pausepanelScript;
@@ -535,7 +537,7 @@ public class WarningMsg : Popup
                     // design tab selected.
                     if (BallController.instance.trailPremiumPaddleUsing.Count > 0)
                     {
-                        ProgressManager.instance.data.userSelection.SelectedDesignHeaderIndex = (int)UserSelection.DesignType.PremiumPaddle;
+                        ProgressManager.instance.data.userSelection.SelectedDesignHeaderIndex = (int)UserSelectionDetails.DesignType.PremiumPaddle;
                     }
                     AnalyticsManager.instance.logEvent("Tutorial_Exit", "Skipped", ProgressManager.instance.data.playerID);
                     GameManager.Packinstance.callLoadGameScene();

@@ -8,7 +8,7 @@ public class XPJackpot : Card {
 		base.Apply();
         // Tells the result screen to grant the XP jackpot for this subID.
         references.resultscreen.IsBoostCardActive = true;
-        references.resultscreen.activeBoostcard.Add((int)BOOST_CARDS.XPJACKPOT);
+        references.resultscreen.activeBoostcard.Add((int)ResultScreen.BoostCardList.xpJackpot);
         references.resultscreen.BoostCardSubID = cardDetails.subID;
     }
 

@@ -4,7 +4,7 @@ public class XPMultipler : Card {
 		// XP is scaled by the card amount until final removal resets it to 1.
 		references.scoreManager.xpMultiplierAmount = GameManager.instance.CData.CardTypes[cardDetails.categoryID].card[cardDetails.subID].amount;
         references.resultscreen.IsBoostCardActive = true;
-        references.resultscreen.activeBoostcard.Add((int)BOOST_CARDS.XPMULTIPLIER);
+        references.resultscreen.activeBoostcard.Add((int)ResultScreen.BoostCardList.xpMultiplier);
     }
 
 	public override void Remove()

@@ -147,7 +147,9 @@ namespace StubHost
         internal static void Message(object target, string name)
         {
             MethodInfo m = FindMethod(target.GetType(), name);
-            if (m != null && m.GetParameters().Length == 0) Invoke(target, m, new object[0]);
+            if (m == null || m.GetParameters().Length != 0) return;
+            // Start may be a coroutine, as in Unity.
+            if (Invoke(target, m, new object[0]) is IEnumerator e && name == "Start" && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
         }
 
         internal static bool Call(object target, string name, object arg)
@@ -158,14 +160,10 @@ namespace StubHost
             return true;
         }
 
-        static void Invoke(object target, MethodInfo m, object[] args)
+        static object Invoke(object target, MethodInfo m, object[] args)
         {
-            try
-            {
-                object r = m.Invoke(target, args);
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
-            }
-            catch (TargetInvocationException ex) { Fail(ex.InnerException ?? ex); }
+            try { return m.Invoke(target, args); }
+            catch (TargetInvocationException ex) { Fail(ex.InnerException ?? ex); return null; }
         }
 
         static void Fail(Exception ex)
@@ -225,7 +223,10 @@ namespace StubHost
             {
                 if (c.done) continue;
                 if (c.owner.isDestroyed || !c.owner.gameObject.activeInHierarchy) { Finish(c); continue; }
-                if (Ready(c, endPhase)) Step(c);
+                bool ready;
+                try { ready = Ready(c, endPhase); }
+                catch (Exception ex) { Finish(c); Fail(ex); continue; }
+                if (ready) Step(c);
             }
         }
 

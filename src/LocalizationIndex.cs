@@ -1,0 +1,7 @@
+/// <summary>
+/// Indices into the text table (LocalizationData).
+/// </summary>
+public enum LocalizationIndex
+{
+    Loading = 6
+}

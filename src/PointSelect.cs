@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of GameManager.PointVal: the points that win a set.
+/// </summary>
+public enum PointSelect
+{
+    EleventPoints = 11
+}
