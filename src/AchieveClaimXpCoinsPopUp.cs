@@ -338,9 +338,9 @@ public class AchieveClaimXpCoinsPopUp : Popup
         {
             mainScreenScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.MainScreen].gameObject.GetComponent<MainScreen>();
         }
-        if(GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.MultiCreditCurrencyScreen] != null)
+        if(GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] != null)
         {
-            packsScreenScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.MultiCreditCurrencyScreen].gameObject.GetComponent<PacksUnlockScreen>();
+            packsScreenScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen].gameObject.GetComponent<PacksUnlockScreen>();
         }
     }
 
@@ -487,11 +487,11 @@ public class AchieveClaimXpCoinsPopUp : Popup
             {
                 if (packType == 1)
                 {
-                    if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MultiCreditCurrencyScreen)
+                    if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.PackUnlockScreen)
                     {
                         if (packsScreenScript == null)
                         {
-                            packsScreenScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.MultiCreditCurrencyScreen].gameObject.GetComponent<PacksUnlockScreen>();
+                            packsScreenScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen].gameObject.GetComponent<PacksUnlockScreen>();
                         }
                         packsScreenScript.RunCoinsAnim(amount);
                     }
@@ -618,7 +618,7 @@ public class AchieveClaimXpCoinsPopUp : Popup
                 // screen they fly to a fixed local position.
                 animObj.toPoint.transform.position = MainScreen.instance.playerCredits.gameObject.transform.position;
             }
-            else if (GameManager.Screeninstance.PrevScreen != (int)ScreenManager.ScreenName.Null)
+            else if (GameManager.Screeninstance.PrevScreen != -1)
             {
                 //store coins
                 animObj.toPoint.transform.localPosition = new Vector3(-215, -364, 0);

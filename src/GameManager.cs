@@ -1055,7 +1055,7 @@ public class GameManager : GSM
 		RectTransform prt = new RectTransform();
 		// Each screen or popup is loaded only while its slot is empty, so calling this again only
 		// fills the slots still missing.
-		if (Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlocked] == null)
+		if (Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] == null)
 		{
 			p = Resources.Load("Prefabs/11PackUnlockScreen", typeof(GameObject)) as GameObject;
 			p = Instantiate(p, Screeninstance.gameObject.transform) as GameObject;
@@ -1068,7 +1068,7 @@ public class GameManager : GSM
 			prt.offsetMin = Vector2.zero;
 			prt.offsetMax = Vector2.zero;
 
-			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlocked] = p.GetComponent<PacksUnlockScreen>();
+			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] = p.GetComponent<PacksUnlockScreen>();
 
 		}
 		if (PopUpinstance.PopupArray[5] == null)
@@ -1165,7 +1165,7 @@ public class GameManager : GSM
 	}
 	public void loadRevengeScreenFromResources()
 	{
-		if (Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.RevengeMatch] == null)
+		if (Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.RevengeScreen] == null)
 		{
 			GameObject p = Resources.Load("Prefabs/13RevengeScreen") as GameObject;
 			p = Instantiate(p, Screeninstance.gameObject.transform) as GameObject;
@@ -1178,7 +1178,7 @@ public class GameManager : GSM
 			prt.offsetMin = Vector2.zero;
 			prt.offsetMax = Vector2.zero;
 
-			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.RevengeMatch] = p.GetComponent<RevengeMatchScreen>();
+			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.RevengeScreen] = p.GetComponent<RevengeMatchScreen>();
 		}
 	}
 

@@ -65,12 +65,7 @@ public class ScreenManager : MonoBehaviour
         LoadingScreen1,
         LoadingScreenPackBox,
         MatchSetupBasicScreen,
-        QuestPopUp,
-        // Other names of the screens above; Null is the "no screen" value of CurrentScreen.
-        PackUnlocked = PackUnlockScreen,
-        MultiCreditCurrencyScreen = PackUnlockScreen,
-        RevengeMatch = RevengeScreen,
-        Null = -1
+        QuestPopUp
     };
 
     public enum Scenes { Menu = 1, Pool = 2 }

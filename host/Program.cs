@@ -1,0 +1,158 @@
+// The start: plays Unity's part. Loads scene 0, runs the frame loop, and reads commands from standard input, one a line:
+//   Class.Method [args]   calls the public handler a button would call (e.g. MainScreen.Settings)
+//   swipe x1 y1 x2 y2     a finger moved across the screen over a few frames
+//   key Escape            a key pressed for one frame (Escape is the phone's back button)
+//   wait [seconds]        runs frames
+// After each command it prints the active screen and popups and the texts shown on them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using StubHost;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+    const float Dt = 1f / 30f;
+
+    public static int Main(string[] args)
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            Console.WriteLine(Command(line));
+        }
+        RunUntilWaiting();
+        Console.WriteLine(Show());
+        return 0;
+    }
+
+    // Starts the game as Unity does: scene 0, then frames until it waits for the player.
+    public static void Start()
+    {
+        Scenes.Names.Clear();
+        Scenes.Names.AddRange(SceneBuilder.SceneNames);
+        Scenes.Build = SceneBuilder.Build;
+        SceneBuilder.RegisterPrefabs();
+        Scenes.Load(0);
+        RunUntilWaiting();
+    }
+
+    // Runs frames until what the screen shows has stayed the same for three seconds (at most a minute).
+    public static void RunUntilWaiting()
+    {
+        string last = null;
+        int same = 0;
+        for (int i = 0; i < 60 * 30 && same < 3 * 30; i++)
+        {
+            Loop.Frame(Dt);
+            string now = Show();
+            same = now == last ? same + 1 : 0;
+            last = now;
+        }
+    }
+
+    public static string Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
+        {
+            case "wait":
+                Loop.Run((int)((words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f) / Dt), Dt);
+                return Show();
+            case "key":
+                KeyCode key = Enum.Parse<KeyCode>(words[1]);
+                InputFeed.Keys.Add(key);
+                Loop.Frame(Dt);
+                InputFeed.Keys.Remove(key);
+                break;
+            case "swipe":
+                float[] p = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+                for (int i = 0; i <= 6; i++)
+                {
+                    Vector2 at = Vector2.Lerp(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), i / 6f);
+                    InputFeed.Touch(0, at, i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved);
+                    InputFeed.MousePosition = at;
+                    InputFeed.MouseButtons[0] = i < 6;
+                    Loop.Frame(Dt);
+                }
+                break;
+            default:
+                string error = Click(words[0], words.Skip(1).ToArray());
+                if (error != null) return error;
+                break;
+        }
+        Loop.Run(60, Dt);
+        return Show();
+    }
+
+    // Calls Class.Method on the game's object that carries the class (an active one first), as its button would.
+    public static string Click(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        if (dot < 0) return "unknown command: " + target;
+        Type type = typeof(GameManager).Assembly.GetType(target.Substring(0, dot));
+        if (type == null) return "no class " + target.Substring(0, dot);
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+            .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(a => !a.IsOptional) <= args.Length
+                                 && m.GetParameters().Length >= args.Length);
+        if (method == null) return "no handler " + target;
+        object owner = null;
+        if (!method.IsStatic)
+        {
+            List<Component> all = Loop.AllObjects().SelectMany(g => g.GetComponents(type)).ToList();
+            owner = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+            if (owner == null) return "nothing in the scene carries " + type.Name;
+        }
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = ps.Select((a, i) => i < args.Length ? Convert(args[i], a.ParameterType) : a.DefaultValue).ToArray();
+        try { method.Invoke(owner, values); }
+        catch (TargetInvocationException e) { Loop.Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
+        return null;
+    }
+
+    static object Convert(string text, Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, text);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    // What a person would see: the scene, the active screen and popups, and the texts shown on each.
+    public static string Show()
+    {
+        var lines = new List<string> { "scene: " + Scenes.ActiveName };
+        ScreenManager screens = GameManager.Screeninstance;
+        if (screens != null && screens && screens.CurrentScreen >= 0)
+            lines.Add("screen: " + (ScreenManager.ScreenName)screens.CurrentScreen);
+        PopupManager popups = GameManager.PopUpinstance;
+        if (popups != null && popups && popups.PopupArray != null)
+            foreach (Popup p in popups.PopupArray)
+                if (p != null && p && p.gameObject.activeInHierarchy) lines.Add("popup: " + p.name);
+        foreach (Component text in Loop.AllObjects().Where(g => g.activeInHierarchy)
+                     .SelectMany(g => g.GetComponents<Component>()).Where(c => c is Text || c is TMPro.TMP_Text))
+        {
+            string value = text is Text t ? t.text : ((TMPro.TMP_Text)text).text;
+            if (!((Behaviour)text).enabled || string.IsNullOrWhiteSpace(value)) continue;
+            lines.Add("  " + Owner(text.transform) + "/" + text.name + ": " + value.Replace("\n", " "));
+        }
+        return string.Join(Environment.NewLine, lines);
+    }
+
+    // The screen or popup that a text stands on, else its root object.
+    static string Owner(Transform t)
+    {
+        Transform root = t;
+        for (Transform p = t; p != null; p = p.parent)
+        {
+            if (p.GetComponent<Screens>() != null || p.GetComponent<Popup>() != null) return p.name;
+            root = p;
+        }
+        return root.name;
+    }
+}

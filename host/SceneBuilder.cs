@@ -1,0 +1,244 @@
+// The host's part of Unity: builds each scene of the game from code, in the plainest form the game's code runs on —
+// its manager objects with their components, every serialized reference filled with a blank object of its type.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using StubHost;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class SceneBuilder
+{
+    public static readonly string[] SceneNames = { "SplashScreen", "MainMenu", "GamePlay" };
+
+    // The root objects of each scene, in the order their Awake runs.
+    static readonly Type[][] SceneRoots =
+    {
+        new[] { typeof(ProgressManager), typeof(LocalizationData), typeof(AnalyticsManager), typeof(GameManager), typeof(Timer),
+                typeof(MainThreadDispatcher), typeof(NotificationManager), typeof(FirebasePushNotification), typeof(IAPHandler),
+                typeof(AdIntegrate), typeof(MopubAnalytics), typeof(FacebookManager), typeof(GraphicsManager), typeof(SplashScreenScript) },
+        new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
+                typeof(PopupManager), typeof(FBScript), typeof(GoogleManagerScript), typeof(PHPManager), typeof(UserRegistrationScript),
+                typeof(LocalNotificationScript), typeof(CheckForDeepLinking) },
+        new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
+                typeof(PopupManager), typeof(ScoreManager), typeof(OnBoarding) },
+    };
+
+    // Serialized references whose object carries a component of the game's (owner type.field → component).
+    static readonly Dictionary<string, Type> Carried = new Dictionary<string, Type>
+    {
+        ["SplashScreenScript.expansionFileChecker"] = typeof(UnityObbManager),
+        ["OnBoarding.gameObject"] = typeof(ScreenOrientaitonLandscapeOnly),
+    };
+
+    // Arrays indexed by an enum: one element per value, carrying the class of that name.
+    static readonly Dictionary<string, Type> EnumArrays = new Dictionary<string, Type>
+    {
+        ["ScreenManager.ScreenArray"] = typeof(ScreenManager.ScreenName),
+        ["PopupManager.PopupArray"] = typeof(PopupManager.PopupName),
+    };
+
+    // GameManager.data is read by position (see GameManager.Awake).
+    static readonly Dictionary<string, Type[]> TypedArrays = new Dictionary<string, Type[]>
+    {
+        ["GameManager.data"] = new[] { typeof(LeagueData), typeof(TourData), typeof(ChallengeData), typeof(CardData),
+                                       typeof(DifficultyBasedXPData), typeof(StarsRequiredToUnlock), typeof(PremiumPaddlesData) },
+    };
+
+    // Prefabs that the game loads from Resources, by path, with the class each carries.
+    public static readonly string[] PrefabPaths =
+    {
+        "Prefabs/06PackClaim_Popup", "Prefabs/05UnlockPack_Popup", "Prefabs/11PackUnlockScreen", "Prefabs/12StoreScreen",
+        "Prefabs/13RevengeScreen", "Prefabs/26ErrorPopup", "Prefabs/21PaymentStatusPopUp", "Prefabs/37CoinXpAchieve_Popup",
+        "Prefabs/48Mega_Deal_Popup", "RewardVideoLoadingScreen", "Coins_Flying_Animation", "Prefabs/unlockTheLockAnim",
+    };
+
+    const int ArrayLength = 12;
+    const int MaxDepth = 3;
+    static readonly Assembly Game = typeof(GameManager).Assembly;
+    static List<Component> built = new List<Component>();
+    static readonly Queue<(Component, int)> toFill = new Queue<(Component, int)>();
+
+    // Scenes.Build: creates the scene's roots inactive, fills their references, then activates them (Awake, OnEnable).
+    public static void Build(int index, string name)
+    {
+        built = Loop.AllObjects().SelectMany(g => g.GetComponents<Component>()).ToList();
+        List<GameObject> roots = new List<GameObject>();
+        foreach (Type t in SceneRoots[index])
+        {
+            if (built.Any(c => c.GetType() == t)) continue;   // a manager kept by DontDestroyOnLoad
+            GameObject go = new GameObject(t.Name);
+            go.SetActive(false);
+            Add(go, t, 0);
+            roots.Add(go);
+        }
+        while (toFill.Count > 0)
+        {
+            (Component c, int depth) = toFill.Dequeue();
+            Fill(c, c.GetType(), depth);
+        }
+        foreach (GameObject go in roots) go.SetActive(true);
+    }
+
+    // Registers the prefabs that the game loads, each carrying the class whose name fits its path.
+    public static void RegisterPrefabs()
+    {
+        foreach (string path in PrefabPaths)
+        {
+            GameObject go = Prefabs.NewAsset(Path.GetFileName(path));
+            Type t = Match(Path.GetFileName(path), typeof(MonoBehaviour), new HashSet<Type>());
+            if (t != null) Add(go, t, 1);
+            while (toFill.Count > 0) { (Component c, int d) = toFill.Dequeue(); Fill(c, c.GetType(), d); }
+            Prefabs.Register(path, go);
+        }
+    }
+
+    static Component Add(GameObject go, Type t, int depth)
+    {
+        Component c = go.AddComponent(t);
+        if (Carried.TryGetValue(t.Name + ".gameObject", out Type extra)) go.AddComponent(extra);
+        built.Add(c);
+        toFill.Enqueue((c, depth));
+        return c;
+    }
+
+    // The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].
+    static IEnumerable<FieldInfo> Serialized(Type type)
+    {
+        for (Type t = type; t != null && t.Assembly == Game; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly)
+                    yield return f;
+    }
+
+    static void Fill(object target, Type type, int depth)
+    {
+        Component owner = target as Component;
+        foreach (FieldInfo f in Serialized(type))
+        {
+            object value = f.GetValue(target);
+            string key = type.Name + "." + f.Name;
+            if (value == null || (value is Object o && o == null))
+                f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
+            else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && f.FieldType.Assembly == Game)
+            {
+                Fill(value, f.FieldType, depth);   // a serializable struct: fill its references, then store it back
+                f.SetValue(target, value);
+            }
+        }
+    }
+
+    static object Make(Type type, string name, string key, Component owner, int depth)
+    {
+        if (type == typeof(string)) return "";
+        if (type.IsArray) return MakeArray(type.GetElementType(), name, key, owner, depth);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            return Activator.CreateInstance(type);
+        if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
+        if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
+        if (typeof(Component).IsAssignableFrom(type)) return MakeComponent(type, name, owner, depth);
+        if (typeof(ScriptableObject).IsAssignableFrom(type)) return MakeData(type, depth);
+        if (typeof(Object).IsAssignableFrom(type))
+        {
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            Object asset = (Object)Activator.CreateInstance(type);
+            asset.name = name;
+            return asset;
+        }
+        if (type.Assembly == Game && type.IsClass && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null
+            && depth < MaxDepth)
+        {
+            object plain = Activator.CreateInstance(type);   // a [Serializable] class: Unity creates it
+            Fill(plain, type, depth + 1);
+            return plain;
+        }
+        return null;
+    }
+
+    static Transform Blank(string name, Component owner, string key)
+    {
+        GameObject go = new GameObject(name);
+        if (owner != null) go.transform.SetParent(owner.transform, false);
+        if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
+        return go.transform;
+    }
+
+    static Component MakeComponent(Type type, string name, Component owner, int depth)
+    {
+        if (type.Assembly == Game)
+        {
+            Component existing = built.FirstOrDefault(c => c != null && type.IsInstanceOfType(c));
+            if (existing != null) return existing;
+            if (depth >= MaxDepth || type.IsAbstract) return null;
+        }
+        if (type.IsAbstract) return null;
+        GameObject go = Blank(name, owner, "").gameObject;
+        return type.Assembly == Game ? Add(go, type, depth + 1) : go.AddComponent(type);
+    }
+
+    // A data asset, filled from src/Resources/Data/<type>.json where the game ships it.
+    static ScriptableObject MakeData(Type type, int depth)
+    {
+        if (type.IsAbstract) return null;
+        ScriptableObject data = ScriptableObject.CreateInstance(type);
+        TextAsset json = Resources.Load<TextAsset>("Data/" + type.Name);
+        if (json != null) JsonUtility.FromJsonOverwrite(json.text, data);
+        Fill(data, type, depth);
+        return data;
+    }
+
+    static Array MakeArray(Type element, string name, string key, Component owner, int depth)
+    {
+        if (TypedArrays.TryGetValue(key, out Type[] types))
+            return types.Select(t => (object)MakeData(t, depth)).ToArray().ToTypedArray(element);
+        if (EnumArrays.TryGetValue(key, out Type keys))
+        {
+            string[] names = Enum.GetNames(keys);
+            Array screens = Array.CreateInstance(element, names.Length);
+            HashSet<Type> used = new HashSet<Type>(built.Select(c => c.GetType()));
+            for (int i = 0; i < names.Length; i++)
+            {
+                Type t = Match(names[i], element, used) ?? element;
+                used.Add(t);
+                GameObject go = new GameObject(names[i]);
+                go.transform.SetParent(owner.transform, false);
+                go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
+                screens.SetValue(Add(go, t, 1), i);
+            }
+            return screens;
+        }
+        bool objects = typeof(Object).IsAssignableFrom(element);
+        if (!objects && element != typeof(string) && !element.IsValueType) return Array.CreateInstance(element, 0);
+        Array array = Array.CreateInstance(element, ArrayLength);
+        for (int i = 0; i < ArrayLength; i++)
+            if (objects || element == typeof(string)) array.SetValue(Make(element, name + i, key, owner, depth), i);
+        return array;
+    }
+
+    static Array ToTypedArray(this object[] items, Type element)
+    {
+        Array a = Array.CreateInstance(element, items.Length);
+        Array.Copy(items, a, items.Length);
+        return a;
+    }
+
+    // The game's class whose name fits an enum value or a resource name (MainScreen, LoginScreen → LoginScreenScript, ...).
+    public static Type Match(string name, Type baseType, HashSet<Type> used)
+    {
+        string n = Normalize(name);
+        Type[] candidates = Game.GetTypes().Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract && !used.Contains(t)).ToArray();
+        return candidates.FirstOrDefault(t => Normalize(t.Name) == n)
+            ?? candidates.Where(t => Normalize(t.Name).StartsWith(n) || n.StartsWith(Normalize(t.Name))).OrderBy(t => t.Name.Length).FirstOrDefault();
+    }
+
+    static string Normalize(string name)
+    {
+        string s = new string(name.Where(char.IsLetter).ToArray()).ToLowerInvariant();
+        foreach (string suffix in new[] { "script", "popup", "screen", "s" })
+            if (s.EndsWith(suffix) && s.Length > suffix.Length + 2) s = s.Substring(0, s.Length - suffix.Length);
+        return s;
+    }
+}
