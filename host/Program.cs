@@ -130,6 +130,10 @@ public static class Program
         ScreenManager screens = GameManager.Screeninstance;
         if (screens != null && screens && screens.CurrentScreen >= 0)
             lines.Add("screen: " + (ScreenManager.ScreenName)screens.CurrentScreen);
+        else
+            foreach (Screens s in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Screens>()))
+                lines.Add("screen: " + s.GetType().Name + ", showing " + string.Join(", ",
+                    Enumerable.Range(0, s.transform.childCount).Select(s.transform.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name)));
         PopupManager popups = GameManager.PopUpinstance;
         if (popups != null && popups && popups.PopupArray != null)
             foreach (Popup p in popups.PopupArray)
@@ -138,21 +142,18 @@ public static class Program
                      .SelectMany(g => g.GetComponents<Component>()).Where(c => c is Text || c is TMPro.TMP_Text))
         {
             string value = text is Text t ? t.text : ((TMPro.TMP_Text)text).text;
-            if (!((Behaviour)text).enabled || string.IsNullOrWhiteSpace(value)) continue;
-            lines.Add("  " + Owner(text.transform) + "/" + text.name + ": " + value.Replace("\n", " "));
+            Transform owner = Owner(text.transform);
+            if (!((Behaviour)text).enabled || string.IsNullOrWhiteSpace(value) || owner == null) continue;
+            lines.Add("  " + owner.name + "/" + text.name + ": " + value.Replace("\n", " "));
         }
         return string.Join(Environment.NewLine, lines);
     }
 
-    // The screen or popup that a text stands on, else its root object.
-    static string Owner(Transform t)
+    // The screen or popup that a text stands on.
+    static Transform Owner(Transform t)
     {
-        Transform root = t;
         for (Transform p = t; p != null; p = p.parent)
-        {
-            if (p.GetComponent<Screens>() != null || p.GetComponent<Popup>() != null) return p.name;
-            root = p;
-        }
-        return root.name;
+            if (p.GetComponent<Screens>() != null || p.GetComponent<Popup>() != null) return p;
+        return null;
     }
 }

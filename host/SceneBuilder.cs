@@ -17,12 +17,12 @@ public static class SceneBuilder
     // The root objects of each scene, in the order their Awake runs.
     static readonly Type[][] SceneRoots =
     {
-        new[] { typeof(ProgressManager), typeof(LocalizationData), typeof(AnalyticsManager), typeof(GameManager), typeof(Timer),
-                typeof(MainThreadDispatcher), typeof(NotificationManager), typeof(FirebasePushNotification), typeof(IAPHandler),
-                typeof(AdIntegrate), typeof(MopubAnalytics), typeof(FacebookManager), typeof(GraphicsManager), typeof(SplashScreenScript) },
-        new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
+        new[] { typeof(ProgressManager), typeof(AnalyticsManager), typeof(GameManager), typeof(SplashScreenScript) },
+        new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(Timer), typeof(MainThreadDispatcher),
+                typeof(NotificationManager), typeof(FirebasePushNotification), typeof(IAPHandler), typeof(AdIntegrate), typeof(MopubAnalytics),
+                typeof(FacebookManager), typeof(GraphicsManager), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
                 typeof(PopupManager), typeof(FBScript), typeof(GoogleManagerScript), typeof(PHPManager), typeof(UserRegistrationScript),
-                typeof(LocalNotificationScript), typeof(CheckForDeepLinking) },
+                typeof(CheckForDeepLinking) },
         new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
                 typeof(PopupManager), typeof(ScoreManager), typeof(OnBoarding) },
     };
@@ -41,9 +41,10 @@ public static class SceneBuilder
         ["PopupManager.PopupArray"] = typeof(PopupManager.PopupName),
     };
 
-    // GameManager.data is read by position (see GameManager.Awake).
-    static readonly Dictionary<string, Type[]> TypedArrays = new Dictionary<string, Type[]>
+    // Data assets held as UnityEngine.Object and cast by the game: GameManager.data is read by position (see its Awake).
+    static readonly Dictionary<string, Type[]> Typed = new Dictionary<string, Type[]>
     {
+        ["NotificationManager.AchievementData"] = new[] { typeof(NotifyMessages) },
         ["GameManager.data"] = new[] { typeof(LeagueData), typeof(TourData), typeof(ChallengeData), typeof(CardData),
                                        typeof(DifficultyBasedXPData), typeof(StarsRequiredToUnlock), typeof(PremiumPaddlesData) },
     };
@@ -75,11 +76,11 @@ public static class SceneBuilder
             Add(go, t, 0);
             roots.Add(go);
         }
-        while (toFill.Count > 0)
-        {
-            (Component c, int depth) = toFill.Dequeue();
-            Fill(c, c.GetType(), depth);
-        }
+        // The managers that hold the screens and popups are filled first, so other references find those objects.
+        List<(Component, int)> items = toFill.OrderBy(i => EnumArrays.Keys.Any(k => k.StartsWith(i.Item1.GetType().Name + ".")) ? 0 : 1).ToList();
+        toFill.Clear();
+        items.ForEach(toFill.Enqueue);
+        FillAll();
         foreach (GameObject go in roots) go.SetActive(true);
     }
 
@@ -91,8 +92,17 @@ public static class SceneBuilder
             GameObject go = Prefabs.NewAsset(Path.GetFileName(path));
             Type t = Match(Path.GetFileName(path), typeof(MonoBehaviour), new HashSet<Type>());
             if (t != null) Add(go, t, 1);
-            while (toFill.Count > 0) { (Component c, int d) = toFill.Dequeue(); Fill(c, c.GetType(), d); }
+            FillAll();
             Prefabs.Register(path, go);
+        }
+    }
+
+    static void FillAll()
+    {
+        while (toFill.Count > 0)
+        {
+            (Component c, int depth) = toFill.Dequeue();
+            Fill(c, c.GetType(), depth);
         }
     }
 
@@ -134,6 +144,7 @@ public static class SceneBuilder
     static object Make(Type type, string name, string key, Component owner, int depth)
     {
         if (type == typeof(string)) return "";
+        if (!type.IsArray && Typed.TryGetValue(key, out Type[] typed)) return MakeData(typed[0], depth);
         if (type.IsArray) return MakeArray(type.GetElementType(), name, key, owner, depth);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             return Activator.CreateInstance(type);
@@ -192,7 +203,7 @@ public static class SceneBuilder
 
     static Array MakeArray(Type element, string name, string key, Component owner, int depth)
     {
-        if (TypedArrays.TryGetValue(key, out Type[] types))
+        if (Typed.TryGetValue(key, out Type[] types))
             return types.Select(t => (object)MakeData(t, depth)).ToArray().ToTypedArray(element);
         if (EnumArrays.TryGetValue(key, out Type keys))
         {
@@ -210,11 +221,15 @@ public static class SceneBuilder
             }
             return screens;
         }
-        bool objects = typeof(Object).IsAssignableFrom(element);
-        if (!objects && element != typeof(string) && !element.IsValueType) return Array.CreateInstance(element, 0);
+        bool objects = typeof(Object).IsAssignableFrom(element), structs = element.IsValueType && element.Assembly == Game;
+        if (!objects && element != typeof(string) && !element.IsValueType || depth >= MaxDepth) return Array.CreateInstance(element, 0);
         Array array = Array.CreateInstance(element, ArrayLength);
         for (int i = 0; i < ArrayLength; i++)
-            if (objects || element == typeof(string)) array.SetValue(Make(element, name + i, key, owner, depth), i);
+        {
+            object item = structs ? array.GetValue(i) : Make(element, name + i, key, owner, depth);
+            if (structs) Fill(item, element, depth + 1);
+            if (item != null) array.SetValue(item, i);
+        }
         return array;
     }
 

@@ -52,6 +52,7 @@ namespace UnityEngine
             for (int i = 0; i < r.Length; i++) r[i] = (T)all[i];
             return r;
         }
+        const int BlankFolderSize = 8;
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -73,10 +74,12 @@ namespace UnityEngine
                 Object o = Load(k, systemTypeInstance);
                 if (o != null && !(o is Object x && IsPlaceholder(x))) found.Add(o);
             }
-            if (found.Count == 0)
+            // A folder of art or sound that isn't here answers a few blank placeholders (the game indexes into such folders).
+            for (int i = 0; found.Count < BlankFolderSize && keys.Count == 0; i++)
             {
-                Object blank = Placeholder(p + "/*", systemTypeInstance);
-                if (blank != null) found.Add(blank);
+                Object blank = Placeholder(p + "/" + i, systemTypeInstance);
+                if (blank == null) break;
+                found.Add(blank);
             }
             return found.ToArray();
         }
