@@ -17,6 +17,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
     const float Dt = 1f / 30f;
+    static int reported;
 
     public static int Main(string[] args)
     {
@@ -126,6 +127,8 @@ public static class Program
     // What a person would see: the scene, the active screen and popups, and the texts shown on each.
     public static string Show()
     {
+        // Exceptions that the game's code threw (and the loop caught, as Unity does) go to standard error.
+        for (; reported < Loop.Errors.Count; reported++) Console.Error.WriteLine("Exception: " + Loop.Errors[reported]);
         var lines = new List<string> { "scene: " + Scenes.ActiveName };
         ScreenManager screens = GameManager.Screeninstance;
         if (screens != null && screens && screens.CurrentScreen >= 0)
@@ -153,7 +156,7 @@ public static class Program
     static Transform Owner(Transform t)
     {
         for (Transform p = t; p != null; p = p.parent)
-            if (p.GetComponent<Screens>() != null || p.GetComponent<Popup>() != null) return p;
+            if (p.GetComponents<Screens>().Length + p.GetComponents<Popup>().Length > 0) return p;   // (GetComponent would supply one on a blank)
         return null;
     }
 }

@@ -32,6 +32,7 @@ public static class SceneBuilder
     {
         ["SplashScreenScript.expansionFileChecker"] = typeof(UnityObbManager),
         ["OnBoarding.gameObject"] = typeof(ScreenOrientaitonLandscapeOnly),
+        ["PopupManager.PopUpBG"] = typeof(UnityEngine.UI.RawImage),
     };
 
     // Arrays indexed by an enum: one element per value, carrying the class of that name.
@@ -57,13 +58,16 @@ public static class SceneBuilder
         "Prefabs/48Mega_Deal_Popup", "RewardVideoLoadingScreen", "Coins_Flying_Animation", "Prefabs/unlockTheLockAnim",
     };
 
-    const int ArrayLength = 12;
+    const int ArrayLength = 16;
     const int MaxDepth = 3;
-    static readonly Assembly Game = typeof(GameManager).Assembly;
+    static readonly Assembly Game = typeof(GameManager).Assembly, Stubs = typeof(Loop).Assembly;
     static List<Component> built = new List<Component>();
     static readonly Queue<(Component, int)> toFill = new Queue<(Component, int)>();
+    static readonly List<GameObject> laidOutActive = new List<GameObject>();
 
     // Scenes.Build: creates the scene's roots inactive, fills their references, then activates them (Awake, OnEnable).
+    static SceneBuilder() { Blanks.Supply = Supply; }
+
     public static void Build(int index, string name)
     {
         built = Loop.AllObjects().SelectMany(g => g.GetComponents<Component>()).ToList();
@@ -71,7 +75,7 @@ public static class SceneBuilder
         foreach (Type t in SceneRoots[index])
         {
             if (built.Any(c => c.GetType() == t)) continue;   // a manager kept by DontDestroyOnLoad
-            GameObject go = new GameObject(t.Name);
+            GameObject go = Blanks.NewBlank(t.Name);
             go.SetActive(false);
             Add(go, t, 0);
             roots.Add(go);
@@ -82,6 +86,8 @@ public static class SceneBuilder
         items.ForEach(toFill.Enqueue);
         FillAll();
         foreach (GameObject go in roots) go.SetActive(true);
+        foreach (GameObject go in laidOutActive) go.SetActive(true);
+        laidOutActive.Clear();
     }
 
     // Registers the prefabs that the game loads, each carrying the class whose name fits its path.
@@ -90,6 +96,7 @@ public static class SceneBuilder
         foreach (string path in PrefabPaths)
         {
             GameObject go = Prefabs.NewAsset(Path.GetFileName(path));
+            Blanks.Mark(go);
             Type t = Match(Path.GetFileName(path), typeof(MonoBehaviour), new HashSet<Type>());
             if (t != null) Add(go, t, 1);
             FillAll();
@@ -106,6 +113,20 @@ public static class SceneBuilder
         }
     }
 
+    // A screen whose Awake hides its own object (`gameObject.SetActive(false)`) was laid out active, so that Awake runs at load.
+    static bool HidesItselfInAwake(Type t)
+    {
+        MethodInfo awake = t.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        byte[] il = awake?.GetMethodBody()?.GetILAsByteArray();
+        if (il == null) return false;
+        for (int i = 0; i + 11 < il.Length; i++)
+            if (il[i] == 0x02 && il[i + 1] == 0x28 && il[i + 6] == 0x16 && il[i + 7] == 0x6F
+                && awake.Module.ResolveMethod(BitConverter.ToInt32(il, i + 2)).Name == "get_gameObject"
+                && awake.Module.ResolveMethod(BitConverter.ToInt32(il, i + 8)).Name == "SetActive")
+                return true;
+        return false;
+    }
+
     static Component Add(GameObject go, Type t, int depth)
     {
         Component c = go.AddComponent(t);
@@ -118,7 +139,7 @@ public static class SceneBuilder
     // The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].
     static IEnumerable<FieldInfo> Serialized(Type type)
     {
-        for (Type t = type; t != null && t.Assembly == Game; t = t.BaseType)
+        for (Type t = type; t != null && (t.Assembly == Game || t.Assembly == Stubs); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly)
                     yield return f;
@@ -131,6 +152,7 @@ public static class SceneBuilder
         {
             object value = f.GetValue(target);
             string key = type.Name + "." + f.Name;
+            if (f.DeclaringType.Assembly == Stubs && !typeof(Object).IsAssignableFrom(f.FieldType)) continue;   // a stand-in's own settings
             if (value == null || (value is Object o && o == null))
                 f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
             else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && f.FieldType.Assembly == Game)
@@ -169,12 +191,20 @@ public static class SceneBuilder
         return null;
     }
 
+    // A blank object: it answers GetComponent and GetChild with what the code asks for (see StubHost.Blanks). It sits two
+    // levels below its owner, as laid-out UI does, so that code climbing its parents stays inside its own panel.
     static Transform Blank(string name, Component owner, string key)
     {
-        GameObject go = new GameObject(name);
-        if (owner != null) go.transform.SetParent(owner.transform, false);
+        Transform panel = owner == null ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
+        GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
         return go.transform;
+    }
+
+    // Blanks.Supply: a component that the code asks a blank object for, its references filled before its Awake.
+    static Component Supply(GameObject go, Type type)
+    {
+        return Blanks.Add(go, type, c => { built.Add(c); Fill(c, type, MaxDepth - 1); FillAll(); });
     }
 
     static Component MakeComponent(Type type, string name, Component owner, int depth)
@@ -183,11 +213,12 @@ public static class SceneBuilder
         {
             Component existing = built.FirstOrDefault(c => c != null && type.IsInstanceOfType(c));
             if (existing != null) return existing;
-            if (depth >= MaxDepth || type.IsAbstract) return null;
+            // A scene's manager, screen or popup that this scene doesn't hold stays missing, as in Unity.
+            if (depth >= MaxDepth || type.IsAbstract || SceneRoots.Any(r => r.Contains(type))
+                || typeof(Screens).IsAssignableFrom(type) || typeof(Popup).IsAssignableFrom(type)) return null;
         }
         if (type.IsAbstract) return null;
-        GameObject go = Blank(name, owner, "").gameObject;
-        return type.Assembly == Game ? Add(go, type, depth + 1) : go.AddComponent(type);
+        return Add(Blank(name, owner, "").gameObject, type, depth + 1);
     }
 
     // A data asset, filled from src/Resources/Data/<type>.json where the game ships it.
@@ -214,10 +245,10 @@ public static class SceneBuilder
             {
                 Type t = Match(names[i], element, used) ?? element;
                 used.Add(t);
-                GameObject go = new GameObject(names[i]);
-                go.transform.SetParent(owner.transform, false);
+                GameObject go = Blanks.NewBlank(names[i], owner.transform);
                 go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
                 screens.SetValue(Add(go, t, 1), i);
+                if (HidesItselfInAwake(t)) laidOutActive.Add(go);
             }
             return screens;
         }

@@ -41,7 +41,8 @@ namespace DG.Tweening
         internal void Goto(float to)
         {
             if (!active) return;
-            if (DOTween.Dead(target)) { Root.DoKill(); return; }
+            // A tween whose target is gone is killed; inside a sequence it is skipped and the sequence goes on.
+            if (DOTween.Dead(target)) { if (parent == null) DoKill(); return; }
             if (!started) { started = true; Startup(); }
             float total = Total;
             if (to < 0) to = 0;
@@ -129,7 +130,7 @@ namespace DG.Tweening
         int curLoop;
         internal float lastAt; // where the last tween went in: Join puts the next one there
 
-        internal Sequence() { ease = Ease.Linear; DOTween.tweens.Add(this); DOTween.Hook(); }
+        internal Sequence() { target = DOTween.NoTarget; ease = Ease.Linear; DOTween.tweens.Add(this); DOTween.Hook(); }
 
         internal Sequence Add(float at, Tween t, TweenCallback callback)
         {
@@ -300,14 +301,16 @@ namespace DG.Tweening
             }
         }
 
-        internal static bool Dead(object target) => target is UnityEngine.Object o && o == null;
+        // DOTween.To's tweens have no target; a shortcut called on a missing target is killed, as in safe mode.
+        internal static readonly object NoTarget = new object();
+        internal static bool Dead(object target) => target == null || target is UnityEngine.Object o && o == null;
 
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) => Hook();
 
         public static Sequence Sequence() => new Sequence();
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => new TweenerOf<float>(null, () => getter(), x => setter(x), endValue, duration);
+            => new TweenerOf<float>(NoTarget, () => getter(), x => setter(x), endValue, duration);
 
         // Kills the running tweens whose target is targetOrId (no tween here is given an id).
         public static int Kill(object targetOrId, bool complete = false)

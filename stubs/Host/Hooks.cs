@@ -46,6 +46,34 @@ namespace StubHost
         internal static string Normalize(string path) { return path.Replace('\\', '/').Trim('/'); }
     }
 
+    // Blank objects that the host lays out where the real scene had art and UI that it can't know: such an object answers
+    // GetComponent with a new component of the asked type (Supply, which the host sets, adds it), and GetChild with new
+    // blank children, as the laid-out object would have had them.
+    public static class Blanks
+    {
+        public static Func<GameObject, Type, Component> Supply;
+
+        public static void Mark(GameObject go) { go.blank = true; }
+
+        // Adds a component, letting `fill` set its fields before its Awake runs.
+        public static Component Add(GameObject go, Type type, Action<Component> fill)
+        {
+            Component c = (Component)Activator.CreateInstance(type, true);
+            go.AttachComponent(c);
+            if (c is MonoBehaviour mb) Loop.Register(mb);
+            fill(c);
+            Loop.Sync(go, c);
+            return c;
+        }
+
+        public static GameObject NewBlank(string name, Transform parent = null)
+        {
+            GameObject go = new GameObject(name) { blank = true };
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+    }
+
     public static class Paths
     {
         // The folder of Application.persistentDataPath (PlayerPrefs are kept there). Default: the environment variable

@@ -43,6 +43,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
             GameObject dst = new GameObject(src.name);
+            dst.blank = src.blank;
             dst.tag = src.tag;
             dst.layer = src.layer;
             dst.active = src.active;

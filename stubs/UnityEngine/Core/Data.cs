@@ -22,7 +22,7 @@ namespace UnityEngine
     }
 
     // Resources.Load: a registered asset (StubHost.Prefabs), else a TextAsset from the shipped Resources folder,
-    // else for art and sound a blank placeholder of the asked type; a prefab that was not registered is null.
+    // else for art and sound a blank placeholder of the asked type (a blank object for a prefab asked for as a GameObject).
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -92,6 +92,15 @@ namespace UnityEngine
 
         static Object Placeholder(string p, Type type)
         {
+            // Missing art: a model or effect prefab is a blank object (see StubHost.Blanks).
+            if (type == typeof(GameObject))
+                return Cached(p + "|prefab", () =>
+                {
+                    GameObject go = Prefabs.NewAsset(p.Substring(p.LastIndexOf('/') + 1));
+                    Blanks.Mark(go);
+                    placeholders.Add(go);
+                    return go;
+                });
             if (type == typeof(Object) || type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || typeof(GameObject).IsAssignableFrom(type)
                 || typeof(Component).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(TextAsset)) return null;
             return Cached(p + "|" + type.FullName, () =>

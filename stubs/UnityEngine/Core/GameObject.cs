@@ -11,6 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool persistent;   // marked DontDestroyOnLoad
+        internal bool blank;        // laid out by the host where the real scene had objects it can't know (see StubHost.Blanks)
         internal bool asset;        // a prefab asset: outside the scene, gets no messages
         public string tag = "Untagged";
         public int layer;
@@ -47,6 +48,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+
             if (active == value || isDestroyed) return;
             active = value;
             Loop.Sync(this);
@@ -86,7 +88,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
-            return null;
+            return blank && Blanks.Supply != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Blanks.Supply(this, type) : null;
         }
         public Component GetComponent(string type)
         {

@@ -4,17 +4,18 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    // No Java runs here: calls do nothing and answer default(T).
+    // No Java runs here: calls do nothing and answer default(T); a Java object asked for is another such object.
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
+        public T Get<T>(string fieldName) { return Answer<T>(); }
         public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(); }
+        static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
         public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
     }

@@ -112,6 +112,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            while (gameObject.blank && index >= children.Count && index < 64) Blanks.NewBlank("Child " + children.Count, this);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
