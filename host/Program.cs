@@ -37,6 +37,7 @@ public static class Program
     // Starts the game as Unity does: scene 0, then frames until it waits for the player.
     public static void Start()
     {
+        Device.Platform = RuntimePlatform.Android;   // the phone that the game was built for
         Scenes.Names.Clear();
         Scenes.Names.AddRange(SceneBuilder.SceneNames);
         Scenes.Build = SceneBuilder.Build;

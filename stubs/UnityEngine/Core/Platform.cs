@@ -1,15 +1,24 @@
 // Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults), Social, Profiler, AOT.
 using System;
+using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    // No Java runs here: calls do nothing and answer default(T); a Java object asked for is another such object.
+    // No Java runs here: calls do nothing and answer default(T); a Java object asked for is another such object, and the
+    // game's native helper's question about the network is answered from the device's state.
     public class AndroidJavaObject : IDisposable
     {
+        static readonly Dictionary<string, Func<object>> DeviceState = new Dictionary<string, Func<object>>
+        {
+            ["isInternetOn"] = () => Application.internetReachability != NetworkReachability.NotReachable,
+        };
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            return DeviceState.TryGetValue(methodName, out Func<object> state) ? (T)state() : Answer<T>();
+        }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T Get<T>(string fieldName) { return Answer<T>(); }

@@ -1,0 +1,26 @@
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void FirstRunReachesTheMainScreenWithTheSavedProgress()
+    {
+        Assert.Contains("showing", Play.Start());
+        string shown = Play.Do(Play.FirstRun);
+        PlayerData data = ProgressManager.instance.data;
+        Assert.Contains("screen: MainScreen", shown);
+        Assert.Contains("MainScreen/playerName: " + GameManager.Packinstance.getPlayerNameForPrinting(), shown);
+        Assert.Contains("MainScreen/playerLevel: BEGINNER", shown);
+        Assert.Contains("MainScreen/playerCredits: " + data.playerCredits, shown);
+        Assert.Contains("MainScreen/playerCash: " + data.playerCash, shown);
+        Assert.Equal(1000, (int)data.playerCredits);
+    }
+
+    [Fact]
+    public void SettingsOpensOverTheMainScreen()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("popup: Settings", Play.Do("MainScreen.Settings"));
+        Assert.DoesNotContain("popup:", Play.Do("SettingsPopUp.CloseButton"));
+    }
+}
