@@ -136,8 +136,8 @@ public static class Program
             lines.Add("screen: " + (ScreenManager.ScreenName)screens.CurrentScreen);
         else
             foreach (Screens s in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Screens>()))
-                lines.Add("screen: " + s.GetType().Name + ", showing " + string.Join(", ",
-                    Enumerable.Range(0, s.transform.childCount).Select(s.transform.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name)));
+                lines.Add("screen: " + s.GetType().Name + ", showing " + string.Join(", ", s.GetType().GetFields()
+                    .Select(f => f.GetValue(s) as GameObject).Where(g => g != null && g.activeInHierarchy).Select(g => g.name)));
         PopupManager popups = GameManager.PopUpinstance;
         if (popups != null && popups && popups.PopupArray != null)
             foreach (Popup p in popups.PopupArray)
