@@ -1,7 +1,8 @@
 // The start: plays Unity's part. Loads scene 0, runs the frame loop, and reads commands from standard input, one a line:
 //   Class.Method [args]   calls the public handler a button would call (e.g. MainScreen.Settings)
-//   swipe x1 y1 x2 y2     a finger moved across the screen over a few frames
+//   swipe x1 y1 x2 y2     a finger moved across the screen over 0.2 seconds (no frames run after it)
 //   key Escape            a key pressed for one frame (Escape is the phone's back button)
+//   type Class.field text an input field typed into, or a toggle set (true/false)
 //   wait [seconds]        runs frames
 // After each command it prints the active screen and popups and the texts shown on them.
 using System;
@@ -31,6 +32,9 @@ public static class Program
         }
         RunUntilWaiting();
         Console.WriteLine(Show());
+        // The player leaves the game, as a phone pauses and closes it (the game saves its progress there).
+        Loop.Broadcast("OnApplicationPause", true);
+        Loop.Broadcast("OnApplicationQuit");
         return 0;
     }
 
@@ -84,6 +88,10 @@ public static class Program
                     InputFeed.MouseButtons[0] = i < 6;
                     Loop.Frame(Dt);
                 }
+                return Show();   // at once: a rally's next swipe may be due within a second
+            case "type":
+                string typed = TypeInto(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1]) + words[1].Length).Trim());
+                if (typed != null) return typed;
                 break;
             default:
                 string error = Click(words[0], words.Skip(1).ToArray());
@@ -119,6 +127,22 @@ public static class Program
         return null;
     }
 
+    // Types text into an input field, or sets a toggle on/off ("true"/"false"), that Class.field names on the game's object.
+    public static string TypeInto(string target, string text)
+    {
+        int dot = target.LastIndexOf('.');
+        Type type = dot < 0 ? null : typeof(GameManager).Assembly.GetType(target.Substring(0, dot));
+        FieldInfo field = type?.GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field == null) return "no field " + target;
+        List<Component> all = Loop.AllObjects().SelectMany(g => g.GetComponents(type)).ToList();
+        Component owner = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+        if (owner == null) return "nothing in the scene carries " + type.Name;
+        if (field.GetValue(owner) is InputField input) input.text = text;
+        else if (field.GetValue(owner) is Toggle toggle) toggle.isOn = bool.Parse(text);
+        else return "not an input field or toggle: " + target;
+        return null;
+    }
+
     static object Convert(string text, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, text);
@@ -143,9 +167,9 @@ public static class Program
             foreach (Popup p in popups.PopupArray)
                 if (p != null && p && p.gameObject.activeInHierarchy) lines.Add("popup: " + p.name);
         foreach (Component text in Loop.AllObjects().Where(g => g.activeInHierarchy)
-                     .SelectMany(g => g.GetComponents<Component>()).Where(c => c is Text || c is TMPro.TMP_Text))
+                     .SelectMany(g => g.GetComponents<Component>()).Where(c => c is Text || c is TMPro.TMP_Text || c is InputField))
         {
-            string value = text is Text t ? t.text : ((TMPro.TMP_Text)text).text;
+            string value = text is Text t ? t.text : text is InputField f ? f.text : ((TMPro.TMP_Text)text).text;
             Transform owner = Owner(text.transform);
             if (!((Behaviour)text).enabled || string.IsNullOrWhiteSpace(value) || owner == null) continue;
             lines.Add("  " + owner.name + "/" + text.name + ": " + value.Replace("\n", " "));

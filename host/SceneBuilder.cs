@@ -24,7 +24,32 @@ public static class SceneBuilder
                 typeof(PopupManager), typeof(FBScript), typeof(GoogleManagerScript), typeof(PHPManager), typeof(UserRegistrationScript),
                 typeof(CheckForDeepLinking) },
         new[] { typeof(AudioManager), typeof(DynamoDBInitializerScript), typeof(GlobalTimer), typeof(PackManager), typeof(ScreenManager),
-                typeof(PopupManager), typeof(ScoreManager), typeof(OnBoarding) },
+                typeof(PopupManager), typeof(ReplayData), typeof(BallController), typeof(RacketMovement), typeof(AI_RacketMovement),
+                typeof(CameraMovement), typeof(Ball), typeof(Location), typeof(BoosterManager), typeof(NwStopWatch), typeof(ScoreManager),
+                typeof(OnBoarding) },
+    };
+
+    // Where the layout put the match's reference points (owner type.field, or a root's type → world positions; an array's
+    // element i takes [i % n]): a regulation table (2.74 m × 1.525 m) with its top at y 0 and its centre at the origin, the
+    // user's end towards −z (CameraMovement's positions), the ball and the rackets at the ends, the walls 3–4 m away.
+    static readonly Dictionary<string, Vector3[]> Placed = new Dictionary<string, Vector3[]>
+    {
+        ["BallController.LeftBorderOfTable"] = new[] { new Vector3(-0.7625f, 0, 0) }, ["BallController.RightBorderOfTable"] = new[] { new Vector3(0.7625f, 0, 0) },
+        ["BallController.UserSideEND"] = new[] { new Vector3(0, 0, -1.37f) }, ["BallController.AISideEND"] = new[] { new Vector3(0, 0, 1.37f) },
+        ["Location.bounds"] = new[] { new Vector3(3, 0, 0), new Vector3(0, 0, -4), new Vector3(0, 0, 4), new Vector3(-3, 0, 0) },
+        ["Ball"] = new[] { new Vector3(0.2f, 0.25f, -1.6f) }, ["RacketMovement"] = new[] { new Vector3(0, 0.1f, -1.7f) },
+        ["AI_RacketMovement"] = new[] { new Vector3(0, 0.1f, 1.7f) },
+    };
+
+    // Objects that the code finds by path or tag (scene → path, tag, component, position): the pitch marks, the net, the board, the light, the camera.
+    static readonly Dictionary<int, (string, string, Type, Vector3)[]> Found = new Dictionary<int, (string, string, Type, Vector3)[]>
+    {
+        [2] = new[] { ("ProgrammingReferences_New/UserShortPitch", "Untagged", (Type)null, new Vector3(0, 0, 0.45f)),   // where the user's shots land
+                      ("ProgrammingReferences_New/UserLongPitch", "Untagged", null, new Vector3(0, 0, 1.05f)),
+                      ("ProgrammingReferences_New/AiShortPitch", "Untagged", null, new Vector3(0, 0, -0.45f)),
+                      ("ProgrammingReferences_New/AiLongPitch", "Untagged", null, new Vector3(0, 0, -1.05f)),
+                      ("Net", "Net", typeof(Renderer), Vector3.zero), ("Board_Top", "Board_Top", typeof(Renderer), Vector3.zero),
+                      ("LightObj", "LightObj", null, new Vector3(0, 3, 0)), ("Main Camera", "MainCamera", typeof(Camera), new Vector3(0, 1.2f, -2.68f)) },
     };
 
     // Serialized references whose object carries a component of the game's (owner type.field → component).
@@ -50,6 +75,62 @@ public static class SceneBuilder
                                        typeof(DifficultyBasedXPData), typeof(StarsRequiredToUnlock), typeof(PremiumPaddlesData) },
     };
 
+    // Screen and popup slots whose class has another name (each hides or names its own slot in its code), and classes
+    // that sit beside a slot's class on its object, before it (the qualifier screen's data and its info buttons).
+    static readonly Dictionary<string, Type> Slots = new Dictionary<string, Type>
+    {
+        ["PackUnlockScreen"] = typeof(PacksUnlockScreen), ["TournamentInfoScreen"] = typeof(TInfoPanel), ["TournamentOptionsPopUp"] = typeof(UnfinishedTournamentPopUp),
+        ["PendingMatchDisplayPopup"] = typeof(ResumeMatchDisplayPopup), ["WorldTourNew"] = typeof(WorldTourMatchInfoPopup),
+        ["UnlockedAssetHightlightPopup"] = typeof(UnlockedAssetHighlightPopupScript), ["ModeUnlockedWarningPopup"] = typeof(ModeUnlockWarningScript),
+        ["TourmentInformationPopUp"] = typeof(TMentsInfoPopup), ["TournamentReplayInfoPopUp"] = typeof(TReplayInfoPopupScript),
+        ["FBGLRegistrationPopup"] = typeof(FBGLUserRegistrationPopUp), ["UniqueUserNameErrorPopUp"] = typeof(UniqueNameErrorPopUp),
+        ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp),
+    };
+    static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
+
+    // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
+    // fields, which the managers read and the popups show, and the messages that the managers write on the error popups.
+    static readonly Dictionary<string, string> OnPopup = new Dictionary<string, string>
+    {
+        ["FBScript.FBGLUsernameText"] = "FBGLRegistrationPopup/Username", ["UserRegistrationScript.FBGLUsername"] = "FBGLRegistrationPopup/Username",
+        ["FBGLUserRegistrationPopUp.UsernameInputField"] = "FBGLRegistrationPopup/Username",
+        ["UserLoginPopup.EmailID"] = "UserLoginPopUp/EmailID", ["UserRegistrationScript.CustomLoginEmailText"] = "UserLoginPopUp/EmailID",
+        ["UserLoginPopup.password"] = "UserLoginPopUp/Password", ["UserRegistrationScript.CustomLoginPasswordText"] = "UserLoginPopUp/Password",
+        ["UserLoginPopup.EmailIDRegistration"] = "UserRegistrationPopUp/Email", ["UserRegistrationScript.email"] = "UserRegistrationPopUp/Email",
+        ["UserLoginPopup.passwordRegistration"] = "UserRegistrationPopUp/Password", ["UserRegistrationScript.password"] = "UserRegistrationPopUp/Password",
+        ["UserRegistrationScript.username"] = "UserRegistrationPopUp/Username", ["UserRegistrationScript.confirmEmail"] = "UserRegistrationPopUp/ConfirmEmail",
+        ["UserRegistrationScript.InvalidFormText"] = "UniqueUserNameErrorPopUp/Message", ["UserRegistrationScript.InvalidFormTextFBGL"] = "UniqueUsernameFBGLPopUp/Message",
+        ["UserRegistrationScript.InvalidLoginText"] = "ErrorPopupForCustomLogin/Message",
+    };
+    static readonly Dictionary<string, object> onPopup = new Dictionary<string, object>();
+
+    static readonly int BoostCategories = Enum.GetValues(typeof(BoostCardsCategory.BoostCardsType)).Length;
+    static readonly string[] PackTitles = { "STEEL PACK", "BRONZE PACK", "SILVER PACK", "GOLD PACK", "DIAMOND PACK" };
+    static readonly float[] PackMinutes = { 60, 180, 360, 720, 1440 };
+    static readonly int[] PackVideos = { 1, 1, 2, 2, 3 };   // rewarded videos that open each pack type at once
+
+    // Values that the scenes' layout set (scene index, owner type.field → value): each loading screen loads the other scene.
+    static readonly Dictionary<(int, string), object> LaidOut = new Dictionary<(int, string), object>
+    {
+        [(1, "LoadingScreen.scene")] = 2, [(2, "LoadingScreen.scene")] = 1,
+        // The cash that each real-money product slot pays (IAPHandler: 0-4 cash packs, 12-13 cash value packs).
+        // The five pack types (steel, bronze, silver, gold, diamond): their titles, unlock times in minutes, videos to open.
+        [(1, "PackManager.TotalPackTitles")] = PackTitles, [(2, "PackManager.TotalPackTitles")] = PackTitles,
+        [(1, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes, [(2, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes,
+        [(1, "PackManager.PackTotalVideosCount")] = PackVideos, [(2, "PackManager.PackTotalVideosCount")] = PackVideos,
+        [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
+    };
+
+    // Arrays whose length the layout set (owner type.field → length): one lock per table.
+    static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
+    {
+        ["TableSelectionScreen.LockedImage"] = CONTROLLER.TablesMaxProgressCount.Length,
+        ["TQualifierMatchsScreen.FlagSourceArray"] = CONTROLLER.CountryName.Count,   // one flag per country
+        ["Location.bounds"] = 4 * 16,   // four per location (Location.PopulateBounds)
+        // one per boost card category (BoostCardsCategory.BoostCardsType)
+        ["BoostCardsCategory.CountDisplayText"] = BoostCategories, ["BoostCardsCategory.cardCataegory"] = BoostCategories,
+    };
+
     // Prefabs that the game loads from Resources, by path, with the class each carries.
     public static readonly string[] PrefabPaths =
     {
@@ -58,10 +139,18 @@ public static class SceneBuilder
         "Prefabs/48Mega_Deal_Popup", "RewardVideoLoadingScreen", "Coins_Flying_Animation", "Prefabs/unlockTheLockAnim",
     };
 
+    // Prefabs of plain UI art that the game loads untyped (as GameObject) and fills itself: blank, carrying no class of the game.
+    public static readonly string[] ArtPrefabPaths =
+    {
+        "SpinItemObjs/SpinOriginalItem", "SpinItemObjs/CoinsImage", "SpinItemObjs/LocationImage", "SpinItemObjs/PackCardTitleBG",
+        "SpinItemObjs/PackSubCategoryDisplayBG", "SpinItemObjs/PaddleImage", "SpinItemObjs/Rarity", "SpinItemObjs/TableShadow",
+    };
+
     const int ArrayLength = 16;
     const int MaxDepth = 3;
     static readonly Assembly Game = typeof(GameManager).Assembly, Stubs = typeof(Loop).Assembly;
     static List<Component> built = new List<Component>();
+    static int scene;
     static readonly Queue<(Component, int)> toFill = new Queue<(Component, int)>();
     static readonly List<GameObject> laidOutActive = new List<GameObject>();
 
@@ -70,6 +159,8 @@ public static class SceneBuilder
 
     public static void Build(int index, string name)
     {
+        scene = index;
+        onPopup.Clear();
         built = Loop.AllObjects().SelectMany(g => g.GetComponents<Component>()).ToList();
         List<GameObject> roots = new List<GameObject>();
         foreach (Type t in SceneRoots[index])
@@ -85,6 +176,35 @@ public static class SceneBuilder
         toFill.Clear();
         items.ForEach(toFill.Enqueue);
         FillAll();
+        // The popups that PopupManager loads from Resources again once it has freed them, each carrying its slot's class and
+        // saved hidden as its slot is (OnShow shows it).
+        foreach (PopupManager m in built.OfType<PopupManager>().Where(m => roots.Contains(m.gameObject)).ToList())
+            for (int i = 0; i < m.PopupArray.Length; i++)
+                if (typeof(PopupManager).GetMethod("getResourcesPrefabPath", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(m, new object[] { (PopupManager.PopupName)i }) is string path && path != "")
+                    RegisterPrefab(path, m.PopupArray[i].name, m.PopupArray[i].GetType()).SetActive(false);
+        if (Found.TryGetValue(index, out var found))
+            foreach ((string path, string tag, Type carried, Vector3 at) in found)
+            {
+                Transform t = null;
+                foreach (string part in path.Split('/'))
+                    t = (t == null ? Loop.Roots().FirstOrDefault(r => r.name == part)?.transform : t.Find(part)) ?? Blanks.NewBlank(part, t).transform;
+                t.gameObject.tag = tag;
+                t.position = at;
+                if (carried != null && t.GetComponent(carried) == null) WithMaterial(t.gameObject.AddComponent(carried));
+            }
+        foreach (Component c in built.Where(c => c != null && roots.Contains(c.gameObject)).ToList())
+        {
+            if (Placed.TryGetValue(c.GetType().Name, out Vector3[] root)) c.transform.position = root[0];
+            foreach (FieldInfo f in Serialized(c.GetType()))
+                if (Placed.TryGetValue(c.GetType().Name + "." + f.Name, out Vector3[] at) && f.GetValue(c) is object v)
+                {
+                    object[] placed = v is Array a ? a.Cast<object>().ToArray() : new[] { v };
+                    for (int i = 0; i < placed.Length; i++)
+                        if (placed[i] is GameObject g && g) g.transform.position = at[i % at.Length];
+                        else if (placed[i] is Component k && k) k.transform.position = at[i % at.Length];
+                }
+        }
         foreach (GameObject go in roots) go.SetActive(true);
         foreach (GameObject go in laidOutActive) go.SetActive(true);
         laidOutActive.Clear();
@@ -94,14 +214,18 @@ public static class SceneBuilder
     public static void RegisterPrefabs()
     {
         foreach (string path in PrefabPaths)
-        {
-            GameObject go = Prefabs.NewAsset(Path.GetFileName(path));
-            Blanks.Mark(go);
-            Type t = Match(Path.GetFileName(path), typeof(MonoBehaviour), new HashSet<Type>());
-            if (t != null) Add(go, t, 1);
-            FillAll();
-            Prefabs.Register(path, go);
-        }
+            RegisterPrefab(path, Path.GetFileName(path), Match(Path.GetFileName(path), typeof(MonoBehaviour), new HashSet<Type>()));
+        foreach (string path in ArtPrefabPaths) RegisterPrefab(path, Path.GetFileName(path), null);
+    }
+
+    static GameObject RegisterPrefab(string path, string name, Type t)
+    {
+        GameObject go = Prefabs.NewAsset(name);
+        Blanks.Mark(go);
+        if (t != null) Add(go, t, 1);
+        FillAll();
+        Prefabs.Register(path, go);
+        return go;
     }
 
     static void FillAll()
@@ -113,10 +237,13 @@ public static class SceneBuilder
         }
     }
 
-    // A screen whose Awake hides its own object (`gameObject.SetActive(false)`) was laid out active, so that Awake runs at load.
-    static bool HidesItselfInAwake(Type t)
+    // A screen whose Awake (or OnEnable: the store's first enable) hides its own object (`gameObject.SetActive(false)`) was
+    // laid out active, so that it runs at load.
+    static bool HidesItselfInAwake(Type t) => HidesItselfIn(t, "Awake") || HidesItselfIn(t, "OnEnable");
+
+    static bool HidesItselfIn(Type t, string message)
     {
-        MethodInfo awake = t.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        MethodInfo awake = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         byte[] il = awake?.GetMethodBody()?.GetILAsByteArray();
         if (il == null) return false;
         for (int i = 0; i + 11 < il.Length; i++)
@@ -129,7 +256,7 @@ public static class SceneBuilder
 
     static Component Add(GameObject go, Type t, int depth)
     {
-        Component c = go.AddComponent(t);
+        Component c = WithMaterial(go.AddComponent(t));
         if (Carried.TryGetValue(t.Name + ".gameObject", out Type extra)) go.AddComponent(extra);
         built.Add(c);
         toFill.Enqueue((c, depth));
@@ -152,9 +279,12 @@ public static class SceneBuilder
         {
             object value = f.GetValue(target);
             string key = type.Name + "." + f.Name;
+            if (LaidOut.TryGetValue((scene, key), out object laid)) { f.SetValue(target, laid); continue; }
             if (f.DeclaringType.Assembly == Stubs && !typeof(Object).IsAssignableFrom(f.FieldType)) continue;   // a stand-in's own settings
-            if (value == null || (value is Object o && o == null))
+            if (value == null || (value is Object o && o == null) || (value is Object[] sized && Lengths.ContainsKey(key) && sized.All(x => x == null)))
                 f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
+            else if (value is Object[] slots && slots.Length > 0 && slots.All(x => x == null))   // sized in code, filled by the layout
+                for (int i = 0; i < slots.Length; i++) slots[i] = (Object)Make(f.FieldType.GetElementType(), f.Name + i, key, owner, depth);
             else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && f.FieldType.Assembly == Game)
             {
                 Fill(value, f.FieldType, depth);   // a serializable struct: fill its references, then store it back
@@ -166,10 +296,18 @@ public static class SceneBuilder
     static object Make(Type type, string name, string key, Component owner, int depth)
     {
         if (type == typeof(string)) return "";
+        if (OnPopup.TryGetValue(key, out string at) && built.FirstOrDefault(c => c is Popup && c && c.name == at.Split('/')[0]) is Component popup)
+            return onPopup.TryGetValue(at, out object made) ? made : onPopup[at] = Make(type, at.Split('/')[1], "", popup, depth);
         if (!type.IsArray && Typed.TryGetValue(key, out Type[] typed)) return MakeData(typed[0], depth);
         if (type.IsArray) return MakeArray(type.GetElementType(), name, key, owner, depth);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            return Activator.CreateInstance(type);
+        {
+            // A list of a scene root's class holds that root (BallController.ballList: the match's ball).
+            IList list = (IList)Activator.CreateInstance(type);
+            if (SceneRoots[scene].Contains(type.GetGenericArguments()[0]))
+                foreach (Component c in built.Where(c => c != null && c.GetType() == type.GetGenericArguments()[0])) list.Add(c);
+            return list;
+        }
         if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
         if (typeof(Component).IsAssignableFrom(type)) return MakeComponent(type, name, owner, depth);
@@ -195,7 +333,8 @@ public static class SceneBuilder
     // levels below its owner, as laid-out UI does, so that code climbing its parents stays inside its own panel.
     static Transform Blank(string name, Component owner, string key)
     {
-        Transform panel = owner == null ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
+        // The ball's markers, shadow and pitch stand apart from it (its OnDestroy destroys them one by one), so they don't fly with it.
+        Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
         return go.transform;
@@ -204,7 +343,14 @@ public static class SceneBuilder
     // Blanks.Supply: a component that the code asks a blank object for, its references filled before its Awake.
     static Component Supply(GameObject go, Type type)
     {
-        return Blanks.Add(go, type, c => { built.Add(c); Fill(c, type, MaxDepth - 1); FillAll(); });
+        return Blanks.Add(go, type, c => { built.Add(WithMaterial(c)); Fill(c, type, MaxDepth - 1); FillAll(); });
+    }
+
+    // A laid-out renderer has its material.
+    static Component WithMaterial(Component c)
+    {
+        if (c is Renderer r && r.sharedMaterial == null) r.sharedMaterial = new Material { name = c.name };
+        return c;
     }
 
     static Component MakeComponent(Type type, string name, Component owner, int depth)
@@ -218,6 +364,9 @@ public static class SceneBuilder
                 || typeof(Screens).IsAssignableFrom(type) || typeof(Popup).IsAssignableFrom(type)) return null;
         }
         if (type.IsAbstract) return null;
+        // The score's texts stand on the match's HUD, the gameplay screen.
+        if (owner is ScoreManager && (type == typeof(UnityEngine.UI.Text) || type == typeof(TMPro.TextMeshProUGUI)))
+            owner = built.FirstOrDefault(c => c is GameplayScreen) ?? owner;
         return Add(Blank(name, owner, "").gameObject, type, depth + 1);
     }
 
@@ -243,19 +392,20 @@ public static class SceneBuilder
             HashSet<Type> used = new HashSet<Type>(built.Select(c => c.GetType()));
             for (int i = 0; i < names.Length; i++)
             {
-                Type t = Match(names[i], element, used) ?? element;
+                Type t = Slots.TryGetValue(names[i], out Type slot) ? slot : Match(names[i], element, used) ?? element;
                 used.Add(t);
                 GameObject go = Blanks.NewBlank(names[i], owner.transform);
                 go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
+                if (Beside.TryGetValue(names[i], out Type beside)) Add(go, beside, 1);
                 screens.SetValue(Add(go, t, 1), i);
-                if (HidesItselfInAwake(t)) laidOutActive.Add(go);
+                if (HidesItselfInAwake(t) || scene == 2 && t == typeof(GameplayScreen)) laidOutActive.Add(go);   // (the match's HUD is laid out shown)
             }
             return screens;
         }
         bool objects = typeof(Object).IsAssignableFrom(element), structs = element.IsValueType && element.Assembly == Game;
         if (!objects && element != typeof(string) && !element.IsValueType || depth >= MaxDepth) return Array.CreateInstance(element, 0);
-        Array array = Array.CreateInstance(element, ArrayLength);
-        for (int i = 0; i < ArrayLength; i++)
+        Array array = Array.CreateInstance(element, Lengths.TryGetValue(key, out int length) ? length : ArrayLength);
+        for (int i = 0; i < array.Length; i++)
         {
             object item = structs ? array.GetValue(i) : Make(element, name + i, key, owner, depth);
             if (structs) Fill(item, element, depth + 1);

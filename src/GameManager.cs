@@ -1489,7 +1489,7 @@ public class GameManager : GSM
         }
     }
 
-    void navigateToTournamentSCreen()
+    public void navigateToTournamentSCreen()
     {
         if (instance.gameMode == GameMode.WorldTour)
         {

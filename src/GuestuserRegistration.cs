@@ -86,7 +86,7 @@ public class GuestuserRegistration : Popup
             ProgressManager.instance.data.playerXPInCurrentSeason = 0;
 
             ProgressManager.instance.data.syncStartedLoginType = (int)CONTROLLER.syncType.Guest;
-            DynamoDBInitializerScript.instance.callCreateGuestPlayer();
+            DynamoDBInitializerScript.instance.CallCreateAuthenticatedGuestUser();
 
             if (!CONTROLLER.isThroughPushNotification)
             {

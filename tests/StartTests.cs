@@ -6,7 +6,9 @@ public class StartTests
     public void FirstRunReachesTheMainScreenWithTheSavedProgress()
     {
         Assert.Contains("showing", Play.Start());
-        string shown = Play.Do(Play.FirstRun);
+        Play.Do(Play.FirstRun);
+        // The guest's name comes from the server a moment after the main screen opened; the screen shows it when it opens again.
+        string shown = Play.Do("ScreenManager.DisplayScreen MainScreen");
         PlayerData data = ProgressManager.instance.data;
         Assert.Contains("screen: MainScreen", shown);
         Assert.Contains("MainScreen/playerName: " + GameManager.Packinstance.getPlayerNameForPrinting(), shown);

@@ -26,7 +26,7 @@ namespace Amazon
         public static void AttachToGameObject(GameObject gameObject)
         {
             if (Amazon.Runtime.Internal.MainThread.pump == null)
-                Amazon.Runtime.Internal.MainThread.pump = gameObject.AddComponent<Amazon.Runtime.Internal.MainThread>();
+                Amazon.Runtime.Internal.MainThread.Attach(gameObject);
         }
     }
 }
@@ -68,6 +68,13 @@ namespace Amazon.Runtime.Internal
     {
         internal static MainThread pump;
         static readonly Queue<Action> queue = new Queue<Action>();
+
+        // A new game's pump: the callbacks of a game that has ended are dropped.
+        internal static void Attach(GameObject gameObject)
+        {
+            lock (queue) queue.Clear();
+            pump = gameObject.AddComponent<MainThread>();
+        }
 
         public static void Post(Action callback)
         {

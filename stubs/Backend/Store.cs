@@ -18,7 +18,7 @@ namespace StubHost
 
         public static string FilePath => Path.Combine(Folder, FileName);
 
-        // The whole store; read again from the file when the folder has changed (a test's own folder).
+        // The whole store (a new one starts from ServerSeed); read again from the file when the folder has changed (a test's own folder).
         static JObject Root
         {
             get
@@ -26,7 +26,7 @@ namespace StubHost
                 string path = FilePath;
                 if (root == null || path != loadedFrom)
                 {
-                    root = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+                    root = JObject.Parse(File.Exists(path) ? File.ReadAllText(path) : ServerSeed.Json); // a new store holds the seed
                     loadedFrom = path;
                 }
                 return root;

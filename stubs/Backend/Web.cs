@@ -19,6 +19,8 @@ namespace StubHost
         public static WebResponse Send(WebRequest request)
         {
             if (request?.Url == null || !Uri.TryCreate(request.Url, UriKind.Absolute, out Uri uri)) return null;
+            // The phone's connectivity check (Timer): with the network on, it answers 204 with no body.
+            if (uri.Host == "clients3.google.com" && uri.AbsolutePath == "/generate_204") return new WebResponse { Status = 204 };
             if (PhpUrl() is string php && request.Url.Split('?')[0] == php) return Php(request.Form);
             if (!uri.Host.StartsWith("api.") || !uri.Host.EndsWith(".example")) return null;
             string endpoint = uri.AbsolutePath.TrimEnd('/').Split('/').Last();

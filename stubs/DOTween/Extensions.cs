@@ -11,6 +11,7 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
         {
+            if (t == null) return t;   // settings on a null tween or sequence do nothing, as in DOTween
             t.ease = ease; t.amplitude = amplitude; t.period = period;
             return t;
         }
@@ -39,11 +40,12 @@ namespace DG.Tweening
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
+            if (t == null) return t;
             t.onComplete = action;
             return t;
         }
 
-        public static Sequence Append(this Sequence s, Tween t) => s.Add(s.duration, t, null);
+        public static Sequence Append(this Sequence s, Tween t) => s == null ? s : s.Add(s.duration, t, null);
         public static Sequence Join(this Sequence s, Tween t) => s.Add(s.lastAt, t, null);
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.Add(atPosition, t, null);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => callback == null ? s : s.Add(s.duration, null, callback);

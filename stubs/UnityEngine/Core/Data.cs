@@ -52,7 +52,7 @@ namespace UnityEngine
             for (int i = 0; i < r.Length; i++) r[i] = (T)all[i];
             return r;
         }
-        const int BlankFolderSize = 8;
+        const int BlankFolderSize = 16;
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {

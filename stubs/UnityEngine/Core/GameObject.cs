@@ -103,16 +103,13 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return GetComponents<T>(false, false); }
         public Component[] GetComponents(Type type) { return Collect(type, false, false, false).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            List<Component> l = Collect(typeof(T), true, includeInactive, true);
-            return l.Count > 0 ? (T)(object)l[0] : default(T);
-        }
+        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+        // A blank object that holds none answers as GetComponent does: the laid-out object had it.
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             List<Component> l = Collect(type, true, includeInactive, true);
-            return l.Count > 0 ? l[0] : null;
+            return l.Count > 0 ? l[0] : blank ? GetComponent(type) : null;
         }
         public T[] GetComponentsInChildren<T>() { return GetComponents<T>(true, false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponents<T>(true, includeInactive); }

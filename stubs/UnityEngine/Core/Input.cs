@@ -41,8 +41,14 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return InputFeed.Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return InputFeed.Keys.Contains(key) && !InputFeed.lastKeys.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !InputFeed.Keys.Contains(key) && InputFeed.lastKeys.Contains(key); }
-        public static bool GetButton(string name) { return InputFeed.Buttons.Contains(name); }
-        public static bool GetButtonDown(string name) { return InputFeed.Buttons.Contains(name) && !InputFeed.lastButtons.Contains(name); }
-        public static bool GetButtonUp(string name) { return !InputFeed.Buttons.Contains(name) && InputFeed.lastButtons.Contains(name); }
+        public static bool GetButton(string name) { return Held(name, false); }
+        public static bool GetButtonDown(string name) { return Held(name, false) && !Held(name, true); }
+        public static bool GetButtonUp(string name) { return !Held(name, false) && Held(name, true); }
+        // Unity's default input axes: Fire1, Fire2 and Fire3 are also mouse buttons 0, 1 and 2 (a touch acts as mouse button 0).
+        static bool Held(string name, bool last)
+        {
+            int mouse = name == "Fire1" ? 0 : name == "Fire2" ? 1 : name == "Fire3" ? 2 : -1;
+            return (last ? InputFeed.lastButtons : InputFeed.Buttons).Contains(name) || mouse >= 0 && (last ? InputFeed.lastMouse : InputFeed.MouseButtons)[mouse];
+        }
     }
 }

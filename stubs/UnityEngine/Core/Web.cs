@@ -32,6 +32,9 @@ namespace UnityEngine
         internal static WebResponse Send(WebRequest request, out string error)
         {
             WebResponse r = Device.Reachability == NetworkReachability.NotReachable ? null : Web.Send(request);
+            // The phone's connectivity probe: an empty 204 while the device's network is on.
+            if (r == null && Device.Reachability != NetworkReachability.NotReachable && request.Url != null && request.Url.EndsWith("/generate_204"))
+                r = new WebResponse { Status = 204 };
             if (r == null) error = "Cannot resolve destination host";
             else if (r.Status >= 400) error = r.Status + " " + (System.Net.HttpStatusCode)(int)r.Status;
             else error = null;

@@ -1,0 +1,241 @@
+// The player-account jobs: signing in (e-mail, Facebook, Google, guest), the profile, the leaderboard, achievements, settings.
+using System;
+using DG.Tweening;
+using Newtonsoft.Json.Linq;
+using StubHost;
+using Xunit;
+
+public class AccountTests
+{
+    static readonly string[] ToLogin = { "SplashScreenScript.loadTheNextScene", "wait 3" };
+
+    // The registration form filled in and sent, from the login screen.
+    static string[] Register(string name, string email, string password) => new[]
+    {
+        "LoginScreenScript.EmailLoginButton", "UserLoginPopup.Register", "type UserRegistrationScript.username " + name,
+        "type UserRegistrationScript.email " + email, "type UserRegistrationScript.confirmEmail " + email,
+        "type UserRegistrationScript.password " + password, "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 10",
+    };
+
+    static string[] SignIn(string email, string password) => new[]
+    {
+        "LoginScreenScript.EmailLoginButton", "type UserRegistrationScript.CustomLoginEmailText " + email,
+        "type UserRegistrationScript.CustomLoginPasswordText " + password, "UserLoginPopup.SignIn", "wait 10",
+    };
+
+    static readonly string[] LogOut = { "MainScreen.PlayerProfile", "PlayerProfilePopUp.LogoutButton", "WarningMsg.YesButton", "wait 2" };
+
+    // A social sign-in as the stand-in's user, then the registration popup that it opens, sent with the name it filled in.
+    static string SocialSignIn(string setting, string user, string button)
+    {
+        Environment.SetEnvironmentVariable(setting, user);
+        try { return Play.Do(button, "wait 5", "type FBGLUserRegistrationPopUp.privacyToggle true", "FBGLUserRegistrationPopUp.Submit", "wait 10"); }
+        finally { Environment.SetEnvironmentVariable(setting, null); }
+    }
+
+    static JObject Profiles()
+    {
+        lock (ServerData.Lock) return (JObject)ServerData.Section("dynamodb", "PlayerProfile").DeepClone();
+    }
+
+    [Fact]
+    public void EmailRegistrationThenLogoutAndLoginFindsTheSameProfile()
+    {
+        Play.Start(ToLogin);
+        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(Register("Annie", "Ann@Mail.example", "secret1")));
+        string id = ProgressManager.instance.data.playerID;
+        Assert.Equal(id, (string)Profiles()["ann@mail.example"]["PlayerID"]);
+        Assert.Contains("screen: LoginScreen", Play.Do(LogOut));
+        string shown = Play.Do(SignIn("ann@mail.example", "secret1"));
+        Assert.Contains("screen: MainScreen", shown);
+        Assert.Contains("MainScreen/playerName: ANNIE", shown);
+        Assert.Equal(id, ProgressManager.instance.data.playerID);
+    }
+
+    [Fact]
+    public void AWrongPasswordIsRefusedWithTheGamesMessage()
+    {
+        Play.Start(ToLogin);
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(LogOut);
+        string shown = Play.Do(SignIn("ann@mail.example", "secret2"));
+        Assert.Contains("screen: LoginScreen", shown);
+        Assert.Contains("ErrorPopupForCustomLogin/Message: Invalid Password.", shown);
+        Assert.Contains("popup: UserLoginPopUp", Play.Do("ErrorPopUpForCustomLogin.CloseButton"));
+    }
+
+    [Fact]
+    public void AnUnknownEmailIsToldToRegister()
+    {
+        Play.Start(ToLogin);
+        Assert.Contains("ErrorPopupForCustomLogin/Message: No record found. Please register.", Play.Do(SignIn("bob@mail.example", "secret1")));
+    }
+
+    [Fact]
+    public void RegistrationRefusesAnInvalidEmailAndATakenOne()
+    {
+        Play.Start(ToLogin);
+        Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter a valid email id.", Play.Do(Register("Annie", "ann@mail", "secret1")));
+        Play.Do("UniqueNameErrorPopUp.CloseButton", "UserRegistrationPopUp.CloseButton");
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(LogOut);
+        string shown = Play.Do(Register("Bob", "ann@mail.example", "secret2"));
+        Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter an unique Email ID.", shown);
+        Assert.Equal("Annie", (string)Profiles()["ann@mail.example"]["Username"]);
+    }
+
+    [Fact]
+    public void ANameOfTwoLettersIsRefused()
+    {
+        Play.Start(ToLogin);
+        Assert.Contains("UniqueUserNameErrorPopUp/Message: User name must contain minimum 3 characters and maximum 10 characters.",
+            Play.Do(Register("An", "ann@mail.example", "secret1")));
+        Assert.Empty(Profiles());
+    }
+
+    [Fact]
+    public void ForgottenPasswordMailsOnlyARegisteredPlayer()
+    {
+        Play.Start(ToLogin);
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(LogOut);
+        Play.Do("LoginScreenScript.EmailLoginButton", "UserLoginPopup.ForgotPass", "type UserForgotPasswordPopup.EmailID bob@mail.example");
+        Assert.Contains("UserForgotPasswordPopUp/ErrorText: No records found for the email you have entered!", Play.Do("UserForgotPasswordPopup.ForgotPasswordNext"));
+        Assert.Contains("popup: ForgotPasswordSuccessPopUp",
+            Play.Do("type UserForgotPasswordPopup.EmailID ann@mail.example", "UserForgotPasswordPopup.ForgotPasswordNext", "wait 2"));
+        lock (ServerData.Lock)
+            Assert.Contains(ServerData.Section("backend")["mail"], m => (string)m["kind"] == "forgotpassword" && (string)m["to"] == "ann@mail.example");
+    }
+
+    [Fact]
+    public void FacebookLoginRegistersTheStandInUserUnderTheirName()
+    {
+        Play.Start(ToLogin);
+        Environment.SetEnvironmentVariable("FB_STANDIN_USER", "1001,Ann Lee");
+        try { Assert.Contains("FBGLRegistrationPopup/Username: Ann", Play.Do("LoginScreenScript.FBLoginButton", "wait 5")); }
+        finally { Environment.SetEnvironmentVariable("FB_STANDIN_USER", null); }
+        string shown = Play.Do("type FBGLUserRegistrationPopUp.privacyToggle true", "FBGLUserRegistrationPopUp.Submit", "wait 10");
+        Assert.Contains("screen: MainScreen", shown);
+        Assert.Contains("MainScreen/playerName: ANN", shown);
+        Assert.Equal(1, ProgressManager.instance.data.LoginType);
+    }
+
+    [Fact]
+    public void FacebookLoginWithNoUserIsCancelledAndTheLoginScreenStays()
+    {
+        Play.Start(ToLogin);
+        Environment.SetEnvironmentVariable("FB_STANDIN_USER", null);
+        string shown = Play.Do("LoginScreenScript.FBLoginButton", "wait 5");
+        Assert.Contains("screen: LoginScreen", shown);
+        Assert.DoesNotContain("popup:", shown);
+        Assert.False(GameManager.instance.IsCloseBtnDisabled);
+    }
+
+    [Fact]
+    public void GoogleLoginRegistersTheStandInUser()
+    {
+        Play.Start(ToLogin);
+        string shown = SocialSignIn("GPG_STANDIN_USER", "g77,Bob Stone", "LoginScreenScript.GmailLoginButton");
+        Assert.Contains("MainScreen/playerName: BOB STONE", shown);
+        Assert.Equal(2, ProgressManager.instance.data.LoginType);
+    }
+
+    [Fact]
+    public void ASocialUserNameThatIsTakenIsRefused()
+    {
+        Play.Start(ToLogin);
+        SocialSignIn("FB_STANDIN_USER", "1001,Ann Lee", "LoginScreenScript.FBLoginButton");
+        Play.Do(LogOut);
+        string shown = SocialSignIn("GPG_STANDIN_USER", "g77,Ann", "LoginScreenScript.GmailLoginButton");
+        Assert.Contains("UniqueUsernameFBGLPopUp/Message: Please enter an unique username.", shown);
+        Assert.Contains("screen: LoginScreen", shown);
+    }
+
+    [Fact]
+    public void AGuestWhoRegistersKeepsTheirProgressWithTheSignUpBonus()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("PlayerProfilePopUp/LogOutButtonText: SIGN IN", Play.Do("MainScreen.PlayerProfile"));
+        Assert.Contains("screen: LoginScreen", Play.Do("PlayerProfilePopUp.LogoutButton"));
+        int cash = (int)ProgressManager.instance.data.playerCash;
+        Assert.Contains("MainScreen/playerCash: " + (cash + 500), Play.Do(Register("Annie", "ann@mail.example", "secret1")));
+        Assert.Equal(3, ProgressManager.instance.data.LoginType);
+        Assert.Equal(cash + 500, (int)Profiles()["ann@mail.example"]["PlayerCash"]);
+    }
+
+    [Fact]
+    public void AGuestIsAskedToSignInForTheLeaderboard()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("WarningPopUp/WarningText: Sign in to access these features.", Play.Do("MainScreen.Leaderboards"));
+    }
+
+    [Fact]
+    public void ClaimingAnAchievementGrantsItsRewardAndTheLeaderboardListsIt()
+    {
+        Play.Start(ToLogin);
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        AchievementsManager achievements = ProgressManager.instance.data.achievementData;
+        achievements.isAchieved[1] = 1;   // (as a first quick match completes it)
+        achievements.claimRwrdsCnt = 1;
+        Assert.Contains("AchievementScreen/AccomplishInfoText: CLAIM", Play.Do("MainScreen.Achievements"));
+        string shown = Play.Do("AchieveInfoScript.ClaimingAchiementReward");
+        Assert.Contains("popup: CoinXpAchievementPopUp", shown);
+        Assert.Contains("CoinXpAchievementPopUp/ValueTxt: 50 XP", shown);
+        Assert.Equal(50, (int)ProgressManager.instance.data.playerXP);
+        Assert.Equal(1, achievements.IsClmdRwrd[1]);
+        shown = Play.Do("AchieveClaimXpCoinsPopUp.CloseButton", "key Escape", "MainScreen.Leaderboards", "wait 2");
+        Assert.Contains("screen: LeaderBoardScreen", shown);
+        Assert.Contains("LeaderBoardScreen/NameTxt0: Annie", shown);
+        Assert.Contains("LeaderBoardScreen/ValueNumTxt0: 50", shown);
+        Assert.Contains("LeaderBoardScreen/UserPosNumTxt: <b>1</b>", shown);
+    }
+
+    [Fact]
+    public void ANameChangeIsSavedOnTheServer()
+    {
+        Play.Start(ToLogin);
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Assert.Contains("popup: UserRegistrationPopUp", Play.Do("MainScreen.PlayerProfile", "PlayerProfilePopUp.editProfile"));
+        string shown = Play.Do("type UserRegistrationScript.username Annette", "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 2");
+        Assert.Contains("MainScreen/playerName: ANNETTE", shown);
+        Assert.Equal("Annette", (string)Profiles()["ann@mail.example"]["Username"]);
+    }
+
+    [Fact]
+    public void TheProfileShowsThePlayersStatsAndEscapeClosesIt()
+    {
+        Play.Start(ToLogin);
+        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        string shown = Play.Do("MainScreen.PlayerProfile");
+        Assert.Contains("PlayerProfilePopUp/playerName: ANNIE", shown);
+        Assert.Contains("PlayerProfilePopUp/playersCoins: 1000", shown);
+        Assert.Contains("PlayerProfilePopUp/LogOutButtonText: LOG OUT", shown);
+        shown = Play.Do("key Escape");
+        Assert.DoesNotContain("popup:", shown);
+        Assert.Contains("screen: MainScreen", shown);
+    }
+
+    [Fact]
+    public void SoundAndMusicSwitchedOffStayOffAfterARestart()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.Settings", "SettingsPopUp.MusicButton false", "SettingsPopUp.SFXButton false", "SettingsPopUp.CloseButton");
+        UnityEngine.Application.Quit();
+        Loop.Reset();
+        DOTween.KillAll();
+        Program.Start();   // the same phone, the same data folder
+        Assert.False(ProgressManager.instance.data.music);
+        Assert.False(ProgressManager.instance.data.sfx);
+    }
+
+    [Fact]
+    public void HelpAndAboutCloseBackToTheMainScreen()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("popup: Help", Play.Do("MainScreen.Help"));
+        Assert.DoesNotContain("popup:", Play.Do("key Escape"));
+        Assert.Contains("About/versionText: VERSION", Play.Do("MainScreen.About"));
+        Assert.Contains("screen: MainScreen", Play.Do("AboutPopUp.CloseButton"));
+    }
+}

@@ -1,0 +1,109 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class MatchTests
+{
+    // From the main screen to the first serve of a quick match: the league, location, table and paddle as they come, no boost card.
+    static readonly string[] ToTheMatch =
+    {
+        "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
+        "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",
+        "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+    };
+
+    // A serve, then swipes at a rally's pace.
+    static readonly string[] Rally =
+    {
+        "swipe 540 300 540 1200", "wait 2.4", "swipe 540 300 540 1200", "wait 1.4",
+        "swipe 540 300 540 1200", "wait 1.4", "swipe 540 300 540 1200", "wait 3",
+    };
+
+    // Long enough for a point to be shown and judged (2 s), too short for the opponent's next serve (2.6 s after that).
+    const string Settle = "wait 2.5";
+
+    static ScoreManager StartMatch()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheMatch);
+        return BallController.instance.scoreManagerScript;
+    }
+
+    static int Shown(string shown, string text) => int.Parse(Regex.Match(shown, Regex.Escape(text) + @": (\d+)").Groups[1].Value);
+
+    [Fact]
+    public void QuickMatchEndsOnTheResultScreenWithTheCountedScoreAndSavesTheRewards()
+    {
+        ScoreManager score = StartMatch();
+        PlayerData data = ProgressManager.instance.data;
+        int credits = data.playerCredits, xp = data.playerXP, claimedCoins = 0, claimedXp = 0;
+        string shown = "";
+        for (int i = 0; i < 40 && !shown.Contains("screen: ResultScreen"); i++)
+        {
+            shown = Play.Do(Rally);
+            for (int claims = 0; claims < 5 && shown.Contains("popup: CoinXpAchievementPopUp"); claims++)   // achievements claimed on the way
+            {
+                Match reward = Regex.Match(shown, @"CoinXpAchievementPopUp/ValueTxt: (\d+) (XP|COINS)");
+                if (reward.Groups[2].Value == "XP") claimedXp += int.Parse(reward.Groups[1].Value);
+                else claimedCoins += int.Parse(reward.Groups[1].Value);
+                shown = Play.Do("AchieveClaimXpCoinsPopUp.CloseButton");
+            }
+        }
+
+        Assert.Contains("screen: ResultScreen", shown);
+        int user = score.PScore.Single(), opponent = score.OScore.Single();
+        Assert.True(System.Math.Max(user, opponent) >= 11 && System.Math.Abs(user - opponent) >= 2, user + "-" + opponent);
+        Assert.Contains("ResultScreen/userSetText0: " + user, shown);
+        Assert.Contains("ResultScreen/opponentSetText0: " + opponent, shown);
+        Assert.Equal(credits + Shown(shown, "ResultScreen/coinsText") + claimedCoins, (int)data.playerCredits);
+        Assert.Equal(xp + Shown(shown, "ResultScreen/XPtext") + claimedXp, (int)data.playerXP);
+
+        Assert.Contains("MainScreen/playerCredits: " + data.playerCredits, Play.Do("ResultScreen.HomeButton"));
+        ProgressManager.instance.LoadPlayerDataLocal();   // what the phone kept
+        Assert.Equal((int)data.playerCredits, (int)ProgressManager.instance.data.playerCredits);
+        Assert.Equal((int)data.playerXP, (int)ProgressManager.instance.data.playerXP);
+    }
+
+    [Fact]
+    public void APointWonOrLostCountsOnItsSideAndTheServePassesEveryTwoPoints()
+    {
+        ScoreManager score = StartMatch();
+        score.IncrementPlayerScore();
+        Assert.Contains("Game/PlayerScoreText: 1", Play.Do(Settle));
+        Assert.Equal(2, score.ballController.gameStatus);   // the user still serves
+        score.IncrementAIScore();
+        string shown = Play.Do(Settle);
+        Assert.Contains("Game/AiScoreText: 1", shown);
+        Assert.Equal((1, 1), (score.PlayerScore, score.AIScore));
+        Assert.Equal(1, score.ballController.gameStatus);   // after two points the opponent serves
+    }
+
+    [Fact]
+    public void ElevenPointsWithATwoPointLeadWinTheSetAndTheMatch()
+    {
+        ScoreManager score = StartMatch();
+        score.PlayerScore = 10;
+        score.AIScore = 9;
+        score.IncrementPlayerScore();
+        Play.Do(Settle);
+        Assert.Equal((1, 0), (score.PlayerWonSets, score.AIWonSets));
+        Assert.Equal((11, 9), (score.PScore.Single(), score.OScore.Single()));
+        Assert.True(score.GameOver);
+    }
+
+    [Fact]
+    public void FromTenAllOnePointIsOnlyAGamePointAndTwoWinTheSet()
+    {
+        ScoreManager score = StartMatch();
+        score.PlayerScore = 10;
+        score.AIScore = 10;
+        score.IncrementPlayerScore();
+        Play.Do(Settle);
+        Assert.Equal((11, 10, 0), (score.PlayerScore, score.AIScore, score.PlayerWonSets));
+        Play.Do("wait 0.7");   // the game point's message holds the next serve for a second
+        score.IncrementPlayerScore();
+        Play.Do(Settle);
+        Assert.Equal(1, score.PlayerWonSets);
+        Assert.Equal((12, 10), (score.PScore.Single(), score.OScore.Single()));
+    }
+}

@@ -1,0 +1,164 @@
+using Xunit;
+
+public class ModesTests
+{
+    // After a first run, as many matches played as unlock every mode (World Tour 2, Knockout 3, Championship 4, Blitz 5, arcades 1):
+    // the main screen checks the count when it opens again.
+    static void Veteran()
+    {
+        Play.Start(Play.FirstRun);
+        ProgressManager.instance.data.totalMatchesWon = 5;
+        Play.Do("ScreenManager.DisplayScreen SettingsScreen", "ScreenManager.DisplayScreen MainScreen");
+    }
+
+    // Through the league, location, table and paddle screens to the match, as a person plays a quick match.
+    [Fact]
+    public void QuickMatchTakesTheChosenLocationTableAndPaddleToTheMatch()
+    {
+        Play.Start(Play.FirstRun);
+        string league = Play.Do("MainScreen.QuickPlay");
+        int fee = GameManager.instance.FeeAmountToPay;
+        Assert.Contains("LeagueScreen/GameModeText: QUICK MATCH", league);
+        Assert.Contains("LeagueScreen/entryFeeText: ENTRY FEE: " + fee, league);
+        Assert.Contains("screen: LocationScreen", Play.Do("LeagueScreen.DoneButton", "wait 4"));
+        Assert.Contains("screen: TableScreen", Play.Do("LocationSelectionScreen.UserSelection 7", "LocationSelectionScreen.ContinueButton"));
+        string paddle = Play.Do("TableSelectionScreen.OnUserSelection 1", "TableSelectionScreen.ContinueButton");
+        Assert.Contains("PaddleScreen/availableCoinsText: " + (1000 - fee), paddle);   // the fee is set aside
+        Assert.Contains("scene: GamePlay", Play.Do("PaddleConfiguratorScreen.ListRacketMaterials_Button", "PaddleConfiguratorScreen.Selection 2",
+                                                   "PaddleConfiguratorScreen.ContinueButton", "wait 2"));
+        PlayerData data = ProgressManager.instance.data;
+        Assert.True(fee > 0);
+        Assert.Equal(GameManager.GameMode.QuickMatch, GameManager.instance.gameMode);
+        Assert.Equal((7, 1, 2), (data.userSelection.LctnIndx, data.userSelection.TblIndx, data.userSelection.MtrlIndx));
+    }
+
+    [Fact]
+    public void LockedLocationShowsTheLockedWarningAndStays()
+    {
+        Play.Start(Play.FirstRun);
+        string shown = Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.UserSelection 5", "LocationSelectionScreen.ContinueButton");
+        Assert.Contains("screen: LocationScreen", shown);
+        Assert.Contains("popup: ItemLockedWarningPopup", shown);
+        Assert.Contains("This LOCATION is locked.", shown);
+    }
+
+    [Fact]
+    public void LockedTableShowsTheLockedWarningWithItsPrice()
+    {
+        Play.Start(Play.FirstRun);
+        string shown = Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
+                               "TableSelectionScreen.OnUserSelection 4", "TableSelectionScreen.ContinueButton");
+        Assert.Contains("screen: TableScreen", shown);
+        Assert.Contains("This TABLE is locked.", shown);
+        Assert.Contains("ItemLockedWarningPopup/unlockWithCashText: UNLOCK: " + CONTROLLER.TablesMaxProgressCount[4] * CONTROLLER.ONE_TABLE_PIECE_COST_IN_CASH, shown);
+    }
+
+    // A new player's tournaments and arcades are locked until enough matches are played.
+    [Fact]
+    public void LockedModesTellHowManyMatchesUnlockThem()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("Play 4 matches to unlock CHAMPIONSHIP TOURNAMENT!", Play.Do("MainScreen.Tournament 2"));
+        string shown = Play.Do("BiggerSizeWarningPopup.CloseButton", "MainScreen.Challenges 0");
+        Assert.Contains("Play 1 match to unlock MUTATORS ARCADE!", shown);
+        Assert.Contains("screen: MainScreen", shown);
+    }
+
+    [Fact]
+    public void ChallengeWithTooFewCoinsShowsTheShortfall()
+    {
+        Veteran();
+        ProgressManager.instance.data.playerCredits = 30;
+        string shown = Play.Do("MainScreen.Challenges 0", "LeagueScreen.DoneButton");
+        Assert.Contains("LeagueScreen/GameModeText: MUTATORS ARCADE MATCH", shown);
+        Assert.Contains("INSUFFICIENT FUNDS", shown);
+        Assert.Contains("You are short of " + (GameManager.instance.FeeAmountToPay - 30) + " Coins!", shown);
+        Assert.Contains("screen: LeagueScreen", shown);
+    }
+
+    [Fact]
+    public void ArcadeChallengeStartsItsMatch()
+    {
+        Veteran();
+        Assert.Contains("GameModeText: RINGS", Play.Do("MainScreen.Challenges 2"));
+        Play.Do("LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton");
+        Assert.Contains("scene: GamePlay", Play.Do("PaddleConfiguratorScreen.ContinueButton", "wait 2"));
+        Assert.Equal(GameManager.GameMode.Rings, GameManager.instance.gameMode);
+    }
+
+    // The league screen, the country, then the qualifiers: 20 players in four pools, drawn from the game's names and countries.
+    [Fact]
+    public void ChampionshipDrawsItsPoolsTakesTheFeeAndStartsAQualifier()
+    {
+        Veteran();
+        Assert.Contains("TournamentTitleText: CHAMPIONSHIP TOURNAMENT", Play.Do("MainScreen.Tournament 2", "wait 2"));
+        Assert.Contains("screen: TournamentCountySelectionScreen", Play.Do("TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4"));
+        int fee = GameManager.instance.FeeAmountToPay;
+        string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
+        TM_Data t = ProgressManager.instance.data.tournamentData;
+        Assert.Contains("screen: TQualifierMatchScreen", shown);
+        Assert.Contains("YOU ARE IN POOL", shown);
+        Assert.True(t.CQDSt);
+        Assert.Equal(20, t.CQPLt.Count);
+        Assert.Equal("Andorra", t.CQPc);
+        Assert.Equal(1000 - fee, (int)ProgressManager.instance.data.playerCredits);
+        Assert.Contains("scene: GamePlay", Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2"));
+        Assert.Equal(GameManager.GameMode.Championship, GameManager.instance.gameMode);
+    }
+
+    [Fact]
+    public void KnockoutDrawsSixteenWithThePlayerAndStartsRoundOne()
+    {
+        Veteran();
+        Play.Do("MainScreen.Tournament 1", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
+        string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
+        Assert.Contains("screen: KnockOutTournamentScreen", shown);
+        Assert.Contains("YOU ARE IN ROUND OF 16", shown);
+        Assert.Contains(": ANDORRA", shown);
+        Assert.Equal(16, ProgressManager.instance.data.KnockOutData.KTPLt.Count);
+        Assert.Contains("scene: GamePlay", Play.Do("KnockOutTournamentScript.NextButton", "wait 2"));
+        Assert.Equal(GameManager.GameMode.Knockout, GameManager.instance.gameMode);
+    }
+
+    // Blitz matches are played in order: a later one shows the game's warning, the first one starts.
+    [Fact]
+    public void BlitzPlaysItsMatchesInOrder()
+    {
+        Veteran();
+        Play.Do("MainScreen.Tournament 0", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
+        string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
+        Assert.Contains("screen: BlitzTournamentScreen", shown);
+        Assert.Contains("MatchButtonText0: PLAY NOW", shown);
+        Assert.Equal(19, ProgressManager.instance.data.BlitzData.BMLst.Count);
+        Assert.Contains("popup: WarningPopUp", Play.Do("BlitzTournamentScript.MatchPlayButton 2"));
+        Assert.Contains("scene: GamePlay", Play.Do("WarningMsg.CloseButton", "BlitzTournamentScript.MatchPlayButton 0", "wait 2"));
+        Assert.Equal(GameManager.GameMode.Blitz, GameManager.instance.gameMode);
+    }
+
+    [Fact]
+    public void WorldTourTakesItsFeeAndShowsTheStageBeforeTheMatch()
+    {
+        Veteran();
+        Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen");
+        int fee = GameManager.instance.FeeAmountToPay;
+        Assert.Contains("screen: WorldTourProgressScreen", Play.Do("LeagueScreen.DoneButton", "wait 4"));
+        Assert.Equal(1000 - fee, (int)ProgressManager.instance.data.playerCredits);
+        string stage = Play.Do("WorldTourProgress.NextButton");
+        Assert.Contains("popup: WorldTourNew", stage);
+        Assert.Contains("WorldTourNew/StageTexts0: MATCH 1 - <b>QUICK MATCH</b>", stage);
+        Assert.Contains("scene: GamePlay", Play.Do("WorldTourMatchInfoPopup.ProceedToMatch", "wait 2"));
+        Assert.Equal(GameManager.GameMode.WorldTour, GameManager.instance.gameMode);
+        Assert.Equal(0, ProgressManager.instance.data.userSelection.TblIndx);
+    }
+
+    // Revenge needs a signed-in player: a guest is asked to sign in, a signed-in player must pick an opponent.
+    [Fact]
+    public void RevengeAsksAGuestToSignIn()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("WarningPopUp/WarningText: Sign in to access these features.", Play.Do("MainScreen.Revenge"));
+        ProgressManager.instance.data.LoginType = (int)DynamoDBInitializerScript.LoginTypes.OwnAccount;
+        Assert.Contains("screen: RevengeScreen", Play.Do("WarningMsg.CloseButton", "MainScreen.Revenge"));
+        Assert.Contains("Select a player to continue!", Play.Do("RevengeMatchScreen.nextBtn"));
+    }
+}

@@ -1,0 +1,206 @@
+// The main menu's economy: the store, real-money purchases (billing answers unpaid unless a test pays), buying with coins and
+// cash, packs, the spin wheel, the daily bonus, offers, free rewards and boost cards.
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class StoreTests
+{
+    static PlayerData Data => ProgressManager.instance.data;
+
+    // Everything a pack or a prize can grant: pieces of locations, tables and paddle designs, unlocked items, boost cards.
+    static int Owned() =>
+        Data.locationProgress.Sum(p => p.progress) + Data.tableProgress.Sum(p => p.progress) + Data.PaddleDesignProgress.Sum(p => p.progress)
+        + Data.locationsUnlocked.Count + Data.tablesUnlocked.Count + Data.PaddleShapesUnlocked.Count + Data.PaddleMaterialsUnlocked.Count
+        + Data.PaddleStickersUnlocked.Count + Data.boostCards.Sum(c => c.countAvail);
+
+    static string Pack(string setting, int part) => setting.Split('|')[part];
+
+    [Fact]
+    public void StoreOpensOnTheCoinsAndCashTabsWithTheBalances()
+    {
+        Play.Start(Play.FirstRun);
+        string coins = Play.Do("MainScreen.Coins");
+        Assert.Contains("screen: StoreScreen", coins);
+        Assert.Contains("StoreScreen/notifyText: Stock up on coins!", coins);
+        Assert.Contains("StoreScreen/coinsAvailText: 1000", coins);
+        Assert.Contains("StoreScreen/cashAvailText: 500", coins);
+        Assert.Contains("StoreScreen/shopCoinsPack1_Value: " + Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 1), coins);
+        Assert.Contains("StoreScreen/notifyText: Cash unlocks items instantly!", Play.Do("StoreScreen.addCoinsNCash False"));
+    }
+
+    [Fact]
+    public void RealMoneyPurchaseAnswersUnpaidAndChangesNoBalance()
+    {
+        Play.Start(Play.FirstRun);
+        string shown = Play.Do("MainScreen.Cash", "IAPHandler.purchaseTheCash cashpack_1");
+        Assert.Contains("popup: WarningPopUp", shown);
+        Assert.Contains("Purchase failed. Please try again later.", shown);
+        Assert.Equal((1000, 500), ((int)Data.playerCredits, (int)Data.playerCash));
+    }
+
+    [Fact]
+    public void PaidCashPackCreditsItsCash()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.Cash");
+        PurchasingStandIn.CompleteNextPurchaseForTest("cashpack_2");
+        int pays = IAPHandler.instance.productCashValue[1];
+        string shown = Play.Do("IAPHandler.purchaseTheCash cashpack_2");
+        Assert.Contains("CoinXpAchievementPopUp/ValueTxt: " + pays + " CASH", shown);
+        Assert.True(pays > 0);
+        Assert.Equal(500 + pays, (int)Data.playerCash);
+    }
+
+    [Fact]
+    public void CoinPackBoughtWithCashDeductsThePriceAndCreditsTheCoins()
+    {
+        Play.Start(Play.FirstRun);
+        int coins = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 0)), price = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 1));
+        Assert.Contains("Want to get this PACK with " + price + " cash?", Play.Do("MainScreen.Coins", "StoreScreen.PurchaseCoins 1"));
+        Assert.Contains("CoinXpAchievementPopUp/ValueTxt: " + coins + " COINS", Play.Do("PaymentScript.PaymentStatus True"));
+        Assert.Equal((1000 + coins, 500 - price), ((int)Data.playerCredits, (int)Data.playerCash));
+    }
+
+    [Fact]
+    public void TooLittleCashShowsTheInsufficientCashErrorAndChangesNothing()
+    {
+        Play.Start(Play.FirstRun);
+        Data.playerCash = 5;
+        string shown = Play.Do("MainScreen.Coins", "StoreScreen.PurchaseCoins 1");
+        Assert.Contains("popup: ErrorPopup", shown);
+        Assert.Contains("INSUFFICIENT CASH", shown);
+        Assert.DoesNotContain("popup: PaymentStatusPopup", shown);
+        Assert.Equal((1000, 5), ((int)Data.playerCredits, (int)Data.playerCash));
+    }
+
+    // Daily deals from slot 3 on are boost cards paid in coins; a bought deal can't be bought again that day.
+    [Fact]
+    public void DailyDealIsPaidInCoinsGrantsItsCardsAndSellsOnce()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.Store");
+        int price = Data.storeData.DlyDls[3].prchsAmt, cards = Data.boostCards.Sum(c => c.countAvail);
+        Assert.Contains("You have purchased <b>DAILY DEAL</b>", Play.Do("StoreScreen.BuyDailyDeal 3"));
+        Assert.Equal(1000 - price, (int)Data.playerCredits);
+        Assert.True(Data.boostCards.Sum(c => c.countAvail) > cards);
+        Assert.Equal(StoreScreen.RewardItemsList.purchased, Data.storeData.DlyDls[3].ItmTyp);
+        Assert.Contains("You've purchased this deal!", Play.Do("StoreScreen.BuyDailyDeal 3"));
+        Assert.Equal(1000 - price, (int)Data.playerCredits);
+    }
+
+    [Fact]
+    public void StorePackIsPaidInCashAndOpensWithItsCards()
+    {
+        Play.Start(Play.FirstRun);
+        int owned = Owned(), price = int.Parse(CONTROLLER.STORE_PACKS_STEEL);
+        Assert.Contains("Want to get this PACK with " + price + " cash?", Play.Do("MainScreen.Store", "StoreScreen.BuyPack 0"));
+        string shown = Play.Do("PaymentScript.PaymentStatus True");
+        Assert.Contains("popup: PackClaim", shown);
+        Assert.Contains("You have unlocked <b>STEEL PACK!</b>", shown);
+        Assert.Equal(500 - price, (int)Data.playerCash);
+        Assert.True(Owned() > owned);
+    }
+
+    // A pack won into a slot: the first tap starts its timer, the next offers coins (too few here) or videos to open it now.
+    [Fact]
+    public void PackInASlotOpensAfterItsVideoAndGrantsItsCards()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.Packs");
+        GameManager.Packinstance.AddPack(1);
+        int owned = Owned();
+        string TapSlot() { GameManager.Packinstance.packList[0].UnlockPack(0); return Play.Do("wait 1"); }
+        Assert.Contains("PackUnlockScreen/textList0: BRONZE", TapSlot());
+        string offer = TapSlot();
+        Assert.Contains("UnlockPack/VideosRemainingText: WATCH 1 VIDEO TO OPEN PACK", offer);
+        Assert.Contains("UnlockPack/useCoinsBtnText: UNAVAILABLE", offer);
+        Play.Do("UnlockPackPopup.PayCoinsToUnlockNow");
+        Assert.Equal((1000, 1), ((int)Data.playerCredits, Data.packData.Count));
+        // The video plays to its end; the pack is ready at once (the popup's countdown may trail the clock by a second).
+        if (Play.Do("UnlockPackPopup.WatchVideosToUnlockNow", "wait 3").Contains("popup: UnlockPack")) Play.Do("UnlockPackPopup.CloseButton");
+        string shown = Play.Do("wait 1").Contains("popup: PackClaim") ? Program.Show() : TapSlot();
+        Assert.Contains("You have unlocked <b>BRONZE PACK!</b>", shown);
+        Assert.Empty(Data.packData);
+        Assert.True(Owned() > owned);
+    }
+
+    [Fact]
+    public void SpinOfTheWheelGrantsItsPrize()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("SpinWheel/SpinsRemainingText: 3 SPINS REMAINING TODAY", Play.Do("MainScreen.SpinWheelNext", "wait 2"));
+        int target = (int)typeof(SpinWheelScript).GetField("targetCurrentIndex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SpinWheelScript.instance);
+        StoreScreen.StoreItemsData prize = Data.storeData.CrntSpnItms[target];   // where the wheel will stop
+        int owned = Owned();
+        string shown = Play.Do("SpinWheelScript.SpinButton", "wait 10");
+        if (target != 11 && target != 12) shown = Play.Do("SpinWheelScript.SpinButton");   // claimed by the player (the last two by themselves)
+        Assert.Equal(1, Data.storeData.SpndCnt);
+        if (prize.ItmTyp == StoreScreen.RewardItemsList.coinspacks) Assert.Equal(1000 + prize.ItmDtls.objectID, (int)Data.playerCredits);
+        else if (prize.ItmTyp == StoreScreen.RewardItemsList.cashpacks) Assert.Equal(500 + prize.ItmDtls.objectID, (int)Data.playerCash);
+        else if (prize.ItmTyp == StoreScreen.RewardItemsList.ExtraSpin) Assert.True(Data.storeData.hasFreSpn);
+        else if (prize.ItmTyp == StoreScreen.RewardItemsList.premiumPaddles) Assert.Contains("popup: PremiumPaddlesPurchasedPopup", shown);
+        else if (prize.ItmTyp != StoreScreen.RewardItemsList.BetterLuckNextTime)
+        {
+            Assert.Contains("popup: PackClaim", shown);
+            Assert.True(Owned() > owned);
+        }
+    }
+
+    // The main menu's daily-bonus timer (a GlobalTimer on the DailyBonus session) awards a first login's coins.
+    [Fact]
+    public void DailyBonusAwardsTheDaysCoins()
+    {
+        Play.Start(Play.FirstRun);
+        GameObject timer = new GameObject("DailyBonusTimer");
+        timer.SetActive(false);
+        timer.AddComponent<GlobalTimer>().sessionName = GlobalTimer.SESSIONS.DailyBonus;
+        timer.SetActive(true);
+        string shown = Play.Do("wait 2");
+        Assert.Contains("CoinXpAchievementPopUp/TitleTxt: <b>DAILY BONUS</b>", shown);
+        Assert.Contains("CoinXpAchievementPopUp/ValueTxt: 250 COINS", shown);
+        Assert.Equal(1250, (int)Data.playerCredits);
+        Assert.False(string.IsNullOrEmpty(Data.DailyBonusLastRewardedTimeStamp));
+        Assert.DoesNotContain("popup:", Play.Do("AchieveClaimXpCoinsPopUp.CloseButton"));
+    }
+
+    [Fact]
+    public void FreeRewardVideoPlaysToItsEndAndCreditsCoins()
+    {
+        Play.Start(Play.FirstRun);
+        string shown = Play.Do("MainScreen.FreeRewards");
+        Assert.Contains("You have received <b>FREE REWARD</b>", shown);
+        Assert.Contains("CoinXpAchievementPopUp/ValueTxt: 250 COINS", shown);
+        Assert.Equal(1250, (int)Data.playerCredits);
+    }
+
+    // The store's remove-ads button shows its offer; buying it answers unpaid, and a paid mega deal shows what was bought.
+    [Fact]
+    public void OfferPurchaseAnswersUnpaidUnlessPaid()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.Store");
+        StoreScreen.instance.RemoveAdsPack2Button.onClick.Invoke();
+        Assert.Contains("popup: OffersDisplayPopup", Play.Do("wait 1"));
+        Assert.Contains("Purchase failed. Please try again later.", Play.Do("OffersDisplayPopup.buyOffer"));
+        Assert.True(Data.ads);
+        PurchasingStandIn.CompleteNextPurchaseForTest("mega_deal_1");
+        Assert.Contains("popup: MegaDealPopUp", Play.Do("WarningMsg.OkButton", "IAPHandler.BuySpecialOfferComboPack2 mega_deal_1"));
+    }
+
+    [Fact]
+    public void BoostCardsBoughtWithCashAreGranted()
+    {
+        Play.Start(Play.FirstRun);
+        int cards = Data.boostCards.Sum(c => c.countAvail);
+        Play.Do("ScreenManager.DisplayScreen BoostCardsScreen1");
+        Assert.Contains("screen: BoostCardsScreen2", Play.Do("BoostCardsCategory.PointLeadCategory"));
+        string shown = Play.Do("BoostCards.buyBoostCards");
+        Assert.Contains("popup: PackClaim", shown);
+        Assert.Contains("BOOST CARDS!", shown);
+        Assert.True((int)Data.playerCash < 500);
+        Assert.True(Data.boostCards.Sum(c => c.countAvail) > cards);
+    }
+}
