@@ -87,6 +87,11 @@ public static class SceneBuilder
         ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp),
     };
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
+    // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.
+    static readonly Dictionary<string, (Type, string, object)> Within = new Dictionary<string, (Type, string, object)>
+    {
+        ["MainScreen"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyBonus),
+    };
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
     // fields, which the managers read and the popups show, and the messages that the managers write on the error popups.
@@ -337,6 +342,7 @@ public static class SceneBuilder
         Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
+        if (key == "ScreenManager.screenInteractionDisableBG") go.SetActive(false);   // the input blocker: shown by the code while an animation runs
         return go.transform;
     }
 
@@ -397,6 +403,8 @@ public static class SceneBuilder
                 GameObject go = Blanks.NewBlank(names[i], owner.transform);
                 go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
                 if (Beside.TryGetValue(names[i], out Type beside)) Add(go, beside, 1);
+                if (Within.TryGetValue(names[i], out var within))
+                    within.Item1.GetField(within.Item2).SetValue(Add(Blanks.NewBlank(within.Item1.Name, go.transform), within.Item1, 1), within.Item3);
                 screens.SetValue(Add(go, t, 1), i);
                 if (HidesItselfInAwake(t) || scene == 2 && t == typeof(GameplayScreen)) laidOutActive.Add(go);   // (the match's HUD is laid out shown)
             }

@@ -18,11 +18,10 @@ public static class Utilities
     public const float DEG2RAD = Mathf.PI / 180f;
     public const float RAD2DEG = 180f / Mathf.PI;
 
-    /// <summary>Angle of the line from one point to the other, 0 to 360 degrees.</summary>
+    /// <summary>Angle of the line from one point to the other, -180 to 180 degrees (callers normalise it where they need 0 to 360).</summary>
     public static float AngleInDeg(Vector2 from, Vector2 to)
     {
-        float angle = Mathf.Atan2(to.y - from.y, to.x - from.x) * RAD2DEG;
-        return (angle + 360f) % 360f;
+        return Mathf.Atan2(to.y - from.y, to.x - from.x) * RAD2DEG;
     }
 
     /// <summary>Direction from one point to the other on the ground (XZ), -180 to 180 degrees.</summary>

@@ -1,5 +1,6 @@
 // The player-account jobs: signing in (e-mail, Facebook, Google, guest), the profile, the leaderboard, achievements, settings.
 using System;
+using System.Linq;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using StubHost;
@@ -23,6 +24,10 @@ public class AccountTests
         "type UserRegistrationScript.CustomLoginPasswordText " + password, "UserLoginPopup.SignIn", "wait 10",
     };
 
+    // A new account's first login of the day opens the main screen under the daily bonus, which the player closes.
+    const string CloseBonus = "AchieveClaimXpCoinsPopUp.CloseButton";
+    static string[] ThenCloseBonus(string[] commands) => commands.Append(CloseBonus).ToArray();
+
     static readonly string[] LogOut = { "MainScreen.PlayerProfile", "PlayerProfilePopUp.LogoutButton", "WarningMsg.YesButton", "wait 2" };
 
     // A social sign-in as the stand-in's user, then the registration popup that it opens, sent with the name it filled in.
@@ -42,7 +47,7 @@ public class AccountTests
     public void EmailRegistrationThenLogoutAndLoginFindsTheSameProfile()
     {
         Play.Start(ToLogin);
-        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(Register("Annie", "Ann@Mail.example", "secret1")));
+        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(ThenCloseBonus(Register("Annie", "Ann@Mail.example", "secret1"))));
         string id = ProgressManager.instance.data.playerID;
         Assert.Equal(id, (string)Profiles()["ann@mail.example"]["PlayerID"]);
         Assert.Contains("screen: LoginScreen", Play.Do(LogOut));
@@ -56,7 +61,7 @@ public class AccountTests
     public void AWrongPasswordIsRefusedWithTheGamesMessage()
     {
         Play.Start(ToLogin);
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
         Play.Do(LogOut);
         string shown = Play.Do(SignIn("ann@mail.example", "secret2"));
         Assert.Contains("screen: LoginScreen", shown);
@@ -77,7 +82,7 @@ public class AccountTests
         Play.Start(ToLogin);
         Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter a valid email id.", Play.Do(Register("Annie", "ann@mail", "secret1")));
         Play.Do("UniqueNameErrorPopUp.CloseButton", "UserRegistrationPopUp.CloseButton");
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
         Play.Do(LogOut);
         string shown = Play.Do(Register("Bob", "ann@mail.example", "secret2"));
         Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter an unique Email ID.", shown);
@@ -97,7 +102,7 @@ public class AccountTests
     public void ForgottenPasswordMailsOnlyARegisteredPlayer()
     {
         Play.Start(ToLogin);
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
         Play.Do(LogOut);
         Play.Do("LoginScreenScript.EmailLoginButton", "UserLoginPopup.ForgotPass", "type UserForgotPasswordPopup.EmailID bob@mail.example");
         Assert.Contains("UserForgotPasswordPopUp/ErrorText: No records found for the email you have entered!", Play.Do("UserForgotPasswordPopup.ForgotPasswordNext"));
@@ -114,7 +119,7 @@ public class AccountTests
         Environment.SetEnvironmentVariable("FB_STANDIN_USER", "1001,Ann Lee");
         try { Assert.Contains("FBGLRegistrationPopup/Username: Ann", Play.Do("LoginScreenScript.FBLoginButton", "wait 5")); }
         finally { Environment.SetEnvironmentVariable("FB_STANDIN_USER", null); }
-        string shown = Play.Do("type FBGLUserRegistrationPopUp.privacyToggle true", "FBGLUserRegistrationPopUp.Submit", "wait 10");
+        string shown = Play.Do("type FBGLUserRegistrationPopUp.privacyToggle true", "FBGLUserRegistrationPopUp.Submit", "wait 10", CloseBonus);
         Assert.Contains("screen: MainScreen", shown);
         Assert.Contains("MainScreen/playerName: ANN", shown);
         Assert.Equal(1, ProgressManager.instance.data.LoginType);
@@ -135,7 +140,8 @@ public class AccountTests
     public void GoogleLoginRegistersTheStandInUser()
     {
         Play.Start(ToLogin);
-        string shown = SocialSignIn("GPG_STANDIN_USER", "g77,Bob Stone", "LoginScreenScript.GmailLoginButton");
+        SocialSignIn("GPG_STANDIN_USER", "g77,Bob Stone", "LoginScreenScript.GmailLoginButton");
+        string shown = Play.Do(CloseBonus);
         Assert.Contains("MainScreen/playerName: BOB STONE", shown);
         Assert.Equal(2, ProgressManager.instance.data.LoginType);
     }
@@ -145,6 +151,7 @@ public class AccountTests
     {
         Play.Start(ToLogin);
         SocialSignIn("FB_STANDIN_USER", "1001,Ann Lee", "LoginScreenScript.FBLoginButton");
+        Play.Do(CloseBonus);
         Play.Do(LogOut);
         string shown = SocialSignIn("GPG_STANDIN_USER", "g77,Ann", "LoginScreenScript.GmailLoginButton");
         Assert.Contains("UniqueUsernameFBGLPopUp/Message: Please enter an unique username.", shown);
@@ -174,7 +181,7 @@ public class AccountTests
     public void ClaimingAnAchievementGrantsItsRewardAndTheLeaderboardListsIt()
     {
         Play.Start(ToLogin);
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
         AchievementsManager achievements = ProgressManager.instance.data.achievementData;
         achievements.isAchieved[1] = 1;   // (as a first quick match completes it)
         achievements.claimRwrdsCnt = 1;
@@ -195,7 +202,7 @@ public class AccountTests
     public void ANameChangeIsSavedOnTheServer()
     {
         Play.Start(ToLogin);
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
         Assert.Contains("popup: UserRegistrationPopUp", Play.Do("MainScreen.PlayerProfile", "PlayerProfilePopUp.editProfile"));
         string shown = Play.Do("type UserRegistrationScript.username Annette", "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 2");
         Assert.Contains("MainScreen/playerName: ANNETTE", shown);
@@ -206,10 +213,11 @@ public class AccountTests
     public void TheProfileShowsThePlayersStatsAndEscapeClosesIt()
     {
         Play.Start(ToLogin);
-        Play.Do(Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
+        int coins = (int)ProgressManager.instance.data.playerCredits;
         string shown = Play.Do("MainScreen.PlayerProfile");
         Assert.Contains("PlayerProfilePopUp/playerName: ANNIE", shown);
-        Assert.Contains("PlayerProfilePopUp/playersCoins: 1000", shown);
+        Assert.Contains("PlayerProfilePopUp/playersCoins: " + coins, shown);
         Assert.Contains("PlayerProfilePopUp/LogOutButtonText: LOG OUT", shown);
         shown = Play.Do("key Escape");
         Assert.DoesNotContain("popup:", shown);

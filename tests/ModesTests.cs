@@ -16,6 +16,7 @@ public class ModesTests
     public void QuickMatchTakesTheChosenLocationTableAndPaddleToTheMatch()
     {
         Play.Start(Play.FirstRun);
+        int coins = (int)ProgressManager.instance.data.playerCredits;
         string league = Play.Do("MainScreen.QuickPlay");
         int fee = GameManager.instance.FeeAmountToPay;
         Assert.Contains("LeagueScreen/GameModeText: QUICK MATCH", league);
@@ -23,7 +24,7 @@ public class ModesTests
         Assert.Contains("screen: LocationScreen", Play.Do("LeagueScreen.DoneButton", "wait 4"));
         Assert.Contains("screen: TableScreen", Play.Do("LocationSelectionScreen.UserSelection 7", "LocationSelectionScreen.ContinueButton"));
         string paddle = Play.Do("TableSelectionScreen.OnUserSelection 1", "TableSelectionScreen.ContinueButton");
-        Assert.Contains("PaddleScreen/availableCoinsText: " + (1000 - fee), paddle);   // the fee is set aside
+        Assert.Contains("PaddleScreen/availableCoinsText: " + (coins - fee), paddle);   // the fee is set aside
         Assert.Contains("scene: GamePlay", Play.Do("PaddleConfiguratorScreen.ListRacketMaterials_Button", "PaddleConfiguratorScreen.Selection 2",
                                                    "PaddleConfiguratorScreen.ContinueButton", "wait 2"));
         PlayerData data = ProgressManager.instance.data;
@@ -93,7 +94,7 @@ public class ModesTests
         Veteran();
         Assert.Contains("TournamentTitleText: CHAMPIONSHIP TOURNAMENT", Play.Do("MainScreen.Tournament 2", "wait 2"));
         Assert.Contains("screen: TournamentCountySelectionScreen", Play.Do("TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4"));
-        int fee = GameManager.instance.FeeAmountToPay;
+        int fee = GameManager.instance.FeeAmountToPay, coins = (int)ProgressManager.instance.data.playerCredits;
         string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
         TM_Data t = ProgressManager.instance.data.tournamentData;
         Assert.Contains("screen: TQualifierMatchScreen", shown);
@@ -101,7 +102,7 @@ public class ModesTests
         Assert.True(t.CQDSt);
         Assert.Equal(20, t.CQPLt.Count);
         Assert.Equal("Andorra", t.CQPc);
-        Assert.Equal(1000 - fee, (int)ProgressManager.instance.data.playerCredits);
+        Assert.Equal(coins - fee, (int)ProgressManager.instance.data.playerCredits);
         Assert.Contains("scene: GamePlay", Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2"));
         Assert.Equal(GameManager.GameMode.Championship, GameManager.instance.gameMode);
     }
@@ -140,9 +141,9 @@ public class ModesTests
     {
         Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen");
-        int fee = GameManager.instance.FeeAmountToPay;
+        int fee = GameManager.instance.FeeAmountToPay, coins = (int)ProgressManager.instance.data.playerCredits;
         Assert.Contains("screen: WorldTourProgressScreen", Play.Do("LeagueScreen.DoneButton", "wait 4"));
-        Assert.Equal(1000 - fee, (int)ProgressManager.instance.data.playerCredits);
+        Assert.Equal(coins - fee, (int)ProgressManager.instance.data.playerCredits);
         string stage = Play.Do("WorldTourProgress.NextButton");
         Assert.Contains("popup: WorldTourNew", stage);
         Assert.Contains("WorldTourNew/StageTexts0: MATCH 1 - <b>QUICK MATCH</b>", stage);

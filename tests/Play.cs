@@ -9,10 +9,11 @@ using Xunit;
 
 public static class Play
 {
-    // A first run: the splash screen, the welcome screen, the login screen, then play as a guest.
+    // A first run: the splash screen, the welcome screen, the login screen, play as a guest, then close the daily bonus.
     public static readonly string[] FirstRun =
     {
         "SplashScreenScript.loadTheNextScene", "wait 3", "LoginScreenScript.PlayAsGuestButton", "GuestuserRegistration.playAsGuestButtonClicked",
+        "AchieveClaimXpCoinsPopUp.CloseButton",
     };
 
     public static string Start(params string[] commands)

@@ -41,7 +41,7 @@ public class ServerTests
         var guest = (JObject)Server("dynamodb", "PlayerProfileGuestUser")[CONTROLLER.DeviceID];
         Assert.StartsWith("Guest_", data.playerName);
         Assert.Equal(data.playerName, (string)guest["Username"]);
-        Assert.Equal(1000, (int)guest["PlayerCredits"]);
+        Assert.Equal((int)data.playerCredits, (int)guest["PlayerCredits"]);   // the new guest's coins with the day's bonus
         Assert.Equal(500, (int)guest["PlayerCash"]);
         NoErrorsFrom("UpdatePlayerDataInDynamoDB");
     }

@@ -15,7 +15,7 @@ public class StartTests
         Assert.Contains("MainScreen/playerLevel: BEGINNER", shown);
         Assert.Contains("MainScreen/playerCredits: " + data.playerCredits, shown);
         Assert.Contains("MainScreen/playerCash: " + data.playerCash, shown);
-        Assert.Equal(1000, (int)data.playerCredits);
+        Assert.Equal(1000 + 250, (int)data.playerCredits);   // a new guest's coins and the day's bonus
     }
 
     [Fact]

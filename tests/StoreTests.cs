@@ -2,6 +2,7 @@
 // cash, packs, the spin wheel, the daily bonus, offers, free rewards and boost cards.
 using System.Linq;
 using System.Reflection;
+using StubHost;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -22,10 +23,11 @@ public class StoreTests
     public void StoreOpensOnTheCoinsAndCashTabsWithTheBalances()
     {
         Play.Start(Play.FirstRun);
+        int credits = (int)Data.playerCredits;
         string coins = Play.Do("MainScreen.Coins");
         Assert.Contains("screen: StoreScreen", coins);
         Assert.Contains("StoreScreen/notifyText: Stock up on coins!", coins);
-        Assert.Contains("StoreScreen/coinsAvailText: 1000", coins);
+        Assert.Contains("StoreScreen/coinsAvailText: " + credits, coins);
         Assert.Contains("StoreScreen/cashAvailText: 500", coins);
         Assert.Contains("StoreScreen/shopCoinsPack1_Value: " + Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 1), coins);
         Assert.Contains("StoreScreen/notifyText: Cash unlocks items instantly!", Play.Do("StoreScreen.addCoinsNCash False"));
@@ -35,10 +37,11 @@ public class StoreTests
     public void RealMoneyPurchaseAnswersUnpaidAndChangesNoBalance()
     {
         Play.Start(Play.FirstRun);
+        int credits = (int)Data.playerCredits;
         string shown = Play.Do("MainScreen.Cash", "IAPHandler.purchaseTheCash cashpack_1");
         Assert.Contains("popup: WarningPopUp", shown);
         Assert.Contains("Purchase failed. Please try again later.", shown);
-        Assert.Equal((1000, 500), ((int)Data.playerCredits, (int)Data.playerCash));
+        Assert.Equal((credits, 500), ((int)Data.playerCredits, (int)Data.playerCash));
     }
 
     [Fact]
@@ -58,22 +61,23 @@ public class StoreTests
     public void CoinPackBoughtWithCashDeductsThePriceAndCreditsTheCoins()
     {
         Play.Start(Play.FirstRun);
-        int coins = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 0)), price = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 1));
+        int credits = (int)Data.playerCredits, coins = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 0)), price = int.Parse(Pack(CONTROLLER.STORE_SHOP_COINSPACK_1, 1));
         Assert.Contains("Want to get this PACK with " + price + " cash?", Play.Do("MainScreen.Coins", "StoreScreen.PurchaseCoins 1"));
         Assert.Contains("CoinXpAchievementPopUp/ValueTxt: " + coins + " COINS", Play.Do("PaymentScript.PaymentStatus True"));
-        Assert.Equal((1000 + coins, 500 - price), ((int)Data.playerCredits, (int)Data.playerCash));
+        Assert.Equal((credits + coins, 500 - price), ((int)Data.playerCredits, (int)Data.playerCash));
     }
 
     [Fact]
     public void TooLittleCashShowsTheInsufficientCashErrorAndChangesNothing()
     {
         Play.Start(Play.FirstRun);
+        int credits = (int)Data.playerCredits;
         Data.playerCash = 5;
         string shown = Play.Do("MainScreen.Coins", "StoreScreen.PurchaseCoins 1");
         Assert.Contains("popup: ErrorPopup", shown);
         Assert.Contains("INSUFFICIENT CASH", shown);
         Assert.DoesNotContain("popup: PaymentStatusPopup", shown);
-        Assert.Equal((1000, 5), ((int)Data.playerCredits, (int)Data.playerCash));
+        Assert.Equal((credits, 5), ((int)Data.playerCredits, (int)Data.playerCash));
     }
 
     // Daily deals from slot 3 on are boost cards paid in coins; a bought deal can't be bought again that day.
@@ -82,13 +86,13 @@ public class StoreTests
     {
         Play.Start(Play.FirstRun);
         Play.Do("MainScreen.Store");
-        int price = Data.storeData.DlyDls[3].prchsAmt, cards = Data.boostCards.Sum(c => c.countAvail);
+        int credits = (int)Data.playerCredits, price = Data.storeData.DlyDls[3].prchsAmt, cards = Data.boostCards.Sum(c => c.countAvail);
         Assert.Contains("You have purchased <b>DAILY DEAL</b>", Play.Do("StoreScreen.BuyDailyDeal 3"));
-        Assert.Equal(1000 - price, (int)Data.playerCredits);
+        Assert.Equal(credits - price, (int)Data.playerCredits);
         Assert.True(Data.boostCards.Sum(c => c.countAvail) > cards);
         Assert.Equal(StoreScreen.RewardItemsList.purchased, Data.storeData.DlyDls[3].ItmTyp);
         Assert.Contains("You've purchased this deal!", Play.Do("StoreScreen.BuyDailyDeal 3"));
-        Assert.Equal(1000 - price, (int)Data.playerCredits);
+        Assert.Equal(credits - price, (int)Data.playerCredits);
     }
 
     [Fact]
@@ -111,14 +115,14 @@ public class StoreTests
         Play.Start(Play.FirstRun);
         Play.Do("MainScreen.Packs");
         GameManager.Packinstance.AddPack(1);
-        int owned = Owned();
+        int owned = Owned(), credits = (int)Data.playerCredits;
         string TapSlot() { GameManager.Packinstance.packList[0].UnlockPack(0); return Play.Do("wait 1"); }
         Assert.Contains("PackUnlockScreen/textList0: BRONZE", TapSlot());
         string offer = TapSlot();
         Assert.Contains("UnlockPack/VideosRemainingText: WATCH 1 VIDEO TO OPEN PACK", offer);
         Assert.Contains("UnlockPack/useCoinsBtnText: UNAVAILABLE", offer);
         Play.Do("UnlockPackPopup.PayCoinsToUnlockNow");
-        Assert.Equal((1000, 1), ((int)Data.playerCredits, Data.packData.Count));
+        Assert.Equal((credits, 1), ((int)Data.playerCredits, Data.packData.Count));
         // The video plays to its end; the pack is ready at once (the popup's countdown may trail the clock by a second).
         if (Play.Do("UnlockPackPopup.WatchVideosToUnlockNow", "wait 3").Contains("popup: UnlockPack")) Play.Do("UnlockPackPopup.CloseButton");
         string shown = Play.Do("wait 1").Contains("popup: PackClaim") ? Program.Show() : TapSlot();
@@ -134,11 +138,11 @@ public class StoreTests
         Assert.Contains("SpinWheel/SpinsRemainingText: 3 SPINS REMAINING TODAY", Play.Do("MainScreen.SpinWheelNext", "wait 2"));
         int target = (int)typeof(SpinWheelScript).GetField("targetCurrentIndex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SpinWheelScript.instance);
         StoreScreen.StoreItemsData prize = Data.storeData.CrntSpnItms[target];   // where the wheel will stop
-        int owned = Owned();
+        int owned = Owned(), credits = (int)Data.playerCredits;
         string shown = Play.Do("SpinWheelScript.SpinButton", "wait 10");
         if (target != 11 && target != 12) shown = Play.Do("SpinWheelScript.SpinButton");   // claimed by the player (the last two by themselves)
         Assert.Equal(1, Data.storeData.SpndCnt);
-        if (prize.ItmTyp == StoreScreen.RewardItemsList.coinspacks) Assert.Equal(1000 + prize.ItmDtls.objectID, (int)Data.playerCredits);
+        if (prize.ItmTyp == StoreScreen.RewardItemsList.coinspacks) Assert.Equal(credits + prize.ItmDtls.objectID, (int)Data.playerCredits);
         else if (prize.ItmTyp == StoreScreen.RewardItemsList.cashpacks) Assert.Equal(500 + prize.ItmDtls.objectID, (int)Data.playerCash);
         else if (prize.ItmTyp == StoreScreen.RewardItemsList.ExtraSpin) Assert.True(Data.storeData.hasFreSpn);
         else if (prize.ItmTyp == StoreScreen.RewardItemsList.premiumPaddles) Assert.Contains("popup: PremiumPaddlesPurchasedPopup", shown);
@@ -149,31 +153,35 @@ public class StoreTests
         }
     }
 
-    // The main menu's daily-bonus timer (a GlobalTimer on the DailyBonus session) awards a first login's coins.
+    // The main screen's daily-bonus timer (a GlobalTimer on the DailyBonus session) awards the day's first login its coins, once.
     [Fact]
     public void DailyBonusAwardsTheDaysCoins()
     {
-        Play.Start(Play.FirstRun);
-        GameObject timer = new GameObject("DailyBonusTimer");
-        timer.SetActive(false);
-        timer.AddComponent<GlobalTimer>().sessionName = GlobalTimer.SESSIONS.DailyBonus;
-        timer.SetActive(true);
-        string shown = Play.Do("wait 2");
+        string shown = Play.Start(Play.FirstRun.SkipLast(1).ToArray());   // the main screen opens, and a second later the bonus
         Assert.Contains("CoinXpAchievementPopUp/TitleTxt: <b>DAILY BONUS</b>", shown);
         Assert.Contains("CoinXpAchievementPopUp/ValueTxt: 250 COINS", shown);
-        Assert.Equal(1250, (int)Data.playerCredits);
-        Assert.False(string.IsNullOrEmpty(Data.DailyBonusLastRewardedTimeStamp));
         Assert.DoesNotContain("popup:", Play.Do("AchieveClaimXpCoinsPopUp.CloseButton"));
+        Assert.Equal(1000 + 250, (int)Data.playerCredits);   // a new guest's coins and the bonus
+        Assert.False(string.IsNullOrEmpty(Data.DailyBonusLastRewardedTimeStamp));
+        // The game started again the same day: the main screen, no bonus.
+        Loop.Broadcast("OnApplicationPause", true);
+        Loop.Reset();
+        Program.Start();
+        shown = Play.Do("SplashScreenScript.loadTheNextScene", "wait 5");   // the main screen, and time for a bonus
+        Assert.Contains("screen: MainScreen", shown);
+        Assert.DoesNotContain("popup:", shown);
+        Assert.Equal(1000 + 250, (int)Data.playerCredits);
     }
 
     [Fact]
     public void FreeRewardVideoPlaysToItsEndAndCreditsCoins()
     {
         Play.Start(Play.FirstRun);
+        int credits = (int)Data.playerCredits;
         string shown = Play.Do("MainScreen.FreeRewards");
         Assert.Contains("You have received <b>FREE REWARD</b>", shown);
         Assert.Contains("CoinXpAchievementPopUp/ValueTxt: 250 COINS", shown);
-        Assert.Equal(1250, (int)Data.playerCredits);
+        Assert.Equal(credits + 250, (int)Data.playerCredits);
     }
 
     // The store's remove-ads button shows its offer; buying it answers unpaid, and a paid mega deal shows what was bought.
