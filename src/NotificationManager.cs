@@ -82,12 +82,13 @@ public class NotificationManager : MonoBehaviour
 
     /// <summary>
     /// Waits half a second in unscaled time so a burst of entries can be collected. It then orders
-    /// them by highest percentage first.
+    /// them by highest percentage first and shows them one by one.
     /// </summary>
     private IEnumerator StartDisplayingNotifications()
     {
         yield return new WaitForSecondsRealtime(0.5f);
         DisplayNotificationList.Sort((p1, p2) => -p1.completedPercent.CompareTo(p2.completedPercent));
+        DisplayNotificationNow();
     }
 
     /// <summary>

@@ -178,6 +178,21 @@ public class AccountTests
     }
 
     [Fact]
+    public void ReachingTheLegendaryLeagueShowsItsAchievementBanner()
+    {
+        Play.Start(Play.FirstRun);
+        PlayerData data = ProgressManager.instance.data;
+        data.playerCurrentLeagueIndex = (int)GameManager.HardMode.Professional;
+        data.matchesWonInCurrentLeague = CONTROLLER.MIN_MATCHES_TO_WIN_FOR_LEAGUE_PROMOTION[data.playerCurrentLeagueIndex];
+        Assert.Equal(GameManager.HardMode.Legendary, GameManager.instance.getPlayersCurrentLeague());
+        Play.Do("wait 1");
+        NotificationManager banner = NotificationManager.instance;
+        Assert.Equal(banner.AchievementDescribeData.AchievementTitle[12].ToUpper(), banner.AchievedTitleDisplayText.text);
+        Assert.Equal("100%", banner.ProgressPrcntDisplayText.text);
+        Assert.Equal(1, data.achievementData.isAchieved[12]);
+    }
+
+    [Fact]
     public void ClaimingAnAchievementGrantsItsRewardAndTheLeaderboardListsIt()
     {
         Play.Start(ToLogin);
