@@ -1,6 +1,6 @@
 // The start: plays Unity's part. Loads scene 0, runs the frame loop, and reads commands from standard input, one a line:
 //   Class.Method [args]   calls the public handler a button would call (e.g. MainScreen.Settings)
-//   swipe x1 y1 x2 y2     a finger moved across the screen over 0.2 seconds (no frames run after it)
+//   swipe x1 y1 x2 y2 ... a finger moved across the screen through the points over 0.2 seconds (no frames run after it)
 //   key Escape            a key pressed for one frame (Escape is the phone's back button)
 //   type Class.field text an input field typed into, or a toggle set (true/false)
 //   wait [seconds]        runs frames
@@ -82,7 +82,9 @@ public static class Program
                 float[] p = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
                 for (int i = 0; i <= 6; i++)
                 {
-                    Vector2 at = Vector2.Lerp(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), i / 6f);
+                    float along = i / 6f * (p.Length / 2 - 1);   // along the points given, one after another
+                    int k = Math.Min((int)along, p.Length / 2 - 2);
+                    Vector2 at = Vector2.Lerp(new Vector2(p[2 * k], p[2 * k + 1]), new Vector2(p[2 * k + 2], p[2 * k + 3]), along - k);
                     InputFeed.Touch(0, at, i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved);
                     InputFeed.MousePosition = at;
                     InputFeed.MouseButtons[0] = i < 6;
@@ -177,11 +179,11 @@ public static class Program
         return string.Join(Environment.NewLine, lines);
     }
 
-    // The screen or popup that a text stands on.
+    // The screen or popup (or the tutorial's overlay) that a text stands on.
     static Transform Owner(Transform t)
     {
         for (Transform p = t; p != null; p = p.parent)
-            if (p.GetComponents<Screens>().Length + p.GetComponents<Popup>().Length > 0) return p;   // (GetComponent would supply one on a blank)
+            if (p.GetComponents<Screens>().Length + p.GetComponents<Popup>().Length + p.GetComponents<OnBoarding>().Length > 0) return p;   // (GetComponent would supply one on a blank)
         return null;
     }
 }

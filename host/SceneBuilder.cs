@@ -109,6 +109,19 @@ public static class SceneBuilder
     };
     static readonly Dictionary<string, object> onPopup = new Dictionary<string, object>();
 
+    // Objects laid out hidden, shown by the code: the input blocker (while an animation runs), the tutorial's popups, hints and hands.
+    static readonly HashSet<string> Hidden = new HashSet<string>
+    {
+        "ScreenManager.screenInteractionDisableBG", "OnBoarding.popupOnBoarding", "OnBoarding.infoPopup", "OnBoarding.boostCardSelection",
+        "OnBoarding.spinAnimations", "OnBoarding.boostCardHands",
+    };
+    // References laid out on another of their owner's objects (owner type.field → field): the tutorial popups' texts and buttons.
+    static readonly Dictionary<string, string> Inside = new Dictionary<string, string>
+    {
+        ["OnBoarding.popupOnBoardingText"] = "popupOnBoarding", ["OnBoarding.okButton"] = "popupOnBoarding",
+        ["OnBoarding.infoPopupText"] = "infoPopup", ["OnBoarding.infoPopuUpOkButton"] = "infoPopup",
+    };
+
     static readonly int BoostCategories = Enum.GetValues(typeof(BoostCardsCategory.BoostCardsType)).Length;
     static readonly string[] PackTitles = { "STEEL PACK", "BRONZE PACK", "SILVER PACK", "GOLD PACK", "DIAMOND PACK" };
     static readonly float[] PackMinutes = { 60, 180, 360, 720, 1440 };
@@ -126,7 +139,7 @@ public static class SceneBuilder
         [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
     };
 
-    // Arrays whose length the layout set (owner type.field → length): one lock per table.
+    // Arrays and lists whose length the layout set (owner type.field → length): one lock per table.
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
         ["TableSelectionScreen.LockedImage"] = CONTROLLER.TablesMaxProgressCount.Length,
@@ -134,6 +147,7 @@ public static class SceneBuilder
         ["Location.bounds"] = 4 * 16,   // four per location (Location.PopulateBounds)
         // one per boost card category (BoostCardsCategory.BoostCardsType)
         ["BoostCardsCategory.CountDisplayText"] = BoostCategories, ["BoostCardsCategory.cardCataegory"] = BoostCategories,
+        ["ResumeMatchDisplayPopup.UserScores"] = 7, ["ResumeMatchDisplayPopup.OpntScores"] = 7,   // one per set of the longest match
     };
 
     // Prefabs that the game loads from Resources, by path, with the class each carries.
@@ -286,8 +300,13 @@ public static class SceneBuilder
             string key = type.Name + "." + f.Name;
             if (LaidOut.TryGetValue((scene, key), out object laid)) { f.SetValue(target, laid); continue; }
             if (f.DeclaringType.Assembly == Stubs && !typeof(Object).IsAssignableFrom(f.FieldType)) continue;   // a stand-in's own settings
-            if (value == null || (value is Object o && o == null) || (value is Object[] sized && Lengths.ContainsKey(key) && sized.All(x => x == null)))
+            if (value == null || (value is Object o && o == null) || (value is Object[] sized && Lengths.ContainsKey(key) && sized.All(x => x == null))
+                || (value is IList empty && empty.Count == 0 && Lengths.ContainsKey(key)))
+            {
                 f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
+                if (Inside.TryGetValue(key, out string panel) && f.GetValue(target) is Object part)   // laid out on its owner's panel
+                    (part is GameObject g ? g.transform : ((Component)part).transform).SetParent(((GameObject)type.GetField(panel).GetValue(target)).transform, false);
+            }
             else if (value is Object[] slots && slots.Length > 0 && slots.All(x => x == null))   // sized in code, filled by the layout
                 for (int i = 0; i < slots.Length; i++) slots[i] = (Object)Make(f.FieldType.GetElementType(), f.Name + i, key, owner, depth);
             else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && f.FieldType.Assembly == Game)
@@ -311,6 +330,7 @@ public static class SceneBuilder
             IList list = (IList)Activator.CreateInstance(type);
             if (SceneRoots[scene].Contains(type.GetGenericArguments()[0]))
                 foreach (Component c in built.Where(c => c != null && c.GetType() == type.GetGenericArguments()[0])) list.Add(c);
+            for (int i = 0; i < (Lengths.TryGetValue(key, out int laid) ? laid : 0); i++) list.Add(Make(type.GetGenericArguments()[0], name + i, key, owner, depth));
             return list;
         }
         if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
@@ -342,7 +362,7 @@ public static class SceneBuilder
         Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
-        if (key == "ScreenManager.screenInteractionDisableBG") go.SetActive(false);   // the input blocker: shown by the code while an animation runs
+        if (Hidden.Contains(key)) go.SetActive(false);
         return go.transform;
     }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// The tutorial runs in steps: odd steps show an instruction in the info popup and wait for its
 /// OK (gotoNextStep); even steps wait for the player to do it (processDone):
 /// 2 move the racket right and left (nooftime of totalNoOfTime moves, the last one left),
-/// 4 serve, 6 hit the ball back, 8/10/12 top spin straight/right/left, 14/16/18 back spin
+/// 4 serve (5 and 6 are passed over), 8/10/12 top spin straight/right/left, 14/16/18 back spin
 /// straight/right/left. After step 18 each boost card is activated once, and the end popup
 /// leaves the tutorial for the mode the player had chosen (selectedMode).
 /// </summary>
@@ -191,6 +191,10 @@ public class OnBoarding : MonoBehaviour
         showFeedbackText("WELL DONE!");
         if (stepNo < LastShotStep)
         {
+            // The opponent hits nothing before step 8 (Ball.RacketCollision) and serves from step 5
+            // (Ball.ResetForService): after the serve the spins follow at once.
+            if (stepNo == 4)
+                stepNo = 6;
             showNextInstruction();
         }
         else

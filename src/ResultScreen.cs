@@ -2366,6 +2366,7 @@ public class ResultScreen : Screens
     {
         resultScreenProgressDisplayScript.gameObject.SetActive(false);
         revengeInGameScreenScript.gameObject.SetActive(true);
+        DynamoDBInitializerScript.instance.sendRevengeMatch(scoreManager.PlayerWonSets > scoreManager.AIWonSets);
     }
 
     public void SharePost()

@@ -59,8 +59,8 @@ public class RevengeMatchScreen : Screens
     }
 
     /// <summary>
-    /// The screen content stays hidden and the loading screen stays up until something outside this
-    /// class turns them back. BackButton does this when leaving the screen.
+    /// The screen content stays hidden and the loading screen stays up until the server's data has
+    /// come (DynamoDBInitializerScript.getRevengeMatchData turns them back). BackButton does this when leaving the screen.
     /// </summary>
     void OnEnable()
     {
@@ -72,6 +72,7 @@ public class RevengeMatchScreen : Screens
         GameManager.Locationinstance.UserSelection(ProgressManager.instance.data.userSelection.LctnIndx);
         GameManager.Tableinstance.OnUserSelection(ProgressManager.instance.data.userSelection.TblIndx);
         AdIntegrate.instance.showTheBannerAd();
+        DynamoDBInitializerScript.instance.getRevengeMatchData(this);
     }
 
     public void OnTabSelection(int index)
@@ -254,7 +255,7 @@ public class RevengeMatchScreen : Screens
         SearchTabs.SetActive(false);
     }
 
-    void getTheLogsList()
+    public void getTheLogsList()
     {
         if (listLogs == null)
             listLogs = new List<GameObject>();

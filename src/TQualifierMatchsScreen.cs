@@ -199,8 +199,8 @@ public class TQualifierMatchsScreen : Screens
 			QMatchCount = ProgressManager.instance.data.tournamentData.CQMc;
 			int TAN = ProgressManager.instance.data.tournamentData.CQUTn; //Team Number
 			int qf1 = ProgressManager.instance.data.tournamentData.CQMO [QMatchCount];
-			PlayerL = ProgressManager.instance.data.tournamentData.CQMLt [TAN].QTeamEntireScore [qf1, 0]; 
-			PlayerR = ProgressManager.instance.data.tournamentData.CQMLt [TAN].QTeamEntireScore [qf1, 3];
+			PlayerL = GameManager.TournamentInstance.QFM_List [TAN].QTeamEntireScore [qf1, 0]; 
+			PlayerR = GameManager.TournamentInstance.QFM_List [TAN].QTeamEntireScore [qf1, 3];
 			DoneBool = ProgressManager.instance.data.tournamentData.CQMLt [TAN].QFMatchClassList [qf1].DBool;
 		}
 
@@ -525,6 +525,7 @@ public class TQualifierMatchsScreen : Screens
             QFPGObj[0].transform.GetChild(0).GetComponent<Image>().sprite = playersGreenSprite;
             QFPGObj[1].transform.GetChild(0).GetComponent<Image>().sprite = playersGreenSprite;
         }
+        DynamoDBInitializerScript.instance.CallPutChampionshipData();
 	}
 
 	/// <summary>

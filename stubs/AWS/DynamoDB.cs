@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.DynamoDBv2.Model;
@@ -113,7 +114,7 @@ namespace Amazon.DynamoDBv2.DataModel
         public bool? SkipVersionCheck { get; set; }
     }
 
-    // Load, Save and Delete on the stand-in's tables. Each callback comes on the main thread (see Amazon.Runtime.Internal.MainThread).
+    // Load, Save, Delete, Scan and Query on the stand-in's tables. Each callback comes on the main thread (see Amazon.Runtime.Internal.MainThread).
     public class DynamoDBContext : IDisposable
     {
         public DynamoDBContext(IAmazonDynamoDB client) : this(client, new DynamoDBContextConfig()) { }
@@ -169,7 +170,48 @@ namespace Amazon.DynamoDBv2.DataModel
             if (callback != null) MainThread.Post(() => callback(result));
         }
 
+        // Every item of the table whose attributes equal the conditions' values.
+        public AsyncSearch<T> ScanAsync<T>(IEnumerable<ScanCondition> conditions, DynamoDBOperationConfig operationConfig = null) =>
+            new AsyncSearch<T>(map => item => conditions.All(c => JToken.DeepEquals(item[map.Members.First(m => m.Property.Name == c.PropertyName).Name], JToken.FromObject(c.Values[0]))));
+
+        // The items whose hash key is hashKey.
+        public AsyncSearch<T> QueryAsync<T>(object hashKey, DynamoDBOperationConfig operationConfig = null) =>
+            new AsyncSearch<T>(map => item => JToken.DeepEquals(item[map.Hash.Name], JToken.FromObject(hashKey)));
+
         public void Dispose() { }
+    }
+
+    public enum ScanOperator { Equal }
+
+    public class ScanCondition
+    {
+        public string PropertyName { get; }
+        public object[] Values { get; }
+        public ScanCondition(string propertyName, ScanOperator op, params object[] values) { PropertyName = propertyName; Values = values; }
+    }
+
+    // A scan or query: GetRemainingAsync answers the matching items, in key order, on the main thread.
+    public class AsyncSearch<T>
+    {
+        readonly Func<EntityMap, Func<JObject, bool>> filter;
+        internal AsyncSearch(Func<EntityMap, Func<JObject, bool>> filter) { this.filter = filter; }
+
+        public void GetRemainingAsync(AmazonDynamoDBCallback<List<T>> callback, AsyncOptions asyncOptions = null)
+        {
+            var result = new AmazonDynamoDBResult<List<T>> { State = asyncOptions?.State };
+            try
+            {
+                var map = EntityMap.Of(typeof(T));
+                var match = filter(map);
+                var items = new List<T>();
+                lock (ServerData.Lock)
+                    foreach (var entry in map.Table().Properties().OrderBy(p => p.Name, StringComparer.Ordinal))
+                        if (entry.Value is JObject item && match(item)) items.Add((T)map.FromDocument(new Document((JObject)item.DeepClone())));
+                result.Result = items;
+            }
+            catch (Exception e) { result.Exception = e; }
+            if (callback != null) MainThread.Post(() => callback(result));
+        }
     }
 
     // How an entity type maps to its table: the table name, the attribute of each public property, the keys.

@@ -1,0 +1,115 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    // From the main screen's help to the tutorial's start popup.
+    static readonly string[] ToTheTutorial = { "MainScreen.Help", "HelpPopUp.tutorialClicked", "wait 5" };
+
+    // From the main screen to the first serve of a quick match (as MatchTests plays it).
+    static readonly string[] ToTheMatch =
+    {
+        "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
+        "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",
+        "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+    };
+
+    // Waits (a tenth of a second a time) until the ball comes to the user, up to ten seconds; answers what is shown.
+    static string UntilTheBallIsDue()
+    {
+        Ball ball = BallController.instance.ballList[0];
+        string shown = "";
+        for (int i = 0; i < 100; i++)
+        {
+            shown = Play.Do("wait 0.1");
+            if (BallController.instance.CameraScript.isWantToPause == 1) break;   // the tutorial holds the ball for the swipe
+        }
+        Assert.Equal(1f, ball.ballDirection);
+        return shown;
+    }
+
+    [Fact]
+    public void TheHelpTutorialTeachesMovingServingAndTopSpinThenSkippingItLeadsBackToTheHelp()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("OnBoarding/popupOnBoardingText: Welcome to the TUTORIAL!", Play.Do(ToTheTutorial));
+        Assert.Contains("OnBoarding/infoPopupText: Drag left or right", Play.Do("OnBoarding.startTheOnBoarding", "wait 4"));
+        Play.Do("OnBoarding.gotoNextStep", "swipe 300 1500 700 1500", "wait 1");   // right, then left
+        Assert.Contains("OnBoarding/infoPopupText: Tap or swipe up to serve.", Play.Do("swipe 700 1500 300 1500", "wait 1"));
+        Play.Do("OnBoarding.gotoNextStep");
+        Assert.Contains("OnBoarding/infoPopupText: Swipe straight up for a TOP SPIN shot.", Play.Do("swipe 540 300 540 1200", "wait 1"));
+        Play.Do("OnBoarding.gotoNextStep");
+        UntilTheBallIsDue();   // the opponent serves; the ball stops on the user's side
+        Assert.Contains("OnBoarding/infoPopupText: Swipe up and curve right", Play.Do("swipe 540 300 540 1200", "wait 2"));
+        Assert.Equal(9, OnBoarding.instance.stepNo);
+
+        Assert.Contains("PausePanelPopUp/restartOrSkipText: EXIT TUTORIAL", Play.Do("OnBoarding.gotoNextStep", "ScoreManager.PauseStart"));
+        Assert.Contains("WarningPopUp/WarningText: Want to skip the tutorial?", Play.Do("PausePanelScript.ReplayBtn"));
+        string shown = Play.Do("WarningMsg.YesButton", "wait 5");
+        Assert.Contains("scene: MainMenu", shown);
+        Assert.Contains("popup: Help", shown);
+    }
+
+    [Fact]
+    public void WhileTheTutorialTeachesMovingATapDoesNotServe()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheTutorial);
+        Play.Do("OnBoarding.startTheOnBoarding", "wait 4", "OnBoarding.gotoNextStep", "swipe 540 1500 541 1500");
+        Assert.Equal(2, BallController.instance.gameStatus);   // still the user's serve to come
+        Assert.Equal((2, 1), (OnBoarding.instance.stepNo, OnBoarding.instance.nooftime));
+    }
+
+    [Fact]
+    public void APausedMatchResumesAfterItsCountdownAndALeftMatchResumesFromTheMainScreen()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheMatch);
+        ScoreManager score = BallController.instance.scoreManagerScript;
+        score.IncrementPlayerScore();
+        Play.Do("wait 2.5");
+        Assert.Contains("PausePanelPopUp/Titletext: GAME PAUSED", Play.Do("ScoreManager.PauseStart"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("Game/pauseTimer: ", Play.Do("PausePanelScript.Resume"));   // counting down 3, 2, 1
+        Assert.Equal(0f, Time.timeScale);
+        Play.Do("wait 2");
+        Assert.Equal((1f, false), (Time.timeScale, BallController.IS_GAME_PAUSED));
+
+        Play.Do("ScoreManager.PauseStart");
+        Assert.Contains("WarningPopUp/WarningText: Want to go back to MAIN MENU?", Play.Do("PausePanelScript.GoHome"));
+        Assert.Contains("screen: MainScreen", Play.Do("WarningMsg.YesButton", "wait 5"));
+        Assert.True(ProgressManager.instance.data.quickPlayData.isPending);
+        Assert.Contains("popup: PendingMatchDisplayPopup", Play.Do("MainScreen.QuickPlay", "WarningMsg.YesButton"));
+        string shown = Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10");
+        Assert.Contains("scene: GamePlay", shown);
+        Assert.Contains("Game/PlayerScoreText: 1", shown);
+    }
+
+    [Fact]
+    public void APauseDuringTheResumeCountdownPausesAgain()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheMatch);
+        Play.Do("ScoreManager.PauseStart", "PausePanelScript.Resume");
+        Assert.Contains("popup: PausePanelPopUp", Play.Do("ScoreManager.PauseStart", "wait 3"));
+        Assert.Equal((0f, true), (Time.timeScale, BallController.IS_GAME_PAUSED));
+    }
+
+    [Fact]
+    public void AfterAPointWithAReturnOfTheUsersTheLastPointReplaysAndPlayGoesOn()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheMatch);
+        ScoreManager score = BallController.instance.scoreManagerScript;
+        for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++)   // until the user has returned a ball
+            Play.Do("swipe 540 300 540 1200", "wait 2.4", "swipe 540 300 540 1200", "wait 1.4", "swipe 540 300 540 1200", "wait 3");
+        Assert.True(ReplayData.instance.replayButton.interactable, ReplayData.instance.lastSwipedCurve.Count + " " + BallController.instance.gameStatus);
+        int points = score.PlayerScore + score.AIScore, status = BallController.instance.gameStatus;
+        Play.Do("ReplayData.replayStart");
+        Assert.True(ReplayData.instance.isReplay);
+        for (int i = 0; i < 30 && ReplayData.instance.isReplay; i++) Play.Do("wait 1");   // played back in slow motion
+        Assert.False(ReplayData.instance.isReplay);
+        Assert.Equal((points, status), (score.PlayerScore + score.AIScore, BallController.instance.gameStatus));
+    }
+}
