@@ -84,7 +84,7 @@ public static class SceneBuilder
         ["UnlockedAssetHightlightPopup"] = typeof(UnlockedAssetHighlightPopupScript), ["ModeUnlockedWarningPopup"] = typeof(ModeUnlockWarningScript),
         ["TourmentInformationPopUp"] = typeof(TMentsInfoPopup), ["TournamentReplayInfoPopUp"] = typeof(TReplayInfoPopupScript),
         ["FBGLRegistrationPopup"] = typeof(FBGLUserRegistrationPopUp), ["UniqueUserNameErrorPopUp"] = typeof(UniqueNameErrorPopUp),
-        ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp),
+        ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp), ["WatchVideoReplayPopUp"] = typeof(ReplayPopUp),
     };
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
     // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.
@@ -114,6 +114,9 @@ public static class SceneBuilder
     {
         "ScreenManager.screenInteractionDisableBG", "OnBoarding.popupOnBoarding", "OnBoarding.infoPopup", "OnBoarding.boostCardSelection",
         "OnBoarding.spinAnimations", "OnBoarding.boostCardHands",
+        // the result screen's panels that its taps show one after another (ResultScreen.tapToContinueBtn)
+        "ResultScreen.tournamentResultScreenScript", "ResultScreen.leagueProgressDisplayScript", "ResultScreen.modesUnlockDisplayScript",
+        "ResultScreen.leaderBoardLevelUpAnimDisplayScript", "ResultScreen.inGameWinningPackDisplayScript", "ResultScreen.achievementsClaimInResultScreenScript",
     };
     // References laid out on another of their owner's objects (owner type.field → field): the tutorial popups' texts and buttons.
     static readonly Dictionary<string, string> Inside = new Dictionary<string, string>
@@ -335,7 +338,12 @@ public static class SceneBuilder
         }
         if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
-        if (typeof(Component).IsAssignableFrom(type)) return MakeComponent(type, name, owner, depth);
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            Component c = MakeComponent(type, name, owner, depth);
+            if (c != null && Hidden.Contains(key)) c.gameObject.SetActive(false);
+            return c;
+        }
         if (typeof(ScriptableObject).IsAssignableFrom(type)) return MakeData(type, depth);
         if (typeof(Object).IsAssignableFrom(type))
         {

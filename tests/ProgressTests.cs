@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The results of the game modes other than the quick match, and the progress each shows after them.
@@ -64,17 +65,17 @@ public class ProgressTests
         Assert.Contains("MatchButtonText2: LOCKED", shown);
     }
 
-    // A lost blitz match offers a replay for a video; skipping it ends the tournament.
+    // A lost blitz match ends the tournament; the game offers to replay it for a video.
     [Fact]
-    public void ALostBlitzMatchOffersAReplayAndSkippingItEndsTheTournament()
+    public void ALostBlitzMatchEndsTheTournamentWithAReplayOffer()
     {
         Tournament(0);
         Play.Do("BlitzTournamentScript.MatchPlayButton 0", "wait 2");
         Assert.Contains("popup: WatchVideoReplayPopUp", Finish(false));
-        Assert.True(ProgressManager.instance.data.BlitzData.BDSt);
-        string shown = Play.Do("ReplayPopUp.skipButton", "wait 2");
-        Assert.Contains("screen: ResultScreen", shown);
+        Assert.True(GameManager.instance.tournamentComplete);
         Assert.False(ProgressManager.instance.data.BlitzData.BDSt);
+        string shown = Play.Do("ReplayPopUp.skipButton", "wait 2", "ResultScreen.tapToContinueBtn 0", "wait 3");
+        Assert.Contains("SORRY! YOU'VE <b>LOST</b> THE TOURNAMENT", shown);
     }
 
     [Fact]
@@ -101,12 +102,105 @@ public class ProgressTests
         WorldTourData tour = ProgressManager.instance.data.worldTourData;
         Assert.Equal(3, tour.worldTourUnlocks.Count);
         tour.WorldTourTotalAvlStarCount = 1;
-        Play.Do("WorldTourProgress.NextButton", "WorldTourMatchInfoPopup.ProceedToMatch");
-        for (int f = 0; f < 150; f++) { StubHost.Loop.Frame(1/30f); if (f % 5 == 0) System.Console.Error.WriteLine("DBG " + f + " " + StubHost.Scenes.ActiveName + " stars " + ProgressManager.instance.data.worldTourData.WorldTourTotalAvlStarCount); }
+        DynamoDBInitializerScript.instance.CallPutWorldTourData();   // kept as the game keeps it
+        Play.Do("WorldTourProgress.NextButton", "WorldTourMatchInfoPopup.ProceedToMatch", "wait 2");
         Finish(true);
         tour = ProgressManager.instance.data.worldTourData;
         Assert.Equal(2, tour.WorldTourTotalAvlStarCount);
         Assert.Equal(6, tour.worldTourUnlocks.Count);
         Assert.Equal(tour.worldTourLocationsList[1], ProgressManager.instance.data.worldTourNewStageUnlockedID);
+    }
+
+    static ScoreManager Arcade(int challenge)
+    {
+        Veteran();
+        Play.Do("MainScreen.Challenges " + challenge, "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
+                "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5");
+        return BallController.instance.scoreManagerScript;
+    }
+
+    // Rings: a green ring adds its seconds to the time survived, a red ring costs a life; the last life ends the run
+    // on the result screen with the time survived kept as the personal best.
+    [Fact]
+    public void RingsCountGreenRingsAsTimeAndRedRingsAsLivesToTheirPersonalBest()
+    {
+        ScoreManager score = Arcade(2);
+        Ball ball = BallController.instance.ballList[0];
+        float before = NwStopWatch.instance.getCurrentStopWatchTime();
+        score.RingGoal(ball, Ring.RingType.Small, ball.transform, false);
+        Assert.True(NwStopWatch.instance.getCurrentStopWatchTime() >= before + 5);
+        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
+        Assert.Equal(2, NwStopWatch.instance.nooflife);
+        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
+        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
+        float survived = NwStopWatch.instance.getCurrentStopWatchTime();
+        string shown = Play.Do("wait 2");
+        Assert.Contains("screen: ResultScreen", shown);
+        Assert.Contains("CONGRATULATIONS <size=45>PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(survived) + "</b>", shown);
+        Assert.Equal(survived, ProgressManager.instance.data.highestRingPlayedTime);
+    }
+
+    // Towers: the run goes on while lives remain; losing the last ends it with the time survived as the personal best.
+    [Fact]
+    public void TowersRunEndsWithTheLastLifeAndKeepsTheBestTime()
+    {
+        ScoreManager score = Arcade(1);
+        Assert.Equal(3, NwStopWatch.instance.nooflife);
+        Assert.DoesNotContain("screen: ResultScreen", Play.Do("ScoreManager.arcadeGameOver"));
+        Assert.Equal(2, NwStopWatch.instance.nooflife);
+        Play.Do("swipe 540 300 540 1200", "wait 3");   // the serve starts the clock
+        string shown = "";
+        for (int i = 0; i < 5 && !score.GameOver; i++) shown = Play.Do("ScoreManager.arcadeGameOver", "wait 2");
+        Assert.Contains("screen: ResultScreen", shown);
+        Assert.True(ProgressManager.instance.data.highestTowerPlayedTime > 2);
+        Assert.Contains("PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(ProgressManager.instance.data.highestTowerPlayedTime), shown);
+    }
+
+    static string QuickMatchWon()
+    {
+        Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
+                "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 2");
+        return Finish(true);
+    }
+
+    // The third win in the Beginner league promotes the player; the result screen's taps show the league's progress.
+    [Fact]
+    public void EnoughWinsPromoteThePlayerToTheNextLeague()
+    {
+        Play.Start(Play.FirstRun);
+        PlayerData data = ProgressManager.instance.data;
+        data.matchesWonInCurrentLeague = CONTROLLER.MIN_MATCHES_TO_WIN_FOR_LEAGUE_PROMOTION[0] - 1;
+        DynamoDBInitializerScript.instance.PutPlayerData();   // kept as the game keeps it
+        QuickMatchWon();
+        Assert.Equal((int)GameManager.HardMode.Amateur, ProgressManager.instance.data.playerCurrentLeagueIndex);
+        Assert.Equal(0, GameManager.instance.previousLeagueIndex);
+        string shown = Play.Do("ResultScreen.tapToContinueBtn 0", "wait 3");
+        Assert.Contains("ProgressText: <b><size=64>CONGRATULATIONS</size></b> You have been <b>PROMOTED!</b>", shown);
+    }
+
+    [Fact]
+    public void AWinShortOfPromotionTellsHowManyMoreAreNeeded()
+    {
+        Play.Start(Play.FirstRun);
+        string shown = QuickMatchWon();
+        Assert.Contains("You're doing good! Just " + (CONTROLLER.MIN_MATCHES_TO_WIN_FOR_LEAGUE_PROMOTION[0] - 1) + " more wins for league promotion.", shown);
+        Assert.Equal((int)GameManager.HardMode.Beginner, ProgressManager.instance.data.playerCurrentLeagueIndex);
+        Assert.Equal(1, ProgressManager.instance.data.matchesWonInCurrentLeague);
+    }
+
+    // A qualifier won: the bracket records it and the qualifier screen shows the win and the player's point.
+    [Fact]
+    public void ChampionshipQualifierWinIsRecordedOnTheQualifierScreen()
+    {
+        Tournament(2);
+        Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2");
+        TM_Data t = ProgressManager.instance.data.tournamentData;
+        int match = t.CQMO[t.CQMc];
+        Assert.Contains("QUALIFIERS MATCH <b>TOUR</b>!", Finish(true));
+        t = ProgressManager.instance.data.tournamentData;
+        Assert.True(t.CQMLt[t.CQUTn].QFMatchClassList[match].DBool && t.CQMLt[t.CQUTn].QFMatchClassList[match].P1St);
+        string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
+        Assert.Contains("screen: TQualifierMatchScreen", shown);
+        Assert.Contains("TQualifierMatchScreen/VSText0: BEAT", shown);
     }
 }
