@@ -21,6 +21,7 @@ public static class Play
         Loop.Reset();
         DOTween.KillAll();
         Paths.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        UnityEngine.Random.InitState(7);   // the same draws every run (opponents, rallies, stage modes)
         Program.Start();
         return Do(commands);
     }

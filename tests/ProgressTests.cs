@@ -89,8 +89,10 @@ public class ProgressTests
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         Assert.Contains("screen: WorldTourProgressScreen", shown);
         Assert.Contains("1 / 21 STARS COLLECTED", shown);
-        Assert.Contains("WorldTourNew/StageTexts1: MATCH 2 - <b>TOWERS</b>", shown);
-        Assert.Equal(1, ProgressManager.instance.data.worldTourData.worldTourUnlocks[0].stars);
+        WorldTourData tour = ProgressManager.instance.data.worldTourData;
+        // The second stage's mode is drawn when the tour starts: Mutators (0) or Towers.
+        Assert.Contains("WorldTourNew/StageTexts1: MATCH 2 - <b>" + (tour.worldTourUnlocks[1].stage2Mode == 0 ? "MUTATORS" : "TOWERS") + "</b>", shown);
+        Assert.Equal(1, tour.worldTourUnlocks[0].stars);
     }
 
     // The second location (stages 4 to 6) opens at 2 stars (StarsRequiredToUnlock).

@@ -142,19 +142,22 @@ namespace Amazon.CognitoSync.SyncManager
 
         public void SynchronizeOnConnectivity(object state = null) => Synchronize();
 
-        // Runs on a worker thread (the identity may have to be fetched); the events come on the main thread (see MainThread).
+        // Runs on a worker thread (the identity may have to be fetched); the events come on the main thread (see MainThread),
+        // a second of game time after the sync was asked for, as a round trip to the server takes.
         public void Synchronize()
         {
-            var thread = new Thread(SynchronizeNow);
+            float due = UnityEngine.Time.time + 1f;
+            var thread = new Thread(() => SynchronizeNow(due));
             thread.IsBackground = true;
             thread.Start();
+            MainThread.Expect(thread, due);
         }
 
-        void SynchronizeNow()
+        void SynchronizeNow(float due)
         {
             string identity;
             try { identity = credentials.GetIdentityId(); }
-            catch (Exception e) { Fail(e); return; }
+            catch (Exception e) { Fail(e, due); return; }
 
             var conflicts = new List<SyncConflict>();
             lock (ServerData.Lock)
@@ -189,7 +192,7 @@ namespace Amazon.CognitoSync.SyncManager
                     finally { answered.Set(); }
                 });
                 answered.WaitOne();
-                if (!resolved) { Fail(new DataConflictException("Sync conflicts of " + Metadata.DatasetName + " were not resolved")); return; }
+                if (!resolved) { Fail(new DataConflictException("Sync conflicts of " + Metadata.DatasetName + " were not resolved"), due); return; }
             }
             var updated = new List<Record>();
             lock (ServerData.Lock)
@@ -215,10 +218,10 @@ namespace Amazon.CognitoSync.SyncManager
                 }
             }
             ServerData.Save();
-            MainThread.Post(() => OnSyncSuccess?.Invoke(this, new SyncSuccessEventArgs(updated)));
+            MainThread.Post(() => OnSyncSuccess?.Invoke(this, new SyncSuccessEventArgs(updated)), due);
         }
 
-        void Fail(Exception e) => MainThread.Post(() => OnSyncFailure?.Invoke(this, new SyncFailureEventArgs(e)));
+        void Fail(Exception e, float due) => MainThread.Post(() => OnSyncFailure?.Invoke(this, new SyncFailureEventArgs(e)), due);
 
         public void Dispose() { }
     }

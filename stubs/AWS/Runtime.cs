@@ -1,6 +1,7 @@
 // Stand-in for the AWS Mobile SDK for Unity (Amazon, Amazon.Runtime): set-up, regions, results, and the main-thread hand-back of callbacks.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 namespace Amazon
@@ -67,19 +68,28 @@ namespace Amazon.Runtime.Internal
     public sealed class MainThread : MonoBehaviour
     {
         internal static MainThread pump;
-        static readonly Queue<Action> queue = new Queue<Action>();
+        static readonly List<KeyValuePair<Action, float>> queue = new List<KeyValuePair<Action, float>>();
+        static readonly List<KeyValuePair<Thread, float>> expected = new List<KeyValuePair<Thread, float>>();
 
         // A new game's pump: the callbacks of a game that has ended are dropped.
         internal static void Attach(GameObject gameObject)
         {
-            lock (queue) queue.Clear();
+            lock (queue) { queue.Clear(); expected.Clear(); }
             pump = gameObject.AddComponent<MainThread>();
         }
 
-        public static void Post(Action callback)
+        // A callback runs on the first frame at or after the game time notBefore.
+        public static void Post(Action callback, float notBefore = 0f)
         {
             if (pump == null) { Run(callback); return; }
-            lock (queue) queue.Enqueue(callback);
+            lock (queue) queue.Add(new KeyValuePair<Action, float>(callback, notBefore));
+        }
+
+        // A worker whose answer is due at a game time: the frame that reaches it waits for the worker, so that the answer
+        // comes on the same frame however fast the frames run.
+        internal static void Expect(Thread worker, float due)
+        {
+            lock (queue) expected.Add(new KeyValuePair<Thread, float>(worker, due));
         }
 
         // Before the pump is attached: an exception thrown by a callback is logged, as Unity does.
@@ -91,14 +101,22 @@ namespace Amazon.Runtime.Internal
 
         public void Update()
         {
-            int n;
-            lock (queue) n = queue.Count;
-            for (int i = 0; i < n; i++)
-            {
-                Action callback;
-                lock (queue) callback = queue.Dequeue();
-                callback(); // an exception goes to the engine's loop, which logs it as Unity does; the rest run next frame
-            }
+            RunDue();
+            List<KeyValuePair<Thread, float>> due;
+            lock (queue) { due = expected.FindAll(w => w.Value <= Time.time); expected.RemoveAll(w => w.Value <= Time.time); }
+            foreach (KeyValuePair<Thread, float> w in due) w.Key.Join(5000);
+            if (due.Count > 0) RunDue();
         }
-    }
-}
+
+        static void RunDue()
+        {
+            List<Action> ready;
+            lock (queue)
+            {
+                ready = queue.FindAll(c => c.Value <= Time.time).ConvertAll(c => c.Key);
+                queue.RemoveAll(c => c.Value <= Time.time);
+            }
+            foreach (Action callback in ready)
+                callback(); // an exception goes to the engine's loop, which logs it as Unity does
+        }
+    }}
