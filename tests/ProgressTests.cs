@@ -205,4 +205,23 @@ public class ProgressTests
         Assert.Contains("screen: TQualifierMatchScreen", shown);
         Assert.Contains("TQualifierMatchScreen/VSText0: BEAT", shown);
     }
+
+    // Winning each of the player's qualifier matches (four of the ten) ends the qualifier stage (CQMc 10): the next button opens the group stage.
+    [Fact]
+    public void WinningTheChampionshipQualifiersTakesThePlayerToTheGroupStage()
+    {
+        Tournament(2);
+        TM_Data t = ProgressManager.instance.data.tournamentData;
+        for (int i = 0; i < 10 && t.CQMc < 10; i++, t = ProgressManager.instance.data.tournamentData)
+        {
+            Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2");
+            Finish(true);
+            Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
+        }
+        Assert.Equal(10, ProgressManager.instance.data.tournamentData.CQMc);
+        Assert.True(ProgressManager.instance.data.groupData.GDSt);
+        string shown = Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 3");
+        Assert.Contains("screen: TGroupMatchScreen", shown);
+        Assert.Contains("YOU ARE IN GROUP", shown);
+    }
 }
