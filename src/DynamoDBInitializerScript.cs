@@ -226,6 +226,8 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
         // first.
         callGetServerTime();
 
+        // The credentials and the sync manager exist before any screen's OnEnable calls into the server at load (the store's first enable).
+        Initialize();
 	}
 
 
@@ -319,8 +321,6 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 		RetrievedWorldData = false;
 		RetrievedStoreData = false;
         LogoutButtonClicked = false;
-
-        Initialize();
 
         ServerSync();
 
