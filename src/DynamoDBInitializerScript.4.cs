@@ -332,6 +332,14 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
 
     private IEnumerator RetrievePlayerData(string Username)
     {
+        // Cleared before the login's dataset syncs start (the sign-in calls FBHasLoggedIn/GoogleHasLoggedIn on a later frame), so their answers set them whenever they come.
+        PlayerPrefs.DeleteKey("RetrievedAchievementData");
+        PlayerPrefs.DeleteKey("RetrivedBlitzData");
+        PlayerPrefs.DeleteKey("RetrievedBoostData");
+        PlayerPrefs.DeleteKey("RetrievedChampionshipData");
+        PlayerPrefs.DeleteKey("RetrievedKnockOutData");
+        PlayerPrefs.DeleteKey("RetrievedWorldData");
+        PlayerPrefs.DeleteKey("RetrievedStoreData");
         yield return new WaitForSeconds(1f);
         yield return null;
         PlayerEntityFBGL playerEntityFBGL = null;
@@ -413,13 +421,6 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                     }
 
                     ResetValues();
-                    PlayerPrefs.DeleteKey("RetrievedAchievementData");
-                    PlayerPrefs.DeleteKey("RetrivedBlitzData");
-                    PlayerPrefs.DeleteKey("RetrievedBoostData");
-                    PlayerPrefs.DeleteKey("RetrievedChampionshipData");
-                    PlayerPrefs.DeleteKey("RetrievedKnockOutData");
-                    PlayerPrefs.DeleteKey("RetrievedWorldData");
-                    PlayerPrefs.DeleteKey("RetrievedStoreData");
 
                     int oldCrds = (int)ProgressManager.instance.data.playerCredits - ProgressManager.instance.data.extraCoins;
                     if (oldCrds < 0) oldCrds = 0;
