@@ -140,7 +140,10 @@ public static class SceneBuilder
         [(1, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes, [(2, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes,
         [(1, "PackManager.PackTotalVideosCount")] = PackVideos, [(2, "PackManager.PackTotalVideosCount")] = PackVideos,
         [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
+        // The game's identity pool: the one that its developer login (DeveloperAuthenticatedCredentials) uses.
+        [(1, "DynamoDBInitializerScript.cognitoIdentityPoolString")] = IdentityPool, [(2, "DynamoDBInitializerScript.cognitoIdentityPoolString")] = IdentityPool,
     };
+    static string IdentityPool => (string)typeof(DeveloperAuthenticatedCredentials).GetField("IDENTITY_POOL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
     // Arrays and lists whose length the layout set (owner type.field → length): one lock per table.
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>

@@ -220,6 +220,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                           StartCoroutine(CreateDataSetsInServer());
                           playerProfileCognito.Put("CustomID", playerEntity.PlayerID);
                           PutPlayerData();
+                          StartCoroutine(UpdatePlayerDataInServer());
                       }
 
                   });
@@ -237,7 +238,6 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                    PlayerPrefs.SetString("RetrievedStoreData", "true");
                    PlayerPrefs.SetString("RetrievedPlayerCreditsData", "true");
                    AdIntegrate.instance.startTheMopubAds();
-                   StartCoroutine(UpdatePlayerDataInServer());
                    GoogleUA.gua.sendEventHit("signup_Email", "CustomLogin", null, -1);
                    AnalyticsManager.instance.FlurryEvent("signup_Email" + "/" + "CustomLogin");
                    AnalyticsManager.instance.logEvent("signup_Email", "CustomLogin", ProgressManager.instance.data.playerID);

@@ -1,4 +1,4 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoIdentity): identity ids handed out and kept by the stand-in server (StubHost.ServerData).
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoIdentity): identity ids handed out by the stand-in server (StubHost.ServerData), one per login (provider and its user); the phone keeps the id it last had for each pool (DeviceData).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -80,20 +80,24 @@ namespace Amazon.CognitoIdentity
         public void ClearIdentityCache()
         {
             identityId = null;
-            lock (ServerData.Lock) ServerData.Section("cognito", "devicecache").Remove(IdentityPoolId ?? "");
-            ServerData.Save();
+            lock (ServerData.Lock) DeviceData.Section("identities").Remove(IdentityPoolId ?? "");
+            DeviceData.Save();
         }
 
-        // The stand-in of the identity service: one id per login (provider and token), else the one this device keeps
-        // for the pool, each made fresh on first use and kept.
+        // The providers' own records of the tokens they issued (provider → the section that maps a token to its user).
+        static readonly Dictionary<string, string> Issuers = new Dictionary<string, string> { ["graph.facebook.com"] = "facebook", ["accounts.google.com"] = "google" };
+
+        // The stand-in of the identity service: one id per login (provider and the user its token names), else the one this
+        // device keeps for the pool, each made fresh on first use and kept.
         protected virtual IdentityState RefreshIdentity()
         {
             string id;
             lock (ServerData.Lock)
             {
-                var section = logins.Count > 0 ? ServerData.Section("cognito", "logins") : ServerData.Section("cognito", "devicecache");
+                var section = logins.Count > 0 ? ServerData.Section("cognito", "logins") : DeviceData.Section("identities");
                 string key = IdentityPoolId ?? "";
-                foreach (var login in logins) key += "|" + login.Key + "|" + login.Value;
+                foreach (var login in logins)
+                    key += "|" + login.Key + "|" + ((Issuers.TryGetValue(login.Key, out string issuer) ? (string)ServerData.Section(issuer, "tokens")[login.Value] : null) ?? login.Value);
                 id = (string)section[key];
                 if (id == null) section[key] = id = Region + ":" + ServerData.NewId();
             }
@@ -120,6 +124,8 @@ namespace Amazon.CognitoIdentity
             if (state.LoginSpecified) logins[state.LoginProvider] = state.LoginToken;
             string old = identityId;
             identityId = state.IdentityId;
+            lock (ServerData.Lock) DeviceData.Section("identities")[IdentityPoolId ?? ""] = identityId;   // the phone keeps the pool's id
+            DeviceData.Save();
             if (old != identityId)
             {
                 credentials = null;

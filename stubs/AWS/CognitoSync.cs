@@ -1,4 +1,4 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): datasets of records per identity, a local copy and the server's copy, both kept in StubHost.ServerData.
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): datasets of records per identity, the phone's local copy (DeviceData) and the server's copy (StubHost.ServerData).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -61,11 +61,11 @@ namespace Amazon.CognitoSync.SyncManager
         {
             lock (ServerData.Lock)
             {
-                var local = ServerData.Section("cognito", "local");
+                var local = DeviceData.Section("local");
                 local.Remove(credentials.CurrentIdentityId ?? Dataset.Unknown);
                 local.Remove(Dataset.Unknown);
             }
-            ServerData.Save();
+            DeviceData.Save();
         }
 
         public void Dispose() { }
@@ -95,7 +95,7 @@ namespace Amazon.CognitoSync.SyncManager
         }
 
         // The device's copy: identity -> dataset -> key -> { v: value (null when removed), n: sync count, m: modified }.
-        JObject Local(string identity) => ServerData.Section("cognito", "local", identity, Metadata.DatasetName);
+        JObject Local(string identity) => DeviceData.Section("local", identity, Metadata.DatasetName);
         // The server's copy: identity -> dataset -> key -> { v, n }.
         JObject Remote(string identity) => ServerData.Section("cognito", "datasets", identity, Metadata.DatasetName);
 
@@ -109,7 +109,7 @@ namespace Amazon.CognitoSync.SyncManager
                 long n = local[key] is JObject r ? (long)r["n"] : 0;
                 local[key] = new JObject { ["v"] = value, ["n"] = n, ["m"] = true };
             }
-            ServerData.Save();
+            DeviceData.Save();
         }
 
         public void Remove(string key) => Put(key, null);
@@ -137,13 +137,14 @@ namespace Amazon.CognitoSync.SyncManager
                 foreach (Record r in remoteRecords)
                     local[r.Key] = new JObject { ["v"] = r.Value, ["n"] = r.SyncCount, ["m"] = r.IsModified };
             }
-            ServerData.Save();
+            DeviceData.Save();
         }
 
         public void SynchronizeOnConnectivity(object state = null) => Synchronize();
 
-        // Runs on a worker thread (the identity may have to be fetched); the events come on the main thread (see MainThread),
-        // a second of game time after the sync was asked for, as a round trip to the server takes.
+        // The identity is fetched on a worker thread (it may have to be asked for); the exchange with the server ends a second
+        // of game time after the sync was asked for, as a round trip takes, and takes this device's changes made until then.
+        // The events come on the main thread (see MainThread).
         public void Synchronize()
         {
             float due = UnityEngine.Time.time + 1f;
@@ -158,14 +159,18 @@ namespace Amazon.CognitoSync.SyncManager
             string identity;
             try { identity = credentials.GetIdentityId(); }
             catch (Exception e) { Fail(e, due); return; }
+            MainThread.Post(() => Exchange(identity), due);
+        }
 
+        void Exchange(string identity)
+        {
             var conflicts = new List<SyncConflict>();
             lock (ServerData.Lock)
             {
                 var local = Local(identity);
                 var remote = Remote(identity);
                 // Changes made before the identity was known belong to it now.
-                var before = ServerData.Section("cognito", "local", Unknown);
+                var before = DeviceData.Section("local", Unknown);
                 if (before[Metadata.DatasetName] is JObject early)
                 {
                     foreach (var p in early) if (local[p.Key] == null) local[p.Key] = p.Value;
@@ -178,21 +183,13 @@ namespace Amazon.CognitoSync.SyncManager
             }
             if (conflicts.Count > 0)
             {
-                // The conflict handler runs on the main thread; the sync goes on once it has answered.
-                var answered = new ManualResetEvent(false);
-                bool resolved = false;
-                MainThread.Post(() =>
+                SyncConflictDelegate handler = OnSyncConflict;
+                if (handler == null) Resolve(conflicts.ConvertAll(c => c.ResolveWithRemoteRecord()));
+                else if (!handler(this, conflicts))
                 {
-                    try
-                    {
-                        SyncConflictDelegate handler = OnSyncConflict;
-                        if (handler != null) resolved = handler(this, conflicts);
-                        else { Resolve(conflicts.ConvertAll(c => c.ResolveWithRemoteRecord())); resolved = true; }
-                    }
-                    finally { answered.Set(); }
-                });
-                answered.WaitOne();
-                if (!resolved) { Fail(new DataConflictException("Sync conflicts of " + Metadata.DatasetName + " were not resolved"), due); return; }
+                    OnSyncFailure?.Invoke(this, new SyncFailureEventArgs(new DataConflictException("Sync conflicts of " + Metadata.DatasetName + " were not resolved")));
+                    return;
+                }
             }
             var updated = new List<Record>();
             lock (ServerData.Lock)
@@ -218,7 +215,8 @@ namespace Amazon.CognitoSync.SyncManager
                 }
             }
             ServerData.Save();
-            MainThread.Post(() => OnSyncSuccess?.Invoke(this, new SyncSuccessEventArgs(updated)), due);
+            DeviceData.Save();
+            OnSyncSuccess?.Invoke(this, new SyncSuccessEventArgs(updated));
         }
 
         void Fail(Exception e, float due) => MainThread.Post(() => OnSyncFailure?.Invoke(this, new SyncFailureEventArgs(e)), due);

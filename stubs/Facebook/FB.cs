@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity.FB): sign-in as the local user named by the FB_STANDIN_USER setting ("id,name"), else cancelled; graph calls answer from that user; answers arrive on a later frame.
+// Stand-in for the Facebook SDK (Facebook.Unity.FB): sign-in as the local user named by the FB_STANDIN_USER setting ("id,name"), else cancelled, with a new token each time (Facebook's record of whose token it is is kept in StubHost.ServerData); graph calls answer from that user; answers arrive on a later frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,8 @@ namespace Facebook.Unity
                     return;
                 }
                 var token = new AccessToken(Guid.NewGuid().ToString("N"), user[0], DateTime.UtcNow.AddDays(60), granted);
+                lock (StubHost.ServerData.Lock) StubHost.ServerData.Section("facebook", "tokens")[token.TokenString] = user[0];   // whose token it is, as Facebook knows
+                StubHost.ServerData.Save();
                 AccessToken.CurrentAccessToken = token;
                 Result result = Result.Success(new Dictionary<string, object>
                 {

@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): sign-in as the local user named by the GPG_STANDIN_USER setting ("id,name"), else failed; achievements and scores are kept for that user; answers arrive on a later frame.
+// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): sign-in as the local user named by the GPG_STANDIN_USER setting ("id,name"), else failed, with a new id token each time (Google's record of whose token it is is kept in StubHost.ServerData); achievements and scores are kept for that user; answers arrive on a later frame.
 using System;
 using System.Collections.Generic;
 
@@ -78,6 +78,11 @@ namespace GooglePlayGames
                     int comma = setting.IndexOf(',');
                     user = comma < 0 ? new[] { setting.Trim(), setting.Trim() } : new[] { setting.Substring(0, comma).Trim(), setting.Substring(comma + 1).Trim() };
                     idToken = Configuration.IsRequestingIdToken ? Guid.NewGuid().ToString("N") : null;
+                    if (idToken != null)
+                    {
+                        lock (StubHost.ServerData.Lock) StubHost.ServerData.Section("google", "tokens")[idToken] = user[0];   // whose token it is, as Google knows
+                        StubHost.ServerData.Save();
+                    }
                 }
                 callback?.Invoke(user != null);
             });
