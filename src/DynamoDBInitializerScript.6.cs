@@ -472,6 +472,8 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                             GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.MainScreen);
                             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.PlayerProfilePopUp);
 
+                            // The social id's record names the profile too, as CreateIdForPlayer made it.
+                            StartCoroutine(CreateIdForPlayer(ProgressManager.instance.data.LoginType == 1 ? ProgressManager.instance.data.FBID : ProgressManager.instance.data.GoogleID, userName, player.PlayerID));
                             if (oldUserName != userName)
                             {
                                 deleteOldPlayerEntityFBGL(oldUserName);
