@@ -1,5 +1,6 @@
 // The player-account jobs: signing in (e-mail, Facebook, Google, guest), the profile, the leaderboard, achievements, settings.
 using System;
+using System.IO;
 using System.Linq;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;
@@ -123,6 +124,80 @@ public class AccountTests
         Assert.Contains("screen: MainScreen", shown);
         Assert.Contains("MainScreen/playerName: ANN", shown);
         Assert.Equal(1, ProgressManager.instance.data.LoginType);
+    }
+
+    [Fact]
+    public void AFacebookPlayerWhoLogsInAgainCanLogOut()
+    {
+        Play.Start(ToLogin);
+        SocialSignIn("FB_STANDIN_USER", "1001,Hugo", "LoginScreenScript.FBLoginButton");
+        Play.Do(CloseBonus);
+        Play.Do(LogOut);
+        Environment.SetEnvironmentVariable("FB_STANDIN_USER", "1001,Hugo");
+        try { Assert.Contains("PlayerProfilePopUp(Clone)/LogOutButtonText: LOG OUT", Play.Do("LoginScreenScript.FBLoginButton", "wait 10", "MainScreen.PlayerProfile", "wait 5")); }
+        finally { Environment.SetEnvironmentVariable("FB_STANDIN_USER", null); }
+    }
+
+    [Fact]
+    public void ARenamedFacebookPlayerSignsInUnderTheNewName()
+    {
+        Play.Start(ToLogin);
+        SocialSignIn("FB_STANDIN_USER", "1001,Hugo", "LoginScreenScript.FBLoginButton");
+        Play.Do(CloseBonus, "MainScreen.PlayerProfile", "PlayerProfilePopUp.editProfile", "type UserRegistrationScript.FBGLUsername Hugh",
+            "type FBGLUserRegistrationPopUp.privacyToggle true", "FBGLUserRegistrationPopUp.Submit", "wait 5", "key Escape");
+        Play.Do(LogOut);
+        Environment.SetEnvironmentVariable("FB_STANDIN_USER", "1001,Hugo");
+        try { Assert.Contains("MainScreen/playerName: HUGH", Play.Do("LoginScreenScript.FBLoginButton", "wait 10")); }
+        finally { Environment.SetEnvironmentVariable("FB_STANDIN_USER", null); }
+        Assert.Empty(Loop.Errors);
+    }
+
+    // The phone is wiped but for the server's data, and the game starts again on it.
+    static void Reinstall()
+    {
+        Loop.Broadcast("OnApplicationPause", true);
+        foreach (string file in Directory.GetFiles(Paths.PersistentDataPath).Where(f => Path.GetFileName(f) != ServerData.FileName)) File.Delete(file);
+        Loop.Reset();
+        Program.Start();
+        Play.Do(ToLogin);
+    }
+
+    [Fact]
+    public void AFacebookPlayerGetsTheirAchievementsBackAfterAReinstall()
+    {
+        Play.Start(ToLogin);
+        SocialSignIn("FB_STANDIN_USER", "1001,Hugo", "LoginScreenScript.FBLoginButton");
+        Play.Do(CloseBonus);
+        ProgressManager.instance.data.achievementData.isAchieved[1] = 1;   // (as a first quick match completes it)
+        DynamoDBInitializerScript.instance.PutPlayerData();
+        DynamoDBInitializerScript.instance.CallUpdatePlayerDataInServer();
+        Play.Do("wait 3");
+        Reinstall();
+        Environment.SetEnvironmentVariable("FB_STANDIN_USER", "1001,Hugo");
+        try { Assert.Contains("MainScreen/playerName: HUGO", Play.Do("LoginScreenScript.FBLoginButton", "wait 10")); }
+        finally { Environment.SetEnvironmentVariable("FB_STANDIN_USER", null); }
+        Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[1]);
+    }
+
+    [Fact]
+    public void AnEmailPlayersProgressSyncsUnderTheirOwnIdentity()
+    {
+        Play.Start(ToLogin);
+        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
+        Assert.Empty(Loop.Errors);
+        string identity = (string)Server()["backend"]["developeridentities"][ProgressManager.instance.data.playerID];
+        Assert.NotNull(Server()["cognito"]["datasets"][identity]["achievementDataCognito"]["AchievementData"]);   // the registration's first sync
+        Loop.Broadcast("OnApplicationPause", true);
+        Loop.Reset();
+        Program.Start();
+        Play.Do(ToLogin);
+        Play.Do("wait 3");
+        Assert.Equal(new[] { identity }, ((JObject)Server()["cognito"]["datasets"]).Properties().Select(p => p.Name));
+    }
+
+    static JObject Server()
+    {
+        lock (ServerData.Lock) return (JObject)ServerData.Section().DeepClone();
     }
 
     [Fact]

@@ -29,6 +29,7 @@ public class ServerTests
     {
         Loop.Broadcast("OnApplicationPause", true);
         Loop.Reset();
+        CONTROLLER.isGotDynamicValueFromServer = false;   // a new start of the game's process
         Program.Start();
         return Play.Do(commands);
     }
@@ -55,6 +56,7 @@ public class ServerTests
         Assert.NotNull(identity);
         Assert.True(Until(() => (string)Server("cognito", "datasets", identity, "playerProfileGuestCognito")["CustomID"]?["v"] == name));
         Assert.Contains("screen: MainScreen", Restart("SplashScreenScript.loadTheNextScene", "wait 3"));
+        Assert.Empty(Loop.Errors);   // the store's first enable at load finds the sync manager made
         Assert.Equal(name, ProgressManager.instance.data.playerName);
         Assert.True(Until(() => Server("cognito", "datasets", identity, "achievementDataCognito")["AchievementData"] != null));
         Assert.NotNull(Server("cognito", "datasets", identity, "storeDataCognito")["DlyDl"]);
