@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MoPubInternal.ThirdParty.MiniJSON;
 /// <summary>
 /// Long-lived ad controller that wraps the MoPub Android plugin. Every ad call is gated on
 /// isInitialized, which only the SDK-initialized callback sets. Banner and interstitial calls are

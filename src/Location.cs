@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using UnityEngine.Profiling;
 
 /// <summary>
 /// Loads the chosen venue and table, positions them, and sets ball bounds and obstacles. It also

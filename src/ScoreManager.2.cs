@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using AOT;
 using static BoosterManager;
 
 public partial class ScoreManager : MonoBehaviour

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using DG.Tweening;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 public partial class ScoreManager : MonoBehaviour
 {

@@ -15,7 +15,6 @@ namespace Amazon.CognitoSync.SyncManager
         public string Value { get; }
         public long SyncCount { get; }
         public bool IsModified { get; }
-        public bool IsDeleted => Value == null;
         public Record(string key, string value, long syncCount, bool isModified) { Key = key; Value = value; SyncCount = syncCount; IsModified = isModified; }
     }
 
@@ -76,13 +75,11 @@ namespace Amazon.CognitoSync.SyncManager
         internal const string Unknown = "unknown";
 
         public delegate bool SyncConflictDelegate(Dataset dataset, List<SyncConflict> conflicts);
-        public delegate bool DatasetDeletedDelegate(Dataset dataset);
         public delegate bool DatasetMergedDelegate(Dataset dataset, List<string> datasetNames);
 
         public event EventHandler<SyncSuccessEventArgs> OnSyncSuccess;
         public event EventHandler<SyncFailureEventArgs> OnSyncFailure;
         public SyncConflictDelegate OnSyncConflict;
-        public DatasetDeletedDelegate OnDatasetDeleted;
         public DatasetMergedDelegate OnDatasetMerged;
 
         public DatasetMetadata Metadata { get; }
@@ -112,20 +109,9 @@ namespace Amazon.CognitoSync.SyncManager
             ServerData.Save();
         }
 
-        public void Remove(string key) => Put(key, null);
-
         public string Get(string key)
         {
             lock (ServerData.Lock) return Local()[key] is JObject r ? (string)r["v"] : null;
-        }
-
-        public IDictionary<string, string> GetAll()
-        {
-            var all = new Dictionary<string, string>();
-            lock (ServerData.Lock)
-                foreach (var p in Local())
-                    if ((string)p.Value["v"] != null) all[p.Key] = (string)p.Value["v"];
-            return all;
         }
 
         // Takes the records a conflict handler chose, as changes of this device made over the server's version.

@@ -44,7 +44,6 @@ namespace Amazon.DynamoDBv2
 
     public class DynamoDBEntryConversion
     {
-        public static readonly DynamoDBEntryConversion V1 = new DynamoDBEntryConversion();
         public static readonly DynamoDBEntryConversion V2 = new DynamoDBEntryConversion();
     }
 }
@@ -66,8 +65,6 @@ namespace Amazon.DynamoDBv2.DocumentModel
         internal readonly JObject Attributes;
         public Document() : this(new JObject()) { }
         internal Document(JObject attributes) { Attributes = attributes; }
-        public string ToJson() => Attributes.ToString(Newtonsoft.Json.Formatting.None);
-        public static Document FromJson(string json) => new Document(JObject.Parse(json));
     }
 }
 
@@ -85,19 +82,16 @@ namespace Amazon.DynamoDBv2.DataModel
     {
         public string AttributeName { get; }
         public DynamoDBPropertyAttribute() { }
-        public DynamoDBPropertyAttribute(string attributeName) { AttributeName = attributeName; }
     }
 
     public class DynamoDBHashKeyAttribute : DynamoDBPropertyAttribute
     {
         public DynamoDBHashKeyAttribute() { }
-        public DynamoDBHashKeyAttribute(string attributeName) : base(attributeName) { }
     }
 
     public class DynamoDBRangeKeyAttribute : DynamoDBPropertyAttribute
     {
         public DynamoDBRangeKeyAttribute() { }
-        public DynamoDBRangeKeyAttribute(string attributeName) : base(attributeName) { }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -117,7 +111,6 @@ namespace Amazon.DynamoDBv2.DataModel
     // Load, Save, Delete, Scan and Query on the stand-in's tables. Each callback comes on the main thread (see Amazon.Runtime.Internal.MainThread).
     public class DynamoDBContext : IDisposable
     {
-        public DynamoDBContext(IAmazonDynamoDB client) : this(client, new DynamoDBContextConfig()) { }
         public DynamoDBContext(IAmazonDynamoDB client, DynamoDBContextConfig config) { }
 
         public void LoadAsync<T>(object hashKey, AmazonDynamoDBCallback<T> callback, AsyncOptions asyncOptions = null)
@@ -181,13 +174,10 @@ namespace Amazon.DynamoDBv2.DataModel
         public void Dispose() { }
     }
 
-    public enum ScanOperator { Equal }
-
     public class ScanCondition
     {
         public string PropertyName { get; }
         public object[] Values { get; }
-        public ScanCondition(string propertyName, ScanOperator op, params object[] values) { PropertyName = propertyName; Values = values; }
     }
 
     // A scan or query: GetRemainingAsync answers the matching items, in key order, on the main thread.

@@ -5,13 +5,10 @@ namespace ThirdParty.Json.LitJson
     public class JsonData : global::LitJson.JsonData
     {
         public JsonData() { }
-        public JsonData(string value) : base(value) { }
     }
 
     public static class JsonMapper
     {
         public static JsonData ToObject(string json) => (JsonData)global::LitJson.JsonMapper.ToWrapper(() => new JsonData(), json);
-        public static T ToObject<T>(string json) => global::LitJson.JsonMapper.ToObject<T>(json);
-        public static string ToJson(object obj) => global::LitJson.JsonMapper.ToJson(obj);
     }
 }

@@ -13,14 +13,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.hiddenValue;
-        public static ObscuredInt operator ++(ObscuredInt value) => new ObscuredInt(value.hiddenValue + 1);
-        public static ObscuredInt operator --(ObscuredInt value) => new ObscuredInt(value.hiddenValue - 1);
 
         public bool Equals(ObscuredInt other) => hiddenValue == other.hiddenValue;
         public override bool Equals(object obj) => obj is ObscuredInt o ? Equals(o) : obj is int i && i == hiddenValue;
         public override int GetHashCode() => hiddenValue.GetHashCode();
         public int CompareTo(ObscuredInt other) => hiddenValue.CompareTo(other.hiddenValue);
         public override string ToString() => hiddenValue.ToString();
-        public string ToString(string format) => hiddenValue.ToString(format);
     }
 }

@@ -26,7 +26,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
 
         internal float Total => loops < 0 ? float.PositiveInfinity : duration * loops;
-        internal Tween Root => parent == null ? this : parent.Root;
         internal virtual void Startup() { }
         // e: the eased fraction of loop number `loop`.
         internal abstract void Apply(int loop, float e);
@@ -327,15 +326,5 @@ namespace DG.Tweening
             foreach (var t in all) t.Kill(complete);
             return all.Length;
         }
-
-        // Sends every running tween (but those that loop forever) to its end.
-        public static int CompleteAll(bool withCallbacks = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray()) if (t.active && t.loops >= 0) { t.Complete(withCallbacks); n++; }
-            return n;
-        }
-
-        public static int TotalPlayingTweens() => tweens.Count;
     }
 }

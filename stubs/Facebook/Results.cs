@@ -37,11 +37,11 @@ namespace Facebook.Unity
         bool Cancelled { get; }
     }
 
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-    public interface IGraphResult : IResult { IList<object> ResultList { get; } Texture2D Texture { get; } }
-    public interface IAppRequestResult : IResult { string RequestID { get; } IEnumerable<string> To { get; } }
+    public interface ILoginResult : IResult { }
+    public interface IGraphResult : IResult { Texture2D Texture { get; } }
+    public interface IAppRequestResult : IResult { }
     public interface IAppInviteResult : IResult { }
-    public interface IShareResult : IResult { string PostId { get; } }
+    public interface IShareResult : IResult { }
 
     /// <summary>One answer of the stand-in, for every kind of request; the raw text is the JSON of the dictionary.</summary>
     internal sealed class Result : ILoginResult, IGraphResult, IAppRequestResult, IAppInviteResult, IShareResult

@@ -1,22 +1,14 @@
-// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): no token or push arrives unless a test sends one with SendToken/SendMessage.
+// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): no token arrives unless a test sends one with SendToken, and no push arrives.
 using System;
 using System.Collections.Generic;
 
 namespace Firebase.Messaging
 {
-    public sealed class FirebaseNotification
-    {
-        public string Title { get; set; }
-        public string Body { get; set; }
-    }
-
     public sealed class FirebaseMessage
     {
         public string From { get; set; }
-        public string MessageId { get; set; }
         public string MessageType { get; set; }
         public IDictionary<string, string> Data { get; set; } = new Dictionary<string, string>();
-        public FirebaseNotification Notification { get; set; }
     }
 
     public sealed class TokenReceivedEventArgs : EventArgs
@@ -28,7 +20,6 @@ namespace Firebase.Messaging
     public sealed class MessageReceivedEventArgs : EventArgs
     {
         public FirebaseMessage Message { get; }
-        public MessageReceivedEventArgs(FirebaseMessage message) { Message = message; }
     }
 
     public static class FirebaseMessaging
@@ -39,8 +30,5 @@ namespace Firebase.Messaging
 
         /// <summary>Test hook: the registration service hands the app a token.</summary>
         public static void SendToken(string token) => TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
-
-        /// <summary>Test hook: a push message arrives.</summary>
-        public static void SendMessage(FirebaseMessage message) => MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
     }
 }

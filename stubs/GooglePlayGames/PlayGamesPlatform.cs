@@ -15,7 +15,6 @@ namespace GooglePlayGames.BasicApi
         {
             private bool idToken, email;
             public Builder RequestIdToken() { idToken = true; return this; }
-            public Builder RequestEmail() { email = true; return this; }
             public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { IsRequestingIdToken = idToken, IsRequestingEmail = email };
         }
     }
@@ -34,7 +33,6 @@ namespace GooglePlayGames
 
         private static PlayGamesPlatform instance;
         public static PlayGamesPlatform Instance => instance ?? (instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration));
-        public static bool DebugLogEnabled { get; set; }
 
         public PlayGamesClientConfiguration Configuration { get; }
         /// <summary>Achievement progress (percent) and best score per leaderboard reported while signed in.</summary>
@@ -60,8 +58,6 @@ namespace GooglePlayGames
             public LocalUser(PlayGamesPlatform platform) { this.platform = platform; }
             public void Authenticate(Action<bool> callback) => platform.Authenticate(callback);
             public bool authenticated => platform.IsAuthenticated();
-            public string userName => platform.GetUserDisplayName();
-            public string id => platform.GetUserId();
         }
 
         public bool IsAuthenticated() => user != null;

@@ -18,7 +18,6 @@ namespace StubHost
         public static string ActiveName { get { return NameOf(ActiveIndex); } }
         // Loads a scene at once (SceneManager.LoadScene waits for the end of the frame).
         public static void Load(int index) { UnityEngine.SceneManagement.SceneManager.LoadNow(index, UnityEngine.SceneManagement.LoadSceneMode.Single); }
-        public static void Load(string name) { Load(Names.IndexOf(name)); }
         internal static string NameOf(int index) { return index >= 0 && index < Names.Count ? Names[index] : ""; }
     }
 
@@ -89,18 +88,11 @@ namespace StubHost
     {
         public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
         public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage Language = SystemLanguage.English;
         public static string UniqueId = "stubhost-device-0001";
-        public static string Model = "StubHost Phone";
-        public static string OperatingSystem = "Linux";
         public static int MemoryMB = 4096;
         public static int Vibrations;
         public static int ScreenWidth = 1080, ScreenHeight = 1920;   // held upright
-        public static float Dpi = 440f;
-        public static string Version = "1.0", Identifier = "com.example.pingpong", ProductName = "Game";
         public static bool QuitRequested;
-        // Addresses given to Application.OpenURL.
-        public static List<string> OpenedUrls { get { return Application.openedUrls; } }
         // Silences Debug output.
         public static bool Quiet;
     }

@@ -246,11 +246,6 @@ namespace StubHost
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())

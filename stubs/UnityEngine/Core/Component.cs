@@ -12,23 +12,17 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return attachedTo; } }
         public Transform transform { get { return attachedTo == null ? null : attachedTo.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         internal override string GetName() { return attachedTo != null ? attachedTo.name : base.GetName(); }
         internal override void SetName(string value) { if (attachedTo != null) attachedTo.name = value; else base.SetName(value); }
 
         public bool CompareTag(string tag) { return gameObject.tag == tag; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
     }
 
     public partial class Behaviour
@@ -66,12 +60,5 @@ namespace UnityEngine
         public void StopAllCoroutines() { Loop.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Loop.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Loop.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return Loop.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Loop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

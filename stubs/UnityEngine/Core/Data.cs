@@ -17,7 +17,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
             return r;
         }
         const int BlankFolderSize = 16;
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             string p = Prefabs.Normalize(path);
@@ -85,7 +83,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static readonly HashSet<Object> placeholders = new HashSet<Object>();
         static bool IsPlaceholder(Object o) { return placeholders.Contains(o); }
@@ -152,17 +149,13 @@ namespace UnityEngine
         internal static void Forget() { values = null; }
 
         public static void SetInt(string key, int value) { Values[key] = (long)value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = (double)value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(loadedFrom ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonConvert.SerializeObject(Values)); }
     }
 

@@ -51,26 +51,15 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
 
     public static class Application
     {
         internal static readonly List<string> openedUrls = new List<string>();
         public static string persistentDataPath { get { string p = Paths.PersistentDataPath; Directory.CreateDirectory(p); return p; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static RuntimePlatform platform { get { return Device.Platform; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return Device.Platform == RuntimePlatform.Android || Device.Platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isPlaying { get { return true; } }
-        public static string version { get { return Device.Version; } }
-        public static string identifier { get { return Device.Identifier; } }
-        public static string productName { get { return Device.ProductName; } }
         public static NetworkReachability internetReachability { get { return Device.Reachability; } }
-        public static SystemLanguage systemLanguage { get { return Device.Language; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         // Nothing opens: the address is recorded (StubHost.Device.OpenedUrls).
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void Quit()
@@ -83,9 +72,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return Device.UniqueId; } }
-        public static string deviceModel { get { return Device.Model; } }
-        public static string deviceName { get { return Device.Model; } }
-        public static string operatingSystem { get { return Device.OperatingSystem; } }
         public static int systemMemorySize { get { return Device.MemoryMB; } }
     }
 
@@ -119,7 +105,6 @@ namespace UnityEngine
         static bool Landscape { get { return current == ScreenOrientation.LandscapeLeft || current == ScreenOrientation.LandscapeRight; } }
         public static int width { get { return Landscape ? Device.ScreenHeight : Device.ScreenWidth; } }
         public static int height { get { return Landscape ? Device.ScreenWidth : Device.ScreenHeight; } }
-        public static float dpi { get { return Device.Dpi; } }
         public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
         // AutoRotation lets the device keep the way it is held; the answer is the orientation in effect.
         public static ScreenOrientation orientation
@@ -146,18 +131,9 @@ namespace UnityEngine
     {
         public static ILogger unityLogger { get; } = new Logger();
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         static void Write(LogType type, object message)
         {
@@ -172,21 +148,15 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
     public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
     public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
     public sealed class ExecuteInEditMode : Attribute { }
     public sealed class ImageEffectTransformsToLDR : Attribute { }
-    public sealed class DisallowMultipleComponent : Attribute { }
 }

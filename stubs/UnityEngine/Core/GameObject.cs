@@ -54,8 +54,6 @@ namespace UnityEngine
             Loop.Sync(this);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         internal void SetPersistent(bool value)
         {
             persistent = value;
@@ -90,21 +88,10 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
             return blank && Blanks.Supply != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Blanks.Supply(this, type) : null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.isDestroyed && HasTypeName(c.GetType(), type)) return c;
-            return null;
-        }
-        static bool HasTypeName(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType) if (t.Name == name || t.FullName == name) return true;
-            return false;
-        }
         public T[] GetComponents<T>() { return GetComponents<T>(false, false); }
         public Component[] GetComponents(Type type) { return Collect(type, false, false, false).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         // A blank object that holds none answers as GetComponent does: the laid-out object had it.
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -173,19 +160,11 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Loop.objects.ToArray())
                 if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject go in Loop.objects.ToArray())
-                if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-            return l.ToArray();
         }
     }
 }

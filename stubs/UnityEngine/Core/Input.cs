@@ -25,10 +25,7 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition { get { return InputFeed.MousePosition; } }
-        public static bool mousePresent { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return InputFeed.Touches.Count; } }
-        public static Touch[] touches { get { return InputFeed.Touches.ToArray(); } }
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= InputFeed.Touches.Count) throw new System.ArgumentException("Index out of bounds.");
@@ -36,12 +33,7 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button) { return InputFeed.MouseButtons[button]; }
-        public static bool GetMouseButtonDown(int button) { return InputFeed.MouseButtons[button] && !InputFeed.lastMouse[button]; }
-        public static bool GetMouseButtonUp(int button) { return !InputFeed.MouseButtons[button] && InputFeed.lastMouse[button]; }
-        public static bool GetKey(KeyCode key) { return InputFeed.Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return InputFeed.Keys.Contains(key) && !InputFeed.lastKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !InputFeed.Keys.Contains(key) && InputFeed.lastKeys.Contains(key); }
-        public static bool GetButton(string name) { return Held(name, false); }
         public static bool GetButtonDown(string name) { return Held(name, false) && !Held(name, true); }
         public static bool GetButtonUp(string name) { return !Held(name, false) && Held(name, true); }
         // Unity's default input axes: Fire1, Fire2 and Fire3 are also mouse buttons 0, 1 and 2 (a touch acts as mouse button 0).

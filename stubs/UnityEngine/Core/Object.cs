@@ -17,7 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objectName; }
         internal virtual void SetName(string value) { objectName = value; }
 
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.isDestroyed; }
@@ -41,14 +40,8 @@ namespace UnityEngine
         // Instantiate: a GameObject or Component is cloned with its whole tree; another object is copied.
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         // Destroy takes effect at the end of the frame (or after the delay, in game time).
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -58,8 +51,6 @@ namespace UnityEngine
             if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
             Loop.ScheduleDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (Alive(obj)) Loop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -81,7 +72,6 @@ namespace UnityEngine
             foreach (Object o in Loop.FindAll(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Loop.FindAll(type)).ToArray(); }
     }
 
     public partial class ScriptableObject

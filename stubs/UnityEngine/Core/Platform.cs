@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults), Social, Profiler, AOT.
+// Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults), Social.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -21,11 +21,8 @@ namespace UnityEngine
         }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
-        public T Get<T>(string fieldName) { return Answer<T>(); }
-        public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) { return Answer<T>(); }
         static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
-        public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
     }
 
@@ -48,8 +45,6 @@ namespace UnityEngine.SocialPlatforms
     {
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
-        string userName { get; }
-        string id { get; }
     }
 
     public interface ISocialPlatform
@@ -63,36 +58,8 @@ namespace UnityEngine.SocialPlatforms
         {
             public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
             public bool authenticated { get { return false; } }
-            public string userName { get { return ""; } }
-            public string id { get { return "0"; } }
         }
         readonly User user = new User();
         public ILocalUser localUser { get { return user; } }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms.GameCenter
-{
-    public class GameCenterPlatform : LocalPlatform
-    {
-        public static void ShowDefaultAchievementCompletionBanner(bool value) { }
-    }
-}
-
-namespace UnityEngine.Profiling
-{
-    public static class Profiler
-    {
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
-    }
-}
-
-namespace AOT
-{
-    [AttributeUsage(AttributeTargets.Method)]
-    public class MonoPInvokeCallbackAttribute : Attribute
-    {
-        public MonoPInvokeCallbackAttribute(Type type) { }
     }
 }

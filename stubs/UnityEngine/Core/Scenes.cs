@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
     }
@@ -25,8 +24,6 @@ namespace UnityEngine.SceneManagement
         internal int index;
         public int buildIndex { get { return index; } }
         public string name { get { return Scenes.NameOf(index); } }
-        public bool isLoaded { get { return index >= 0 && index == SceneManager.activeIndex; } }
-        public bool IsValid() { return index >= 0; }
         public override string ToString() { return name; }
     }
 
@@ -39,15 +36,8 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCountInBuildSettings { get { return Scenes.Names.Count; } }
         public static Scene GetActiveScene() { return new Scene { index = activeIndex }; }
 
-        // LoadScene takes effect at the end of the frame, as in Unity.
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            if (Check(sceneBuildIndex, sceneBuildIndex.ToString())) pending.Add(new KeyValuePair<int, LoadSceneMode>(sceneBuildIndex, mode));
-        }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -57,7 +47,6 @@ namespace UnityEngine.SceneManagement
 
         // The async load is done at the end of the next frame in which allowSceneActivation is set.
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadAsync(sceneBuildIndex, sceneBuildIndex.ToString()); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadAsync(Scenes.Names.IndexOf(sceneName), sceneName); }
 
         static AsyncOperation LoadAsync(int index, string what)
         {

@@ -45,7 +45,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; private set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -73,11 +72,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product, string payload);
-        void InitiatePurchase(string productId, string payload);
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -97,7 +92,6 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(definitions); } }
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             definitions.RemoveAll(d => d.id == id);
@@ -156,7 +150,6 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product, string payload) { InitiatePurchase(product != null ? product.definition.id : null, payload); }
             public void InitiatePurchase(Product product) { InitiatePurchase(product, ""); }
-            public void InitiatePurchase(string productId) { InitiatePurchase(productId, ""); }
             public void InitiatePurchase(string productId, string payload)
             {
                 Product product = products.WithID(productId);
@@ -173,8 +166,6 @@ namespace UnityEngine.Purchasing
                     else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 });
             }
-
-            public void ConfirmPendingPurchase(Product product) { }
 
             public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 

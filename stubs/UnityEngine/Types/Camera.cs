@@ -3,15 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float fieldOfView = 60f, orthographicSize = 5f;
         public bool orthographic;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public int cullingMask = -1;
         public RenderTexture targetTexture;
         /// <summary>Times Render was called (nothing is drawn).</summary>
         public int renderCount;
@@ -26,7 +21,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras => Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled && c.gameObject.activeInHierarchy);
 
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -45,15 +39,8 @@ namespace UnityEngine
             if (hh == 0 || hw == 0) return new Vector3(0.5f, 0.5f, l.z);
             return new Vector3(l.x / hw * 0.5f + 0.5f, l.y / hh * 0.5f + 0.5f, l.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            float s = Scale(v.z);
-            Vector3 l = new Vector3((v.x - 0.5f) * 2 * HalfH * aspect * s, (v.y - 0.5f) * 2 * HalfH * s, v.z);
-            return transform.position + transform.rotation * l;
-        }
         public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(pixelWidth > 0 ? p.x / pixelWidth : 0, pixelHeight > 0 ? p.y / pixelHeight : 0, p.z);
         public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
     }
 }

@@ -5,14 +5,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
-        /// <summary>Any shader name is known: one Shader object per name.</summary>
-        public static Shader Find(string name)
-        {
-            if (name == null) return null;
-            if (!known.TryGetValue(name, out var s)) known[name] = s = new Shader { name = name };
-            return s;
-        }
     }
 
     public class Material : Object
@@ -25,7 +17,6 @@ namespace UnityEngine
         public int renderQueue = -1;
         /// <summary>A blank material (what a placeholder asset is).</summary>
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source)
         {
             shader = source.shader; name = source.name; renderQueue = source.renderQueue;
@@ -39,14 +30,9 @@ namespace UnityEngine
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public bool HasProperty(string n) => colors.ContainsKey(n) || floats.ContainsKey(n) || textures.ContainsKey(n);
         /// <summary>An unset colour reads white, as a fresh material's tint does.</summary>
         public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : Color.white;
         public void SetColor(string n, Color c) { colors[n] = c; }
-        public float GetFloat(string n) => floats.TryGetValue(n, out var f) ? f : 0f;
-        public void SetFloat(string n, float f) { floats[n] = f; }
-        public int GetInt(string n) => (int)GetFloat(n);
-        public void SetInt(string n, int v) { floats[n] = v; }
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
         public void SetTexture(string n, Texture t) { textures[n] = t; }
         public Vector2 GetTextureOffset(string n) => offsets.TryGetValue(n, out var v) ? v : Vector2.zero;
@@ -63,7 +49,6 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public Vector3[] vertices { get => verts; set => verts = value ?? new Vector3[0]; }
         public int vertexCount => verts.Length;
-        public Bounds bounds { get; private set; }
         public void Clear() { verts = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; normals = new Vector3[0]; }
         /// <summary>Per-vertex normals: the normalised sum of the normals of the triangles that use the vertex.</summary>
         public void RecalculateNormals()
@@ -79,19 +64,11 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             normals = n;
         }
-        public void RecalculateBounds()
-        {
-            if (verts.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(verts[0], Vector3.zero);
-            foreach (var v in verts) b.Encapsulate(v);
-            bounds = b;
-        }
     }
 
     public class MeshFilter : Component
     {
         Mesh m;
-        public Mesh sharedMesh { get => m; set => m = value; }
         /// <summary>A filter without a mesh makes itself an empty one on first read.</summary>
         public Mesh mesh { get => m ?? (m = new Mesh()); set => m = value; }
     }
@@ -101,12 +78,7 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         bool ownCopy;
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool receiveShadows = true;
-        public bool isVisible => enabled;
         public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { SetFirst(value); ownCopy = false; } }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = value ?? new Material[0]; ownCopy = false; } }
         /// <summary>The renderer's own copy of its materials, made on first read as Unity does.</summary>
         public Material material
         {
@@ -128,12 +100,7 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         readonly List<Vector3> points = new List<Vector3>();
-        public float time = 5f, startWidth = 1f, endWidth = 1f, minVertexDistance = 0.1f;
-        public bool emitting = true, autodestruct;
-        public Color startColor = Color.white, endColor = Color.white;
-        public int positionCount => points.Count;
-        public Vector3 GetPosition(int i) => points[i];
-        public void AddPosition(Vector3 p) { points.Add(p); }
+        public float time = 5f, startWidth = 1f;
         public void Clear() { points.Clear(); }
     }
 }

@@ -6,16 +6,12 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Texture : Object
     {
         protected int w, h;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
@@ -34,30 +30,13 @@ namespace UnityEngine
             w = Math.Max(0, width); h = Math.Max(0, height); px = new Color32[w * h];
             return true;
         }
-        public bool Resize(int width, int height) => Reinitialize(width, height);
         public Color GetPixel(int x, int y)
         {
             if (w == 0 || h == 0) return Color.clear;
             return px[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)];
         }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) px[y * w + x] = c; }
-        public Color[] GetPixels() { var r = new Color[px.Length]; for (int i = 0; i < r.Length; i++) r[i] = px[i]; return r; }
-        public Color[] GetPixels(int x, int y, int bw, int bh)
-        {
-            var r = new Color[bw * bh];
-            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public void SetPixels(Color[] c) { for (int i = 0; i < px.Length && i < c.Length; i++) px[i] = c[i]; }
-        public void SetPixels(int x, int y, int bw, int bh, Color[] c)
-        {
-            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, c[j * bw + i]);
-        }
-        public Color32[] GetPixels32() => (Color32[])px.Clone();
-        public void SetPixels32(Color32[] c) { Array.Copy(c, px, Math.Min(c.Length, px.Length)); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         /// <summary>No frame buffer is drawn: the read area comes out black, opaque.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -167,11 +146,7 @@ namespace UnityEngine
         public int depth;
         public RenderTexture() : this(256, 256, 24) { }
         public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; }
-        public bool Create() => true;
-        public void Release() { }
     }
-
-    public enum SpriteMeshType { FullRect, Tight }
 
     public class Sprite : Object
     {
@@ -180,27 +155,10 @@ namespace UnityEngine
         /// <summary>A sprite made without Sprite.Create (a placeholder asset) shows a blank 4x4 texture.</summary>
         public Texture2D texture { get { if (tex == null) { tex = new Texture2D(); r = new Rect(0, 0, 4, 4); } return tex; } private set => tex = value; }
         public Rect rect { get { _ = texture; return r; } private set => r = value; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0),
-            new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         /// <summary>pivot is given relative to the rect (0..1), as Unity takes it.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
             => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-            => Create(texture, rect, pivot, pixelsPerUnit);
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, extents;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        public void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
-        public override string ToString() => $"Center: {center}, Extents: {extents}";
     }
 }

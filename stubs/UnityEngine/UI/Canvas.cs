@@ -5,11 +5,8 @@ namespace UnityEngine
 
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, top, bottom;
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal { get { return left + right; } }
-        public int vertical { get { return top + bottom; } }
     }
 
     public class Canvas : Behaviour

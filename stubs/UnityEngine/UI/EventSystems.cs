@@ -10,11 +10,6 @@ namespace UnityEngine.EventSystems
     {
         protected EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -22,14 +17,11 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public int pointerId;
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
         public int index;
         public Vector2 screenPosition;
     }
@@ -56,10 +48,6 @@ namespace UnityEngine.EventSystems
             set { s_Current = value; }
         }
 
-        GameObject selected;
-        public GameObject currentSelectedGameObject { get { return selected; } }
-        public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
-
         void OnEnable() { s_Current = this; }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -76,8 +64,6 @@ namespace UnityEngine.EventSystems
             raycastResults.Reverse();
         }
 
-        // Over UI when the pointer (a touch's finger id, else the mouse) is over a raycast target.
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
         public bool IsPointerOverGameObject(int pointerId)
         {
             Vector2 pos = Input.mousePosition;

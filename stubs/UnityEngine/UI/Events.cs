@@ -12,24 +12,19 @@ namespace UnityEngine.Events
     {
         Delegate calls;
         protected void Add(Delegate d) { calls = Delegate.Combine(calls, d); }
-        protected void Remove(Delegate d) { calls = Delegate.Remove(calls, d); }
         protected Delegate[] Snapshot() { return calls == null ? new Delegate[0] : calls.GetInvocationList(); }
-        public void RemoveAllListeners() { calls = null; }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-        public bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
     }
 
     public class Button : Selectable
@@ -22,12 +21,6 @@ namespace UnityEngine.UI
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        // What a tap on the button does: its listeners run when it is active and interactable.
-        public void Press()
-        {
-            if (IsInteractable()) m_OnClick.Invoke();
-        }
     }
 
     public class Toggle : Selectable
