@@ -1,8 +1,12 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): billing that initialises with the configured products and answers every
+// Stand-in for Unity IAP (UnityEngine.Purchasing): billing that initialises with the configured products, each at the price
+// that the store lists for it (the server content, StubHost.ServerSeed), and answers every
 // purchase unpaid (OnPurchaseFailed, PaymentDeclined) on a later frame; only a test's own call may make one paid.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using Newtonsoft.Json.Linq;
+using StubHost;
 
 namespace UnityEngine.Purchasing
 {
@@ -13,10 +17,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
         public ProductType type { get; private set; }
     }
 
@@ -43,8 +45,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
     }
 
     public class ProductCollection
@@ -118,7 +118,6 @@ namespace UnityEngine.Purchasing
     public static class PurchasingStandIn
     {
         static readonly HashSet<string> paidNext = new HashSet<string>();
-        static int transactions;
 
         // For a test only: the next purchase of productId (null: of any product) is paid and goes to ProcessPurchase.
         public static void CompleteNextPurchaseForTest(string productId = null) { paidNext.Add(productId ?? ""); }
@@ -144,25 +143,27 @@ namespace UnityEngine.Purchasing
             internal Controller(IStoreListener listener, List<ProductDefinition> definitions)
             {
                 this.listener = listener;
-                products = new ProductCollection(definitions.Select(d => new Product(d,
-                    new ProductMetadata("$0.99", d.id, "", "USD", 0.99m), true)).ToList());
+                JObject prices;
+                lock (ServerData.Lock) prices = ServerData.Section("store", "products");
+                // Each product at the price that the store lists for it (the server content, StubHost.ServerSeed); an unlisted one is unavailable.
+                products = new ProductCollection(definitions.Select(d =>
+                {
+                    decimal? price = (decimal?)prices[d.id];
+                    return new Product(d, new ProductMetadata(price != null ? "$" + price.Value.ToString("0.00", CultureInfo.InvariantCulture) : "",
+                        d.id, "", "USD", price ?? 0m), price != null);
+                }).ToList());
             }
 
-            public void InitiatePurchase(Product product, string payload) { InitiatePurchase(product != null ? product.definition.id : null, payload); }
-            public void InitiatePurchase(Product product) { InitiatePurchase(product, ""); }
-            public void InitiatePurchase(string productId, string payload)
+            public void InitiatePurchase(Product product)
             {
-                Product product = products.WithID(productId);
+                string productId = product != null ? product.definition.id : null;
+                product = products.WithID(productId);
                 Later(() =>
                 {
                     if (product == null)
                         listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable), null, false), PurchaseFailureReason.ProductUnavailable);
                     else if (paidNext.Remove(productId) || paidNext.Remove(""))
-                    {
-                        product.transactionID = "standin-" + (++transactions);
-                        product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\"}";
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
-                    }
                     else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 });
             }
