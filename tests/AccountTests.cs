@@ -10,14 +10,6 @@ public class AccountTests
 {
     static readonly string[] ToLogin = { "SplashScreenScript.loadTheNextScene", "wait 3" };
 
-    // The registration form filled in and sent, from the login screen.
-    static string[] Register(string name, string email, string password) => new[]
-    {
-        "LoginScreenScript.EmailLoginButton", "UserLoginPopup.Register", "type UserRegistrationScript.username " + name,
-        "type UserRegistrationScript.email " + email, "type UserRegistrationScript.confirmEmail " + email,
-        "type UserRegistrationScript.password " + password, "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 10",
-    };
-
     static string[] SignIn(string email, string password) => new[]
     {
         "LoginScreenScript.EmailLoginButton", "type UserRegistrationScript.CustomLoginEmailText " + email,
@@ -27,8 +19,6 @@ public class AccountTests
     // A new account's first login of the day opens the main screen under the daily bonus, which the player closes.
     const string CloseBonus = "AchieveClaimXpCoinsPopUp.CloseButton";
     static string[] ThenCloseBonus(string[] commands) => commands.Append(CloseBonus).ToArray();
-
-    static readonly string[] LogOut = { "MainScreen.PlayerProfile", "PlayerProfilePopUp.LogoutButton", "WarningMsg.YesButton", "wait 2" };
 
     // A social sign-in as the stand-in's user, then the registration popup that it opens, sent with the name it filled in.
     static string SocialSignIn(string setting, string user, string button)
@@ -47,10 +37,10 @@ public class AccountTests
     public void EmailRegistrationThenLogoutAndLoginFindsTheSameProfile()
     {
         Play.Start(ToLogin);
-        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(ThenCloseBonus(Register("Annie", "Ann@Mail.example", "secret1"))));
+        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(ThenCloseBonus(Play.Register("Annie", "Ann@Mail.example", "secret1"))));
         string id = ProgressManager.instance.data.playerID;
         Assert.Equal(id, (string)Profiles()["ann@mail.example"]["PlayerID"]);
-        Assert.Contains("screen: LoginScreen", Play.Do(LogOut));
+        Assert.Contains("screen: LoginScreen", Play.Do(Play.LogOut));
         string shown = Play.Do(SignIn("ann@mail.example", "secret1"));
         Assert.Contains("screen: MainScreen", shown);
         Assert.Contains("MainScreen/playerName: ANNIE", shown);
@@ -61,8 +51,8 @@ public class AccountTests
     public void AWrongPasswordIsRefusedWithTheGamesMessage()
     {
         Play.Start(ToLogin);
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
-        Play.Do(LogOut);
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(Play.LogOut);
         string shown = Play.Do(SignIn("ann@mail.example", "secret2"));
         Assert.Contains("screen: LoginScreen", shown);
         Assert.Contains("ErrorPopupForCustomLogin/Message: Invalid Password.", shown);
@@ -80,11 +70,11 @@ public class AccountTests
     public void RegistrationRefusesAnInvalidEmailAndATakenOne()
     {
         Play.Start(ToLogin);
-        Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter a valid email id.", Play.Do(Register("Annie", "ann@mail", "secret1")));
+        Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter a valid email id.", Play.Do(Play.Register("Annie", "ann@mail", "secret1")));
         Play.Do("UniqueNameErrorPopUp.CloseButton", "UserRegistrationPopUp.CloseButton");
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
-        Play.Do(LogOut);
-        string shown = Play.Do(Register("Bob", "ann@mail.example", "secret2"));
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(Play.LogOut);
+        string shown = Play.Do(Play.Register("Bob", "ann@mail.example", "secret2"));
         Assert.Contains("UniqueUserNameErrorPopUp/Message: Please enter an unique Email ID.", shown);
         Assert.Equal("Annie", (string)Profiles()["ann@mail.example"]["Username"]);
     }
@@ -94,7 +84,7 @@ public class AccountTests
     {
         Play.Start(ToLogin);
         Assert.Contains("UniqueUserNameErrorPopUp/Message: User name must contain minimum 3 characters and maximum 10 characters.",
-            Play.Do(Register("An", "ann@mail.example", "secret1")));
+            Play.Do(Play.Register("An", "ann@mail.example", "secret1")));
         Assert.Empty(Profiles());
     }
 
@@ -102,8 +92,8 @@ public class AccountTests
     public void ForgottenPasswordMailsOnlyARegisteredPlayer()
     {
         Play.Start(ToLogin);
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
-        Play.Do(LogOut);
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(Play.LogOut);
         Play.Do("LoginScreenScript.EmailLoginButton", "UserLoginPopup.ForgotPass", "type UserForgotPasswordPopup.EmailID bob@mail.example");
         Assert.Contains("UserForgotPasswordPopUp/ErrorText: No records found for the email you have entered!", Play.Do("UserForgotPasswordPopup.ForgotPasswordNext"));
         Assert.Contains("popup: ForgotPasswordSuccessPopUp",
@@ -152,7 +142,7 @@ public class AccountTests
         Play.Start(ToLogin);
         SocialSignIn("FB_STANDIN_USER", "1001,Ann Lee", "LoginScreenScript.FBLoginButton");
         Play.Do(CloseBonus);
-        Play.Do(LogOut);
+        Play.Do(Play.LogOut);
         string shown = SocialSignIn("GPG_STANDIN_USER", "g77,Ann", "LoginScreenScript.GmailLoginButton");
         Assert.Contains("UniqueUsernameFBGLPopUp/Message: Please enter an unique username.", shown);
         Assert.Contains("screen: LoginScreen", shown);
@@ -165,7 +155,7 @@ public class AccountTests
         Assert.Contains("PlayerProfilePopUp/LogOutButtonText: SIGN IN", Play.Do("MainScreen.PlayerProfile"));
         Assert.Contains("screen: LoginScreen", Play.Do("PlayerProfilePopUp.LogoutButton"));
         int cash = (int)ProgressManager.instance.data.playerCash;
-        Assert.Contains("MainScreen/playerCash: " + (cash + 500), Play.Do(Register("Annie", "ann@mail.example", "secret1")));
+        Assert.Contains("MainScreen/playerCash: " + (cash + 500), Play.Do(Play.Register("Annie", "ann@mail.example", "secret1")));
         Assert.Equal(3, ProgressManager.instance.data.LoginType);
         Assert.Equal(cash + 500, (int)Profiles()["ann@mail.example"]["PlayerCash"]);
     }
@@ -196,7 +186,7 @@ public class AccountTests
     public void ClaimingAnAchievementGrantsItsRewardAndTheLeaderboardListsIt()
     {
         Play.Start(ToLogin);
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
         AchievementsManager achievements = ProgressManager.instance.data.achievementData;
         achievements.isAchieved[1] = 1;   // (as a first quick match completes it)
         achievements.claimRwrdsCnt = 1;
@@ -217,7 +207,7 @@ public class AccountTests
     public void ANameChangeIsSavedOnTheServer()
     {
         Play.Start(ToLogin);
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
         Assert.Contains("popup: UserRegistrationPopUp", Play.Do("MainScreen.PlayerProfile", "PlayerProfilePopUp.editProfile"));
         string shown = Play.Do("type UserRegistrationScript.username Annette", "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 2");
         Assert.Contains("MainScreen/playerName: ANNETTE", shown);
@@ -228,7 +218,7 @@ public class AccountTests
     public void TheProfileShowsThePlayersStatsAndEscapeClosesIt()
     {
         Play.Start(ToLogin);
-        Play.Do(ThenCloseBonus(Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
         int coins = (int)ProgressManager.instance.data.playerCredits;
         string shown = Play.Do("MainScreen.PlayerProfile");
         Assert.Contains("PlayerProfilePopUp/playerName: ANNIE", shown);

@@ -4,14 +4,6 @@ using Xunit;
 
 public class MatchTests
 {
-    // From the main screen to the first serve of a quick match: the league, location, table and paddle as they come, no boost card.
-    static readonly string[] ToTheMatch =
-    {
-        "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
-        "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",
-        "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
-    };
-
     // A serve, then swipes at a rally's pace.
     static readonly string[] Rally =
     {
@@ -25,7 +17,7 @@ public class MatchTests
     static ScoreManager StartMatch()
     {
         Play.Start(Play.FirstRun);
-        Play.Do(ToTheMatch);
+        Play.Do(Play.ToTheMatch);
         return BallController.instance.scoreManagerScript;
     }
 

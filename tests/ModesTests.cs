@@ -2,15 +2,6 @@ using Xunit;
 
 public class ModesTests
 {
-    // After a first run, as many matches played as unlock every mode (World Tour 2, Knockout 3, Championship 4, Blitz 5, arcades 1):
-    // the main screen checks the count when it opens again.
-    static void Veteran()
-    {
-        Play.Start(Play.FirstRun);
-        ProgressManager.instance.data.totalMatchesWon = 5;
-        Play.Do("ScreenManager.DisplayScreen SettingsScreen", "ScreenManager.DisplayScreen MainScreen");
-    }
-
     // Through the league, location, table and paddle screens to the match, as a person plays a quick match.
     [Fact]
     public void QuickMatchTakesTheChosenLocationTableAndPaddleToTheMatch()
@@ -68,7 +59,7 @@ public class ModesTests
     [Fact]
     public void ChallengeWithTooFewCoinsShowsTheShortfall()
     {
-        Veteran();
+        Play.Veteran();
         ProgressManager.instance.data.playerCredits = 30;
         string shown = Play.Do("MainScreen.Challenges 0", "LeagueScreen.DoneButton");
         Assert.Contains("LeagueScreen/GameModeText: MUTATORS ARCADE MATCH", shown);
@@ -80,7 +71,7 @@ public class ModesTests
     [Fact]
     public void ArcadeChallengeStartsItsMatch()
     {
-        Veteran();
+        Play.Veteran();
         Assert.Contains("GameModeText: RINGS", Play.Do("MainScreen.Challenges 2"));
         Play.Do("LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton");
         Assert.Contains("scene: GamePlay", Play.Do("PaddleConfiguratorScreen.ContinueButton", "wait 2"));
@@ -91,7 +82,7 @@ public class ModesTests
     [Fact]
     public void ChampionshipDrawsItsPoolsTakesTheFeeAndStartsAQualifier()
     {
-        Veteran();
+        Play.Veteran();
         Assert.Contains("TournamentTitleText: CHAMPIONSHIP TOURNAMENT", Play.Do("MainScreen.Tournament 2", "wait 2"));
         Assert.Contains("screen: TournamentCountySelectionScreen", Play.Do("TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4"));
         int fee = GameManager.instance.FeeAmountToPay, coins = (int)ProgressManager.instance.data.playerCredits;
@@ -110,7 +101,7 @@ public class ModesTests
     [Fact]
     public void KnockoutDrawsSixteenWithThePlayerAndStartsRoundOne()
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.Tournament 1", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
         string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
         Assert.Contains("screen: KnockOutTournamentScreen", shown);
@@ -125,7 +116,7 @@ public class ModesTests
     [Fact]
     public void BlitzPlaysItsMatchesInOrder()
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.Tournament 0", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
         string shown = Play.Do("TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
         Assert.Contains("screen: BlitzTournamentScreen", shown);
@@ -139,7 +130,7 @@ public class ModesTests
     [Fact]
     public void WorldTourTakesItsFeeAndShowsTheStageBeforeTheMatch()
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen");
         int fee = GameManager.instance.FeeAmountToPay, coins = (int)ProgressManager.instance.data.playerCredits;
         Assert.Contains("screen: WorldTourProgressScreen", Play.Do("LeagueScreen.DoneButton", "wait 4"));

@@ -16,6 +16,33 @@ public static class Play
         "AchieveClaimXpCoinsPopUp.CloseButton",
     };
 
+    // After a first run, as many matches played as unlock every mode (World Tour 2, Knockout 3, Championship 4, Blitz 5, arcades 1):
+    // the main screen checks the count when it opens again.
+    public static void Veteran()
+    {
+        Start(FirstRun);
+        ProgressManager.instance.data.totalMatchesWon = 5;
+        Do("ScreenManager.DisplayScreen SettingsScreen", "ScreenManager.DisplayScreen MainScreen");
+    }
+
+    // From the main screen to the first serve of a quick match: the league, location, table and paddle as they come, no boost card.
+    public static readonly string[] ToTheMatch =
+    {
+        "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
+        "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",
+        "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+    };
+
+    // The registration form filled in and sent, from the login screen.
+    public static string[] Register(string name, string email, string password) => new[]
+    {
+        "LoginScreenScript.EmailLoginButton", "UserLoginPopup.Register", "type UserRegistrationScript.username " + name,
+        "type UserRegistrationScript.email " + email, "type UserRegistrationScript.confirmEmail " + email,
+        "type UserRegistrationScript.password " + password, "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 10",
+    };
+
+    public static readonly string[] LogOut = { "MainScreen.PlayerProfile", "PlayerProfilePopUp.LogoutButton", "WarningMsg.YesButton", "wait 2" };
+
     public static string Start(params string[] commands)
     {
         Loop.Reset();

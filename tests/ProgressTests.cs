@@ -5,14 +5,6 @@ using Xunit;
 // The results of the game modes other than the quick match, and the progress each shows after them.
 public class ProgressTests
 {
-    // A player with enough matches won that every mode is open (as in ModesTests).
-    static void Veteran()
-    {
-        Play.Start(Play.FirstRun);
-        ProgressManager.instance.data.totalMatchesWon = 5;
-        Play.Do("ScreenManager.DisplayScreen SettingsScreen", "ScreenManager.DisplayScreen MainScreen");
-    }
-
     // The match that a mode's screen started, won or lost set by set through the game's own scoring, to its end.
     static string Finish(bool win)
     {
@@ -24,7 +16,7 @@ public class ProgressTests
 
     static string Tournament(int index)
     {
-        Veteran();
+        Play.Veteran();
         return Play.Do("MainScreen.Tournament " + index, "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4",
                        "TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
     }
@@ -81,7 +73,7 @@ public class ProgressTests
     [Fact]
     public void WorldTourWinAddsAStarAndShowsTheNextStage()
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4",
                 "WorldTourProgress.NextButton", "WorldTourMatchInfoPopup.ProceedToMatch", "wait 2");
         Finish(true);
@@ -99,7 +91,7 @@ public class ProgressTests
     [Fact]
     public void WorldTourWinUnlocksTheNextLocationAtTheStarsRequired()
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
         WorldTourData tour = ProgressManager.instance.data.worldTourData;
         Assert.Equal(3, tour.worldTourUnlocks.Count);
@@ -115,7 +107,7 @@ public class ProgressTests
 
     static ScoreManager Arcade(int challenge)
     {
-        Veteran();
+        Play.Veteran();
         Play.Do("MainScreen.Challenges " + challenge, "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
                 "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5");
         return BallController.instance.scoreManagerScript;
@@ -190,23 +182,8 @@ public class ProgressTests
         Assert.Equal(1, ProgressManager.instance.data.matchesWonInCurrentLeague);
     }
 
-    // A qualifier won: the bracket records it and the qualifier screen shows the win and the player's point.
-    [Fact]
-    public void ChampionshipQualifierWinIsRecordedOnTheQualifierScreen()
-    {
-        Tournament(2);
-        Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2");
-        TM_Data t = ProgressManager.instance.data.tournamentData;
-        int match = t.CQMO[t.CQMc];
-        Assert.Contains("QUALIFIERS MATCH <b>TOUR</b>!", Finish(true));
-        t = ProgressManager.instance.data.tournamentData;
-        Assert.True(t.CQMLt[t.CQUTn].QFMatchClassList[match].DBool && t.CQMLt[t.CQUTn].QFMatchClassList[match].P1St);
-        string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
-        Assert.Contains("screen: TQualifierMatchScreen", shown);
-        Assert.Contains("TQualifierMatchScreen/VSText0: BEAT", shown);
-    }
-
-    // Winning each of the player's qualifier matches (four of the ten) ends the qualifier stage (CQMc 10): the next button opens the group stage.
+    // The first qualifier won: the bracket records it and the qualifier screen shows the win and the player's point. Winning each of
+    // the player's qualifier matches (four of the ten) ends the qualifier stage (CQMc 10): the next button opens the group stage.
     [Fact]
     public void WinningTheChampionshipQualifiersTakesThePlayerToTheGroupStage()
     {
@@ -215,8 +192,17 @@ public class ProgressTests
         for (int i = 0; i < 10 && t.CQMc < 10; i++, t = ProgressManager.instance.data.tournamentData)
         {
             Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2");
-            Finish(true);
-            Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
+            t = ProgressManager.instance.data.tournamentData;
+            int match = t.CQMO[t.CQMc];
+            string result = Finish(true);
+            t = ProgressManager.instance.data.tournamentData;
+            bool recorded = t.CQMLt[t.CQUTn].QFMatchClassList[match].DBool && t.CQMLt[t.CQUTn].QFMatchClassList[match].P1St;
+            string bracket = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
+            if (i > 0) continue;
+            Assert.Contains("QUALIFIERS MATCH <b>TOUR</b>!", result);
+            Assert.True(recorded);
+            Assert.Contains("screen: TQualifierMatchScreen", bracket);
+            Assert.Contains("TQualifierMatchScreen/VSText0: BEAT", bracket);
         }
         Assert.Equal(10, ProgressManager.instance.data.tournamentData.CQMc);
         Assert.True(ProgressManager.instance.data.groupData.GDSt);

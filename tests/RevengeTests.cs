@@ -7,16 +7,6 @@ using Xunit;
 
 public class RevengeTests
 {
-    static string[] Register(string name, string email) => new[]
-    {
-        "LoginScreenScript.EmailLoginButton", "UserLoginPopup.Register", "type UserRegistrationScript.username " + name,
-        "type UserRegistrationScript.email " + email, "type UserRegistrationScript.confirmEmail " + email,
-        "type UserRegistrationScript.password secret1", "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 10",
-        "AchieveClaimXpCoinsPopUp.CloseButton",
-    };
-
-    static readonly string[] LogOut = { "MainScreen.PlayerProfile", "PlayerProfilePopUp.LogoutButton", "WarningMsg.YesButton", "wait 2" };
-
     static JObject Table(string name)
     {
         lock (ServerData.Lock) return (JObject)ServerData.Section("dynamodb", name).DeepClone();
@@ -26,8 +16,8 @@ public class RevengeTests
     public void APlayerAloneOnTheServerIsListedButSeesNoOpponent()
     {
         Play.Start("SplashScreenScript.loadTheNextScene", "wait 3");
-        Play.Do(Register("Annie", "ann@mail.example"));
-        string shown = Play.Do("MainScreen.Revenge", "wait 2");
+        Play.Do(Play.Register("Annie", "ann@mail.example", "secret1"));
+        string shown = Play.Do("AchieveClaimXpCoinsPopUp.CloseButton", "MainScreen.Revenge", "wait 2");
         Assert.Contains("screen: RevengeScreen", shown);
         Assert.DoesNotContain("OPPplayerName", shown);
         Assert.Equal("Annie", (string)Table("RevengeMatchData")[ProgressManager.instance.data.playerID]["PlayerName"]);
@@ -39,17 +29,17 @@ public class RevengeTests
     public void AMatchSentToAnOpponentIsSeenByThemAtTheirNextVisit()
     {
         Play.Start("SplashScreenScript.loadTheNextScene", "wait 3");
-        Play.Do(Register("Annie", "ann@mail.example"));
-        Play.Do("MainScreen.Revenge", "wait 2", "RevengeMatchScreen.BackButton");
-        Play.Do(LogOut);
-        Play.Do(Register("Bob", "bob@mail.example"));
-        Assert.Contains("RevengeScreen/OPPplayerName: ANNIE", Play.Do("MainScreen.Revenge", "wait 2"));
+        Play.Do(Play.Register("Annie", "ann@mail.example", "secret1"));
+        Play.Do("AchieveClaimXpCoinsPopUp.CloseButton", "MainScreen.Revenge", "wait 2", "RevengeMatchScreen.BackButton");
+        Play.Do(Play.LogOut);
+        Play.Do(Play.Register("Bob", "bob@mail.example", "secret1"));
+        Assert.Contains("RevengeScreen/OPPplayerName: ANNIE", Play.Do("AchieveClaimXpCoinsPopUp.CloseButton", "MainScreen.Revenge", "wait 2"));
         Assert.Contains("LeagueScreen/opponentName: ANNIE", Play.Do("ChallengeItem.OnClick", "RevengeMatchScreen.nextBtn"));
         Play.Do("LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton",
                 "PaddleConfiguratorScreen.ContinueButton", "wait 5", "ResultScreen.sendRevengeRChallengeBtn", "ResultScreen.HomeButton", "wait 2");
         JObject sent = (JObject)Table("RevengeMatchLogs").Properties().Single().Value;
         Assert.Equal(("Bob", 2), ((string)sent["PlayerName"], (int)sent["mType"]));
-        Play.Do(LogOut);
+        Play.Do(Play.LogOut);
         Play.Do("LoginScreenScript.EmailLoginButton", "type UserRegistrationScript.CustomLoginEmailText ann@mail.example",
                 "type UserRegistrationScript.CustomLoginPasswordText secret1", "UserLoginPopup.SignIn", "wait 10");
         Assert.Equal((string)sent["PlayerID"], ProgressManager.instance.data.playerID);

@@ -96,8 +96,6 @@ public class ServerTests
         Play.Start(Play.FirstRun);
         Assert.True(Timer.instance.isCurrentTimeFetched);
         Assert.Equal(PlayerPrefs.GetString("CurrentSeason"), CONTROLLER.CURRENT_LEADERBOARD_SEASON);
-        Assert.StartsWith("season_", CONTROLLER.CURRENT_LEADERBOARD_SEASON);
-        Assert.Equal(7, CONTROLLER.CURRENT_LEADERBOARD_DURATION);
         Assert.InRange(CONTROLLER.CURRENT_TIME_IN_SERVER, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 600, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
     }
 

@@ -7,14 +7,6 @@ public class TutorialTests
     // From the main screen's help to the tutorial's start popup.
     static readonly string[] ToTheTutorial = { "MainScreen.Help", "HelpPopUp.tutorialClicked", "wait 5" };
 
-    // From the main screen to the first serve of a quick match (as MatchTests plays it).
-    static readonly string[] ToTheMatch =
-    {
-        "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
-        "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",
-        "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
-    };
-
     // Waits (a tenth of a second a time) until the ball comes to the user, up to ten seconds; answers what is shown.
     static string UntilTheBallIsDue()
     {
@@ -65,7 +57,7 @@ public class TutorialTests
     public void APausedMatchResumesAfterItsCountdownAndALeftMatchResumesFromTheMainScreen()
     {
         Play.Start(Play.FirstRun);
-        Play.Do(ToTheMatch);
+        Play.Do(Play.ToTheMatch);
         ScoreManager score = BallController.instance.scoreManagerScript;
         score.IncrementPlayerScore();
         Play.Do("wait 2.5");
@@ -90,7 +82,7 @@ public class TutorialTests
     public void APauseDuringTheResumeCountdownPausesAgain()
     {
         Play.Start(Play.FirstRun);
-        Play.Do(ToTheMatch);
+        Play.Do(Play.ToTheMatch);
         Play.Do("ScoreManager.PauseStart", "PausePanelScript.Resume");
         Assert.Contains("popup: PausePanelPopUp", Play.Do("ScoreManager.PauseStart", "wait 3"));
         Assert.Equal((0f, true), (Time.timeScale, BallController.IS_GAME_PAUSED));
@@ -100,7 +92,7 @@ public class TutorialTests
     public void AfterAPointWithAReturnOfTheUsersTheLastPointReplaysAndPlayGoesOn()
     {
         Play.Start(Play.FirstRun);
-        Play.Do(ToTheMatch);
+        Play.Do(Play.ToTheMatch);
         ScoreManager score = BallController.instance.scoreManagerScript;
         for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++)   // until the user has returned a ball
             Play.Do("swipe 540 300 540 1200", "wait 2.4", "swipe 540 300 540 1200", "wait 1.4", "swipe 540 300 540 1200", "wait 3");
