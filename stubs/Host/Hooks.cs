@@ -97,7 +97,7 @@ namespace StubHost
         public static bool Quiet;
     }
 
-    // The input that Input answers. Set it before Loop.Frame; GetKeyDown/GetMouseButtonDown compare with the last frame.
+    // The input that Input answers. Set it before Loop.Frame; GetKeyDown compares with the last frame.
     public static class InputFeed
     {
         public static Vector3 MousePosition;

@@ -64,7 +64,6 @@ namespace StubHost
             Prefabs.Clear();
             InputFeed.Clear();
             PlayerPrefs.Forget();
-            Application.openedUrls.Clear();
             Errors.Clear();
         }
 

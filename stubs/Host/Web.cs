@@ -1,4 +1,4 @@
-// Stand-in plumbing: what the Unity stand-in's WWW and UnityWebRequest hand a request to.
+// Stand-in plumbing: what the Unity stand-in's WWW hands a request to.
 // stubs/Backend answers it (Web.Send); a null answer means the address is not reached, as offline.
 using System.Collections.Generic;
 

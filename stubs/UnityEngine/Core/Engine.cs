@@ -54,14 +54,13 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static readonly List<string> openedUrls = new List<string>();
         public static string persistentDataPath { get { string p = Paths.PersistentDataPath; Directory.CreateDirectory(p); return p; } }
         public static RuntimePlatform platform { get { return Device.Platform; } }
         public static bool isEditor { get { return false; } }
         public static NetworkReachability internetReachability { get { return Device.Reachability; } }
         public static int targetFrameRate { get; set; } = -1;
-        // Nothing opens: the address is recorded (StubHost.Device.OpenedUrls).
-        public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+        // Nothing opens: the address is logged.
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit()
         {
             Device.QuitRequested = true;

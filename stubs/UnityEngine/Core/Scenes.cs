@@ -38,6 +38,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene { index = activeIndex }; }
 
+        // LoadScene takes effect at the end of the frame, as in Unity.
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {

@@ -64,6 +64,7 @@ namespace UnityEngine.EventSystems
             raycastResults.Reverse();
         }
 
+        // Over UI when the pointer (a touch's finger id, else the mouse) is over a raycast target.
         public bool IsPointerOverGameObject(int pointerId)
         {
             Vector2 pos = Input.mousePosition;
