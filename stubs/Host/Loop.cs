@@ -64,7 +64,6 @@ namespace StubHost
             Prefabs.Clear();
             InputFeed.Clear();
             PlayerPrefs.Forget();
-            Application.openedUrls.Clear();
             Errors.Clear();
         }
 
@@ -244,11 +243,6 @@ namespace StubHost
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
         }
 
         static void RunInvokes()
