@@ -1,5 +1,6 @@
 // The start: plays Unity's part. Loads scene 0, runs the frame loop, and reads commands from standard input, one a line:
 //   Class.Method [args]   calls the public handler a button would call (e.g. MainScreen.Settings)
+//                         (`Pack.UnlockPack n`: slot n's button on the pack screen)
 //   swipe x1 y1 x2 y2 ... a finger moved across the screen through the points over 0.2 seconds (no frames run after it)
 //   key Escape            a key pressed for one frame (Escape is the phone's back button)
 //   type Class.field text an input field typed into, or a toggle set (true/false)
@@ -122,6 +123,9 @@ public static class Program
             owner = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
             if (owner == null) return "nothing in the scene carries " + type.Name;
         }
+        // A pack slot's button calls its own Pack with the slot's index: `Pack.UnlockPack n` presses slot n of the pack screen.
+        if (owner is Pack && GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] is PacksUnlockScreen packs && args.Length > 0)
+            owner = packs.PackSpaces[int.Parse(args[0])].GetComponent<Pack>();
         ParameterInfo[] ps = method.GetParameters();
         object[] values = ps.Select((a, i) => i < args.Length ? Convert(args[i], a.ParameterType) : a.DefaultValue).ToArray();
         try { method.Invoke(owner, values); }

@@ -87,6 +87,8 @@ public static class SceneBuilder
         ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp), ["WatchVideoReplayPopUp"] = typeof(ReplayPopUp),
     };
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
+    // References to a component on their owner's own object (owner type.field): each pack slot's timer, which finds its Pack beside it.
+    static readonly HashSet<string> OnOwnObject = new HashSet<string> { "Pack.timeKeeper" };
     // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.
     static readonly Dictionary<string, (Type, string, object)> Within = new Dictionary<string, (Type, string, object)>
     {
@@ -139,6 +141,8 @@ public static class SceneBuilder
         [(1, "PackManager.TotalPackTitles")] = PackTitles, [(2, "PackManager.TotalPackTitles")] = PackTitles,
         [(1, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes, [(2, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes,
         [(1, "PackManager.PackTotalVideosCount")] = PackVideos, [(2, "PackManager.PackTotalVideosCount")] = PackVideos,
+        // The pack claim popup can be closed unless a pack's opening holds it (PackClaimPopup.OnShow); the prefab held it so.
+        [(0, "PackClaimPopup.closeBtn")] = true, [(1, "PackClaimPopup.closeBtn")] = true, [(2, "PackClaimPopup.closeBtn")] = true,
         [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
     };
 
@@ -340,7 +344,7 @@ public static class SceneBuilder
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
         if (typeof(Component).IsAssignableFrom(type))
         {
-            Component c = MakeComponent(type, name, owner, depth);
+            Component c = OnOwnObject.Contains(key) ? owner.GetComponent(type) : MakeComponent(type, name, owner, depth);
             if (c != null && Hidden.Contains(key)) c.gameObject.SetActive(false);
             return c;
         }

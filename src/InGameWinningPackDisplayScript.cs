@@ -61,6 +61,20 @@ public class InGameWinningPackDisplayScript : MonoBehaviour {
 			// Cleared so a re-entry through arcadeBoostContinue does not pay the cash again.
 			ResultScreen.instance.isCashRewardEarned = false;
 		}
+		// The pack that the match earned goes into a free slot. With every slot full the warning leads to the pack
+		// screen, whose back button shows this again once a slot is free (PacksUnlockScreen.BackButton).
+		if(GameManager.instance.rewardingPackIndex >= 0){
+			if(ProgressManager.instance.data.packData.Count < GameManager.Packinstance.MaxPackSlots){
+				GameManager.Packinstance.AddPack(GameManager.instance.rewardingPackIndex);
+				GameManager.instance.rewardingPackIndex = -1;
+			}
+			else{
+				var fullPacksData = new PopupManager.popupData();
+				fullPacksData.isData = true;
+				fullPacksData.data = (int)MyConstants.WARNING_POPUP.FULL_PACKS;
+				GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, fullPacksData);
+			}
+		}
 		boostCardsRewardDisplayObj.SetActive(false);
 		int noOfWTUnloucked = 16 - CONTROLLER.WorldTourLocationIndices.Count - (ProgressManager.instance.data.locationsUnlocked.Count - GameManager.instance.noOfWorldTourLocationsUnlocked());
 		// isThisItemAvailable must run before generateItemToAward because it sets itemType, and

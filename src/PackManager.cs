@@ -347,6 +347,8 @@ public class PackManager : MonoBehaviour {
 					}
 				}
 			}
+			// The pack counts towards its type's cap at this difficulty.
+			ProgressManager.instance.data.PacksEarnedCount[(int) GameManager.instance.hardMode].packsCount[result]++;
 		}
 		else
 		{

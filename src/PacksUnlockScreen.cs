@@ -80,6 +80,12 @@ public class PacksUnlockScreen : Screens
             isEntered = true;
             prevScreen = GameManager.Screeninstance.PrevScreen;
         }
+        GameManager.Packinstance.ListPacks();
+        GameManager.Packinstance.SlotsFilledTextInPackScreen.text = "SLOTS FILLED - " + ProgressManager.instance.data.packData.Count + " / " + GameManager.Packinstance.MaxPackSlots;
+        CoinsAvailText.text = " " + ProgressManager.instance.data.playerCredits.ToString();
+        CashAvailText.text = " " + ProgressManager.instance.data.playerCash.ToString();
+        RunAnims();
+        ReqPopUp();
     }
 
     private void RunAnims()

@@ -1082,7 +1082,12 @@ public class ResultScreen : Screens
             DynamoDBInitializerScript.instance.UpdatePlayerDataInDynamoDB(false);
             #endregion
 
-            // A pack can be earned only by winning a non-arcade, non-revenge match of more than
+            // A pack for a slot is earned by winning a non-arcade, non-revenge match of more than one
+            // set, and by a challenge or revenge reply, won or lost (InGameWinningPackDisplayScript
+            // puts it into a slot).
+            GameManager.instance.rewardingPackIndex = canEarnPackInGame() || (GameManager.instance.gameMode == GameManager.GameMode.Revenge
+                && GameManager.instance.CurrentRevOpponent.ChallengeType > 1) ? GameManager.Packinstance.GeneratePack(scoreManager.PlayerWonSets > scoreManager.AIWonSets) : -1;
+            // A reward can be earned only by winning a non-arcade, non-revenge match of more than
             // one set, and never in quick match. A cash reward also requires world tour stage 2
             // when playing world tour.
             isRewardEarned = canEarnPackInGame();
