@@ -5,7 +5,7 @@ using Xunit;
 public class MatchTests
 {
     // From the main screen to the first serve of a quick match: the league, location, table and paddle as they come, no boost card.
-    static readonly string[] ToTheMatch =
+    internal static readonly string[] ToTheMatch =
     {
         "MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
         "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5",

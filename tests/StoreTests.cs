@@ -108,25 +108,30 @@ public class StoreTests
         Assert.True(Owned() > owned);
     }
 
-    // A pack won into a slot: the first tap starts its timer, the next offers coins (too few here) or videos to open it now.
+    // A won match of three sets earns a pack for a slot; the pack screen lists it. The first tap on the slot starts its timer,
+    // the next offers coins (too few here) or a video to open it now.
     [Fact]
-    public void PackInASlotOpensAfterItsVideoAndGrantsItsCards()
+    public void WonMatchPutsItsPackInASlotThatOpensAfterItsVideo()
     {
         Play.Start(Play.FirstRun);
-        Play.Do("MainScreen.Packs");
-        GameManager.Packinstance.AddPack(1);
+        Play.Do("MainScreen.QuickPlay", "LeagueScreen.SetsSelectButton 3");
+        Play.Do(MatchTests.ToTheMatch.Skip(1).ToArray());
+        Play.Do("ScoreManager.FinishSet True", "wait 5", "ScoreManager.FinishSet True", "wait 8", "ResultScreen.tapToContinueBtn 0", "wait 3",
+                "ModesUnlockDisplayScript.tapToContinue", "wait 3");
+        Assert.DoesNotContain("popup: PackClaim", Play.Do("PackClaimPopup.CloseButton"));   // the boost card that the win earned
+        string listed = Play.Do("ResultScreen.HomeButton", "wait 4", "MainScreen.Packs");
+        Assert.Contains("SLOTS FILLED - 1 / 5", listed);
+        Assert.Contains("PackUnlockScreen/textList0: STEEL", listed);   // a beginner's pack
         int owned = Owned(), credits = (int)Data.playerCredits;
-        string TapSlot() { GameManager.Packinstance.packList[0].UnlockPack(0); return Play.Do("wait 1"); }
-        Assert.Contains("PackUnlockScreen/textList0: BRONZE", TapSlot());
-        string offer = TapSlot();
+        Assert.Contains("PackUnlockScreen/timerText: 00h:59m", Play.Do("Pack.UnlockPack 0"));
+        string offer = Play.Do("Pack.UnlockPack 0");
         Assert.Contains("UnlockPack/VideosRemainingText: WATCH 1 VIDEO TO OPEN PACK", offer);
         Assert.Contains("UnlockPack/useCoinsBtnText: UNAVAILABLE", offer);
         Play.Do("UnlockPackPopup.PayCoinsToUnlockNow");
         Assert.Equal((credits, 1), ((int)Data.playerCredits, Data.packData.Count));
-        // The video plays to its end; the pack is ready at once (the popup's countdown may trail the clock by a second).
-        if (Play.Do("UnlockPackPopup.WatchVideosToUnlockNow", "wait 3").Contains("popup: UnlockPack")) Play.Do("UnlockPackPopup.CloseButton");
-        string shown = Play.Do("wait 1").Contains("popup: PackClaim") ? Program.Show() : TapSlot();
-        Assert.Contains("You have unlocked <b>BRONZE PACK!</b>", shown);
+        Assert.Contains("You have unlocked <b>STEEL PACK!</b>", Play.Do("UnlockPackPopup.WatchVideosToUnlockNow"));
+        Assert.True(Owned() > owned);
+        ProgressManager.instance.LoadPlayerDataLocal();   // what the phone kept
         Assert.Empty(Data.packData);
         Assert.True(Owned() > owned);
     }
