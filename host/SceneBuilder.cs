@@ -89,6 +89,13 @@ public static class SceneBuilder
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
     // References to a component on their owner's own object (owner type.field): each pack slot's timer, which finds its Pack beside it.
     static readonly HashSet<string> OnOwnObject = new HashSet<string> { "Pack.timeKeeper" };
+    // References that the layout points at what a component beside them holds (owner type.field → that component's field, element):
+    // a slot's timer counts down on the slot's button (its label, its "opens in" text, its image).
+    static readonly Dictionary<string, (Type, string, int)> Shared = new Dictionary<string, (Type, string, int)>
+    {
+        ["TimeKeeper.timerText"] = (typeof(Pack), "textList", 3), ["TimeKeeper.OpensinText"] = (typeof(Pack), "textList", 2),
+        ["TimeKeeper.bgImage"] = (typeof(Pack), "btnImage", -1),
+    };
     // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.
     static readonly Dictionary<string, (Type, string, object)> Within = new Dictionary<string, (Type, string, object)>
     {
@@ -342,6 +349,8 @@ public static class SceneBuilder
         }
         if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
+        if (Shared.TryGetValue(key, out var beside) && owner.GetComponent(beside.Item1) is Component held && beside.Item1.GetField(beside.Item2).GetValue(held) is object v)
+            return v is Array items ? items.GetValue(beside.Item3) : v;
         if (typeof(Component).IsAssignableFrom(type))
         {
             Component c = OnOwnObject.Contains(key) ? owner.GetComponent(type) : MakeComponent(type, name, owner, depth);

@@ -123,7 +123,7 @@ public class StoreTests
         Assert.Contains("SLOTS FILLED - 1 / 5", listed);
         Assert.Contains("PackUnlockScreen/textList0: STEEL", listed);   // a beginner's pack
         int owned = Owned(), credits = (int)Data.playerCredits;
-        Assert.Contains("PackUnlockScreen/timerText: 00h:59m", Play.Do("Pack.UnlockPack 0"));
+        Assert.Contains("PackUnlockScreen/textList3: 00h:59m", Play.Do("Pack.UnlockPack 0"));   // its timer counts down on its button
         string offer = Play.Do("Pack.UnlockPack 0");
         Assert.Contains("UnlockPack/VideosRemainingText: WATCH 1 VIDEO TO OPEN PACK", offer);
         Assert.Contains("UnlockPack/useCoinsBtnText: UNAVAILABLE", offer);
