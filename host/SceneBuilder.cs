@@ -123,6 +123,7 @@ public static class SceneBuilder
     {
         ["OnBoarding.popupOnBoardingText"] = "popupOnBoarding", ["OnBoarding.okButton"] = "popupOnBoarding",
         ["OnBoarding.infoPopupText"] = "infoPopup", ["OnBoarding.infoPopuUpOkButton"] = "infoPopup",
+        ["OnBoarding.boostCardSelectionText"] = "boostCardSelection",
     };
 
     static readonly int BoostCategories = Enum.GetValues(typeof(BoostCardsCategory.BoostCardsType)).Length;

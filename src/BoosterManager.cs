@@ -217,9 +217,9 @@ public void ActivateBoostCard(){
             // not already running.
             for (int i = 0; i < scoreManager.userSelectedBoostCards.Count; i++) {
                 if (scoreManager.userSelectedBoostCards[i].categoryID == b.categoryID) {
-                    if (scoreManager.isTimerRequired(b.categoryID,b.subID)) {                       
+                    if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || scoreManager.isTimerRequired(b.categoryID,b.subID)) {                       
                         if (!scoreManager.userSelectedBoostCards[i].runBoostTimer) {
-                            // Tutorial cards last 20; Rings, Mutators and Friendly last 30; other
+                            // Tutorial cards, of any kind, last 20; Rings, Mutators and Friendly last 30; other
                             // modes take a lifetime from the match point value.
                             if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial) {
                                 scoreManager.boostCardExpireTime[i] = 20;

@@ -7,9 +7,10 @@ using UnityEngine.UI;
 /// The tutorial runs in steps: odd steps show an instruction in the info popup and wait for its
 /// OK (gotoNextStep); even steps wait for the player to do it (processDone):
 /// 2 move the racket right and left (nooftime of totalNoOfTime moves, the last one left),
-/// 4 serve (5 and 6 are passed over), 8/10/12 top spin straight/right/left, 14/16/18 back spin
-/// straight/right/left. After step 18 each boost card is activated once, and the end popup
-/// leaves the tutorial for the mode the player had chosen (selectedMode).
+/// 4 serve, 6 aim a return at the landing marker, 8/10/12 top spin straight/right/left, 14/16/18 back
+/// spin straight/right/left. After step 18 the player picks a boost card (boostCardSelection) and
+/// activates it; the end popup shows when it has run out. Each tutorial of the help menu (the
+/// stored isFromMainMenu, 1 to 4) plays its own part: see FirstStep and LastStep.
 /// </summary>
 public class OnBoarding : MonoBehaviour
 {
@@ -22,6 +23,7 @@ public class OnBoarding : MonoBehaviour
     public Text infoPopupText;
     public GameObject infoPopuUpOkButton;
     public GameObject boostCardSelection;
+    public Text boostCardSelectionText;
     public Button skipSectionButton;
     // 0 and 1 the top and back spin swipe hints, 6 the hand that shows how to move and serve.
     public GameObject[] spinAnimations;
@@ -32,7 +34,7 @@ public class OnBoarding : MonoBehaviour
         string.Empty,
         "Drag left or right to move your racket.", string.Empty,
         "Tap or swipe up to serve.", string.Empty,
-        "Swipe up on the ball to hit it back.", string.Empty,
+        "Swipe towards the table to aim: the ball lands on the marker.", string.Empty,
         "Swipe straight up for a TOP SPIN shot.", string.Empty,
         "Swipe up and curve right to spin the ball right.", string.Empty,
         "Swipe up and curve left to spin the ball left.", string.Empty,
@@ -49,12 +51,18 @@ public class OnBoarding : MonoBehaviour
     [HideInInspector] public GameManager.HardMode selectedHardmode;
 
     const int LastShotStep = 18;
+    // By isFromMainMenu (0 none, 1 the whole tutorial, 2 side spins, 3 boost cards, 4 aiming): the step
+    // before the first instruction, and the last step (-1: on to the boost card).
+    static readonly int[] FirstStep = { 0, 0, 8, LastShotStep, 4 }, LastStep = { -1, -1, LastShotStep, -1, 6 };
+    int part;
     int boostCardIndex;
     Sequence feedbackSequence;
 
     void Awake()
     {
         instance = this;
+        part = PlayerPrefs.GetInt("isFromMainMenu");
+        stepNo = FirstStep[part];   // before the first serve: the opponent serves from step 5 (Ball.ResetForService)
     }
 
     void Start()
@@ -72,7 +80,6 @@ public class OnBoarding : MonoBehaviour
     {
         if (GameManager.instance.gameMode != GameManager.GameMode.Tutorial)
             return false;
-        stepNo = 0;
         isBtnClicked = false;
         popupOnBoardingText.text = "Welcome to the TUTORIAL!\nLearn to move, serve and spin the ball.";
         okButton.SetActive(true);
@@ -133,6 +140,10 @@ public class OnBoarding : MonoBehaviour
         isBtnClicked = false;
         Time.timeScale = 0;
         BallController.IS_GAME_PAUSED = true;
+        boostCardSelection.SetActive(stepNo > LastShotStep);
+        boostCardSelectionText.text = "Pick a BOOST CARD to use!";
+        if (stepNo > LastShotStep)
+            return;
         infoPopupText.text = stepTexts[stepNo];
         infoPopuUpOkButton.SetActive(true);
         infoPopup.SetActive(true);
@@ -172,7 +183,7 @@ public class OnBoarding : MonoBehaviour
     }
 
     /// <summary>
-    /// Called on every racket hit in the tutorial; a hit completes step 6.
+    /// Called as each return of the user's lands in the tutorial; one completes step 6.
     /// </summary>
     public void collisionWithTarget()
     {
@@ -189,20 +200,32 @@ public class OnBoarding : MonoBehaviour
         }
         setWhiteFontSize();
         showFeedbackText("WELL DONE!");
-        if (stepNo < LastShotStep)
+        if (stepNo == LastStep[part])
         {
-            // The opponent hits nothing before step 8 (Ball.RacketCollision) and serves from step 5
-            // (Ball.ResetForService): after the serve the spins follow at once.
-            if (stepNo == 4)
-                stepNo = 6;
-            showNextInstruction();
+            stepNo = LastShotStep + 1;
+            showAnyOtherBoostCard();   // none picked: the end
+            return;
         }
-        else
-        {
-            stepNo++;
-            boostCardIndex = 0;
-            showAnyOtherBoostCard();
-        }
+        // The whole tutorial passes over the aiming (step 6): the spins follow the serve.
+        if (stepNo == 4)
+            stepNo = 6;
+        showNextInstruction();
+    }
+
+    /// <summary>
+    /// A card picked on the boost card selection (each of its cards names its category): it takes
+    /// the first slot and the player is asked to activate it.
+    /// </summary>
+    public void boostCardSelected(int category)
+    {
+        BoosterManager.BoosterCard card = new BoosterManager.BoosterCard();
+        card.categoryID = category;
+        card.dissolverType = GameManager.instance.CData.CardTypes[category].card[0].dissolverType;
+        card.dissolverAmount = GameManager.instance.CData.CardTypes[category].card[0].dissolverAmount;
+        BallController.instance.scoreManagerScript.userSelectedBoostCards.Add(card);
+        boostCardSelection.SetActive(false);
+        BallController.instance.gameplayScreen.enableBoostCardLogo();
+        showAnyOtherBoostCard();
     }
 
     public void showNegativeFeedBack(string msg)
