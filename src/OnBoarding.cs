@@ -7,10 +7,11 @@ using UnityEngine.UI;
 /// The tutorial runs in steps: odd steps show an instruction in the info popup and wait for its
 /// OK (gotoNextStep); even steps wait for the player to do it (processDone):
 /// 2 move the racket right and left (nooftime of totalNoOfTime moves, the last one left),
-/// 4 serve, 6 aim a return at the landing marker, 8/10/12 top spin straight/right/left, 14/16/18 back
-/// spin straight/right/left. After step 18 the player picks a boost card (boostCardSelection) and
-/// activates it; the end popup shows when it has run out. Each tutorial of the help menu (the
-/// stored isFromMainMenu, 1 to 4) plays its own part: see FirstStep and LastStep.
+/// 4 serve (5 and 6 are passed over: the opponent hits nothing before step 8, Ball.RacketCollision),
+/// 8/10/12 top spin straight/right/left, 14/16/18 back spin straight/right/left, 20 aim a return at
+/// the landing marker. Then the player picks a boost card (boostCardSelection) and activates it; the
+/// end popup shows when it has run out. Each tutorial of the help menu (the stored isFromMainMenu,
+/// 1 to 4) plays its own part: see FirstStep and LastStep.
 /// </summary>
 public class OnBoarding : MonoBehaviour
 {
@@ -34,13 +35,14 @@ public class OnBoarding : MonoBehaviour
         string.Empty,
         "Drag left or right to move your racket.", string.Empty,
         "Tap or swipe up to serve.", string.Empty,
-        "Swipe towards the table to aim: the ball lands on the marker.", string.Empty,
+        string.Empty, string.Empty,
         "Swipe straight up for a TOP SPIN shot.", string.Empty,
         "Swipe up and curve right to spin the ball right.", string.Empty,
         "Swipe up and curve left to spin the ball left.", string.Empty,
         "Swipe down for a BACK SPIN shot.", string.Empty,
         "Swipe down and curve right.", string.Empty,
-        "Swipe down and curve left.", string.Empty };
+        "Swipe down and curve left.", string.Empty,
+        "Aim with your swipe: the ball lands on the marker.", string.Empty };
 
     [HideInInspector] public int stepNo;
     [HideInInspector] public int nooftime;
@@ -50,10 +52,10 @@ public class OnBoarding : MonoBehaviour
     public GameManager.GameMode selectedMode = GameManager.GameMode.QuickMatch;
     [HideInInspector] public GameManager.HardMode selectedHardmode;
 
-    const int LastShotStep = 18;
+    const int AimStep = 20, BoostCardStep = 21;
     // By isFromMainMenu (0 none, 1 the whole tutorial, 2 side spins, 3 boost cards, 4 aiming): the step
     // before the first instruction, and the last step (-1: on to the boost card).
-    static readonly int[] FirstStep = { 0, 0, 8, LastShotStep, 4 }, LastStep = { -1, -1, LastShotStep, -1, 6 };
+    static readonly int[] FirstStep = { 0, 0, 8, AimStep, 18 }, LastStep = { -1, -1, 18, -1, AimStep };
     int part;
     int boostCardIndex;
     Sequence feedbackSequence;
@@ -62,7 +64,7 @@ public class OnBoarding : MonoBehaviour
     {
         instance = this;
         part = PlayerPrefs.GetInt("isFromMainMenu");
-        stepNo = FirstStep[part];   // before the first serve: the opponent serves from step 5 (Ball.ResetForService)
+        stepNo = FirstStep[part];   // before the first serve: the opponent's from step 5 (Ball.ResetForService)
     }
 
     void Start()
@@ -140,9 +142,9 @@ public class OnBoarding : MonoBehaviour
         isBtnClicked = false;
         Time.timeScale = 0;
         BallController.IS_GAME_PAUSED = true;
-        boostCardSelection.SetActive(stepNo > LastShotStep);
+        boostCardSelection.SetActive(stepNo >= BoostCardStep);
         boostCardSelectionText.text = "Pick a BOOST CARD to use!";
-        if (stepNo > LastShotStep)
+        if (stepNo >= BoostCardStep)
             return;
         infoPopupText.text = stepTexts[stepNo];
         infoPopuUpOkButton.SetActive(true);
@@ -183,11 +185,11 @@ public class OnBoarding : MonoBehaviour
     }
 
     /// <summary>
-    /// Called as each return of the user's lands in the tutorial; one completes step 6.
+    /// Called as each return of the user's lands in the tutorial; one completes the aiming step.
     /// </summary>
     public void collisionWithTarget()
     {
-        if (stepNo == 6)
+        if (stepNo == AimStep)
             completeStep();
     }
 
@@ -202,11 +204,10 @@ public class OnBoarding : MonoBehaviour
         showFeedbackText("WELL DONE!");
         if (stepNo == LastStep[part])
         {
-            stepNo = LastShotStep + 1;
+            stepNo = BoostCardStep;
             showAnyOtherBoostCard();   // none picked: the end
             return;
         }
-        // The whole tutorial passes over the aiming (step 6): the spins follow the serve.
         if (stepNo == 4)
             stepNo = 6;
         showNextInstruction();
@@ -267,7 +268,7 @@ public class OnBoarding : MonoBehaviour
     /// </summary>
     public void showAnyOtherBoostCard()
     {
-        if (stepNo <= LastShotStep)
+        if (stepNo < BoostCardStep)
             return;
         ScoreManager scoreManager = BallController.instance.scoreManagerScript;
         while (boostCardIndex < scoreManager.userSelectedBoostCards.Count && scoreManager.userSelectedBoostCards[boostCardIndex].isActivated)
@@ -304,7 +305,7 @@ public class OnBoarding : MonoBehaviour
     /// </summary>
     public void gotoGamePlayAfterActivateBoostCard(bool isTutorial)
     {
-        if (isTutorial && stepNo <= LastShotStep)
+        if (isTutorial && stepNo < BoostCardStep)
             return;
         infoPopup.SetActive(false);
         createBoostCardActivateHandAnim(-1);
