@@ -19,11 +19,12 @@ public class TutorialTests
     static string UntilTheBallIsDue()
     {
         Ball ball = BallController.instance.ballList[0];
+        bool held = OnBoarding.instance.stepNo == 8 || OnBoarding.instance.stepNo == 14;   // the tutorial holds the ball for the swipe
         string shown = "";
         for (int i = 0; i < 100; i++)
         {
             shown = Play.Do("wait 0.1");
-            if (BallController.instance.CameraScript.isWantToPause == 1) break;   // the tutorial holds the ball for the swipe
+            if (held ? BallController.instance.CameraScript.isWantToPause == 1 : ball.ballDirection == 1 && ball.transform.position.z < -0.7f && ball.transform.position.z > -1.2f) break;
         }
         Assert.Equal(1f, ball.ballDirection);
         return shown;
@@ -49,6 +50,38 @@ public class TutorialTests
         string shown = Play.Do("WarningMsg.YesButton", "wait 5");
         Assert.Contains("scene: MainMenu", shown);
         Assert.Contains("popup: Help", shown);
+    }
+
+    [Fact]
+    public void TheSideSpinsTutorialStartsAtItsFirstCurve()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("OnBoarding/infoPopupText: Swipe up and curve right", Play.Do("MainScreen.Help", "HelpPopUp.sideSpinsTutorialClicked", "wait 5", "OnBoarding.startTheOnBoarding", "wait 4"));
+        Play.Do("OnBoarding.gotoNextStep");
+        UntilTheBallIsDue();   // the opponent serves
+        Assert.Contains("OnBoarding/infoPopupText: Swipe up and curve left", Play.Do("swipe 540 300 540 450 520 600 480 750 420 900 340 1050 240 1200", "wait 2"));
+    }
+
+    [Fact]
+    public void TheAimingTutorialEndsWhenAReturnLandsAndLeadsBackToTheHelp()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("OnBoarding/infoPopupText: Aim with your swipe", Play.Do("MainScreen.Help", "HelpPopUp.aimingTargetTutorialClicked", "wait 5", "OnBoarding.startTheOnBoarding", "wait 4"));
+        Play.Do("OnBoarding.gotoNextStep");
+        UntilTheBallIsDue();
+        Assert.Contains("OnBoarding/popupOnBoardingText: TUTORIAL COMPLETED!", Play.Do("swipe 540 300 540 1200", "wait 2"));
+        Assert.Contains("popup: Help", Play.Do("OnBoarding.closeTheOnBoardingPopup", "wait 5"));
+    }
+
+    [Fact]
+    public void TheBoostCardTutorialUsesThePickedCardAndEndsWhenItRunsOut()
+    {
+        Play.Start(Play.FirstRun);
+        Assert.Contains("OnBoarding/boostCardSelectionText: Pick a BOOST CARD", Play.Do("MainScreen.Help", "HelpPopUp.boostCardsTutorialClicked", "wait 5", "OnBoarding.startTheOnBoarding", "wait 4"));
+        Assert.Contains("OnBoarding/infoPopupText: Tap on the boostcard icon", Play.Do("OnBoarding.boostCardSelected 1"));   // SPEED UP
+        Play.Do("GameplayScreen.activateBoostCard 0", "wait 8");   // its animation, then the countdown
+        Assert.Equal((0, 1f), (ProgressManager.instance.data.boostcardsAvailableCount[1], Time.timeScale));   // used, and play goes on
+        Assert.Contains("OnBoarding/popupOnBoardingText: TUTORIAL COMPLETED!", Play.Do("wait 20"));   // a tutorial's card lasts 20 seconds
     }
 
     [Fact]
