@@ -142,10 +142,12 @@ public class OnBoarding : MonoBehaviour
         isBtnClicked = false;
         Time.timeScale = 0;
         BallController.IS_GAME_PAUSED = true;
-        boostCardSelection.SetActive(stepNo >= BoostCardStep);
-        boostCardSelectionText.text = "Pick a BOOST CARD to use!";
         if (stepNo >= BoostCardStep)
+        {
+            boostCardSelectionText.text = "Pick a BOOST CARD to use!";
+            boostCardSelection.SetActive(true);
             return;
+        }
         infoPopupText.text = stepTexts[stepNo];
         infoPopuUpOkButton.SetActive(true);
         infoPopup.SetActive(true);
