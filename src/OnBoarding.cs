@@ -7,9 +7,11 @@ using UnityEngine.UI;
 /// The tutorial runs in steps: odd steps show an instruction in the info popup and wait for its
 /// OK (gotoNextStep); even steps wait for the player to do it (processDone):
 /// 2 move the racket right and left (nooftime of totalNoOfTime moves, the last one left),
-/// 4 serve (5 and 6 are passed over), 8/10/12 top spin straight/right/left, 14/16/18 back spin
-/// straight/right/left. After step 18 each boost card is activated once, and the end popup
-/// leaves the tutorial for the mode the player had chosen (selectedMode).
+/// 4 serve (5 and 6 are passed over: the opponent hits nothing before step 8, Ball.RacketCollision),
+/// 8/10/12 top spin straight/right/left, 14/16/18 back spin straight/right/left, 20 aim a return at
+/// the landing marker. Then the player picks a boost card (boostCardSelection) and activates it; the
+/// end popup shows when it has run out. Each tutorial of the help menu (the stored isFromMainMenu,
+/// 1 to 4) plays its own part: see FirstStep and LastStep.
 /// </summary>
 public class OnBoarding : MonoBehaviour
 {
@@ -22,6 +24,7 @@ public class OnBoarding : MonoBehaviour
     public Text infoPopupText;
     public GameObject infoPopuUpOkButton;
     public GameObject boostCardSelection;
+    public Text boostCardSelectionText;
     public Button skipSectionButton;
     // 0 and 1 the top and back spin swipe hints, 6 the hand that shows how to move and serve.
     public GameObject[] spinAnimations;
@@ -32,13 +35,14 @@ public class OnBoarding : MonoBehaviour
         string.Empty,
         "Drag left or right to move your racket.", string.Empty,
         "Tap or swipe up to serve.", string.Empty,
-        "Swipe up on the ball to hit it back.", string.Empty,
+        string.Empty, string.Empty,
         "Swipe straight up for a TOP SPIN shot.", string.Empty,
         "Swipe up and curve right to spin the ball right.", string.Empty,
         "Swipe up and curve left to spin the ball left.", string.Empty,
         "Swipe down for a BACK SPIN shot.", string.Empty,
         "Swipe down and curve right.", string.Empty,
-        "Swipe down and curve left.", string.Empty };
+        "Swipe down and curve left.", string.Empty,
+        "Aim with your swipe: the ball lands on the marker.", string.Empty };
 
     [HideInInspector] public int stepNo;
     [HideInInspector] public int nooftime;
@@ -48,13 +52,19 @@ public class OnBoarding : MonoBehaviour
     public GameManager.GameMode selectedMode = GameManager.GameMode.QuickMatch;
     [HideInInspector] public GameManager.HardMode selectedHardmode;
 
-    const int LastShotStep = 18;
+    const int AimStep = 20, BoostCardStep = 21;
+    // By isFromMainMenu (0 none, 1 the whole tutorial, 2 side spins, 3 boost cards, 4 aiming): the step
+    // before the first instruction, and the last step (-1: on to the boost card).
+    static readonly int[] FirstStep = { 0, 0, 8, AimStep, 18 }, LastStep = { -1, -1, 18, -1, AimStep };
+    int part;
     int boostCardIndex;
     Sequence feedbackSequence;
 
     void Awake()
     {
         instance = this;
+        part = PlayerPrefs.GetInt("isFromMainMenu");
+        stepNo = FirstStep[part];   // before the first serve: the opponent's from step 5 (Ball.ResetForService)
     }
 
     void Start()
@@ -72,7 +82,6 @@ public class OnBoarding : MonoBehaviour
     {
         if (GameManager.instance.gameMode != GameManager.GameMode.Tutorial)
             return false;
-        stepNo = 0;
         isBtnClicked = false;
         popupOnBoardingText.text = "Welcome to the TUTORIAL!\nLearn to move, serve and spin the ball.";
         okButton.SetActive(true);
@@ -133,6 +142,12 @@ public class OnBoarding : MonoBehaviour
         isBtnClicked = false;
         Time.timeScale = 0;
         BallController.IS_GAME_PAUSED = true;
+        if (stepNo >= BoostCardStep)
+        {
+            boostCardSelectionText.text = "Pick a BOOST CARD to use!";
+            boostCardSelection.SetActive(true);
+            return;
+        }
         infoPopupText.text = stepTexts[stepNo];
         infoPopuUpOkButton.SetActive(true);
         infoPopup.SetActive(true);
@@ -172,11 +187,11 @@ public class OnBoarding : MonoBehaviour
     }
 
     /// <summary>
-    /// Called on every racket hit in the tutorial; a hit completes step 6.
+    /// Called as each return of the user's lands in the tutorial; one completes the aiming step.
     /// </summary>
     public void collisionWithTarget()
     {
-        if (stepNo == 6)
+        if (stepNo == AimStep)
             completeStep();
     }
 
@@ -189,20 +204,31 @@ public class OnBoarding : MonoBehaviour
         }
         setWhiteFontSize();
         showFeedbackText("WELL DONE!");
-        if (stepNo < LastShotStep)
+        if (stepNo == LastStep[part])
         {
-            // The opponent hits nothing before step 8 (Ball.RacketCollision) and serves from step 5
-            // (Ball.ResetForService): after the serve the spins follow at once.
-            if (stepNo == 4)
-                stepNo = 6;
-            showNextInstruction();
+            stepNo = BoostCardStep;
+            showAnyOtherBoostCard();   // none picked: the end
+            return;
         }
-        else
-        {
-            stepNo++;
-            boostCardIndex = 0;
-            showAnyOtherBoostCard();
-        }
+        if (stepNo == 4)
+            stepNo = 6;
+        showNextInstruction();
+    }
+
+    /// <summary>
+    /// A card picked on the boost card selection (each of its cards names its category): it takes
+    /// the first slot and the player is asked to activate it.
+    /// </summary>
+    public void boostCardSelected(int category)
+    {
+        BoosterManager.BoosterCard card = new BoosterManager.BoosterCard();
+        card.categoryID = category;
+        card.dissolverType = GameManager.instance.CData.CardTypes[category].card[0].dissolverType;
+        card.dissolverAmount = GameManager.instance.CData.CardTypes[category].card[0].dissolverAmount;
+        BallController.instance.scoreManagerScript.userSelectedBoostCards.Add(card);
+        boostCardSelection.SetActive(false);
+        BallController.instance.gameplayScreen.enableBoostCardLogo();
+        showAnyOtherBoostCard();
     }
 
     public void showNegativeFeedBack(string msg)
@@ -244,7 +270,7 @@ public class OnBoarding : MonoBehaviour
     /// </summary>
     public void showAnyOtherBoostCard()
     {
-        if (stepNo <= LastShotStep)
+        if (stepNo < BoostCardStep)
             return;
         ScoreManager scoreManager = BallController.instance.scoreManagerScript;
         while (boostCardIndex < scoreManager.userSelectedBoostCards.Count && scoreManager.userSelectedBoostCards[boostCardIndex].isActivated)
@@ -281,7 +307,7 @@ public class OnBoarding : MonoBehaviour
     /// </summary>
     public void gotoGamePlayAfterActivateBoostCard(bool isTutorial)
     {
-        if (isTutorial && stepNo <= LastShotStep)
+        if (isTutorial && stepNo < BoostCardStep)
             return;
         infoPopup.SetActive(false);
         createBoostCardActivateHandAnim(-1);
