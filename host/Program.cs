@@ -3,6 +3,7 @@
 //   swipe x1 y1 x2 y2 ... a finger moved across the screen through the points over 0.2 seconds (no frames run after it)
 //   key Escape            a key pressed for one frame (Escape is the phone's back button)
 //   type Class.field text an input field typed into, or a toggle set (true/false)
+//   press Class.field     the button that the class's field names pressed (its listeners run, those the code added too)
 //   wait [seconds]        runs frames
 // After each command it prints the active screen and popups and the texts shown on them.
 using System;
@@ -95,6 +96,10 @@ public static class Program
                 string typed = TypeInto(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1]) + words[1].Length).Trim());
                 if (typed != null) return typed;
                 break;
+            case "press":
+                string pressed = Press(words[1]);
+                if (pressed != null) return pressed;
+                break;
             default:
                 string error = Click(words[0], words.Skip(1).ToArray());
                 if (error != null) return error;
@@ -132,6 +137,29 @@ public static class Program
     // Types text into an input field, or sets a toggle on/off ("true"/"false"), that Class.field names on the game's object.
     public static string TypeInto(string target, string text)
     {
+        string error = FieldValue(target, out object value);
+        if (error != null) return error;
+        if (value is InputField input) input.text = text;
+        else if (value is Toggle toggle) toggle.isOn = bool.Parse(text);
+        else return "not an input field or toggle: " + target;
+        return null;
+    }
+
+    // Presses the button that Class.field names on the game's object: its onClick runs the listeners that the layout or the code added.
+    public static string Press(string target)
+    {
+        string error = FieldValue(target, out object value);
+        if (error != null) return error;
+        if (!(value is Button button)) return "not a button: " + target;
+        try { button.onClick.Invoke(); }
+        catch (Exception e) { Loop.Errors.Add(e); Debug.LogException(e); }
+        return null;
+    }
+
+    // What Class.field holds on the game's object that carries the class (an active one first).
+    static string FieldValue(string target, out object value)
+    {
+        value = null;
         int dot = target.LastIndexOf('.');
         Type type = dot < 0 ? null : typeof(GameManager).Assembly.GetType(target.Substring(0, dot));
         FieldInfo field = type?.GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -139,9 +167,7 @@ public static class Program
         List<Component> all = Loop.AllObjects().SelectMany(g => g.GetComponents(type)).ToList();
         Component owner = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
         if (owner == null) return "nothing in the scene carries " + type.Name;
-        if (field.GetValue(owner) is InputField input) input.text = text;
-        else if (field.GetValue(owner) is Toggle toggle) toggle.isOn = bool.Parse(text);
-        else return "not an input field or toggle: " + target;
+        value = field.GetValue(owner);
         return null;
     }
 

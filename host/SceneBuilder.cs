@@ -92,6 +92,17 @@ public static class SceneBuilder
     {
         ["MainScreen"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyBonus),
     };
+    // Components laid out on a child of a class's object or of a reference's (owner type.field, an array's element by index),
+    // with the value of their setting: the store tabs' timers, shown with their tab (1 offers, 2 daily deals, 4 starter packs);
+    // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent).
+    static readonly Dictionary<string, (Type, string, object)> Under = new Dictionary<string, (Type, string, object)>
+    {
+        ["StoreScreen.Tabs1"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
+        ["StoreScreen.Tabs2"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyDeals),
+        ["StoreScreen.Tabs4"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
+        ["MainScreen"] = (typeof(MainScreenOffersDisplayScript), null, null),
+        ["MainScreenOffersDisplayScript"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
+    };
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
     // fields, which the managers read and the popups show, and the messages that the managers write on the error popups.
@@ -150,6 +161,7 @@ public static class SceneBuilder
         ["Location.bounds"] = 4 * 16,   // four per location (Location.PopulateBounds)
         // one per boost card category (BoostCardsCategory.BoostCardsType)
         ["BoostCardsCategory.CountDisplayText"] = BoostCategories, ["BoostCardsCategory.cardCataegory"] = BoostCategories,
+        ["GlobalTimer.timerText"] = 1,   // a timer's one text
         ["ResumeMatchDisplayPopup.UserScores"] = 7, ["ResumeMatchDisplayPopup.OpntScores"] = 7,   // one per set of the longest match
     };
 
@@ -282,7 +294,15 @@ public static class SceneBuilder
         if (Carried.TryGetValue(t.Name + ".gameObject", out Type extra)) go.AddComponent(extra);
         built.Add(c);
         toFill.Enqueue((c, depth));
+        LayUnder(go, t.Name);
         return c;
+    }
+
+    static void LayUnder(GameObject go, string key)
+    {
+        if (!Under.TryGetValue(key, out var under)) return;
+        Component c = Add(Blanks.NewBlank(under.Item1.Name, go.transform), under.Item1, 1);
+        if (under.Item2 != null) under.Item1.GetField(under.Item2).SetValue(c, under.Item3);
     }
 
     // The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].
@@ -370,6 +390,7 @@ public static class SceneBuilder
         Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
+        LayUnder(go, owner?.GetType().Name + "." + name);
         if (Hidden.Contains(key)) go.SetActive(false);
         return go.transform;
     }
