@@ -125,6 +125,7 @@ public static class SceneBuilder
     {
         "ScreenManager.screenInteractionDisableBG", "OnBoarding.popupOnBoarding", "OnBoarding.infoPopup", "OnBoarding.boostCardSelection",
         "OnBoarding.spinAnimations", "OnBoarding.boostCardHands",
+        "SpinWheelScript.watchVideoObj",   // the wheel's video button: shown in place of the centre button while a paid spin is offered
         // the result screen's panels that its taps show one after another (ResultScreen.tapToContinueBtn)
         "ResultScreen.tournamentResultScreenScript", "ResultScreen.leagueProgressDisplayScript", "ResultScreen.modesUnlockDisplayScript",
         "ResultScreen.leaderBoardLevelUpAnimDisplayScript", "ResultScreen.inGameWinningPackDisplayScript", "ResultScreen.achievementsClaimInResultScreenScript",

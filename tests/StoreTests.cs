@@ -153,6 +153,19 @@ public class StoreTests
         }
     }
 
+    // With the day's three spins spent the wheel refuses a tap: no video plays and no spin is armed.
+    [Fact]
+    public void WheelWithNoSpinsLeftRefuses()
+    {
+        Play.Start(Play.FirstRun);
+        Data.storeData.SpndCnt = 3;
+        Data.storeData.lstFreSpnTm = System.Convert.ToString(GameManager.instance.local_CurrentTime());
+        string shown = Play.Do("MainScreen.SpinWheelNext", "wait 2");
+        Assert.Contains("SpinWheel/SpinsRemainingText: NO SPINS REMAINING TODAY", shown);
+        Assert.Contains("You've used all 3 spins for the day. Next free spin in 23h", Play.Do("SpinWheelScript.SpinButton", "wait 3"));
+        Assert.False(Data.storeData.IsSpnActvd);
+    }
+
     // The main screen's daily-bonus timer (a GlobalTimer on the DailyBonus session) awards the day's first login its coins, once.
     [Fact]
     public void DailyBonusAwardsTheDaysCoins()
