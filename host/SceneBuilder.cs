@@ -85,6 +85,7 @@ public static class SceneBuilder
         ["TourmentInformationPopUp"] = typeof(TMentsInfoPopup), ["TournamentReplayInfoPopUp"] = typeof(TReplayInfoPopupScript),
         ["FBGLRegistrationPopup"] = typeof(FBGLUserRegistrationPopUp), ["UniqueUserNameErrorPopUp"] = typeof(UniqueNameErrorPopUp),
         ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp), ["WatchVideoReplayPopUp"] = typeof(ReplayPopUp),
+        ["BoostCardsScreen1"] = typeof(BoostCardsCategory), ["BoostCardsScreen2"] = typeof(BoostCards),
     };
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
     // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.

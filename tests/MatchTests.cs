@@ -106,4 +106,24 @@ public class MatchTests
         Assert.Equal(1, score.PlayerWonSets);
         Assert.Equal((12, 10), (score.PScore.Single(), score.OScore.Single()));
     }
+
+    // Boost cards picked for a match: each category opens its card screen, a pick goes back to the categories, three go into the match.
+    [Fact]
+    public void BoostCardsPickedForAMatchGoThroughTheCategoryAndCardScreensIntoTheMatch()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(ToTheMatch.Take(8).ToArray());   // up to the boost card popup
+        Assert.Contains("BoostCardsScreen1/selectedBoostCardsCountDisplayText: (0 / 3)", Play.Do("AddBoostCardPopup.addBoostCard"));
+        string shown = "";
+        foreach ((string category, int id) in new[] { ("PointLead", 0), ("SpeedUp", 1), ("SpinAdOn", 2) })
+        {
+            Assert.Contains("BoostCardsScreen2/CardDescription0: ", Play.Do("BoostCardsCategory." + category + "Category"));
+            int owned = ProgressManager.instance.data.boostCards.First(c => c.categoryID == id && c.countAvail > 0).subID;
+            if (Play.Do("BoostCards.SubCardSelected " + owned, "wait 1").Contains("popup: PaymentStatusPopup")) Play.Do("PaymentScript.CloseButton");   // the card's daily deal offered
+            shown = Play.Do("BoostCards.NextButton");
+            if (category != "SpinAdOn") Assert.Contains("screen: BoostCardsScreen1", Play.Do("WarningMsg.YesButton"));
+        }
+        Assert.Contains("UserSelectedBoostCardsDisplayPopup/boostCardNameText2: SPIN ADD ON", shown);
+        Assert.Contains("Game/BoostCardNameText2: +10% SPIN", Play.Do("UserSelectedBoostCardsDisplayPopup.CloseButton", "wait 5"));   // the match's HUD
+    }
 }
