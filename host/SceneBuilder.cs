@@ -130,6 +130,7 @@ public static class SceneBuilder
         // the result screen's panels that its taps show one after another (ResultScreen.tapToContinueBtn)
         "ResultScreen.tournamentResultScreenScript", "ResultScreen.leagueProgressDisplayScript", "ResultScreen.modesUnlockDisplayScript",
         "ResultScreen.leaderBoardLevelUpAnimDisplayScript", "ResultScreen.inGameWinningPackDisplayScript", "ResultScreen.achievementsClaimInResultScreenScript",
+        "ResultScreen.revengeInGameScreenScript",   // shown by its send button (ResultScreen.sendRevengeRChallengeBtn)
     };
     // References laid out on another of their owner's objects (owner type.field → field): the tutorial popups' texts and buttons.
     static readonly Dictionary<string, string> Inside = new Dictionary<string, string>

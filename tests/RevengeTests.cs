@@ -33,7 +33,7 @@ public class RevengeTests
         Assert.Equal("Annie", (string)Table("RevengeMatchData")[ProgressManager.instance.data.playerID]["PlayerName"]);
     }
 
-    // B picks A among the random opponents and sends the match (sent with the result screen's button while it is 0-0, a loss: a revenge);
+    // B picks A among the random opponents, loses the match and sends it from the result screen (a loss: a revenge);
     // A signs in again and sees it, and accepting it opens the revenge match.
     [Fact]
     public void AMatchSentToAnOpponentIsSeenByThemAtTheirNextVisit()
@@ -46,7 +46,15 @@ public class RevengeTests
         Assert.Contains("RevengeScreen/OPPplayerName: ANNIE", Play.Do("MainScreen.Revenge", "wait 2"));
         Assert.Contains("LeagueScreen/opponentName: ANNIE", Play.Do("ChallengeItem.OnClick", "RevengeMatchScreen.nextBtn"));
         Play.Do("LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton",
-                "PaddleConfiguratorScreen.ContinueButton", "wait 5", "ResultScreen.sendRevengeRChallengeBtn", "ResultScreen.HomeButton", "wait 2");
+                "PaddleConfiguratorScreen.ContinueButton", "wait 5");
+        ScoreManager score = BallController.instance.scoreManagerScript;
+        score.AIScore = 10;
+        score.IncrementAIScore();   // Bob loses the match
+        string result = Play.Do("wait 10");
+        Assert.Contains("ResultScreen/revengeRChallengeText: SEND REVENGE MATCH", result);
+        Assert.DoesNotContain("YOU'VE SENT A", result);
+        Assert.Contains("ResultScreen/screenTitleText: YOU'VE SENT A <b>REVENGE</b> MATCH", Play.Do("ResultScreen.sendRevengeRChallengeBtn"));
+        Play.Do("ResultScreen.HomeButton", "wait 2");
         JObject sent = (JObject)Table("RevengeMatchLogs").Properties().Single().Value;
         Assert.Equal(("Bob", 2), ((string)sent["PlayerName"], (int)sent["mType"]));
         Play.Do(LogOut);
