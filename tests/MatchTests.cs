@@ -126,4 +126,30 @@ public class MatchTests
         Assert.Contains("UserSelectedBoostCardsDisplayPopup/boostCardNameText2: SPIN ADD ON", shown);
         Assert.Contains("Game/BoostCardNameText2: +10% SPIN", Play.Do("UserSelectedBoostCardsDisplayPopup.CloseButton", "wait 5"));   // the match's HUD
     }
+    // The server's content turns interstitials on: going home from the second result shows one (the ad network's callbacks reach the
+    // game's analytics), and the device log shows it with the match's analytics events.
+    [Fact]
+    public void AnInterstitialShowsBetweenMatchesAndTheLogShowsIt()
+    {
+        Play.Start(Play.FirstRun);
+        System.IO.TextWriter console = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            for (int match = 0; match < 2; match++)
+            {
+                Assert.DoesNotContain("MoPub: ad shown: interstitial", log.ToString());
+                Play.Do(ToTheMatch);
+                BallController.instance.scoreManagerScript.AIScore = 10;
+                BallController.instance.scoreManagerScript.IncrementAIScore();   // lost
+                Assert.Contains("screen: ResultScreen", Play.Do("wait 10"));
+                Play.Do("ResultScreen.HomeButton", "wait 2");
+            }
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("FirebaseAnalytics: event QP_Lost [QuickPlay, ", log.ToString());
+        Assert.Contains("MoPub: ad shown: interstitial", log.ToString());
+        Assert.Contains("FirebaseAnalytics: event InterstitialAds [Ad_Network_Interstitial_Actions, Mopub_Shown]", log.ToString());
+    }
 }

@@ -101,20 +101,17 @@ public class ServerTests
         Assert.InRange(CONTROLLER.CURRENT_TIME_IN_SERVER, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 600, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
     }
 
+    // At start the messaging service hands the device's token and the phone answers the location request (no fix here): the game
+    // registers the device with its token. (A new process starts with no location asked for and no token.)
     [Fact]
     public void TheDeviceIsRegisteredWithItsPushToken()
     {
+        CONTROLLER.requestedForLocation = false;
+        CONTROLLER.deviceRegistrationID = string.Empty;
         Play.Start(Play.FirstRun);
-        Firebase.Messaging.FirebaseMessaging.SendToken("fcm-token-1");
-        try
-        {
-            Play.Do("CheckForDeepLinking.currentLocationReceived 12.5:77.5:Pune:MH:India:411001");
-            var endpoint = (JObject)Server("backend", "endpoints")[CONTROLLER.DeviceID];
-            Assert.Equal("fcm-token-1", (string)endpoint["fcm_regid"]);
-            Assert.Equal("Pune", (string)endpoint["cityName"]);
-            Assert.Equal(22, PlayerPrefs.GetInt("cv"));
-        }
-        finally { CONTROLLER.deviceRegistrationID = string.Empty; }
+        var endpoint = (JObject)Server("backend", "endpoints")[CONTROLLER.DeviceID];
+        Assert.Equal(Firebase.Messaging.FirebaseMessaging.DeviceToken, (string)endpoint["fcm_regid"]);
+        Assert.Equal(22, PlayerPrefs.GetInt("cv"));
     }
 
     [Fact]

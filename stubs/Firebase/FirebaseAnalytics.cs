@@ -1,4 +1,4 @@
-// Stand-in for Firebase Analytics (Firebase.Analytics): accepts events and records them in FirebaseAnalytics.Events for tests to read.
+// Stand-in for Firebase Analytics (Firebase.Analytics): accepts events, records them in FirebaseAnalytics.Events for tests to read and writes each to the device log.
 using System.Collections.Generic;
 
 namespace Firebase.Analytics
@@ -48,6 +48,7 @@ namespace Firebase.Analytics
             var e = new LoggedEvent { Name = name };
             foreach (Parameter p in parameters) e.Parameters[p.Name] = p.Value;
             lock (Events) Events.Add(e);
+            StubHost.Device.Log("FirebaseAnalytics", "event " + e);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): no token or push arrives unless a test sends one with SendToken/SendMessage.
+// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): once the app turns on token registration, the device's token arrives on a
+// later frame, as the SDK hands it at start; no push arrives unless a test sends one with SendMessage (or another token with SendToken).
 using System;
 using System.Collections.Generic;
 
@@ -35,7 +36,14 @@ namespace Firebase.Messaging
     {
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
-        public static bool TokenRegistrationOnInitEnabled { get; set; }
+        // The token that the messaging service gave this app on this device.
+        public static readonly string DeviceToken = "fcm-" + Guid.NewGuid().ToString("N");
+        static bool tokenRegistration;
+        public static bool TokenRegistrationOnInitEnabled
+        {
+            get => tokenRegistration;
+            set { tokenRegistration = value; if (value) SdkNextFrame.Post(() => SendToken(DeviceToken)); }
+        }
 
         /// <summary>Test hook: the registration service hands the app a token.</summary>
         public static void SendToken(string token) => TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));

@@ -1,4 +1,4 @@
-// Stand-in for the Flurry Analytics plugin (Analytics.FlurryAndroid, Analytics.LogLevel, FlurryAnalytics.Flurry): accepts events and records them in Flurry.Events for tests to read.
+// Stand-in for the Flurry Analytics plugin (Analytics.FlurryAndroid, Analytics.LogLevel, FlurryAnalytics.Flurry): accepts events, records them in Flurry.Events for tests to read and writes each to the device log while its log is on.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,7 +44,9 @@ namespace FlurryAnalytics
 
         public void LogEvent(string eventName, Dictionary<string, string> parameters)
         {
-            lock (Events) Events.Add(new LoggedEvent { Name = eventName, Parameters = parameters == null ? null : new Dictionary<string, string>(parameters) });
+            var e = new LoggedEvent { Name = eventName, Parameters = parameters == null ? null : new Dictionary<string, string>(parameters) };
+            lock (Events) Events.Add(e);
+            if (Analytics.FlurryAndroid.LogEnabled) StubHost.Device.Log("Flurry", "event " + e);
         }
     }
 }

@@ -103,6 +103,8 @@ namespace StubHost
         public static List<string> OpenedUrls { get { return Application.openedUrls; } }
         // Silences Debug output.
         public static bool Quiet;
+        // The device's own log (the SDKs' debug lines, apart from Unity's logger): written to the console under the SDK's tag.
+        public static void Log(string tag, string text) { if (!Quiet) Console.Out.WriteLine(tag + ": " + text); }
     }
 
     // The input that Input answers. Set it before Loop.Frame; GetKeyDown/GetMouseButtonDown compare with the last frame.

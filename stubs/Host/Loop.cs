@@ -90,6 +90,13 @@ namespace StubHost
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.live && !mb.isDestroyed) Call(mb, method, arg);
         }
 
+        // UnitySendMessage: a message from the native side to the behaviours of the active object of that name.
+        public static void SendMessage(string objectName, string method, string arg)
+        {
+            GameObject go = GameObject.Find(objectName);
+            if (go != null) foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.isDestroyed) Call(mb, method, arg);
+        }
+
         internal static IEnumerable<Object> FindAll(Type type)
         {
             foreach (GameObject go in objects.ToArray())

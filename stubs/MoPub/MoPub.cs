@@ -1,6 +1,7 @@
-// Stand-in for the MoPub Unity SDK (MoPubBase, MoPubAndroid, MoPubManager): ads always fill; banners and interstitials show, a rewarded video plays to its end; events arrive on later frames.
+// Stand-in for the MoPub Unity SDK (MoPubBase, MoPubAndroid, MoPubManager) and its native side: ads always fill; banners and interstitials show, a rewarded video plays to its end; events arrive on later frames, the native side's messages go to the game's MopubAnalytics object, and each ad shown is written to the device log.
 using System;
 using System.Collections.Generic;
+using StubHost;
 
 public class MoPubBase
 {
@@ -87,6 +88,27 @@ public class MoPubAndroid : MoPubBase
     private static readonly HashSet<string> interstitialsReady = new HashSet<string>();
     private static readonly HashSet<string> videosReady = new HashSet<string>();
     private const string NoFillError = "No ads found.";
+    // The class of the network that filled each format (MoPub's own), as the native side names it to the analytics object.
+    private static readonly Dictionary<string, string> Adapters = new Dictionary<string, string>
+    {
+        ["BannerAd"] = "com.mopub.mobileads.HtmlBanner", ["InterstitialAd"] = "com.mopub.mobileads.HtmlInterstitial",
+        ["RewardedVideoAd"] = "com.mopub.mobileads.MoPubRewardedPlayable",
+    };
+
+    // The native side's message to the game's analytics object (UnitySendMessage), e.g. onInterstitialAdShown with the network's class.
+    private static void Native(string format, string step) => Loop.SendMessage("MopubAnalytics", "on" + format + step, Adapters[format]);
+
+    private static void Requested(string format, string adUnitId)
+    {
+        Loop.SendMessage("MopubAnalytics", "onMopubMediationAdRequested", adUnitId);
+        Native(format, "Loading");
+    }
+
+    private static void Show(string format, string adUnitId)
+    {
+        Shown.Add(format + ":" + adUnitId);
+        Device.Log("MoPub", "ad shown: " + format + " " + adUnitId);
+    }
 
     public static bool CanCollectPersonalInfo => true;
     public static Consent.Status CurrentConsentStatus => Consent.Status.Unknown;
@@ -106,9 +128,11 @@ public class MoPubAndroid : MoPubBase
     {
         SdkNextFrame.Post(() =>
         {
-            if (NoFill) { MoPubManager.AdFailed(adUnitId, NoFillError); return; }
+            Requested("BannerAd", adUnitId);
+            if (NoFill) { Native("BannerAd", "NoFill"); MoPubManager.AdFailed(adUnitId, NoFillError); return; }
             Banners[adUnitId] = true;
-            Shown.Add("banner:" + adUnitId);
+            Show("banner", adUnitId);
+            Native("BannerAd", "Loaded");
             MoPubManager.AdLoaded(adUnitId, 50f);
         });
     }
@@ -116,7 +140,7 @@ public class MoPubAndroid : MoPubBase
     public static void ShowBanner(string adUnitId, bool shouldShow)
     {
         if (!Banners.ContainsKey(adUnitId)) return;
-        if (shouldShow && !Banners[adUnitId]) Shown.Add("banner:" + adUnitId);
+        if (shouldShow && !Banners[adUnitId]) Show("banner", adUnitId);
         Banners[adUnitId] = shouldShow;
     }
 
@@ -128,8 +152,10 @@ public class MoPubAndroid : MoPubBase
     {
         SdkNextFrame.Post(() =>
         {
-            if (NoFill) { MoPubManager.InterstitialFailed(adUnitId, NoFillError); return; }
+            Requested("InterstitialAd", adUnitId);
+            if (NoFill) { Native("InterstitialAd", "NoFill"); MoPubManager.InterstitialFailed(adUnitId, NoFillError); return; }
             interstitialsReady.Add(adUnitId);
+            Native("InterstitialAd", "Loaded");
             MoPubManager.InterstitialLoaded(adUnitId);
         });
     }
@@ -137,8 +163,8 @@ public class MoPubAndroid : MoPubBase
     public static void ShowInterstitialAd(string adUnitId)
     {
         if (!interstitialsReady.Remove(adUnitId)) return;
-        SdkNextFrame.Chain(() => { Shown.Add("interstitial:" + adUnitId); MoPubManager.InterstitialShown(adUnitId); },
-            () => MoPubManager.InterstitialDismissed(adUnitId));
+        SdkNextFrame.Chain(() => { Show("interstitial", adUnitId); Native("InterstitialAd", "Shown"); MoPubManager.InterstitialShown(adUnitId); },
+            () => { Native("InterstitialAd", "Dismissed"); MoPubManager.InterstitialDismissed(adUnitId); });
     }
 
     public static void RequestRewardedVideo(string adUnitId, IEnumerable<object> mediationSettings = null, string keywords = null,
@@ -146,8 +172,10 @@ public class MoPubAndroid : MoPubBase
     {
         SdkNextFrame.Post(() =>
         {
-            if (NoFill) { MoPubManager.RewardedVideoFailed(adUnitId, NoFillError); return; }
+            Requested("RewardedVideoAd", adUnitId);
+            if (NoFill) { Native("RewardedVideoAd", "NoFill"); MoPubManager.RewardedVideoFailed(adUnitId, NoFillError); return; }
             videosReady.Add(adUnitId);
+            Native("RewardedVideoAd", "Loaded");
             MoPubManager.RewardedVideoLoaded(adUnitId);
         });
     }
@@ -161,12 +189,12 @@ public class MoPubAndroid : MoPubBase
     {
         if (!videosReady.Remove(adUnitId))
         {
-            SdkNextFrame.Post(() => MoPubManager.RewardedVideoFailedToPlay(adUnitId, "No rewarded video is loaded."));
+            SdkNextFrame.Post(() => { Native("RewardedVideoAd", "FailedToPlayEvent"); MoPubManager.RewardedVideoFailedToPlay(adUnitId, "No rewarded video is loaded."); });
             return;
         }
         Reward reward = VideoReward;
-        SdkNextFrame.Chain(() => { Shown.Add("rewarded:" + adUnitId); MoPubManager.RewardedVideoShown(adUnitId); },
-            () => MoPubManager.RewardedVideoReceivedReward(adUnitId, reward.Label, reward.Amount),
-            () => MoPubManager.RewardedVideoClosed(adUnitId));
+        SdkNextFrame.Chain(() => { Show("rewarded", adUnitId); Native("RewardedVideoAd", "Shown"); MoPubManager.RewardedVideoShown(adUnitId); },
+            () => { Native("RewardedVideoAd", "ReceivedRewardEvent"); MoPubManager.RewardedVideoReceivedReward(adUnitId, reward.Label, reward.Amount); },
+            () => { Native("RewardedVideoAd", "Closed"); MoPubManager.RewardedVideoClosed(adUnitId); });
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults), Social, Profiler, AOT.
+// Stand-in for the Unity engine (UnityEngine): the device's Java bridge (calls nothing, answers defaults; the game's native helper
+// answers its network and location requests), Social, Profiler, AOT.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -6,7 +7,8 @@ using UnityEngine.SocialPlatforms;
 namespace UnityEngine
 {
     // No Java runs here: calls do nothing and answer default(T); a Java object asked for is another such object, and the
-    // game's native helper's question about the network is answered from the device's state.
+    // game's native helper's question about the network is answered from the device's state. Its location request (object
+    // and method to answer) is answered on a later frame with "None": the device has no location fix.
     public class AndroidJavaObject : IDisposable
     {
         static readonly Dictionary<string, Func<object>> DeviceState = new Dictionary<string, Func<object>>
@@ -14,7 +16,10 @@ namespace UnityEngine
             ["isInternetOn"] = () => Application.internetReachability != NetworkReachability.NotReachable,
         };
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName == "getTheLocationByNetworkProvider") SdkNextFrame.Post(() => StubHost.Loop.SendMessage((string)args[0], (string)args[1], "None"));
+        }
         public T Call<T>(string methodName, params object[] args)
         {
             return DeviceState.TryGetValue(methodName, out Func<object> state) ? (T)state() : Answer<T>();
