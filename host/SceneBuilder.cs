@@ -95,7 +95,8 @@ public static class SceneBuilder
     };
     // Components laid out on a child of a class's object or of a reference's (owner type.field, an array's element by index),
     // with the value of their setting: the store tabs' timers, shown with their tab (1 offers, 2 daily deals, 4 starter packs);
-    // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent).
+    // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent) and the
+    // starter pack's timer on its banner (banner5).
     static readonly Dictionary<string, (Type, string, object)> Under = new Dictionary<string, (Type, string, object)>
     {
         ["StoreScreen.Tabs1"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
@@ -103,6 +104,7 @@ public static class SceneBuilder
         ["StoreScreen.Tabs4"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
         ["MainScreen"] = (typeof(MainScreenOffersDisplayScript), null, null),
         ["MainScreenOffersDisplayScript"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
+        ["MainScreenOffersDisplayScript.banner5"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
     };
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
