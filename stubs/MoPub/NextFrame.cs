@@ -1,4 +1,4 @@
-// Stand-in helper shared by the SDK stand-ins (Facebook, Google Play Games, MoPub): runs their callbacks on a later frame of the engine's loop, as the native SDKs answer.
+// Stand-in helper shared by the SDK stand-ins (Facebook, Google Play Games, MoPub, Firebase Messaging, the Android bridge): runs their callbacks on a later frame of the engine's loop, as the native SDKs answer.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
