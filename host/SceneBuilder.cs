@@ -85,6 +85,7 @@ public static class SceneBuilder
         ["TourmentInformationPopUp"] = typeof(TMentsInfoPopup), ["TournamentReplayInfoPopUp"] = typeof(TReplayInfoPopupScript),
         ["FBGLRegistrationPopup"] = typeof(FBGLUserRegistrationPopUp), ["UniqueUserNameErrorPopUp"] = typeof(UniqueNameErrorPopUp),
         ["CoinXpAchievementPopUp"] = typeof(AchieveClaimXpCoinsPopUp), ["WatchVideoReplayPopUp"] = typeof(ReplayPopUp),
+        ["BoostCardsScreen1"] = typeof(BoostCardsCategory), ["BoostCardsScreen2"] = typeof(BoostCards),
     };
     static readonly Dictionary<string, Type> Beside = new Dictionary<string, Type> { ["TQualifierMatchScreen"] = typeof(TournamentDataGenScreen) };
     // References to a component on their owner's own object (owner type.field): each pack slot's timer, which finds its Pack beside it.
@@ -100,6 +101,19 @@ public static class SceneBuilder
     static readonly Dictionary<string, (Type, string, object)> Within = new Dictionary<string, (Type, string, object)>
     {
         ["MainScreen"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyBonus),
+    };
+    // Components laid out on a child of a class's object or of a reference's (owner type.field, an array's element by index),
+    // with the value of their setting: the store tabs' timers, shown with their tab (1 offers, 2 daily deals, 4 starter packs);
+    // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent) and the
+    // starter pack's timer on its banner (banner5).
+    static readonly Dictionary<string, (Type, string, object)> Under = new Dictionary<string, (Type, string, object)>
+    {
+        ["StoreScreen.Tabs1"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
+        ["StoreScreen.Tabs2"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyDeals),
+        ["StoreScreen.Tabs4"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
+        ["MainScreen"] = (typeof(MainScreenOffersDisplayScript), null, null),
+        ["MainScreenOffersDisplayScript"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
+        ["MainScreenOffersDisplayScript.banner5"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
     };
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
@@ -123,9 +137,11 @@ public static class SceneBuilder
     {
         "ScreenManager.screenInteractionDisableBG", "OnBoarding.popupOnBoarding", "OnBoarding.infoPopup", "OnBoarding.boostCardSelection",
         "OnBoarding.spinAnimations", "OnBoarding.boostCardHands",
+        "SpinWheelScript.watchVideoObj",   // the wheel's video button: shown in place of the centre button while a paid spin is offered
         // the result screen's panels that its taps show one after another (ResultScreen.tapToContinueBtn)
         "ResultScreen.tournamentResultScreenScript", "ResultScreen.leagueProgressDisplayScript", "ResultScreen.modesUnlockDisplayScript",
         "ResultScreen.leaderBoardLevelUpAnimDisplayScript", "ResultScreen.inGameWinningPackDisplayScript", "ResultScreen.achievementsClaimInResultScreenScript",
+        "ResultScreen.revengeInGameScreenScript",   // shown by its send button (ResultScreen.sendRevengeRChallengeBtn)
     };
     // References laid out on another of their owner's objects (owner type.field → field): the tutorial popups' texts and buttons.
     static readonly Dictionary<string, string> Inside = new Dictionary<string, string>
@@ -165,6 +181,7 @@ public static class SceneBuilder
         ["Location.bounds"] = 4 * 16,   // four per location (Location.PopulateBounds)
         // one per boost card category (BoostCardsCategory.BoostCardsType)
         ["BoostCardsCategory.CountDisplayText"] = BoostCategories, ["BoostCardsCategory.cardCataegory"] = BoostCategories,
+        ["GlobalTimer.timerText"] = 1,   // a timer's one text
         ["ResumeMatchDisplayPopup.UserScores"] = 7, ["ResumeMatchDisplayPopup.OpntScores"] = 7,   // one per set of the longest match
     };
 
@@ -297,7 +314,15 @@ public static class SceneBuilder
         if (Carried.TryGetValue(t.Name + ".gameObject", out Type extra)) go.AddComponent(extra);
         built.Add(c);
         toFill.Enqueue((c, depth));
+        LayUnder(go, t.Name);
         return c;
+    }
+
+    static void LayUnder(GameObject go, string key)
+    {
+        if (!Under.TryGetValue(key, out var under)) return;
+        Component c = Add(Blanks.NewBlank(under.Item1.Name, go.transform), under.Item1, 1);
+        if (under.Item2 != null) under.Item1.GetField(under.Item2).SetValue(c, under.Item3);
     }
 
     // The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].
@@ -387,6 +412,7 @@ public static class SceneBuilder
         Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
+        LayUnder(go, owner?.GetType().Name + "." + name);
         if (Hidden.Contains(key)) go.SetActive(false);
         return go.transform;
     }

@@ -98,4 +98,50 @@ public class MatchTests
         Assert.Equal(1, score.PlayerWonSets);
         Assert.Equal((12, 10), (score.PScore.Single(), score.OScore.Single()));
     }
+
+    // Boost cards picked for a match: each category opens its card screen, a pick goes back to the categories, three go into the match.
+    [Fact]
+    public void BoostCardsPickedForAMatchGoThroughTheCategoryAndCardScreensIntoTheMatch()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(Play.ToTheMatch.Take(8).ToArray());   // up to the boost card popup
+        Assert.Contains("BoostCardsScreen1/selectedBoostCardsCountDisplayText: (0 / 3)", Play.Do("AddBoostCardPopup.addBoostCard"));
+        string shown = "";
+        foreach ((string category, int id) in new[] { ("PointLead", 0), ("SpeedUp", 1), ("SpinAdOn", 2) })
+        {
+            Assert.Contains("BoostCardsScreen2/CardDescription0: ", Play.Do("BoostCardsCategory." + category + "Category"));
+            int owned = ProgressManager.instance.data.boostCards.First(c => c.categoryID == id && c.countAvail > 0).subID;
+            if (Play.Do("BoostCards.SubCardSelected " + owned, "wait 1").Contains("popup: PaymentStatusPopup")) Play.Do("PaymentScript.CloseButton");   // the card's daily deal offered
+            shown = Play.Do("BoostCards.NextButton");
+            if (category != "SpinAdOn") Assert.Contains("screen: BoostCardsScreen1", Play.Do("WarningMsg.YesButton"));
+        }
+        Assert.Contains("UserSelectedBoostCardsDisplayPopup/boostCardNameText2: SPIN ADD ON", shown);
+        Assert.Contains("Game/BoostCardNameText2: +10% SPIN", Play.Do("UserSelectedBoostCardsDisplayPopup.CloseButton", "wait 5"));   // the match's HUD
+    }
+    // The server's content turns interstitials on: going home from the second result shows one (the ad network's callbacks reach the
+    // game's analytics), and the device log shows it with the match's analytics events.
+    [Fact]
+    public void AnInterstitialShowsBetweenMatchesAndTheLogShowsIt()
+    {
+        Play.Start(Play.FirstRun);
+        System.IO.TextWriter console = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            for (int match = 0; match < 2; match++)
+            {
+                Assert.DoesNotContain("MoPub: ad shown: interstitial", log.ToString());
+                Play.Do(Play.ToTheMatch);
+                BallController.instance.scoreManagerScript.AIScore = 10;
+                BallController.instance.scoreManagerScript.IncrementAIScore();   // lost
+                Assert.Contains("screen: ResultScreen", Play.Do("wait 10"));
+                Play.Do("ResultScreen.HomeButton", "wait 2");
+            }
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("FirebaseAnalytics: event QP_Lost [QuickPlay, ", log.ToString());
+        Assert.Contains("MoPub: ad shown: interstitial", log.ToString());
+        Assert.Contains("FirebaseAnalytics: event InterstitialAds [Ad_Network_Interstitial_Actions, Mopub_Shown]", log.ToString());
+    }
 }

@@ -95,6 +95,8 @@ namespace StubHost
         public static bool QuitRequested;
         // Silences Debug output.
         public static bool Quiet;
+        // The device's own log (the SDKs' debug lines, apart from Unity's logger): written to the console under the SDK's tag.
+        public static void Log(string tag, string text) { if (!Quiet) Console.Out.WriteLine(tag + ": " + text); }
     }
 
     // The input that Input answers. Set it before Loop.Frame; GetKeyDown compares with the last frame.
