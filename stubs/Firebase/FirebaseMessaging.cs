@@ -33,10 +33,7 @@ namespace Firebase.Messaging
         public static bool TokenRegistrationOnInitEnabled
         {
             get => tokenRegistration;
-            set { tokenRegistration = value; if (value) SdkNextFrame.Post(() => SendToken(DeviceToken)); }
+            set { tokenRegistration = value; if (value) SdkNextFrame.Post(() => TokenReceived?.Invoke(null, new TokenReceivedEventArgs(DeviceToken))); }
         }
-
-        /// <summary>Test hook: the registration service hands the app a token.</summary>
-        public static void SendToken(string token) => TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
     }
 }
