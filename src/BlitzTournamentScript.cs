@@ -317,6 +317,7 @@ public class BlitzTournamentScript : Screens {
 		GameManager.instance.OpponentName = GameManager.instance.NData.names[ProgressManager.instance.data.BlitzData.BMLst[Num].OppNum];
 		GameManager.instance.GetAIPaddleDesignDetails();
 		ProgressManager.instance.data.BlitzData.Bn = Num;
+		DynamoDBInitializerScript.instance.CallPutBlitzData();
 		GameManager.instance.gameMode = GameManager.GameMode.Blitz;
 		GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.LoadingScreen);
 		GameManager.instance.TournamentInfo(Num);

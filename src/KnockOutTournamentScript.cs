@@ -421,6 +421,7 @@ public class KnockOutTournamentScript : Screens
             else
             {
                 NameList.Add(TempNameList[i]);
+                Rand = Random.Range(0, TempCountryList.Count);
                 CountryNamesList.Add(TempCountryList[Rand]);
                 TempCountryList.RemoveAt(Rand);
             }
@@ -1777,6 +1778,7 @@ public class KnockOutTournamentScript : Screens
                 // Kn is saved before the scene changes, so the match scene and a resume both know
                 // which round is being played.
                 ProgressManager.instance.SavePlayerDataLocal();
+                DynamoDBInitializerScript.instance.CallPutKnockOutData();
                 if (i > 0)
                 {
                     if (ProgressManager.instance.data.KnockOutData.K_UMLt[i - 1].U1St)

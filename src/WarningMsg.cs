@@ -505,6 +505,10 @@ public class WarningMsg : Popup
                 // Marks the match as not started before loading, so the leaving match is not
                 // treated as still running.
                 BallController.instance.scoreManagerScript.isGameStarted = false;
+                // The left match is saved and put while this scene still runs: the save that
+                // ScoreManager starts when the scene closes is cut off before the mode's data is put.
+                BallController.instance.scoreManagerScript.SaveORRemoveResumeData();
+                DynamoDBInitializerScript.instance.PutPlayerData();
                 GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.WarningPopUp);
                 GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.LoadingScreen);
                 Time.timeScale = 1;
