@@ -423,6 +423,16 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
 			groupdata = championshipTournamentDataCognito.Get("GroupData");
 			GroupData groupdatas = JsonUtility.FromJson<GroupData>(groupdata);
 			ProgressManager.instance.data.groupData = groupdatas.gM_data;
+			// The dataset's copy has no 2D arrays: they are rebuilt from the GD_A and GD_B wrappers, as the group screen does.
+			for (int g = 0; g < 8 && groupdatas.gM_data.GDSt; g++)
+			{
+				teamWrapper w = (g < 4 ? groupdatas.gM_data.GD_A : groupdatas.gM_data.GD_B)[g % 4];
+				TGroupMatchScreen.ParticularGroupMatchs p = groupdatas.gM_data.GData_List[g / 4];
+				int[,] data = g % 4 == 0 ? p.GMA : g % 4 == 1 ? p.GAS : g % 4 == 2 ? p.GESB : p.GMRWS;
+				for (int i = 0; i < w.outer.Count; ++i)
+					for (int j = 0; j < w.outer[i].inner.Count; ++j)
+						data[i, j] = w.outer[i].inner[j];
+			}
 		}
 
 		if(!string.IsNullOrEmpty(championshipTournamentDataCognito.Get("SemiFinalData")))

@@ -1692,6 +1692,7 @@ public class TSemiFinalsMatchsScreen : Screens
 		// screen so the results can be seen.
 		if(!IsTournamentComplete)	// to avoid trigger load before match results display
 		{
+			DynamoDBInitializerScript.instance.CallPutChampionshipData();
 			GameManager.Screeninstance.DisplayScreen (ScreenManager.ScreenName.LoadingScreen);
 		}
 		AudioManager.instance.playExtraAudio(AudioManager.AudioIndex.GeneralButtonClick);

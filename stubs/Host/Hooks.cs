@@ -32,6 +32,8 @@ namespace StubHost
         public static void Register(string resourcesPath, Object asset)
         {
             if (asset is GameObject go) Transform.SetAsset(go, true);
+            // A prefab registered again (a scene built anew) replaces the old one, which is destroyed with its behaviours.
+            if (assets.TryGetValue(Normalize(resourcesPath), out Object old) && old != asset) Loop.DestroyNow(old);
             assets[Normalize(resourcesPath)] = asset;
         }
 
