@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class ModesTests
@@ -117,6 +119,8 @@ public class ModesTests
         Assert.Contains("YOU ARE IN ROUND OF 16", shown);
         Assert.Contains(": ANDORRA", shown);
         Assert.Equal(16, ProgressManager.instance.data.KnockOutData.KTPLt.Count);
+        List<int> rivals = ProgressManager.instance.data.KnockOutData.KTPLt.FindAll(c => c != GameManager.instance.TCountryNameIndices[ProgressManager.instance.data.KnockOutData.KPC]);
+        Assert.NotEqual(rivals.OrderBy(c => c), rivals);   // drawn from the countries, not taken in the list's order
         Assert.Contains("scene: GamePlay", Play.Do("KnockOutTournamentScript.NextButton", "wait 2"));
         Assert.Equal(GameManager.GameMode.Knockout, GameManager.instance.gameMode);
     }

@@ -29,8 +29,9 @@ public class ProgressTests
                        "TournamentCountySelectionScreen.SelectCountry 3", "TournamentCountySelectionScreen.NextButton", "wait 2");
     }
 
+    // Each win takes the player a round on: the round played is kept through the match scene.
     [Fact]
-    public void KnockoutWinTakesThePlayerToTheQuarterFinals()
+    public void KnockoutWinsTakeThePlayerRoundByRound()
     {
         Tournament(1);
         Play.Do("KnockOutTournamentScript.NextButton", "wait 2");
@@ -39,6 +40,25 @@ public class ProgressTests
         Assert.Contains("screen: KnockOutTournamentScreen", shown);
         Assert.Contains("YOU ARE IN QUARTER FINALS", shown);
         Assert.True(ProgressManager.instance.data.KnockOutData.K_UMLt[0].U1St);
+        Play.Do("KnockOutTournamentScript.NextButton", "wait 2");
+        Assert.Contains("You've won the <b>TOUR</b> THE QUARTER FINALS!", Finish(true));
+        Assert.Contains("YOU ARE IN SEMI FINALS", Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6"));
+    }
+
+    // A knockout match left at a set to nil is offered again, at that score, after the game is closed and started again.
+    [Fact]
+    public void ALeftKnockoutMatchIsOfferedAgainAfterARestart()
+    {
+        Tournament(1);
+        Play.Do("KnockOutTournamentScript.NextButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+                "ScoreManager.FinishSet true", "wait 5", "ScoreManager.PauseStart", "PausePanelScript.GoHome", "WarningMsg.YesButton", "wait 5");
+        UnityEngine.Application.Quit();
+        StubHost.Loop.Reset();
+        DG.Tweening.DOTween.KillAll();
+        Program.Start();   // the same phone, the same data folder
+        string shown = Play.Do("SplashScreenScript.loadTheNextScene", "wait 3", "MainScreen.Tournament 1", "wait 2", "UnfinishedTournamentPopUp.ContinueTournamentButton", "wait 3");
+        Assert.Contains("TitleText: RESUME MATCH - KNOCKOUT", shown);
+        Assert.Contains("Game/UserWonSets: 1", Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10"));
     }
 
     [Fact]
@@ -63,6 +83,9 @@ public class ProgressTests
         Assert.Contains("MatchButtonText0: WON", shown);
         Assert.Contains("MatchButtonText1: PLAY NOW", shown);
         Assert.Contains("MatchButtonText2: LOCKED", shown);
+        Play.Do("BlitzTournamentScript.MatchPlayButton 1", "wait 2");
+        Assert.Contains("You've won the <b>TOUR</b>: MATCH 2/19!", Finish(true));
+        Assert.Contains("MatchButtonText2: PLAY NOW", Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6"));
     }
 
     // A lost blitz match ends the tournament; the game offers to replay it for a video.
