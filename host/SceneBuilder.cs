@@ -39,6 +39,9 @@ public static class SceneBuilder
         ["Location.bounds"] = new[] { new Vector3(3, 0, 0), new Vector3(0, 0, -4), new Vector3(0, 0, 4), new Vector3(-3, 0, 0) },
         ["Ball"] = new[] { new Vector3(0.2f, 0.25f, -1.6f) }, ["RacketMovement"] = new[] { new Vector3(0, 0.1f, -1.7f) },
         ["AI_RacketMovement"] = new[] { new Vector3(0, 0.1f, 1.7f) },
+        // the AI's racket face, beside its hand: turned 30° for a backhand or 210° for a forehand (AI_RacketMovement.gotoPosition),
+        // it comes 0.5 to the side where the hand left the ball
+        ["AI_RacketMovement.racketCenterPoint"] = new[] { new Vector3(0.58f, 0.1f, 1.7f) },
     };
 
     // Objects that the code finds by path or tag (scene → path, tag, component, position): the pitch marks, the net, the board, the light, the camera.
@@ -123,6 +126,7 @@ public static class SceneBuilder
     {
         ["OnBoarding.popupOnBoardingText"] = "popupOnBoarding", ["OnBoarding.okButton"] = "popupOnBoarding",
         ["OnBoarding.infoPopupText"] = "infoPopup", ["OnBoarding.infoPopuUpOkButton"] = "infoPopup",
+        ["AI_RacketMovement.racketCenterPoint"] = "hand",   // the racket in the AI's hand
     };
 
     static readonly int BoostCategories = Enum.GetValues(typeof(BoostCardsCategory.BoostCardsType)).Length;
@@ -308,7 +312,7 @@ public static class SceneBuilder
             {
                 f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
                 if (Inside.TryGetValue(key, out string panel) && f.GetValue(target) is Object part)   // laid out on its owner's panel
-                    (part is GameObject g ? g.transform : ((Component)part).transform).SetParent(((GameObject)type.GetField(panel).GetValue(target)).transform, false);
+                    (part is GameObject g ? g.transform : ((Component)part).transform).SetParent(type.GetField(panel).GetValue(target) is GameObject p ? p.transform : (Transform)type.GetField(panel).GetValue(target), false);
             }
             else if (value is Object[] slots && slots.Length > 0 && slots.All(x => x == null))   // sized in code, filled by the layout
                 for (int i = 0; i < slots.Length; i++) slots[i] = (Object)Make(f.FieldType.GetElementType(), f.Name + i, key, owner, depth);

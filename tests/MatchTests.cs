@@ -106,4 +106,20 @@ public class MatchTests
         Assert.Equal(1, score.PlayerWonSets);
         Assert.Equal((12, 10), (score.PScore.Single(), score.OScore.Single()));
     }
+
+    [Fact]
+    public void TheOpponentJudgesAWideReturnByWhereItsHandTookItsRacket()
+    {
+        ScoreManager score = StartMatch();
+        Ball ball = BallController.instance.ballList[0];
+        score.IncrementAIScore();
+        Play.Do(Settle);
+        score.IncrementAIScore();
+        Play.Do(Settle);   // the opponent serves
+        for (int i = 0; i < 60 && !(ball.ballLastHitBy == "Ai" && ball.transform.position.z < -0.9f); i++) Play.Do("wait 0.1");
+        Play.Do("swipe 540 300 800 1200", "wait 0.5");   // returned to the far right of the opponent's side
+        Assert.True(ball.transform.position.x > 0.6f);
+        Play.Do("wait 0.5");
+        Assert.InRange(ReplayData.instance.aiDistanceBetweenBallAndRacketCenterPoint, 0f, 0.35f);   // its racket came to the ball (hit or missed by the radius it drew)
+    }
 }
