@@ -63,6 +63,13 @@ public static class SceneBuilder
         ["PopupManager.PopUpBG"] = typeof(UnityEngine.UI.RawImage),
     };
 
+    // References laid out with a last child that carries a class of the game (owner type.field → class): the arcade modes' locks.
+    static readonly Dictionary<string, Type> LastChild = new Dictionary<string, Type>
+    {
+        ["ModesUnlockDisplayScript.mutatorsArcadeObj"] = typeof(LockAnimation), ["ModesUnlockDisplayScript.towersArcadeObj"] = typeof(LockAnimation),
+        ["ModesUnlockDisplayScript.ringsArcadeObj"] = typeof(LockAnimation),
+    };
+
     // Arrays indexed by an enum: one element per value, carrying the class of that name.
     static readonly Dictionary<string, Type> EnumArrays = new Dictionary<string, Type>
     {
@@ -374,6 +381,7 @@ public static class SceneBuilder
         Transform panel = owner == null || owner is Ball ? null : Blanks.NewBlank(name + " panel", Blanks.NewBlank(name + " holder", owner.transform).transform).transform;
         GameObject go = Blanks.NewBlank(name, panel);
         if (Carried.TryGetValue(key, out Type carried)) Add(go, carried, 1);
+        if (LastChild.TryGetValue(key, out Type child)) Add(Blanks.NewBlank(child.Name, go.transform), child, 1);
         if (Hidden.Contains(key)) go.SetActive(false);
         return go.transform;
     }

@@ -122,4 +122,18 @@ public class MatchTests
         Play.Do("wait 0.5");
         Assert.InRange(ReplayData.instance.aiDistanceBetweenBallAndRacketCenterPoint, 0f, 0.35f);   // its racket came to the ball (hit or missed by the radius it drew)
     }
+
+    [Fact]
+    public void AfterAFirstMatchTheResultScreenShowsTheArcadeUnlockedThenTheAchievementsEarned()
+    {
+        ScoreManager score = StartMatch();
+        score.PlayerScore = 10;
+        score.IncrementPlayerScore();
+        Play.Do(Settle, "wait 8");
+        Assert.Contains("ResultScreen/popupText: <b>CONGRATULATIONS</b> <size=45>You have unlocked <b>ARCADE!</b>", Play.Do("ResultScreen.tapToContinueBtn 0", "wait 5"));
+        Assert.True(ResultScreen.instance.modesUnlockDisplayScript.tapToContinuebutton.interactable);   // once the locks have opened
+        Play.Do("ModesUnlockDisplayScript.tapToContinue");
+        Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[96]);   // all three arcade modes unlocked
+        Assert.True(ResultScreen.instance.achievementsClaimInResultScreenScript.gameObject.activeSelf);   // (no pack won: the pack panel passes on)
+    }
 }
