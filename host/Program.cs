@@ -159,7 +159,7 @@ public static class Program
         var lines = new List<string> { "scene: " + Scenes.ActiveName };
         ScreenManager screens = GameManager.Screeninstance;
         if (screens != null && screens && screens.CurrentScreen >= 0)
-            lines.Add("screen: " + (ScreenManager.ScreenName)screens.CurrentScreen);
+            lines.Add("screen: " + typeof(ScreenManager.ScreenName).GetFields().First(f => f.IsStatic && (int)f.GetValue(null) == screens.CurrentScreen).Name);   // (not its other names)
         else
             foreach (Screens s in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Screens>()))
                 lines.Add("screen: " + s.GetType().Name + ", showing " + string.Join(", ", s.GetType().GetFields()

@@ -150,6 +150,8 @@ public static class SceneBuilder
         [(1, "PackManager.TotalPackTitles")] = PackTitles, [(2, "PackManager.TotalPackTitles")] = PackTitles,
         [(1, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes, [(2, "PackManager.TotalTimeToUnlockPacks")] = PackMinutes,
         [(1, "PackManager.PackTotalVideosCount")] = PackVideos, [(2, "PackManager.PackTotalVideosCount")] = PackVideos,
+        // The pack claim popup closes at once on an item that is not a pack (a pack sets it false until it has opened).
+        [(1, "PackClaimPopup.closeBtn")] = true, [(2, "PackClaimPopup.closeBtn")] = true,
         [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
     };
 
@@ -433,7 +435,7 @@ public static class SceneBuilder
             return types.Select(t => (object)MakeData(t, depth)).ToArray().ToTypedArray(element);
         if (EnumArrays.TryGetValue(key, out Type keys))
         {
-            string[] names = Enum.GetNames(keys);
+            string[] names = keys.GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.Name).Where((n, i) => (int)Enum.Parse(keys, n) == i).ToArray();   // (not the other names)
             Array screens = Array.CreateInstance(element, names.Length);
             HashSet<Type> used = new HashSet<Type>(built.Select(c => c.GetType()));
             for (int i = 0; i < names.Length; i++)

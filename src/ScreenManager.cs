@@ -52,20 +52,16 @@ public class ScreenManager : MonoBehaviour
         AchievementScreen,
         RegistrationLoader,
         SpinWheel,
-        BonusTournamentLoadingScreen,
-        BoostCarDisplayScreen,
+        Gameplay,
+        GameScreen,
         CarrerMenu,
         ColorGuesserScreen,
         Double_Trouble,
-        Game,
-        GameScreen,
-        Gameplay,
-        HomeScreen,
-        InGameLoadingScreen,
-        LoadingScreen1,
-        LoadingScreenPackBox,
         MatchSetupBasicScreen,
-        QuestPopUp
+        QuestPopUp,
+        // Other names of the result screen (its pack rewards), the main screen and the loading screen.
+        BoostCarDisplayScreen = ResultScreen, Game = ResultScreen, HomeScreen = MainScreen,
+        BonusTournamentLoadingScreen = LoadingScreen, InGameLoadingScreen = LoadingScreen, LoadingScreen1 = LoadingScreen, LoadingScreenPackBox = LoadingScreen
     };
 
     public enum Scenes { Menu = 1, Pool = 2 }

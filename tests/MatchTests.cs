@@ -69,11 +69,11 @@ public class MatchTests
     {
         ScoreManager score = StartMatch();
         score.IncrementPlayerScore();
-        Assert.Contains("Game/PlayerScoreText: 1", Play.Do(Settle));
+        Assert.Contains("Gameplay/PlayerScoreText: 1", Play.Do(Settle));
         Assert.Equal(2, score.ballController.gameStatus);   // the user still serves
         score.IncrementAIScore();
         string shown = Play.Do(Settle);
-        Assert.Contains("Game/AiScoreText: 1", shown);
+        Assert.Contains("Gameplay/AiScoreText: 1", shown);
         Assert.Equal((1, 1), (score.PlayerScore, score.AIScore));
         Assert.Equal(1, score.ballController.gameStatus);   // after two points the opponent serves
     }
@@ -124,16 +124,19 @@ public class MatchTests
     }
 
     [Fact]
-    public void AfterAFirstMatchTheResultScreenShowsTheArcadeUnlockedThenTheAchievementsEarned()
+    public void AfterAFirstThreeSetWinTheResultScreenShowsTheArcadeUnlockedTheEarnedBoostCardThenTheAchievements()
     {
         ScoreManager score = StartMatch();
+        GameManager.instance.SetVal = 3;
+        score.PlayerWonSets = 1;
         score.PlayerScore = 10;
         score.IncrementPlayerScore();
         Play.Do(Settle, "wait 8");
         Assert.Contains("ResultScreen/popupText: <b>CONGRATULATIONS</b> <size=45>You have unlocked <b>ARCADE!</b>", Play.Do("ResultScreen.tapToContinueBtn 0", "wait 5"));
         Assert.True(ResultScreen.instance.modesUnlockDisplayScript.tapToContinuebutton.interactable);   // once the locks have opened
-        Play.Do("ModesUnlockDisplayScript.tapToContinue");
+        Assert.Contains("You have earned <b>A BOOST CARD!</b>", Play.Do("ModesUnlockDisplayScript.tapToContinue", "wait 3"));
         Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[96]);   // all three arcade modes unlocked
-        Assert.True(ResultScreen.instance.achievementsClaimInResultScreenScript.gameObject.activeSelf);   // (no pack won: the pack panel passes on)
+        Assert.Contains("popup: CoinXpAchievementPopUp", Play.Do("PackClaimPopup.CloseButton", "wait 3"));
+        Assert.False(GameManager.Packinstance.isEarnedBoostCard);   // the next pack opens as a pack
     }
 }

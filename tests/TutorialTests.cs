@@ -71,7 +71,7 @@ public class TutorialTests
         Play.Do("wait 2.5");
         Assert.Contains("PausePanelPopUp/Titletext: GAME PAUSED", Play.Do("ScoreManager.PauseStart"));
         Assert.Equal(0f, Time.timeScale);
-        Assert.Contains("Game/pauseTimer: ", Play.Do("PausePanelScript.Resume"));   // counting down 3, 2, 1
+        Assert.Contains("Gameplay/pauseTimer: ", Play.Do("PausePanelScript.Resume"));   // counting down 3, 2, 1
         Assert.Equal(0f, Time.timeScale);
         Play.Do("wait 2");
         Assert.Equal((1f, false), (Time.timeScale, BallController.IS_GAME_PAUSED));
@@ -83,7 +83,7 @@ public class TutorialTests
         Assert.Contains("popup: PendingMatchDisplayPopup", Play.Do("MainScreen.QuickPlay", "WarningMsg.YesButton"));
         string shown = Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10");
         Assert.Contains("scene: GamePlay", shown);
-        Assert.Contains("Game/PlayerScoreText: 1", shown);
+        Assert.Contains("Gameplay/PlayerScoreText: 1", shown);
     }
 
     [Fact]
