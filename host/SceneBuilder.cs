@@ -203,8 +203,12 @@ public static class SceneBuilder
             if (built.Any(c => c.GetType() == t)) continue;   // a manager kept by DontDestroyOnLoad
             GameObject go = Blanks.NewBlank(t.Name);
             go.SetActive(false);
-            Add(go, t, 0);
+            Component root = Add(go, t, 0);
             roots.Add(go);
+            // Its screens are made with it, so that they start before the later roots (the match's HUD reads the resumed match
+            // before ScoreManager takes it); their references are filled with the others.
+            foreach (FieldInfo f in Serialized(t).Where(f => EnumArrays.ContainsKey(t.Name + "." + f.Name)))
+                f.SetValue(root, Make(f.FieldType, f.Name, t.Name + "." + f.Name, root, 0));
         }
         // The managers that hold the screens and popups are filled first, so other references find those objects.
         List<(Component, int)> items = toFill.OrderBy(i => EnumArrays.Keys.Any(k => k.StartsWith(i.Item1.GetType().Name + ".")) ? 0 : 1).ToList();

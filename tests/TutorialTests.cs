@@ -80,10 +80,12 @@ public class TutorialTests
         Assert.Contains("WarningPopUp/WarningText: Want to go back to MAIN MENU?", Play.Do("PausePanelScript.GoHome"));
         Assert.Contains("screen: MainScreen", Play.Do("WarningMsg.YesButton", "wait 5"));
         Assert.True(ProgressManager.instance.data.quickPlayData.isPending);
+        string opponent = GameManager.instance.OpponentName;
         Assert.Contains("popup: PendingMatchDisplayPopup", Play.Do("MainScreen.QuickPlay", "WarningMsg.YesButton"));
         string shown = Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10");
         Assert.Contains("scene: GamePlay", shown);
         Assert.Contains("Gameplay/PlayerScoreText: 1", shown);
+        Assert.Contains("Gameplay/opponentName: " + opponent.ToUpper(), shown);   // the opponent that the popup named
     }
 
     [Fact]
