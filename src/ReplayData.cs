@@ -90,6 +90,15 @@ public class ReplayData : MonoBehaviour
     }
 
     /// <summary>
+    /// Replay - ButtonClicked () : the replay button of a screen, with that screen's index (see replayButtonClickedScreen).
+    /// </summary>
+    public void ButtonClicked(int screen)
+    {
+        replayButtonClickedScreen = screen;
+        replayStart();
+    }
+
+    /// <summary>
     /// REPLAY SETTINGS : Replay all the saved data from Index 0
     /// </summary>
     public void replayStart()

@@ -131,12 +131,27 @@ public class MatchTests
         score.PlayerWonSets = 1;
         score.PlayerScore = 10;
         score.IncrementPlayerScore();
-        Play.Do(Settle, "wait 8");
+        Assert.Contains("<size=64><b>CONGRATULATIONS</b></size> You've <b>WON</b> THE GAME!", Play.Do(Settle, "wait 8"));
         Assert.Contains("ResultScreen/popupText: <b>CONGRATULATIONS</b> <size=45>You have unlocked <b>ARCADE!</b>", Play.Do("ResultScreen.tapToContinueBtn 0", "wait 5"));
         Assert.True(ResultScreen.instance.modesUnlockDisplayScript.tapToContinuebutton.interactable);   // once the locks have opened
         Assert.Contains("You have earned <b>A BOOST CARD!</b>", Play.Do("ModesUnlockDisplayScript.tapToContinue", "wait 3"));
         Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[96]);   // all three arcade modes unlocked
         Assert.Contains("popup: CoinXpAchievementPopUp", Play.Do("PackClaimPopup.CloseButton", "wait 3"));
         Assert.False(GameManager.Packinstance.isEarnedBoostCard);   // the next pack opens as a pack
+    }
+
+    [Fact]
+    public void TheResultScreensReplayButtonPlaysTheLastPointAndComesBack()
+    {
+        ScoreManager score = StartMatch();
+        for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++) Play.Do(Rally);
+        score.PlayerScore = 10;
+        score.AIScore = 0;
+        score.IncrementPlayerScore();
+        Play.Do(Settle, "wait 8");
+        Assert.DoesNotContain("screen: ResultScreen", Play.Do("ReplayData.ButtonClicked 1"));   // (1: the result screen after a win)
+        Assert.True(ReplayData.instance.isReplay);
+        for (int i = 0; i < 30 && ReplayData.instance.isReplay; i++) Play.Do("wait 1");
+        Assert.Contains("screen: ResultScreen", Play.Do("wait 2"));
     }
 }

@@ -104,8 +104,13 @@ public class TutorialTests
         Play.Start(Play.FirstRun);
         Play.Do(ToTheMatch);
         ScoreManager score = BallController.instance.scoreManagerScript;
+        Ball ball = BallController.instance.ballList[0];
         for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++)   // until the user has returned a ball
-            Play.Do("swipe 540 300 540 1200", "wait 2.4", "swipe 540 300 540 1200", "wait 1.4", "swipe 540 300 540 1200", "wait 3");
+        {
+            Play.Do("swipe 540 300 540 1200");   // a serve, then the swipe as the opponent's ball comes
+            for (int w = 0; w < 40 && !(ball.ballLastHitBy == "Ai" && ball.transform.position.z < -0.9f); w++) Play.Do("wait 0.1");
+            Play.Do("swipe 540 300 540 1200", "wait 3");
+        }
         Assert.True(ReplayData.instance.replayButton.interactable, ReplayData.instance.lastSwipedCurve.Count + " " + BallController.instance.gameStatus);
         int points = score.PlayerScore + score.AIScore, status = BallController.instance.gameStatus;
         Play.Do("ReplayData.replayStart");
