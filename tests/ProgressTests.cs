@@ -34,7 +34,7 @@ public class ProgressTests
     {
         Tournament(1);
         Play.Do("KnockOutTournamentScript.NextButton", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b> THE ROUND OF 16!", Finish(true));
+        Assert.Contains("You've <b>WON</b> THE ROUND OF 16!", Finish(true));
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         Assert.Contains("screen: KnockOutTournamentScreen", shown);
         Assert.Contains("YOU ARE IN QUARTER FINALS", shown);
@@ -57,7 +57,7 @@ public class ProgressTests
     {
         Tournament(0);
         Play.Do("BlitzTournamentScript.MatchPlayButton 0", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b>: MATCH 1/19!", Finish(true));
+        Assert.Contains("You've <b>WON</b>: MATCH 1/19!", Finish(true));
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         Assert.Contains("screen: BlitzTournamentScreen", shown);
         Assert.Contains("MatchButtonText0: WON", shown);
@@ -198,7 +198,7 @@ public class ProgressTests
         Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 2");
         TM_Data t = ProgressManager.instance.data.tournamentData;
         int match = t.CQMO[t.CQMc];
-        Assert.Contains("QUALIFIERS MATCH <b>TOUR</b>!", Finish(true));
+        Assert.Contains("QUALIFIERS MATCH <b>WON</b>!", Finish(true));
         t = ProgressManager.instance.data.tournamentData;
         Assert.True(t.CQMLt[t.CQUTn].QFMatchClassList[match].DBool && t.CQMLt[t.CQUTn].QFMatchClassList[match].P1St);
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
