@@ -39,6 +39,9 @@ public static class SceneBuilder
         ["Location.bounds"] = new[] { new Vector3(3, 0, 0), new Vector3(0, 0, -4), new Vector3(0, 0, 4), new Vector3(-3, 0, 0) },
         ["Ball"] = new[] { new Vector3(0.2f, 0.25f, -1.6f) }, ["RacketMovement"] = new[] { new Vector3(0, 0.1f, -1.7f) },
         ["AI_RacketMovement"] = new[] { new Vector3(0, 0.1f, 1.7f) },
+        // the AI's racket face, beside its hand: turned 30° for a backhand or 210° for a forehand (AI_RacketMovement.gotoPosition),
+        // it comes 0.5 to the side where the hand left the ball
+        ["AI_RacketMovement.racketCenterPoint"] = new[] { new Vector3(0.58f, 0.1f, 1.7f) },
     };
 
     // Objects that the code finds by path or tag (scene → path, tag, component, position): the pitch marks, the net, the board, the light, the camera.
@@ -105,7 +108,7 @@ public static class SceneBuilder
     // Components laid out on a child of a class's object or of a reference's (owner type.field, an array's element by index),
     // with the value of their setting: the store tabs' timers, shown with their tab (1 offers, 2 daily deals, 4 starter packs);
     // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent) and the
-    // starter pack's timer on its banner (banner5).
+    // starter pack's timer on its banner (banner5); the arcade modes' panels on the result screen, with their locks as last children.
     static readonly Dictionary<string, (Type, string, object)> Under = new Dictionary<string, (Type, string, object)>
     {
         ["StoreScreen.Tabs1"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
@@ -114,6 +117,8 @@ public static class SceneBuilder
         ["MainScreen"] = (typeof(MainScreenOffersDisplayScript), null, null),
         ["MainScreenOffersDisplayScript"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
         ["MainScreenOffersDisplayScript.banner5"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
+        ["ModesUnlockDisplayScript.mutatorsArcadeObj"] = (typeof(LockAnimation), null, null), ["ModesUnlockDisplayScript.towersArcadeObj"] = (typeof(LockAnimation), null, null),
+        ["ModesUnlockDisplayScript.ringsArcadeObj"] = (typeof(LockAnimation), null, null),
     };
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
@@ -149,6 +154,7 @@ public static class SceneBuilder
         ["OnBoarding.popupOnBoardingText"] = "popupOnBoarding", ["OnBoarding.okButton"] = "popupOnBoarding",
         ["OnBoarding.infoPopupText"] = "infoPopup", ["OnBoarding.infoPopuUpOkButton"] = "infoPopup",
         ["OnBoarding.boostCardSelectionText"] = "boostCardSelection",
+        ["AI_RacketMovement.racketCenterPoint"] = "hand",   // the racket in the AI's hand
     };
 
     static readonly int BoostCategories = Enum.GetValues(typeof(BoostCardsCategory.BoostCardsType)).Length;
@@ -222,8 +228,12 @@ public static class SceneBuilder
             if (built.Any(c => c.GetType() == t)) continue;   // a manager kept by DontDestroyOnLoad
             GameObject go = Blanks.NewBlank(t.Name);
             go.SetActive(false);
-            Add(go, t, 0);
+            Component root = Add(go, t, 0);
             roots.Add(go);
+            // Its screens are made with it, so that they start before the later roots (the match's HUD reads the resumed match
+            // before ScoreManager takes it); their references are filled with the others.
+            foreach (FieldInfo f in Serialized(t).Where(f => EnumArrays.ContainsKey(t.Name + "." + f.Name)))
+                f.SetValue(root, Make(f.FieldType, f.Name, t.Name + "." + f.Name, root, 0));
         }
         // The managers that hold the screens and popups are filled first, so other references find those objects.
         List<(Component, int)> items = toFill.OrderBy(i => EnumArrays.Keys.Any(k => k.StartsWith(i.Item1.GetType().Name + ".")) ? 0 : 1).ToList();
@@ -348,7 +358,7 @@ public static class SceneBuilder
             {
                 f.SetValue(target, Make(f.FieldType, f.Name, key, owner, depth));
                 if (Inside.TryGetValue(key, out string panel) && f.GetValue(target) is Object part)   // laid out on its owner's panel
-                    (part is GameObject g ? g.transform : ((Component)part).transform).SetParent(((GameObject)type.GetField(panel).GetValue(target)).transform, false);
+                    (part is GameObject g ? g.transform : ((Component)part).transform).SetParent(type.GetField(panel).GetValue(target) is GameObject p ? p.transform : (Transform)type.GetField(panel).GetValue(target), false);
             }
             else if (value is Object[] slots && slots.Length > 0 && slots.All(x => x == null))   // sized in code, filled by the layout
                 for (int i = 0; i < slots.Length; i++) slots[i] = (Object)Make(f.FieldType.GetElementType(), f.Name + i, key, owner, depth);
@@ -464,7 +474,7 @@ public static class SceneBuilder
             return types.Select(t => (object)MakeData(t, depth)).ToArray().ToTypedArray(element);
         if (EnumArrays.TryGetValue(key, out Type keys))
         {
-            string[] names = Enum.GetNames(keys);
+            string[] names = keys.GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.Name).Where((n, i) => (int)Enum.Parse(keys, n) == i).ToArray();   // (not the other names)
             Array screens = Array.CreateInstance(element, names.Length);
             HashSet<Type> used = new HashSet<Type>(built.Select(c => c.GetType()));
             for (int i = 0; i < names.Length; i++)

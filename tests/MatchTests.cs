@@ -61,11 +61,11 @@ public class MatchTests
     {
         ScoreManager score = StartMatch();
         score.IncrementPlayerScore();
-        Assert.Contains("Game/PlayerScoreText: 1", Play.Do(Settle));
+        Assert.Contains("Gameplay/PlayerScoreText: 1", Play.Do(Settle));
         Assert.Equal(2, score.ballController.gameStatus);   // the user still serves
         score.IncrementAIScore();
         string shown = Play.Do(Settle);
-        Assert.Contains("Game/AiScoreText: 1", shown);
+        Assert.Contains("Gameplay/AiScoreText: 1", shown);
         Assert.Equal((1, 1), (score.PlayerScore, score.AIScore));
         Assert.Equal(1, score.ballController.gameStatus);   // after two points the opponent serves
     }
@@ -116,7 +116,7 @@ public class MatchTests
             if (category != "SpinAdOn") Assert.Contains("screen: BoostCardsScreen1", Play.Do("WarningMsg.YesButton"));
         }
         Assert.Contains("UserSelectedBoostCardsDisplayPopup/boostCardNameText2: SPIN ADD ON", shown);
-        Assert.Contains("Game/BoostCardNameText2: +10% SPIN", Play.Do("UserSelectedBoostCardsDisplayPopup.CloseButton", "wait 5"));   // the match's HUD
+        Assert.Contains("Gameplay/BoostCardNameText2: +10% SPIN", Play.Do("UserSelectedBoostCardsDisplayPopup.CloseButton", "wait 5"));   // the match's HUD
     }
     // The server's content turns interstitials on: going home from the second result shows one (the ad network's callbacks reach the
     // game's analytics), and the device log shows it with the match's analytics events.
@@ -143,5 +143,53 @@ public class MatchTests
         Assert.Contains("FirebaseAnalytics: event QP_Lost [QuickPlay, ", log.ToString());
         Assert.Contains("MoPub: ad shown: interstitial", log.ToString());
         Assert.Contains("FirebaseAnalytics: event InterstitialAds [Ad_Network_Interstitial_Actions, Mopub_Shown]", log.ToString());
+    }
+
+    [Fact]
+    public void TheOpponentJudgesAWideReturnByWhereItsHandTookItsRacket()
+    {
+        ScoreManager score = StartMatch();
+        Ball ball = BallController.instance.ballList[0];
+        score.IncrementAIScore();
+        Play.Do(Settle);
+        score.IncrementAIScore();
+        Play.Do(Settle);   // the opponent serves
+        for (int i = 0; i < 60 && !(ball.ballLastHitBy == "Ai" && ball.transform.position.z < -0.9f); i++) Play.Do("wait 0.1");
+        Play.Do("swipe 540 300 800 1200", "wait 0.5");   // returned to the far right of the opponent's side
+        Assert.True(ball.transform.position.x > 0.6f);
+        Play.Do("wait 0.5");
+        Assert.InRange(ReplayData.instance.aiDistanceBetweenBallAndRacketCenterPoint, 0f, 0.35f);   // its racket came to the ball (hit or missed by the radius it drew)
+    }
+
+    [Fact]
+    public void AfterAFirstThreeSetWinTheResultScreenShowsTheArcadeUnlockedTheEarnedBoostCardThenTheAchievements()
+    {
+        ScoreManager score = StartMatch();
+        GameManager.instance.SetVal = 3;
+        score.PlayerWonSets = 1;
+        score.PlayerScore = 10;
+        score.IncrementPlayerScore();
+        Assert.Contains("<size=64><b>CONGRATULATIONS</b></size> You've <b>WON</b> THE GAME!", Play.Do(Settle, "wait 8"));
+        Assert.Contains("ResultScreen/popupText: <b>CONGRATULATIONS</b> <size=45>You have unlocked <b>ARCADE!</b>", Play.Do("ResultScreen.tapToContinueBtn 0", "wait 5"));
+        Assert.True(ResultScreen.instance.modesUnlockDisplayScript.tapToContinuebutton.interactable);   // once the locks have opened
+        Assert.Contains("You have earned <b>A BOOST CARD!</b>", Play.Do("ModesUnlockDisplayScript.tapToContinue", "wait 3"));
+        Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[96]);   // all three arcade modes unlocked
+        Assert.Contains("popup: CoinXpAchievementPopUp", Play.Do("PackClaimPopup.CloseButton", "wait 3"));
+        Assert.False(GameManager.Packinstance.isEarnedBoostCard);   // the next pack opens as a pack
+    }
+
+    [Fact]
+    public void TheResultScreensReplayButtonPlaysTheLastPointAndComesBack()
+    {
+        ScoreManager score = StartMatch();
+        for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++) Play.Do(Rally);
+        score.PlayerScore = 10;
+        score.AIScore = 0;
+        score.IncrementPlayerScore();
+        Play.Do(Settle, "wait 8");
+        Assert.DoesNotContain("screen: ResultScreen", Play.Do("ReplayData.ButtonClicked 1"));   // (1: the result screen after a win)
+        Assert.True(ReplayData.instance.isReplay);
+        for (int i = 0; i < 30 && ReplayData.instance.isReplay; i++) Play.Do("wait 1");
+        Assert.Contains("screen: ResultScreen", Play.Do("wait 2"));
     }
 }

@@ -27,13 +27,13 @@ public class ProgressTests
     {
         Tournament(1);
         Play.Do("KnockOutTournamentScript.NextButton", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b> THE ROUND OF 16!", Finish(true));
+        Assert.Contains("You've <b>WON</b> THE ROUND OF 16!", Finish(true));
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         Assert.Contains("screen: KnockOutTournamentScreen", shown);
         Assert.Contains("YOU ARE IN QUARTER FINALS", shown);
         Assert.True(ProgressManager.instance.data.KnockOutData.K_UMLt[0].U1St);
         Play.Do("KnockOutTournamentScript.NextButton", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b> THE QUARTER FINALS!", Finish(true));
+        Assert.Contains("You've <b>WON</b> THE QUARTER FINALS!", Finish(true));
         Assert.Contains("YOU ARE IN SEMI FINALS", Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6"));
     }
 
@@ -50,7 +50,7 @@ public class ProgressTests
         Program.Start();   // the same phone, the same data folder
         string shown = Play.Do("SplashScreenScript.loadTheNextScene", "wait 3", "MainScreen.Tournament 1", "wait 2", "UnfinishedTournamentPopUp.ContinueTournamentButton", "wait 3");
         Assert.Contains("TitleText: RESUME MATCH - KNOCKOUT", shown);
-        Assert.Contains("Game/UserWonSets: 1", Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10"));
+        Assert.Contains("Gameplay/UserWonSets: 1", Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10"));
     }
 
     [Fact]
@@ -69,14 +69,14 @@ public class ProgressTests
     {
         Tournament(0);
         Play.Do("BlitzTournamentScript.MatchPlayButton 0", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b>: MATCH 1/19!", Finish(true));
+        Assert.Contains("You've <b>WON</b>: MATCH 1/19!", Finish(true));
         string shown = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         Assert.Contains("screen: BlitzTournamentScreen", shown);
         Assert.Contains("MatchButtonText0: WON", shown);
         Assert.Contains("MatchButtonText1: PLAY NOW", shown);
         Assert.Contains("MatchButtonText2: LOCKED", shown);
         Play.Do("BlitzTournamentScript.MatchPlayButton 1", "wait 2");
-        Assert.Contains("You've won the <b>TOUR</b>: MATCH 2/19!", Finish(true));
+        Assert.Contains("You've <b>WON</b>: MATCH 2/19!", Finish(true));
         Assert.Contains("MatchButtonText2: PLAY NOW", Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6"));
     }
 
@@ -222,7 +222,7 @@ public class ProgressTests
             bool recorded = t.CQMLt[t.CQUTn].QFMatchClassList[match].DBool && t.CQMLt[t.CQUTn].QFMatchClassList[match].P1St;
             string bracket = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
             if (i > 0) continue;
-            Assert.Contains("QUALIFIERS MATCH <b>TOUR</b>!", result);
+            Assert.Contains("QUALIFIERS MATCH <b>WON</b>!", result);
             Assert.True(recorded);
             Assert.Contains("screen: TQualifierMatchScreen", bracket);
             Assert.Contains("TQualifierMatchScreen/VSText0: BEAT", bracket);

@@ -96,7 +96,7 @@ public class TutorialTests
         Play.Do("wait 2.5");
         Assert.Contains("PausePanelPopUp/Titletext: GAME PAUSED", Play.Do("ScoreManager.PauseStart"));
         Assert.Equal(0f, Time.timeScale);
-        Assert.Contains("Game/pauseTimer: ", Play.Do("PausePanelScript.Resume"));   // counting down 3, 2, 1
+        Assert.Contains("Gameplay/pauseTimer: ", Play.Do("PausePanelScript.Resume"));   // counting down 3, 2, 1
         Assert.Equal(0f, Time.timeScale);
         Play.Do("wait 2");
         Assert.Equal((1f, false), (Time.timeScale, BallController.IS_GAME_PAUSED));
@@ -105,10 +105,12 @@ public class TutorialTests
         Assert.Contains("WarningPopUp/WarningText: Want to go back to MAIN MENU?", Play.Do("PausePanelScript.GoHome"));
         Assert.Contains("screen: MainScreen", Play.Do("WarningMsg.YesButton", "wait 5"));
         Assert.True(ProgressManager.instance.data.quickPlayData.isPending);
+        string opponent = GameManager.instance.OpponentName;
         Assert.Contains("popup: PendingMatchDisplayPopup", Play.Do("MainScreen.QuickPlay", "WarningMsg.YesButton"));
         string shown = Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10");
         Assert.Contains("scene: GamePlay", shown);
-        Assert.Contains("Game/PlayerScoreText: 1", shown);
+        Assert.Contains("Gameplay/PlayerScoreText: 1", shown);
+        Assert.Contains("Gameplay/opponentName: " + opponent.ToUpper(), shown);   // the opponent that the popup named
     }
 
     [Fact]
@@ -127,8 +129,13 @@ public class TutorialTests
         Play.Start(Play.FirstRun);
         Play.Do(Play.ToTheMatch);
         ScoreManager score = BallController.instance.scoreManagerScript;
+        Ball ball = BallController.instance.ballList[0];
         for (int i = 0; i < 10 && (ReplayData.instance.lastSwipedCurve.Count == 0 || BallController.instance.gameStatus == 3); i++)   // until the user has returned a ball
-            Play.Do("swipe 540 300 540 1200", "wait 2.4", "swipe 540 300 540 1200", "wait 1.4", "swipe 540 300 540 1200", "wait 3");
+        {
+            Play.Do("swipe 540 300 540 1200");   // a serve, then the swipe as the opponent's ball comes
+            for (int w = 0; w < 40 && !(ball.ballLastHitBy == "Ai" && ball.transform.position.z < -0.9f); w++) Play.Do("wait 0.1");
+            Play.Do("swipe 540 300 540 1200", "wait 3");
+        }
         Assert.True(ReplayData.instance.replayButton.interactable, ReplayData.instance.lastSwipedCurve.Count + " " + BallController.instance.gameStatus);
         int points = score.PlayerScore + score.AIScore, status = BallController.instance.gameStatus;
         Play.Do("ReplayData.replayStart");
