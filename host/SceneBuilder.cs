@@ -39,6 +39,12 @@ public static class SceneBuilder
         ["Location.bounds"] = new[] { new Vector3(3, 0, 0), new Vector3(0, 0, -4), new Vector3(0, 0, 4), new Vector3(-3, 0, 0) },
         ["Ball"] = new[] { new Vector3(0.2f, 0.25f, -1.6f) }, ["RacketMovement"] = new[] { new Vector3(0, 0.1f, -1.7f) },
         ["AI_RacketMovement"] = new[] { new Vector3(0, 0.1f, 1.7f) },
+        // the arcades' ends: rings over the net, towers' nodes on the opponent's half and the player's, mutator pads on both halves
+        ["RingSpawner.leftLimit"] = new[] { new Vector3(-0.5f, 0.25f, 0) }, ["RingSpawner.rightLimit"] = new[] { new Vector3(0.5f, 0.25f, 0) },
+        ["TowerSpawner.otherSideNodes"] = new[] { new Vector3(-0.6f, 0, 0.3f), new Vector3(0.6f, 0, 0.3f), new Vector3(0.6f, 0, 1.1f), new Vector3(-0.6f, 0, 1.1f) },
+        ["TowerSpawner.playerSideNodes"] = new[] { new Vector3(0.6f, 0, -0.3f), new Vector3(-0.6f, 0, -0.3f), new Vector3(-0.6f, 0, -1.1f), new Vector3(0.6f, 0, -1.1f) },
+        ["MutatorManager.padPosRef"] = new[] { new Vector3(-0.4f, 0, -0.7f), new Vector3(0.4f, 0, -0.7f), new Vector3(-0.4f, 0, 0.7f), new Vector3(0.4f, 0, 0.7f) },
+        ["MutatorManager.leftLimit"] = new[] { new Vector3(-0.6f, 0, 0) }, ["MutatorManager.rightLimit"] = new[] { new Vector3(0.6f, 0, 0) },
     };
 
     // Objects that the code finds by path or tag (scene → path, tag, component, position): the pitch marks, the net, the board, the light, the camera.
@@ -58,6 +64,17 @@ public static class SceneBuilder
         ["SplashScreenScript.expansionFileChecker"] = typeof(UnityObbManager),
         ["OnBoarding.gameObject"] = typeof(ScreenOrientaitonLandscapeOnly),
         ["PopupManager.PopUpBG"] = typeof(UnityEngine.UI.RawImage),
+        // the arcade spawners that the score manager switches on: the ones that the boosters, the ball and the rackets hold
+        ["ScoreManager.RingModeSpawner"] = typeof(RingSpawner), ["ScoreManager.TowerModeSpawner"] = typeof(TowerSpawner),
+        ["ScoreManager.MutatorModeSpawner"] = typeof(MutatorManager),
+    };
+
+    // The pool's prefabs, in PoolManager.ObjectList order (cubeTower, ring1, mutagen, coinPouch, ring2, ring3, coinPFX): the class
+    // each carries, and a ring's type (ring1 the big one, ring3 the small one).
+    static readonly (Type, object)[] Pooled =
+    {
+        (typeof(Tower), null), (typeof(Ring), Ring.RingType.Big), (typeof(Mutagen), null), (typeof(Mutagen), null),
+        (typeof(Ring), Ring.RingType.Medium), (typeof(Ring), Ring.RingType.Small), (typeof(PooledObject), null),
     };
 
     // Arrays indexed by an enum: one element per value, carrying the class of that name.
@@ -170,7 +187,25 @@ public static class SceneBuilder
         [(1, "IAPHandler.productCashValue")] = new[] { 100, 250, 600, 1500, 4000, 0, 0, 0, 0, 0, 0, 0, 500, 1200, 0, 0, 0, 0, 0, 0 },
         // The game's identity pool: the one that its developer login (DeveloperAuthenticatedCredentials) uses.
         [(1, "DynamoDBInitializerScript.cognitoIdentityPoolString")] = IdentityPool, [(2, "DynamoDBInitializerScript.cognitoIdentityPoolString")] = IdentityPool,
+        // The arcade spawners: rings over the net (radii by PoolManager.ObjectList: ring1 big, ring2 medium, ring3 small; the size
+        // curve draws one of the three), towers and mutator pads on the table, each with its interval (s), maximum and sizes (m).
+        [(2, "RingSpawner.spawnInterval")] = 2f, [(2, "RingSpawner.maxLiveRings")] = 1f, [(2, "RingSpawner.delayTime")] = 1f,
+        [(2, "RingSpawner.ringThickness")] = 0.1f, [(2, "RingSpawner.ringOuterRadius")] = 0.3f,
+        [(2, "RingSpawner.ringRadius")] = new[] { 0, 0.3f, 0, 0, 0.25f, 0.2f },
+        [(2, "RingSpawner.RingSizeCurve")] = new AnimationCurve(Key(0, 1), Key(0.34f, 1), Key(0.34f, 4), Key(0.67f, 4), Key(0.67f, 5), Key(1, 5)),
+        [(2, "TowerSpawner.spawnInterval")] = 2f, [(2, "TowerSpawner.maxLiveTowers")] = 2f, [(2, "TowerSpawner.towerColliderRadius")] = 0.1f,
+        [(2, "TowerSpawner.towerColliderHeight")] = 0.5f,
+        [(2, "MutatorManager.spawnInterval")] = 2f, [(2, "MutatorManager.maxLiveMutagens")] = 1f, [(2, "MutatorManager.maxLiveCoins")] = 1f,
+        [(2, "MutatorManager.lifeTime")] = 10f, [(2, "MutatorManager.coinLifeTime")] = 10f, [(2, "MutatorManager.cubeColliderSize")] = 0.1f,
+        [(2, "MutatorManager.padXLength")] = 0.3f, [(2, "MutatorManager.padZLength")] = 0.3f, [(2, "MutatorManager.padHeight")] = 0.05f,
+        [(2, "MutatorManager.mutatorDuration")] = Enumerable.Repeat(10f, Enum.GetValues(typeof(MutatorManager.Mutator)).Length).ToArray(),
+        [(2, "TowerSpawner.towerBehaviour")] = TowerSpawner.Behaviour.Horizontal,
+        [(2, "MutatorManager.ballExpandFactor")] = 2f, [(2, "MutatorManager.ballExpandFactorMed")] = 1.5f, [(2, "MutatorManager.ballShrinkFactor")] = 0.5f,
+        [(2, "MutatorManager.batExpandFactor")] = 1.5f, [(2, "MutatorManager.batShrinkFactor")] = 0.6f, [(2, "MutatorManager.ballSpeedIncFactor")] = 1.3f,
+        [(2, "MutatorManager.ballSpeedDecFactor")] = 0.7f, [(2, "MutatorManager.SpinAngle")] = 20f,
+        [(2, "PoolManager.poolLimit")] = 2,
     };
+    static Keyframe Key(float time, float value) => new Keyframe { time = time, value = value };
     static string IdentityPool => (string)typeof(DeveloperAuthenticatedCredentials).GetField("IDENTITY_POOL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
     // Arrays and lists whose length the layout set (owner type.field → length): one lock per table.
@@ -247,7 +282,7 @@ public static class SceneBuilder
                 t.position = at;
                 if (carried != null && t.GetComponent(carried) == null) WithMaterial(t.gameObject.AddComponent(carried));
             }
-        foreach (Component c in built.Where(c => c != null && roots.Contains(c.gameObject)).ToList())
+        foreach (Component c in built.Where(c => c != null).ToList())
         {
             if (Placed.TryGetValue(c.GetType().Name, out Vector3[] root)) c.transform.position = root[0];
             foreach (FieldInfo f in Serialized(c.GetType()))
@@ -274,11 +309,17 @@ public static class SceneBuilder
 
     static GameObject RegisterPrefab(string path, string name, Type t)
     {
+        GameObject go = NewPrefab(name, t);
+        Prefabs.Register(path, go);
+        return go;
+    }
+
+    static GameObject NewPrefab(string name, Type t)
+    {
         GameObject go = Prefabs.NewAsset(name);
         Blanks.Mark(go);
         if (t != null) Add(go, t, 1);
         FillAll();
-        Prefabs.Register(path, go);
         return go;
     }
 
@@ -376,7 +417,9 @@ public static class SceneBuilder
             for (int i = 0; i < (Lengths.TryGetValue(key, out int laid) ? laid : 0); i++) list.Add(Make(type.GetGenericArguments()[0], name + i, key, owner, depth));
             return list;
         }
-        if (type == typeof(GameObject)) return Blank(name, owner, key).gameObject;
+        if (type == typeof(GameObject))   // a game's component that a reference carries is the one laid out already, if any
+            return Carried.TryGetValue(key, out Type within) && within.Assembly == Game && built.FirstOrDefault(c => c != null && within.IsInstanceOfType(c)) is Component k
+                ? k.gameObject : Blank(name, owner, key).gameObject;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
         if (Shared.TryGetValue(key, out var beside) && owner.GetComponent(beside.Item1) is Component held && beside.Item1.GetField(beside.Item2).GetValue(held) is object v)
             return v is Array items ? items.GetValue(beside.Item3) : v;
@@ -462,6 +505,15 @@ public static class SceneBuilder
     {
         if (Typed.TryGetValue(key, out Type[] types))
             return types.Select(t => (object)MakeData(t, depth)).ToArray().ToTypedArray(element);
+        if (key == "PoolManager.ItemsToPool")
+            return Pooled.Select((p, i) =>
+            {
+                GameObject go = NewPrefab(p.Item1.Name, p.Item1);
+                PooledObject pooled = go.GetComponent<PooledObject>();
+                pooled.type = (PoolManager.ObjectList)i;
+                if (pooled is Ring ring) ring.ringType = (Ring.RingType)p.Item2;
+                return go;
+            }).ToArray();
         if (EnumArrays.TryGetValue(key, out Type keys))
         {
             string[] names = Enum.GetNames(keys);

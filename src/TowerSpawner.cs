@@ -71,9 +71,9 @@ public class TowerSpawner : GSM {
     private void Start() {
         InitSpawnPool();
         
-        // Tutorial modes leave the state unchanged so the spawner never switches itself to Idle
-        // and deactivates during a tutorial.
-        if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Tutorial)) {
+        // Towers modes (and a World Tour tower stage) leave the state unchanged so the spawner
+        // never switches itself to Idle and deactivates during its own mode.
+        if (GameManager.instance.gameMode == GameManager.GameMode.Towers || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Towers)) {
 
         } else {
             currentState = GameState.Idle;
