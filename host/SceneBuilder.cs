@@ -40,10 +40,10 @@ public static class SceneBuilder
         ["Ball"] = new[] { new Vector3(0.2f, 0.25f, -1.6f) }, ["RacketMovement"] = new[] { new Vector3(0, 0.1f, -1.7f) },
         ["AI_RacketMovement"] = new[] { new Vector3(0, 0.1f, 1.7f) },
         // the arcades' ends: rings over the net, towers' nodes on the opponent's half and the player's, mutator pads on both halves
-        ["RingSpawner.leftLimit"] = new[] { new Vector3(-0.5f, 0.25f, 0) }, ["RingSpawner.rightLimit"] = new[] { new Vector3(0.5f, 0.25f, 0) },
-        ["TowerSpawner.otherSideNodes"] = new[] { new Vector3(-0.6f, 0, 0.3f), new Vector3(0.6f, 0, 0.3f), new Vector3(0.6f, 0, 1.1f), new Vector3(-0.6f, 0, 1.1f) },
-        ["TowerSpawner.playerSideNodes"] = new[] { new Vector3(0.6f, 0, -0.3f), new Vector3(-0.6f, 0, -0.3f), new Vector3(-0.6f, 0, -1.1f), new Vector3(0.6f, 0, -1.1f) },
-        ["MutatorManager.padPosRef"] = new[] { new Vector3(-0.4f, 0, -0.7f), new Vector3(0.4f, 0, -0.7f), new Vector3(-0.4f, 0, 0.7f), new Vector3(0.4f, 0, 0.7f) },
+        ["RingSpawner.leftLimit"] = new[] { new Vector3(-0.35f, 0.4f, 0) }, ["RingSpawner.rightLimit"] = new[] { new Vector3(0.35f, 0.4f, 0) },
+        ["TowerSpawner.otherSideNodes"] = new[] { new Vector3(-0.1f, 0, 0.3f), new Vector3(0.1f, 0, 0.3f), new Vector3(0.1f, 0, 1.1f), new Vector3(-0.1f, 0, 1.1f) },
+        ["TowerSpawner.playerSideNodes"] = new[] { new Vector3(0.1f, 0, -0.3f), new Vector3(-0.1f, 0, -0.3f), new Vector3(-0.1f, 0, -1.1f), new Vector3(0.1f, 0, -1.1f) },
+        ["MutatorManager.padPosRef"] = new[] { new Vector3(-0.15f, 0, -0.75f), new Vector3(0.15f, 0, -0.75f), new Vector3(-0.15f, 0, 0.75f), new Vector3(0.15f, 0, 0.75f) },
         ["MutatorManager.leftLimit"] = new[] { new Vector3(-0.6f, 0, 0) }, ["MutatorManager.rightLimit"] = new[] { new Vector3(0.6f, 0, 0) },
     };
 
@@ -193,11 +193,11 @@ public static class SceneBuilder
         [(2, "RingSpawner.ringThickness")] = 0.1f, [(2, "RingSpawner.ringOuterRadius")] = 0.3f,
         [(2, "RingSpawner.ringRadius")] = new[] { 0, 0.3f, 0, 0, 0.25f, 0.2f },
         [(2, "RingSpawner.RingSizeCurve")] = new AnimationCurve(Key(0, 1), Key(0.34f, 1), Key(0.34f, 4), Key(0.67f, 4), Key(0.67f, 5), Key(1, 5)),
-        [(2, "TowerSpawner.spawnInterval")] = 2f, [(2, "TowerSpawner.maxLiveTowers")] = 2f, [(2, "TowerSpawner.towerColliderRadius")] = 0.1f,
+        [(2, "TowerSpawner.spawnInterval")] = 0.5f, [(2, "TowerSpawner.maxLiveTowers")] = 2f, [(2, "TowerSpawner.towerColliderRadius")] = 0.15f,
         [(2, "TowerSpawner.towerColliderHeight")] = 0.5f,
         [(2, "MutatorManager.spawnInterval")] = 2f, [(2, "MutatorManager.maxLiveMutagens")] = 1f, [(2, "MutatorManager.maxLiveCoins")] = 1f,
         [(2, "MutatorManager.lifeTime")] = 10f, [(2, "MutatorManager.coinLifeTime")] = 10f, [(2, "MutatorManager.cubeColliderSize")] = 0.1f,
-        [(2, "MutatorManager.padXLength")] = 0.3f, [(2, "MutatorManager.padZLength")] = 0.3f, [(2, "MutatorManager.padHeight")] = 0.05f,
+        [(2, "MutatorManager.padXLength")] = 0.3f, [(2, "MutatorManager.padZLength")] = 0.6f, [(2, "MutatorManager.padHeight")] = 0.05f,
         [(2, "MutatorManager.mutatorDuration")] = Enumerable.Repeat(10f, Enum.GetValues(typeof(MutatorManager.Mutator)).Length).ToArray(),
         [(2, "TowerSpawner.towerBehaviour")] = TowerSpawner.Behaviour.Horizontal,
         [(2, "MutatorManager.ballExpandFactor")] = 2f, [(2, "MutatorManager.ballExpandFactorMed")] = 1.5f, [(2, "MutatorManager.ballShrinkFactor")] = 0.5f,

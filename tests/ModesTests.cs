@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using StubHost;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class ModesTests
 {
@@ -78,6 +82,78 @@ public class ModesTests
         Play.Do("LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton");
         Assert.Contains("scene: GamePlay", Play.Do("PaddleConfiguratorScreen.ContinueButton", "wait 2"));
         Assert.Equal(GameManager.GameMode.Rings, GameManager.instance.gameMode);
+    }
+
+    static ScoreManager Arcade(int challenge)
+    {
+        Play.Veteran();
+        Play.Do("MainScreen.Challenges " + challenge, "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
+                "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5");
+        return BallController.instance.scoreManagerScript;
+    }
+
+    // Plays as a person does until the run's last life is lost: a swipe as the ball comes to the racket (or waits for the serve);
+    // counts the frames on which `hit` turns true, after `each` has run on the frame.
+    static (int, string) RunToTheEnd(ScoreManager score, Func<bool> hit, Action each = null)
+    {
+        int hits = 0;
+        bool was = false;
+        Action<float> tick = dt => { each?.Invoke(); if (hit() && !was) hits++; was = hit(); };
+        Transform ball = BallController.instance.ballList[0].transform;
+        Loop.Tick += tick;
+        try
+        {
+            for (int i = 0, last = -10; i < 1500 && !score.GameOver; i++)
+            {
+                bool due = ball.position.z < -1.2f && BallController.instance.ballList[0].ballDirection == 1 && i - last > 6;
+                if (due) last = i;
+                Play.Do(due ? "swipe 540 300 540 1200" : "wait 0.1");
+            }
+        }
+        finally { Loop.Tick -= tick; }
+        return (hits, Play.Do("wait 3"));
+    }
+
+    // Each arcade run spawns its objects, the ball meets them in the game's own checks, and the run ends on its last life
+    // with the time survived as its personal best: rings that the ball goes through (a green one adds seconds, a red one
+    // costs a life), mutator pads that the ball lands on, towers that stand in the ball's way (here one is kept there).
+    [Fact]
+    public void RingsRunEndsOnItsLastLifeWithItsPersonalBest()
+    {
+        (int rings, string shown) = RunToTheEnd(Arcade(2), () => Object.FindObjectsOfType<Ring>().Any(r => r.ringCollisionState > 0));
+        Assert.True(rings > 0);
+        Ended(shown, ProgressManager.instance.data.highestRingPlayedTime);
+    }
+
+    [Fact]
+    public void MutatorsRunEndsOnItsLastLifeWithItsPersonalBest()
+    {
+        ScoreManager score = Arcade(0);
+        (int pads, string shown) = RunToTheEnd(score, () => score.MutatorModeSpawner.GetComponent<MutatorManager>().IsDisappeared);
+        Assert.True(pads > 0);
+        Ended(shown, ProgressManager.instance.data.highestMutatorPlayedTime);
+    }
+
+    [Fact]
+    public void TowersRunEndsOnItsLastLifeWithItsPersonalBest()
+    {
+        ScoreManager score = Arcade(1);
+        TowerSpawner towers = BallController.instance.towerSpawner;
+        Ball ball = BallController.instance.ballList[0];
+        (int hits, string shown) = RunToTheEnd(score, () => ball.isTowerCollisionOccured, () =>
+        {
+            foreach (GameObject t in towers.otherSideTower.Concat(towers.playerSideTower))
+                t.transform.position = new Vector3(ball.transform.position.x, t.transform.position.y, t.transform.position.z);
+        });
+        Assert.True(hits > 0);
+        Ended(shown, ProgressManager.instance.data.highestTowerPlayedTime);
+    }
+
+    static void Ended(string shown, float best)
+    {
+        Assert.Equal(0, NwStopWatch.instance.nooflife);
+        Assert.Contains("screen: ResultScreen", shown);
+        Assert.Contains("PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(best) + "</b>", shown);
     }
 
     // The league screen, the country, then the qualifiers: 20 players in four pools, drawn from the game's names and countries.

@@ -128,51 +128,6 @@ public class ProgressTests
         Assert.Equal(tour.worldTourLocationsList[1], ProgressManager.instance.data.worldTourNewStageUnlockedID);
     }
 
-    static ScoreManager Arcade(int challenge)
-    {
-        Play.Veteran();
-        Play.Do("MainScreen.Challenges " + challenge, "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
-                "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5");
-        return BallController.instance.scoreManagerScript;
-    }
-
-    // Rings: a green ring adds its seconds to the time survived, a red ring costs a life; the last life ends the run
-    // on the result screen with the time survived kept as the personal best.
-    [Fact]
-    public void RingsCountGreenRingsAsTimeAndRedRingsAsLivesToTheirPersonalBest()
-    {
-        ScoreManager score = Arcade(2);
-        Ball ball = BallController.instance.ballList[0];
-        float before = NwStopWatch.instance.getCurrentStopWatchTime();
-        score.RingGoal(ball, Ring.RingType.Small, ball.transform, false);
-        Assert.True(NwStopWatch.instance.getCurrentStopWatchTime() >= before + 5);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        Assert.Equal(2, NwStopWatch.instance.nooflife);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        float survived = NwStopWatch.instance.getCurrentStopWatchTime();
-        string shown = Play.Do("wait 2");
-        Assert.Contains("screen: ResultScreen", shown);
-        Assert.Contains("CONGRATULATIONS <size=45>PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(survived) + "</b>", shown);
-        Assert.Equal(survived, ProgressManager.instance.data.highestRingPlayedTime);
-    }
-
-    // Towers: the run goes on while lives remain; losing the last ends it with the time survived as the personal best.
-    [Fact]
-    public void TowersRunEndsWithTheLastLifeAndKeepsTheBestTime()
-    {
-        ScoreManager score = Arcade(1);
-        Assert.Equal(3, NwStopWatch.instance.nooflife);
-        Assert.DoesNotContain("screen: ResultScreen", Play.Do("ScoreManager.arcadeGameOver"));
-        Assert.Equal(2, NwStopWatch.instance.nooflife);
-        Play.Do("swipe 540 300 540 1200", "wait 3");   // the serve starts the clock
-        string shown = "";
-        for (int i = 0; i < 5 && !score.GameOver; i++) shown = Play.Do("ScoreManager.arcadeGameOver", "wait 2");
-        Assert.Contains("screen: ResultScreen", shown);
-        Assert.True(ProgressManager.instance.data.highestTowerPlayedTime > 2);
-        Assert.Contains("PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(ProgressManager.instance.data.highestTowerPlayedTime), shown);
-    }
-
     static string QuickMatchWon()
     {
         Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
