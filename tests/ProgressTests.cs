@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The results of the game modes other than the quick match, and the progress each shows after them.
 public class ProgressTests
@@ -94,7 +95,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void WorldTourWinAddsAStarAndShowsTheNextStage()
+    public void WorldTourWinAddsAStarAndTheNextStagePlaysAsItsMode()
     {
         Play.Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4",
@@ -108,6 +109,10 @@ public class ProgressTests
         // The second stage's mode is drawn when the tour starts: Mutators (0) or Towers.
         Assert.Contains("WorldTourNew/StageTexts1: MATCH 2 - <b>" + (tour.worldTourUnlocks[1].stage2Mode == 0 ? "MUTATORS" : "TOWERS") + "</b>", shown);
         Assert.Equal(1, tour.worldTourUnlocks[0].stars);
+        // The second stage plays as that mode: its spawner lays its cubes or towers on the table as the rally starts.
+        Play.Do("WorldTourMatchInfoPopup.ProceedToMatch", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+                "swipe 540 300 540 1200", "wait 3");
+        Assert.NotEmpty(tour.worldTourUnlocks[1].stage2Mode == 0 ? (Object[])Object.FindObjectsOfType<Mutagen>() : Object.FindObjectsOfType<Tower>());
     }
 
     // The second location (stages 4 to 6) opens at 2 stars (StarsRequiredToUnlock).
