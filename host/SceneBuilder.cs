@@ -194,12 +194,11 @@ public static class SceneBuilder
         [(2, "RingSpawner.ringRadius")] = new[] { 0, 0.3f, 0, 0, 0.25f, 0.2f },
         [(2, "RingSpawner.RingSizeCurve")] = new AnimationCurve(Key(0, 1), Key(0.34f, 1), Key(0.34f, 4), Key(0.67f, 4), Key(0.67f, 5), Key(1, 5)),
         [(2, "TowerSpawner.spawnInterval")] = 0.5f, [(2, "TowerSpawner.maxLiveTowers")] = 2f, [(2, "TowerSpawner.towerColliderRadius")] = 0.15f,
-        [(2, "TowerSpawner.towerColliderHeight")] = 0.5f,
+        [(2, "TowerSpawner.towerColliderHeight")] = 0.5f, [(2, "TowerSpawner.towerBehaviour")] = TowerSpawner.Behaviour.Horizontal,
         [(2, "MutatorManager.spawnInterval")] = 2f, [(2, "MutatorManager.maxLiveMutagens")] = 1f, [(2, "MutatorManager.maxLiveCoins")] = 1f,
         [(2, "MutatorManager.lifeTime")] = 10f, [(2, "MutatorManager.coinLifeTime")] = 10f, [(2, "MutatorManager.cubeColliderSize")] = 0.1f,
         [(2, "MutatorManager.padXLength")] = 0.3f, [(2, "MutatorManager.padZLength")] = 0.6f, [(2, "MutatorManager.padHeight")] = 0.05f,
         [(2, "MutatorManager.mutatorDuration")] = Enumerable.Repeat(10f, Enum.GetValues(typeof(MutatorManager.Mutator)).Length).ToArray(),
-        [(2, "TowerSpawner.towerBehaviour")] = TowerSpawner.Behaviour.Horizontal,
         [(2, "MutatorManager.ballExpandFactor")] = 2f, [(2, "MutatorManager.ballExpandFactorMed")] = 1.5f, [(2, "MutatorManager.ballShrinkFactor")] = 0.5f,
         [(2, "MutatorManager.batExpandFactor")] = 1.5f, [(2, "MutatorManager.batShrinkFactor")] = 0.6f, [(2, "MutatorManager.ballSpeedIncFactor")] = 1.3f,
         [(2, "MutatorManager.ballSpeedDecFactor")] = 0.7f, [(2, "MutatorManager.SpinAngle")] = 20f,
@@ -418,7 +417,7 @@ public static class SceneBuilder
             return list;
         }
         if (type == typeof(GameObject))   // a game's component that a reference carries is the one laid out already, if any
-            return Carried.TryGetValue(key, out Type within) && within.Assembly == Game && built.FirstOrDefault(c => c != null && within.IsInstanceOfType(c)) is Component k
+            return Carried.TryGetValue(key, out Type carries) && carries.Assembly == Game && built.FirstOrDefault(c => c != null && carries.IsInstanceOfType(c)) is Component k
                 ? k.gameObject : Blank(name, owner, key).gameObject;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Blank(name, owner, key).transform;
         if (Shared.TryGetValue(key, out var beside) && owner.GetComponent(beside.Item1) is Component held && beside.Item1.GetField(beside.Item2).GetValue(held) is object v)
