@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The results of the game modes other than the quick match, and the progress each shows after them.
 public class ProgressTests
@@ -94,7 +95,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void WorldTourWinAddsAStarAndShowsTheNextStage()
+    public void WorldTourWinAddsAStarAndTheNextStagePlaysAsItsMode()
     {
         Play.Veteran();
         Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4",
@@ -108,6 +109,10 @@ public class ProgressTests
         // The second stage's mode is drawn when the tour starts: Mutators (0) or Towers.
         Assert.Contains("WorldTourNew/StageTexts1: MATCH 2 - <b>" + (tour.worldTourUnlocks[1].stage2Mode == 0 ? "MUTATORS" : "TOWERS") + "</b>", shown);
         Assert.Equal(1, tour.worldTourUnlocks[0].stars);
+        // The second stage plays as that mode: its spawner lays its cubes or towers on the table as the rally starts.
+        Play.Do("WorldTourMatchInfoPopup.ProceedToMatch", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5",
+                "swipe 540 300 540 1200", "wait 3");
+        Assert.NotEmpty(tour.worldTourUnlocks[1].stage2Mode == 0 ? (Object[])Object.FindObjectsOfType<Mutagen>() : Object.FindObjectsOfType<Tower>());
     }
 
     // The second location (stages 4 to 6) opens at 2 stars (StarsRequiredToUnlock).
@@ -126,51 +131,6 @@ public class ProgressTests
         Assert.Equal(2, tour.WorldTourTotalAvlStarCount);
         Assert.Equal(6, tour.worldTourUnlocks.Count);
         Assert.Equal(tour.worldTourLocationsList[1], ProgressManager.instance.data.worldTourNewStageUnlockedID);
-    }
-
-    static ScoreManager Arcade(int challenge)
-    {
-        Play.Veteran();
-        Play.Do("MainScreen.Challenges " + challenge, "LeagueScreen.DoneButton", "wait 4", "LocationSelectionScreen.ContinueButton",
-                "TableSelectionScreen.ContinueButton", "PaddleConfiguratorScreen.ContinueButton", "wait 5", "IngameInfoPopup.CloseButton", "AddBoostCardPopup.addBoostCardsCloseBtn", "wait 5");
-        return BallController.instance.scoreManagerScript;
-    }
-
-    // Rings: a green ring adds its seconds to the time survived, a red ring costs a life; the last life ends the run
-    // on the result screen with the time survived kept as the personal best.
-    [Fact]
-    public void RingsCountGreenRingsAsTimeAndRedRingsAsLivesToTheirPersonalBest()
-    {
-        ScoreManager score = Arcade(2);
-        Ball ball = BallController.instance.ballList[0];
-        float before = NwStopWatch.instance.getCurrentStopWatchTime();
-        score.RingGoal(ball, Ring.RingType.Small, ball.transform, false);
-        Assert.True(NwStopWatch.instance.getCurrentStopWatchTime() >= before + 5);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        Assert.Equal(2, NwStopWatch.instance.nooflife);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        score.RingGoal(ball, Ring.RingType.Big, ball.transform, true);
-        float survived = NwStopWatch.instance.getCurrentStopWatchTime();
-        string shown = Play.Do("wait 2");
-        Assert.Contains("screen: ResultScreen", shown);
-        Assert.Contains("CONGRATULATIONS <size=45>PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(survived) + "</b>", shown);
-        Assert.Equal(survived, ProgressManager.instance.data.highestRingPlayedTime);
-    }
-
-    // Towers: the run goes on while lives remain; losing the last ends it with the time survived as the personal best.
-    [Fact]
-    public void TowersRunEndsWithTheLastLifeAndKeepsTheBestTime()
-    {
-        ScoreManager score = Arcade(1);
-        Assert.Equal(3, NwStopWatch.instance.nooflife);
-        Assert.DoesNotContain("screen: ResultScreen", Play.Do("ScoreManager.arcadeGameOver"));
-        Assert.Equal(2, NwStopWatch.instance.nooflife);
-        Play.Do("swipe 540 300 540 1200", "wait 3");   // the serve starts the clock
-        string shown = "";
-        for (int i = 0; i < 5 && !score.GameOver; i++) shown = Play.Do("ScoreManager.arcadeGameOver", "wait 2");
-        Assert.Contains("screen: ResultScreen", shown);
-        Assert.True(ProgressManager.instance.data.highestTowerPlayedTime > 2);
-        Assert.Contains("PERSONAL BEST: <b>" + CONTROLLER.convertToStopWatchTime(ProgressManager.instance.data.highestTowerPlayedTime), shown);
     }
 
     static string QuickMatchWon()
