@@ -207,8 +207,10 @@ public class ProgressTests
 
     // The first qualifier won: the bracket records it and the qualifier screen shows the win and the player's point. Winning each of
     // the player's qualifier matches (four of the ten) ends the qualifier stage (CQMc 10): the next button opens the group stage.
+    // The player's three group wins open the semi-final, its win the final (CTn 9), and the final won shows the tournament won and
+    // ends it: the championship then starts afresh.
     [Fact]
-    public void WinningTheChampionshipQualifiersTakesThePlayerToTheGroupStage()
+    public void WinningTheChampionshipTakesThePlayerFromTheQualifiersToTheFinal()
     {
         Tournament(2);
         TM_Data t = ProgressManager.instance.data.tournamentData;
@@ -232,5 +234,22 @@ public class ProgressTests
         string shown = Play.Do("TQualifierMatchsScreen.NextScreenButton", "wait 3");
         Assert.Contains("screen: TGroupMatchScreen", shown);
         Assert.Contains("YOU ARE IN GROUP", shown);
+        for (int i = 0; i < 3; i++)
+        {
+            Play.Do("TGroupMatchScreen.NextScreenButton", "wait 2");
+            Assert.Contains("GROUPS MATCH <b>TOUR</b>!", Finish(true));
+            Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
+        }
+        Assert.Contains("screen: TSemifinalsMatchScreen", Play.Do("TGroupMatchScreen.NextScreenButton", "wait 2"));
+        Play.Do("TSemiFinalsMatchsScreen.NextButton", "wait 2");
+        Assert.Contains("THE SEMI FINALS!", Finish(true));
+        Assert.Contains("screen: TSemifinalsMatchScreen", Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6"));
+        Assert.Equal(9, ProgressManager.instance.data.tournamentData.CTn);
+        Play.Do("TSemiFinalsMatchsScreen.NextButton", "wait 2");
+        Finish(true);
+        Play.Do("ResultScreen.tapToContinueBtn 0", "wait 3");
+        Assert.Equal("WonTournament", ResultScreen.instance.tournamentResultScreenScript.tournamentResultText.sprite.name);
+        Play.Do("ResultScreen.tapToContinueBtn 4", "wait 3", "ResultScreen.tapToContinueBtn 1", "wait 3", "ResultScreen.HomeButton", "wait 8");
+        Assert.Contains("screen: TournamentInfoScreen", Play.Do("MainScreen.Tournament 2", "wait 3"));
     }
 }

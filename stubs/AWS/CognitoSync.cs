@@ -155,11 +155,12 @@ namespace Amazon.CognitoSync.SyncManager
             {
                 var local = Local(identity);
                 var remote = Remote(identity);
-                // Changes made before the identity was known belong to it now.
+                // Changes made before the identity was known belong to it now, over its older copy.
                 var before = DeviceData.Section("local", Unknown);
                 if (before[Metadata.DatasetName] is JObject early)
                 {
-                    foreach (var p in early) if (local[p.Key] == null) local[p.Key] = p.Value;
+                    foreach (var p in early)
+                        if (local[p.Key] == null || (bool)p.Value["m"]) local[p.Key] = new JObject { ["v"] = p.Value["v"], ["n"] = local[p.Key]?["n"] ?? p.Value["n"], ["m"] = p.Value["m"] };
                     before.Remove(Metadata.DatasetName);
                 }
                 foreach (var p in local)
