@@ -78,10 +78,11 @@ namespace Amazon.Runtime.Internal
             pump = gameObject.AddComponent<MainThread>();
         }
 
-        // A callback runs on the first frame at or after the game time notBefore.
+        // A callback runs on the first frame at or after the game time notBefore, on the main thread (while a scene changes it waits
+        // in the queue, which the next scene's pump clears as it does the ended scene's).
         public static void Post(Action callback, float notBefore = 0f)
         {
-            if (pump == null) { Run(callback); return; }
+            if ((object)pump == null) { Run(callback); return; }
             lock (queue) queue.Add(new KeyValuePair<Action, float>(callback, notBefore));
         }
 
