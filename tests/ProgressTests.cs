@@ -197,7 +197,7 @@ public class ProgressTests
         for (int i = 0; i < 3; i++)
         {
             Play.Do("TGroupMatchScreen.NextScreenButton", "wait 2");
-            Assert.Contains("GROUPS MATCH <b>TOUR</b>!", Finish(true));
+            Assert.Contains("GROUPS MATCH <b>WON</b>!", Finish(true));
             Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 6");
         }
         Assert.Contains("screen: TSemifinalsMatchScreen", Play.Do("TGroupMatchScreen.NextScreenButton", "wait 2"));
