@@ -117,26 +117,23 @@ public static class SceneBuilder
         ["TimeKeeper.timerText"] = (typeof(Pack), "textList", 3), ["TimeKeeper.OpensinText"] = (typeof(Pack), "textList", 2),
         ["TimeKeeper.bgImage"] = (typeof(Pack), "btnImage", -1),
     };
-    // Components laid out inside a slot's object, with the value of their setting: the main screen's daily-bonus timer.
-    static readonly Dictionary<string, (Type, string, object)> Within = new Dictionary<string, (Type, string, object)>
-    {
-        ["MainScreen"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyBonus),
-    };
     // Components laid out on a child of a class's object or of a reference's (owner type.field, an array's element by index),
-    // with the value of their setting: the store tabs' timers, shown with their tab (1 offers, 2 daily deals, 4 starter packs);
-    // the main screen's offer banners, with the special offers' timer under them (GlobalTimer.updateTheData reads its parent) and the
-    // starter pack's timer on its banner (banner5); the arcade modes' panels on the result screen, with their locks as last children.
-    static readonly Dictionary<string, (Type, string, object)> Under = new Dictionary<string, (Type, string, object)>
+    // with the value of their setting: the main screen's daily-bonus timer; the store tabs' timers, shown with their tab (1 offers,
+    // 2 daily deals, 4 starter packs); the main screen's offer banners, with the special offers' timer under them
+    // (GlobalTimer.updateTheData reads its parent) and the starter pack's timer on its banner (banner5); the arcade modes' panels
+    // on the result screen, with their locks as last children.
+    static readonly ILookup<string, (Type, string, object)> Under = new (string, (Type, string, object))[]
     {
-        ["StoreScreen.Tabs1"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
-        ["StoreScreen.Tabs2"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyDeals),
-        ["StoreScreen.Tabs4"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
-        ["MainScreen"] = (typeof(MainScreenOffersDisplayScript), null, null),
-        ["MainScreenOffersDisplayScript"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers),
-        ["MainScreenOffersDisplayScript.banner5"] = (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks),
-        ["ModesUnlockDisplayScript.mutatorsArcadeObj"] = (typeof(LockAnimation), null, null), ["ModesUnlockDisplayScript.towersArcadeObj"] = (typeof(LockAnimation), null, null),
-        ["ModesUnlockDisplayScript.ringsArcadeObj"] = (typeof(LockAnimation), null, null),
-    };
+        ("MainScreen", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyBonus)),
+        ("StoreScreen.Tabs1", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers)),
+        ("StoreScreen.Tabs2", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.DailyDeals)),
+        ("StoreScreen.Tabs4", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks)),
+        ("MainScreen", (typeof(MainScreenOffersDisplayScript), null, null)),
+        ("MainScreenOffersDisplayScript", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.SpecialOffers)),
+        ("MainScreenOffersDisplayScript.banner5", (typeof(GlobalTimer), nameof(GlobalTimer.sessionName), GlobalTimer.SESSIONS.StarterPacks)),
+        ("ModesUnlockDisplayScript.mutatorsArcadeObj", (typeof(LockAnimation), null, null)), ("ModesUnlockDisplayScript.towersArcadeObj", (typeof(LockAnimation), null, null)),
+        ("ModesUnlockDisplayScript.ringsArcadeObj", (typeof(LockAnimation), null, null)),
+    }.ToLookup(e => e.Item1, e => e.Item2);
 
     // References that the layout points at one object on a popup (owner type.field → popup slot/object): the sign-in forms'
     // fields, which the managers read and the popups show, and the messages that the managers write on the error popups.
@@ -370,9 +367,11 @@ public static class SceneBuilder
 
     static void LayUnder(GameObject go, string key)
     {
-        if (!Under.TryGetValue(key, out var under)) return;
-        Component c = Add(Blanks.NewBlank(under.Item1.Name, go.transform), under.Item1, 1);
-        if (under.Item2 != null) under.Item1.GetField(under.Item2).SetValue(c, under.Item3);
+        foreach (var under in Under[key])
+        {
+            Component c = Add(Blanks.NewBlank(under.Item1.Name, go.transform), under.Item1, 1);
+            if (under.Item2 != null) under.Item1.GetField(under.Item2).SetValue(c, under.Item3);
+        }
     }
 
     // The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].
@@ -535,8 +534,6 @@ public static class SceneBuilder
                 GameObject go = Blanks.NewBlank(names[i], owner.transform);
                 go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
                 if (Beside.TryGetValue(names[i], out Type beside)) Add(go, beside, 1);
-                if (Within.TryGetValue(names[i], out var within))
-                    within.Item1.GetField(within.Item2).SetValue(Add(Blanks.NewBlank(within.Item1.Name, go.transform), within.Item1, 1), within.Item3);
                 screens.SetValue(Add(go, t, 1), i);
                 if (HidesItselfInAwake(t) || scene == 2 && t == typeof(GameplayScreen)) laidOutActive.Add(go);   // (the match's HUD is laid out shown)
             }
