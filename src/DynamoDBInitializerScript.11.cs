@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Amazon.DynamoDBv2.DataModel;
 using UnityEngine;
@@ -11,6 +12,31 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
 {
     public void getRevengeMatchData(RevengeMatchScreen screen)
     {
+        StartCoroutine(loadRevengeMatchData(screen));
+    }
+
+    // Waits for the server connection as the other server calls do (a scene that opens on this
+    // screen has none yet), then loads.
+    IEnumerator loadRevengeMatchData(RevengeMatchScreen screen)
+    {
+        if (Context == null || _client == null)
+        {
+            if (instance.CheckInternetConnection(false))
+            {
+                ServerSync();
+                yield return new WaitForSecondsRealtime(2f);
+
+                if (Context == null || _client == null)
+                {
+                    yield break;
+                }
+            }
+            else
+            {
+                yield break;
+            }
+        }
+
         PlayerData data = ProgressManager.instance.data;
         RevengeMatchDataEntity own = new RevengeMatchDataEntity();
         own.PlayerID = data.playerID;

@@ -73,8 +73,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                 }
                 else if (dataset.Metadata.DatasetName == "achievementDataCognito")
                 {
-                    // The remote record is parsed twice: once as achievementData here, and once as
-                    // playedLocationDetails below for the location list.
+                    // The remote record is parsed once, as achievementData; the location list is read from it below.
                     string remoteData = conflict.RemoteRecord.Value;
                     achievementData remoteAchievementData = JsonUtility.FromJson<achievementData>(remoteData);
                     // Assumes every achievement array holds at least 100 entries, both remote and
@@ -121,10 +120,10 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                             ProgressManager.instance.data.achievementData.IsTwntyFvPrcntChkd[i] = remoteAchievementData.AchievementData.IsTwntyFvPrcntChkd[i];
                         }
                     }
-                    // This is a union of played locations. Contains relies on
+                    // This is a union of played locations, read from the parsed record. Contains relies on
                     // PlayedLocationDetails equality, so duplicate detection depends on how that
                     // type compares.
-                    foreach (ProgressManager.PlayedLocationDetails playedLocation in JsonUtility.FromJson<playedLocationDetails>(remoteData).playedLocDetails)
+                    foreach (ProgressManager.PlayedLocationDetails playedLocation in remoteAchievementData.AchievementData.lctnDtls)
                     {
                         if (!ProgressManager.instance.data.achievementData.lctnDtls.Contains(playedLocation))
                             ProgressManager.instance.data.achievementData.lctnDtls.Add(playedLocation);

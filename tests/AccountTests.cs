@@ -169,6 +169,36 @@ public class AccountTests
         Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[1]);
     }
 
+    // A returning player's achievements on this phone and on the server (as another phone synced them) conflict: the game
+    // merges them, played locations included, and resolves the dataset with the union, which the next save sends.
+    [Fact]
+    public void AReturningPlayersAchievementsMergeWithTheServersCopy()
+    {
+        Play.Start(ToLogin);
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do(Play.LogOut);
+        Play.Do(SignIn("ann@mail.example", "secret1"));
+        string identity = (string)Server()["backend"]["developeridentities"][ProgressManager.instance.data.playerID];
+        lock (ServerData.Lock)
+        {
+            JObject record = (JObject)ServerData.Section("cognito", "datasets", identity, "achievementDataCognito")["AchievementData"];
+            JObject other = JObject.Parse((string)record["v"]);
+            other["AchievementData"]["lctnDtls"] = new JArray(new JObject { ["LocationIndex"] = 5 });
+            record["v"] = other.ToString();
+            record["n"] = (long)record["n"] + 1;
+        }
+        ProgressManager.instance.data.achievementData.lctnDtls.Add(new ProgressManager.PlayedLocationDetails { LocationIndex = 3 });   // (as a match's result adds it)
+        DynamoDBInitializerScript.instance.PutPlayerData();
+        DynamoDBInitializerScript.instance.CallUpdatePlayerDataInServer();
+        Play.Do("wait 3");
+        Assert.Equal(new[] { 3, 5 }, ProgressManager.instance.data.achievementData.lctnDtls.Select(l => l.LocationIndex).OrderBy(l => l));
+        DynamoDBInitializerScript.instance.CallUpdatePlayerDataInServer();   // the next save sends the resolved record
+        Play.Do("wait 3");
+        string resolved = (string)Server()["cognito"]["datasets"][identity]["achievementDataCognito"]["AchievementData"]["v"];
+        Assert.Equal(new[] { 3, 5 }, JObject.Parse(resolved)["AchievementData"]["lctnDtls"].Select(l => (int)l["LocationIndex"]).OrderBy(l => l));
+        Assert.Empty(Loop.Errors);
+    }
+
     [Fact]
     public void AnEmailPlayersProgressSyncsUnderTheirOwnIdentity()
     {

@@ -53,5 +53,17 @@ public class RevengeTests
         Assert.Equal((string)sent["PlayerID"], ProgressManager.instance.data.playerID);
         Assert.Contains("RevengeScreen/msg: Bob has sent a Revenge match", Play.Do("MainScreen.Revenge", "wait 2"));
         Assert.Contains("LeagueScreen/GameModeText: REVENGE", Play.Do("LogsItem.OnClickOfAcceptRevengeButton"));
+        // Annie wins the revenge; the next-match button opens the menu scene on the revenge screen, which loads its lists.
+        Play.Do("LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton", "TableSelectionScreen.ContinueButton",
+                "PaddleConfiguratorScreen.ContinueButton", "wait 5");
+        score = BallController.instance.scoreManagerScript;
+        score.PlayerScore = 10;
+        score.IncrementPlayerScore();
+        Play.Do("wait 10");
+        int logged = Loop.Errors.Count;
+        string next = Play.Do("ResultScreen.TournamenttNextMatchBtnClick", "wait 8");
+        Assert.Contains("RevengeScreen/OPPplayerName: BOB", next);
+        Assert.False(GameManager.Screeninstance.loadingScreen.activeSelf);
+        Assert.Equal(logged, Loop.Errors.Count);
     }
 }
