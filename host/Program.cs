@@ -93,6 +93,14 @@ public static class Program
                     Loop.Frame(Dt);
                 }
                 return Show();   // at once: a rally's next swipe may be due within a second
+            case "leave":   // the phone takes the game's focus (a call, the home button), as Unity tells the game
+                Loop.Broadcast("OnApplicationFocus", false);
+                Loop.Broadcast("OnApplicationPause", true);
+                break;
+            case "return":   // and gives it back
+                Loop.Broadcast("OnApplicationPause", false);
+                Loop.Broadcast("OnApplicationFocus", true);
+                break;
             case "type":
                 string typed = TypeInto(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1]) + words[1].Length).Trim());
                 if (typed != null) return typed;

@@ -535,7 +535,14 @@ public static class SceneBuilder
                 go.SetActive(false);   // shown by DisplayScreen / DisplayPopup
                 if (Beside.TryGetValue(names[i], out Type beside)) Add(go, beside, 1);
                 screens.SetValue(Add(go, t, 1), i);
-                if (HidesItselfInAwake(t) || scene == 2 && t == typeof(GameplayScreen)) laidOutActive.Add(go);   // (the match's HUD is laid out shown)
+                if (HidesItselfInAwake(t)) laidOutActive.Add(go);
+            }
+            if (scene == 2 && keys == typeof(ScreenManager.ScreenName))   // the match's HUD beside the screens, laid out shown
+            {
+                GameObject hud = Blanks.NewBlank("Gameplay", owner.transform);
+                hud.SetActive(false);
+                Add(hud, typeof(GameplayScreen), 1);
+                laidOutActive.Add(hud);
             }
             return screens;
         }

@@ -52,8 +52,6 @@ public class ScreenManager : MonoBehaviour
         AchievementScreen,
         RegistrationLoader,
         SpinWheel,
-        Gameplay,
-        GameScreen,
         CarrerMenu,
         ColorGuesserScreen,
         Double_Trouble,
@@ -61,7 +59,9 @@ public class ScreenManager : MonoBehaviour
         QuestPopUp,
         // Other names of the result screen (its pack rewards), the main screen and the loading screen.
         BoostCarDisplayScreen = ResultScreen, Game = ResultScreen, HomeScreen = MainScreen,
-        BonusTournamentLoadingScreen = LoadingScreen, InGameLoadingScreen = LoadingScreen, LoadingScreen1 = LoadingScreen, LoadingScreenPackBox = LoadingScreen
+        BonusTournamentLoadingScreen = LoadingScreen, InGameLoadingScreen = LoadingScreen, LoadingScreen1 = LoadingScreen, LoadingScreenPackBox = LoadingScreen,
+        // The match's HUD: it shows while no screen is displayed, when CurrentScreen is -1.
+        Gameplay = -1, GameScreen = -1
     };
 
     public enum Scenes { Menu = 1, Pool = 2 }

@@ -123,6 +123,35 @@ public class TutorialTests
         Assert.Equal((0f, true), (Time.timeScale, BallController.IS_GAME_PAUSED));
     }
 
+    // The phone takes the game's focus in a rally: the match pauses and keeps its resume data; back, resume plays on.
+    [Fact]
+    public void LeavingTheGameInARallyPausesTheMatchAndSavesIt()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do(Play.ToTheMatch);
+        Play.Do("swipe 540 300 540 1200");
+        Assert.Contains("PausePanelPopUp/Titletext: GAME PAUSED", Play.Do("leave"));
+        Assert.True(ProgressManager.instance.data.quickPlayData.isPending);
+        Play.Do("return", "PausePanelScript.Resume", "wait 4");
+        Assert.Equal((1f, false), (Time.timeScale, BallController.IS_GAME_PAUSED));
+    }
+
+    // A spent premium paddle's recharge with too few coins, answered by the video: the match plays on after it.
+    [Fact]
+    public void ARechargeVideoInAMatchPlaysOnAfterIt()
+    {
+        Play.Start(Play.FirstRun);
+        PlayerData data = ProgressManager.instance.data;
+        data.premiumPaddlesProgress.Add(new ProgressManager.PremiumPaddlesProgress { currentDurability = 0 });   // tier 0, paddle 0, spent
+        data.userSelection.SelectedDesignHeaderIndex = 3;
+        data.playerCredits = 100;
+        Play.Do(Play.ToTheMatch);
+        Assert.Contains("INSUFFICIENT FUNDS", Play.Do("GameplayScreen.rechargePremiumPaddle"));
+        Assert.Equal(0f, Time.timeScale);
+        Play.Do("ErrorPopup.watchVideoButton", "wait 10");
+        Assert.Equal((1f, false), (Time.timeScale, BallController.IS_GAME_PAUSED));
+    }
+
     [Fact]
     public void AfterAPointWithAReturnOfTheUsersTheLastPointReplaysAndPlayGoesOn()
     {
