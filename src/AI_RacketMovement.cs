@@ -146,8 +146,8 @@ public class AI_RacketMovement : MonoBehaviour
         }
         SetRacketReactionTime();
         doTweenUserBodySequence = DOTween.Sequence();
-        // This replaces doTweenUserBodySequence without killing the old one, and gotoPosition
-        // appends to this same sequence.
+        // This replaces doTweenUserBodySequence without killing the old one; gotoPosition later
+        // kills it and starts its own sequence.
         doTweenUserBodySequence.Append(hand.DOMove(expectedPosition, reactionTime)).SetEase(Ease.OutSine);
     }
     private void SetRacketReactionTime()
@@ -376,8 +376,10 @@ public class AI_RacketMovement : MonoBehaviour
             expectedPosition.y = -0.084f;
         }
         // The move goes onto doTweenUserBodySequence, not the rotation sequence, so a later
-        // Complete on doTweenSequence does not end it. It needs AiBackwardMovement to have run
-        // first; if not, the sequence is null.
+        // Complete on doTweenSequence does not end it. Any earlier body sequence is killed and a
+        // new one started.
+        doTweenUserBodySequence?.Kill();
+        doTweenUserBodySequence = DOTween.Sequence();
         doTweenUserBodySequence.Append(hand.DOMove(expectedPosition, 0.9f)).SetEase(Ease.OutSine);
     }
     void Update()

@@ -861,9 +861,8 @@ public class RacketMovement : MonoBehaviour
 		{
 			NewPosition.y = -0.074f;
 		}
-		// This appends to the existing body sequence rather than creating a new one.
-		// UserBackwardMovement does create a new one.
 		doTweenUserBodySequence.Complete();
+		doTweenUserBodySequence = DOTween.Sequence();
 		doTweenUserBodySequence.Append(hand.DOMove(NewPosition, duration)).SetEase(Ease.OutSine);
 	}
 
