@@ -496,6 +496,8 @@ public class AdIntegrate : MonoBehaviour
 
     void OnInterstitialExpiredEvent(string adUnitId)
     {
+        isInterstitialFailed = true;
+        requestTheInterstitialAd();
     }
     //Rewarded Video Event Handlers
     void OnRewardedVideoLoadedEvent(string adUnitId)
