@@ -116,6 +116,7 @@ public class BoostCards : Screens
             if (CardNo == boosterManager.scoreManager.userSelectedBoostCards[j].categoryID)
             {
                 subCardSelected = boosterManager.scoreManager.userSelectedBoostCards[j].subID;
+                CurrentSelectedIndex = subCardSelected;
                 HighlightBgs[subCardSelected].enabled = true;
                 isSubCardSelectedInScreen = true;
                 nextBtnObj.SetActive(true);
