@@ -101,6 +101,7 @@ public class CoinDrop : Card {
         shotCount = 0;
         isCanCreateCoin = false;
         if (references.ballController.ballList[ballIndex].ballDirection == -1) {
+            coinList.Remove(obj);
             BallController.instance.scoreManagerScript.addBonusCoins(Mathf.FloorToInt(10* BallController.instance.scoreManagerScript.coinMultiplierAmount ));
             obj.transform.GetChild(1).gameObject.SetActive(false);
             BallController.instance.ballList[ballIndex].ballHitOnCoin.transform.position = BallController.instance.ballList[ballIndex].transform.position;
@@ -132,7 +133,7 @@ public class CoinDrop : Card {
         for (i = 0; i < coinList.Count; i++) {
 
 
-            for (j = 0; j < references.ballController.ballList.Count; j++) {
+            for (j = 0; j < references.ballController.ballList.Count && i < coinList.Count; j++) {
                 if (Mathf.Abs(references.ballController.ballList[j].transform.position.z)<0.22f && Utilities.isCylinderHit(coinList[i].transform, references.ballController.ballList[j].transform, cubeColliderSize, references.ballController.ballList[j].ballRadius)) {
                     OnCoinHit(coinList[i], j);
                 }
@@ -143,8 +144,7 @@ public class CoinDrop : Card {
     }
 
     /// <summary>
-    /// Each coin shrinks over 0.5s and the callback removes the list head, so coins leave in list
-    /// order rather than by captured index.
+    /// Each coin shrinks over 0.5s and the callback removes that same coin from the list.
     /// </summary>
     void ClearCoins() {
         shotCount = 0;
@@ -154,9 +154,10 @@ public class CoinDrop : Card {
                 coinList[i].transform.GetChild(1).gameObject.SetActive(false);
                 BallController.instance.ballList[0].ballHitOnCoin.SetActive(false);
                 var removeCoin = DOTween.Sequence();
+                var coin = coinList[i];
                 removeCoin.Insert(0.01f, coinList[i].transform.DOScale(Vector3.zero, 0.5f));
                 references.shadow.SetActive(false);
-                removeCoin.AppendCallback(() => { Destroy(coinList[0]); coinList.RemoveAt(0); shotCount = 0;
+                removeCoin.AppendCallback(() => { Destroy(coin); coinList.Remove(coin); shotCount = 0;
                     isCanCreateCoin = false;
                 });
             }
