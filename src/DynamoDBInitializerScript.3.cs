@@ -147,8 +147,8 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                 }
                 else if (dataset.Metadata.DatasetName == "boostCardsDataCognito")
                 {
-                    // Boost cards merge additively. A card present on both sides gets the remote
-                    // countAvail added to the local one. For example, local 3 and remote 2 give 5.
+                    // Boost cards merge by maximum. A card present on both sides keeps the larger
+                    // countAvail. For example, local 3 and remote 2 give 3.
                     string remoteData = conflict.RemoteRecord.Value;
                     boostCard remotedata = JsonUtility.FromJson<boostCard>(remoteData);
                     for (int i = 0; i < remotedata.boostCards.Count; i++)
@@ -163,9 +163,10 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                             {
                                 if (boostercard_temp.subID == remotedata.boostCards[i].subID)
                                 {
-                                    // Because counts are added rather than maxed, repeated
-                                    // conflict rounds on the same records can inflate the totals.
-                                    boostercard_temp.countAvail += remotedata.boostCards[i].countAvail;
+                                    // Counts are maxed rather than added, so repeated conflict
+                                    // rounds on the same records do not inflate the totals.
+                                    if (boostercard_temp.countAvail < remotedata.boostCards[i].countAvail)
+                                        boostercard_temp.countAvail = remotedata.boostCards[i].countAvail;
                                     ProgressManager.instance.data.boostCards[k] = boostercard_temp;
                                     isPresent = true;
                                     // Only the first local card with a matching categoryID and
