@@ -25,8 +25,23 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
             byte[] pData = Encoding.ASCII.GetBytes(PostData.ToCharArray());
             WWW download = new WWW("https://api.game-backend.example/dev/guestuser", pData, headers);
             yield return download;
-            var json = JsonMapper.ToObject(download.text);
-            string GuestPlayerID = json["guestuser"]["Username"].ToString();
+            if (!string.IsNullOrEmpty(download.error) || string.IsNullOrEmpty(download.text))
+            {
+                yield break;
+            }
+            string GuestPlayerID = null;
+            try
+            {
+                var json = JsonMapper.ToObject(download.text);
+                GuestPlayerID = json["guestuser"]["Username"].ToString();
+            }
+            catch (Exception)
+            {
+            }
+            if (string.IsNullOrEmpty(GuestPlayerID))
+            {
+                yield break;
+            }
             ProgressManager.instance.data.playerName = GuestPlayerID;
             ProgressManager.instance.data.playerID = GuestPlayerID;
 
