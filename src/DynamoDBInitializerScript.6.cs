@@ -381,6 +381,12 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                 }
                 else
                 {
+                    _ValidatePasswordType = -1;
+                    UserRegistrationScript.instance.coroutineCheckCLPwd = true;
+                    PopupManager.popupData popupData = new PopupManager.popupData();
+                    popupData.data = (int)PopupManager.PopupData.ServerCommunicationError;
+                    popupData.isData = true;
+                    GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, popupData);
                 }
             });
         }
@@ -418,7 +424,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                 {
                     player = result.Result;
 
-                    player.EmailID = newEmailID;
+                    player.EmailID = newEmailID.ToLower();
                     player.Username = userName;
                     player.PicID = picID;
 
@@ -434,7 +440,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                             GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.MainScreen);
                             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.PlayerProfilePopUp);
 
-                            if (oldEmailID != newEmailID)
+                            if (oldEmailID.ToLower() != newEmailID.ToLower())
                             {
                                 deleteOldPlayerEntity(oldEmailID);
                             }
@@ -494,7 +500,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
     {
         PlayerEntity playerEntity = null;
 
-        Context.DeleteAsync<PlayerEntity>(mailID, (res) =>
+        Context.DeleteAsync<PlayerEntity>(mailID.ToLower(), (res) =>
         {
             if (res.Exception == null)
             {

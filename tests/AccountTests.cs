@@ -319,6 +319,19 @@ public class AccountTests
         Assert.Equal("Annette", (string)Profiles()["ann@mail.example"]["Username"]);
     }
 
+    // An e-mail changed in the profile, capitals and all, replaces the old one and signs in after a logout.
+    [Fact]
+    public void AnEmailChangedWithCapitalsSignsInAfterALogout()
+    {
+        Play.Start(ToLogin);
+        Play.Do(ThenCloseBonus(Play.Register("Annie", "ann@mail.example", "secret1")));
+        Play.Do("MainScreen.PlayerProfile", "PlayerProfilePopUp.editProfile", "type UserRegistrationScript.email Ann.New@Mail.example",
+                "type UserRegistrationScript.confirmEmail Ann.New@Mail.example", "type UserRegistrationPopUp.privacyToggle true", "UserRegistrationPopUp.Submit", "wait 3");
+        Assert.Equal(new[] { "ann.new@mail.example" }, Profiles().Properties().Select(p => p.Name));
+        Play.Do(Play.LogOut);
+        Assert.Contains("MainScreen/playerName: ANNIE", Play.Do(SignIn("Ann.New@Mail.example", "secret1")));
+    }
+
     [Fact]
     public void TheProfileShowsThePlayersStatsAndEscapeClosesIt()
     {
