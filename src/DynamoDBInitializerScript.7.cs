@@ -18,7 +18,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
 			string PostData = "{\"action\":\"changedpassword\",\"PlayerID\":\"" + EscapeJsonString(ProgressManager.instance.data.playerID) + "\",\"playername\":\"" + EscapeJsonString(ProgressManager.instance.data.playerName) + "\",\"email\":\"" + EscapeJsonString(Email) + "\",\"password\":\"" + EscapeJsonString(password) + "\"}";
 			var headers = new Dictionary<string, string>();
 			headers.Add("Content-Type", "application/json");
-			byte[] pData = System.Text.Encoding.ASCII.GetBytes(PostData.ToCharArray());
+			byte[] pData = System.Text.Encoding.UTF8.GetBytes(PostData.ToCharArray());
             WWW download = new WWW("https://api.game-backend.example/dev/changedpassword", pData, headers);
             yield return download;
         }
