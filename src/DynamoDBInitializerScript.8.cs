@@ -28,7 +28,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
                        if (result.Exception == null)
                        {
                            playerEntity = result.Result;
-                           if (playerEntity.Status == 2)
+                           if (playerEntity != null && playerEntity.Status == 2)
                            {
                                //refreshing data
                                ProgressManager.instance.data.playerCredits = (ObscuredInt)playerEntity.PlayerCredits;
@@ -132,7 +132,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
                        if (result.Exception == null)
                        {
                            playerEntity = result.Result;
-                           if (playerEntity.Status == 2)
+                           if (playerEntity != null && playerEntity.Status == 2)
                            {
                                //refreshing data
                                ProgressManager.instance.data.playerCredits = (ObscuredInt)playerEntity.PlayerCredits;
@@ -237,7 +237,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
                         if (result.Exception == null)
                         {
                             playerEntity = result.Result;
-                            if (playerEntity.Status == 2)
+                            if (playerEntity != null && playerEntity.Status == 2)
                             {
                                 //refreshing data
                                 ProgressManager.instance.data.playerCredits = (ObscuredInt)playerEntity.PlayerCredits;
