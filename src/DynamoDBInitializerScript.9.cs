@@ -326,7 +326,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 
 			Dictionary<string, string> headers = new Dictionary<string, string> ();
 			headers.Add ("Content-Type", "application/json");
-			byte[] pData = System.Text.Encoding.ASCII.GetBytes (PostData.ToCharArray ());
+			byte[] pData = System.Text.Encoding.UTF8.GetBytes (PostData.ToCharArray ());
 
 			WWW download = new WWW("https://api.sports-backend.example/dev/seasonleaderboardput", pData, headers);
 
@@ -357,9 +357,12 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
             
             yield return download;
 
-            string json = download.text;
-            LeaderBoardData LBoard = JsonUtility.FromJson<LeaderBoardData>(json);
-            GameManager.instance.LeaderBoard_Data = LBoard;
+            if (download.error == null)
+            {
+                string json = download.text;
+                LeaderBoardData LBoard = JsonUtility.FromJson<LeaderBoardData>(json);
+                GameManager.instance.LeaderBoard_Data = LBoard;
+            }
             cb();
         }
     }
@@ -401,9 +404,12 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 
             yield return download;
 
-            string json = download.text;
-            LeaderBoardWinnersData winnersData = JsonUtility.FromJson<LeaderBoardWinnersData>(json);
-            GameManager.instance.leaderBoardWinnersList = winnersData;
+            if (download.error == null)
+            {
+                string json = download.text;
+                LeaderBoardWinnersData winnersData = JsonUtility.FromJson<LeaderBoardWinnersData>(json);
+                GameManager.instance.leaderBoardWinnersList = winnersData;
+            }
             cb();
         }
     }
@@ -492,11 +498,11 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
             else if (ProgressManager.instance.data.LoginType == 3)
                 picid = ProgressManager.instance.data.PicID.ToString();
 
-            string PostData = "{\"action\":\"SeasonRingLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score + ",\"playername\":\"" + JsonEscape(playerName)  + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
+            string PostData = "{\"action\":\"SeasonRingLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"playername\":\"" + JsonEscape(playerName)  + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-Type", "application/json");
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(PostData.ToCharArray());
+            byte[] pData = System.Text.Encoding.UTF8.GetBytes(PostData.ToCharArray());
 
             WWW download = new WWW("https://api.sports-backend.example/dev/leaderboardringput", pData, headers);
 
@@ -542,11 +548,11 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
             else if (ProgressManager.instance.data.LoginType == 3)
                 picid = ProgressManager.instance.data.PicID.ToString();
 
-            string PostData = "{\"action\":\"SeasonTowerLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score + ",\"playername\":\"" + JsonEscape(playerName) + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
+            string PostData = "{\"action\":\"SeasonTowerLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"playername\":\"" + JsonEscape(playerName) + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-Type", "application/json");
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(PostData.ToCharArray());
+            byte[] pData = System.Text.Encoding.UTF8.GetBytes(PostData.ToCharArray());
 
             WWW download = new WWW("https://api.sports-backend.example/dev/leaderboardtowerput", pData, headers);
 
@@ -592,11 +598,11 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
             else if (ProgressManager.instance.data.LoginType == 3)
                 picid = ProgressManager.instance.data.PicID.ToString();
 
-            string PostData = "{\"action\":\"SeasonMutatorLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score + ",\"playername\":\"" + JsonEscape(playerName) + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
+            string PostData = "{\"action\":\"SeasonMutatorLeaderboardPut\",\"playerid\":\"" + JsonEscape(playerID) + "\",\"score\":" + Score.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"playername\":\"" + JsonEscape(playerName) + "\",\"picid\":\"" + JsonEscape(picid) + "\"}";
 
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-Type", "application/json");
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(PostData.ToCharArray());
+            byte[] pData = System.Text.Encoding.UTF8.GetBytes(PostData.ToCharArray());
 
             WWW download = new WWW("https://api.sports-backend.example/dev/leaderboardmutatorput", pData, headers);
 
@@ -742,6 +748,8 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 		  bool isInternetOn = objNative.Call<bool>("isInternetOn");
 		  return isInternetOn;
 		}
+#else
+            return true;
 #endif
         }
         return false;
