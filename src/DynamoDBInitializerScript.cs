@@ -498,8 +498,9 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
 
             WWW download = new WWW("https://api.game-server.example/dev/checkguestuser", pData, headers);
             yield return download;
-            // A malformed reply or a missing field ends parsing silently in the catch. Fields
-            // already copied stay copied.
+            // A malformed reply or a missing field ends parsing in the catch. Fields already
+            // copied are put back from the snapshot taken here.
+            string savedGuestCheckData = JsonUtility.ToJson(ProgressManager.instance.data);
             try
             {
                 JsonData profileData = JsonMapper.ToObject(download.text);
@@ -612,6 +613,9 @@ public partial class DynamoDBInitializerScript : MonoBehaviour {
             }
             catch (Exception e)
             {
+                JsonUtility.FromJsonOverwrite(savedGuestCheckData, ProgressManager.instance.data);
+                guestUserDataFetched = true;
+                isUninstalledGuestUser = false;
             }
         }
         else
