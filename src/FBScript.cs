@@ -101,7 +101,8 @@ public class FBScript : MonoBehaviour {
 
 	void AuthCallBackFriends(IResult result)
 	{
-		if (result.Error != null) {
+		if (result.Error != null || result.Cancelled) {
+			LoginLoadingScreen.SetActive(false);
 		} else {
 
 			FacebookManager.instance.getInvitableFriendsList();
