@@ -14,7 +14,7 @@ public class FirebasePushNotification : MonoBehaviour {
         }
         // A device ID is asked for only when PlayerPrefs has none. It comes from the Android-only
         // Java calls in getDeviceId.
-        if (CONTROLLER.DeviceID == string.Empty) {
+        if (CONTROLLER.DeviceID == string.Empty && Application.platform == RuntimePlatform.Android) {
             getDeviceId();
         }
 
