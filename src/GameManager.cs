@@ -357,16 +357,20 @@ public class GameManager : GSM
     private void OnEnable()
     {
         TransitionKit.onScreenObscured += onScreenObscured;
-        onTransitionComplete += onTransitionComplete;
+        onTransitionComplete += handleTransitionComplete;
     }
 
     private void OnDisable()
     {
         TransitionKit.onScreenObscured -= onScreenObscured;
-        onTransitionComplete -= onTransitionComplete;
+        onTransitionComplete -= handleTransitionComplete;
     }
 
     void onScreenObscured()
+    {
+    }
+
+    private void handleTransitionComplete()
     {
     }
 
@@ -481,7 +485,7 @@ public class GameManager : GSM
 				instance.RandomIndex = UnityEngine.Random.Range((2 * instance.NameListLength / 5), (3 * instance.NameListLength / 5));
 			else if (instance.hardMode == HardMode.Professional)
 				instance.RandomIndex = UnityEngine.Random.Range((instance.NameListLength / 5), (2 * instance.NameListLength / 5));
-			else if (instance.hardMode == HardMode.Legendary)
+			else if (instance.hardMode == HardMode.Legendary || instance.hardMode == HardMode.Tutorial)
 				instance.RandomIndex = UnityEngine.Random.Range(0, (instance.NameListLength / 5));
 		} while (instance.RandomIndex == instance.PrevRandomIndex);
 		instance.PrevRandomIndex = instance.RandomIndex;
