@@ -61,6 +61,8 @@ public class GlobalTimer : MonoBehaviour
         if (gameObject.activeSelf && DynamoDBInitializerScript.instance.CheckInternetConnection(false)) 
         {
             bool awardDailyBonus = false;
+            int prevLoginCount = ProgressManager.instance.data.PlyrCntsDlyLgnCnt;
+            int prevRewardType = ProgressManager.instance.data.NxtDlyRwrdType;
             string timeinstring = ProgressManager.instance.data.DailyBonusLastRewardedTimeStamp;
             if (string.IsNullOrEmpty(timeinstring))
             {
@@ -93,8 +95,8 @@ public class GlobalTimer : MonoBehaviour
             }
 
             // If a banner or popup can't be shown now, the check retries after 2s by starting a
-            // fresh coroutine. The streak counters have already been changed above, so each retry
-            // changes them again.
+            // fresh coroutine. The streak counters have already been changed above, so they are
+            // restored before each retry.
             if (this.gameObject.activeSelf&&GameManager.Screeninstance.canDisplayBannerORPopup())
             {
                 if(awardDailyBonus)
@@ -122,6 +124,8 @@ public class GlobalTimer : MonoBehaviour
             }
             else
             {
+                ProgressManager.instance.data.PlyrCntsDlyLgnCnt = prevLoginCount;
+                ProgressManager.instance.data.NxtDlyRwrdType = prevRewardType;
                 yield return new WaitForSecondsRealtime(2);
                 StartCoroutine(DailyReward());
             }
@@ -234,6 +238,7 @@ public class GlobalTimer : MonoBehaviour
     {
         if(sessionName != SESSIONS.DailyBonus && sessionName != SESSIONS.GetCurrenTime)
         {
+            bool wasStarted = isStarted;
             tempkey = sessionName.ToString();
             // First run stores a fresh end time. Later runs reuse the stored one, so the countdown
             // survives restarts and the fallback is used only if the stored value reads as 0.
@@ -255,7 +260,7 @@ public class GlobalTimer : MonoBehaviour
 
             // The starter-pack button starts hidden on the main screen. updateStarterPack shows it
             // once the store data has been retrieved.
-            if(sessionName == SESSIONS.StarterPacks && GameManager.Screeninstance.CurrentScreen == 2)
+            if(sessionName == SESSIONS.StarterPacks && GameManager.Screeninstance.CurrentScreen == 2 && !wasStarted)
             {
                 gameObject.SetActive(false);
             }
@@ -570,8 +575,8 @@ public class GlobalTimer : MonoBehaviour
                 }
                 else if (sessionName.Equals(SESSIONS.SpecialOffers))
                 {
-                    StoreScreen.instance.checkNDisplayLTCombos();
-                    StoreScreen.instance.checkNDisplaySpecialOfferCombo();
+                    if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplayLTCombos();
+                    if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplaySpecialOfferCombo();
                     if (GameManager.Screeninstance.CurrentScreen == 2)
                     {
                         // On the main screen the parent's offers display is re-run by hand to show
