@@ -317,10 +317,10 @@ public class InGameWinningPackDisplayScript : MonoBehaviour {
 			int getAnyWayAddCoins = (pieceCountData - getMaxCout) * GameManager.Packinstance.eachPieceValueInCoins (awardingItemDataInfo.StoreItemType);
 			if (getAnyWayAddCoins > 0) {
 				ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins += getAnyWayAddCoins;
-				// The running awardMissingBonusCoins total, not just this conversion, is added to
-				// coinsEarnedInGame, so an earlier conversion in the same screen is counted again.
-				ResultScreen.instance.coinsEarnedInGame += ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins;
-				ProgressManager.instance.playerMoney = ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins;
+				// Only this conversion is added to coinsEarnedInGame; awardMissingBonusCoins keeps
+				// the running total for the screen.
+				ResultScreen.instance.coinsEarnedInGame += getAnyWayAddCoins;
+				ProgressManager.instance.playerMoney = getAnyWayAddCoins;
 			}
 			pieceCountData = getMaxCout;
 		}
@@ -431,8 +431,8 @@ public class InGameWinningPackDisplayScript : MonoBehaviour {
 			int getAnyWayAddCoins = pieceCountToAward * GameManager.Packinstance.eachPieceValueInCoins (itemType);
 			if (getAnyWayAddCoins > 0) {
 				ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins += getAnyWayAddCoins;
-				ResultScreen.instance.coinsEarnedInGame += ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins;
-				ProgressManager.instance.playerMoney = ResultScreen.instance.resultScreenProgressDisplayScript.awardMissingBonusCoins;
+				ResultScreen.instance.coinsEarnedInGame += getAnyWayAddCoins;
+				ProgressManager.instance.playerMoney = getAnyWayAddCoins;
 			}
 			if(!ResultScreen.instance.isRewardEarned && GameManager.instance.gameMode == GameManager.GameMode.WorldTour){
 				// Marks the World Tour reward as used even though it was converted to coins, so
