@@ -134,14 +134,14 @@ public class LeagueScreen : Screens
             GameManager.instance.PointVal = 11;
 
         // This runs before hardMode is set from progress. For a revenge challenge it sets hardMode
-        // from the opponent and saves it in the resume data, but the next line overwrites
-        // GameManager.hardMode with the player's league.
+        // from the opponent and saves it in the resume data, and that league is kept below.
         updateScreenWRTGameMode();
 
 
-        // The starting league is the player's current league. Arcade mode always forces Beginner
-        // instead.
-        GameManager.instance.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
+        // The starting league is the player's current league, except for a fixed revenge
+        // challenge. Arcade mode always forces Beginner instead.
+        if (!(GameManager.instance.gameMode == GameManager.GameMode.Revenge && GameManager.instance.CurrentRevOpponent.ChallengeType > 1))
+            GameManager.instance.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
         if (GameManager.Packinstance.isArcadeMode())
             GameManager.instance.hardMode = GameManager.HardMode.Beginner;
 
