@@ -95,7 +95,7 @@ public class MainScreenOffersDisplayScript : MonoBehaviour
                 // 11 only the special banner qualifies.
                 if (!banner4.activeSelf && GameLaunchCount >= 12 && IAPHandler.instance.getProdSuccess)
                 {
-                    StoreScreen.instance.checkNDisplayLTCombos();
+                    if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplayLTCombos();
                     if (CONTROLLER.STORE_LOCATION_COMBO || CONTROLLER.STORE_TABLE_COMBO)
                     {
                         if (ProgressManager.instance.data.storeData.locationCombo.Count > 0 || ProgressManager.instance.data.storeData.tableCombo.Count > 0)
