@@ -213,13 +213,14 @@ public class Mutagen : PooledObject
     }
     /// <summary>
     /// Removes a live pickup without hit effects, sound or achievement progress; it shares takenHit
-    /// so it cannot race with OnHit, but it leaves the timer coroutine running.
+    /// so it cannot race with OnHit, and it stops the timer coroutine.
     /// </summary>
     public void MoveActiveMutatorToPooler(MutatorManager.Mutator mutatortype)
     {
         if (!takenHit)
         {
             takenHit = true;
+            if (routine != null) StopCoroutine(routine);
             if (mutatortype != MutatorManager.Mutator.CoinPouch)
             {
                 Sequence seq1 = DOTween.Sequence();
