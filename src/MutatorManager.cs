@@ -1285,6 +1285,7 @@ public class MutatorManager : GSM
             CONTROLLER.ballSpeedMax = CONTROLLER.defaultBallSpeedMax;
 
         }
+        DOTween.To(() => ballController.mutatorBallSpeedFactor, x => ballController.mutatorBallSpeedFactor = x, 1.0f, 1.0f);
         objTimerBall.transform.GetChild(0).localScale = Vector3.one;
     }
     void ResetBallSpeed()
