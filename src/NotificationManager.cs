@@ -116,10 +116,7 @@ public class NotificationManager : MonoBehaviour
         }
         else
         {
-            ProgressDisplayImage.fillAmount = DisplayNotificationList[0].completedPercent /
-                                              (AchievementDescribeData
-                                                      .achievementsMaxCount[DisplayNotificationList[0].msgIndex] *
-                                               1f);
+            ProgressDisplayImage.fillAmount = DisplayNotificationList[0].completedPercent / 100f;
         }
 
         ProgressPrcntDisplayText.fontSize = 30;
