@@ -423,9 +423,10 @@ public class NwStopWatch : MonoBehaviour
 		{
 			Destroy(coinObject);
 		}
+		isCoinIconInActive = false;
 
 		// This replaces whatever countdown was running. When the component is enabled again, the
-		// coin's current phase runs for 10 seconds.
+		// coin's hidden phase runs for 10 seconds.
 		coinLifeTime = 10f;
 	}
 
