@@ -60,6 +60,7 @@ public class Pack : MonoBehaviour
 		if(StoreItemType <= 0)
 		{
 		userXPLevel = GameManager.Packinstance.GetUserXPLevel();
+		packCardsCount = 0;
 
 		int PackId = 0;
 		if(IsFromPackScreen)
@@ -102,8 +103,8 @@ public class Pack : MonoBehaviour
 		case 3:
 			{
 					// The Gold and Diamond packs take their total from this random range.
-					// GenerateCountforEachCategory resets packCardsCount when content is
-					// generated.
+					// GenerateCountforEachCategory takes packCardsCount as the preset total when
+					// content is generated.
 					packCardsCount = GameManager.Packinstance.GetRandomRangeBTW(30,51);
 					Rarity = GetRarityWRTUserXPLevel(3);
 					GeneratePackContent(3,Rarity,IsComboDeal,index);
@@ -987,6 +988,7 @@ public class Pack : MonoBehaviour
 		// coins are merged into the existing coin card by GenerateCoins.
 		if(tmpLocationPieces > 0 || tmpTablePieces > 0 || tmpPaddlePieces > 0)
 		{
+			int shortfallCoins = coinsRewardValue;
 			if(tmpLocationPieces > 0)
 			{
 				coinsRewardValue += GameManager.Packinstance.eachPieceValueInCoins(1)*tmpLocationPieces;
@@ -1003,9 +1005,9 @@ public class Pack : MonoBehaviour
 				ProgressManager.instance.playerMoney = GameManager.Packinstance.eachPieceValueInCoins(3)*(tmpPaddlePieces);
 			}
 
-			if(coinsRewardValue > 0)
+			if(coinsRewardValue > shortfallCoins)
 			{
-				GenerateCoins(coinsRewardValue);
+				GenerateCoins(coinsRewardValue - shortfallCoins);
 			}
 		}
 
@@ -1119,7 +1121,9 @@ public class Pack : MonoBehaviour
 		LocationPiecesCount = 0;
 		BoostCardsCount = 0;
 		
-		// The total is rebuilt from zero here, so any value set before this call is replaced.
+		// The total is rebuilt from zero here. Any value set before this call is kept as the
+		// preset total.
+		int presetCardsCount = packCardsCount;
 		packCardsCount = 0;
 		Pack_Data.Clear();
 
@@ -1346,6 +1350,10 @@ public class Pack : MonoBehaviour
 					coinsRewardValue += paddlepieceNotUnlocked*(GameManager.Packinstance.eachPieceValueInCoins(3)*(CONTROLLER.LocationsMaxProgressCount[0]));
 				}
 			}
+
+			// Boost cards fill the rest of the preset total, never fewer than the guaranteed cards.
+			BoostCardsCount = Mathf.Max(presetCardsCount - packCardsCount, AtleastCardsCount);
+			packCardsCount += BoostCardsCount;
 	}
 
 	/// <summary>
@@ -1476,6 +1484,11 @@ public class Pack : MonoBehaviour
 			ProgressManager.UnlockProgress _data = new ProgressManager.UnlockProgress();
 			_data.objectID = Lindex;
 
+			if(GameManager.Packinstance.IsDisplayingSpinItem)
+			{
+				LocationPiecesCount = ProgressManager.instance.data.storeData.CrntSpnItms[spinTargetIndex].ItmDtls.progress;
+			}
+			else
 			if(GameManager.Packinstance.buyingCompleteItem)
 			{
 				LocationPiecesCount = CONTROLLER.LocationsMaxProgressCount[Lindex];
