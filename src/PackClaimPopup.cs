@@ -610,6 +610,7 @@ public class PackClaimPopup : Popup {
             ss.Insert(0, RayRotationObject.GetComponent<RectTransform>().DOScale(0, 0.5f));
             ss.Insert(0, RayRotationObject.GetComponentInChildren<Image>().DOFade(0.2f, 0.5f));
             ss.AppendCallback(() => { LogoImage.GetComponent<RectTransform>().localScale = Vector2.zero; RayRotationObject.SetActive(false); });
+            ss.SetUpdate(true);
             // The cards coroutine starts at the same moment as the shrink sequence rather than
             // after it, so cards appear while the pack fades.
             cardsAnim = StartCoroutine(RunCardsAnim());
