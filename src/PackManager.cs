@@ -277,15 +277,14 @@ public class PackManager : MonoBehaviour {
 				probabilityPercentages = new[] { 5, 15, 15, 35, 30 };
 			}
 
-			// Draws 0-99. The loop compares against the single weight, not the running total, so
-			// the result is not a plain cumulative pick; a draw matching no window leaves result
-			// at 0. For example, with {40,25,20,10,5} a 30 gives type 0, while a 50 matches
-			// nothing and also stays 0.
+			// Draws 0-99 and picks the type whose window in the running total holds the draw; a
+			// draw matching no window leaves result at 0. For example, with {40,25,20,10,5} a 30
+			// gives type 0, while a 50 gives type 1.
 			int tempRandomValue = UnityEngine.Random.Range(0, 100);
 			int packTypeCount = 0;
 			for (int j = 0; j < probabilityPercentages.Length; j++)
 			{
-				if (tempRandomValue > packTypeCount && tempRandomValue < probabilityPercentages[j])
+				if (tempRandomValue >= packTypeCount && tempRandomValue < packTypeCount + probabilityPercentages[j])
 				{
 					result = j;
 					break;

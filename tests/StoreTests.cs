@@ -120,15 +120,17 @@ public class StoreTests
         Assert.DoesNotContain("popup: PackClaim", Play.Do("PackClaimPopup.CloseButton"));   // the boost card that the win earned
         string listed = Play.Do("ResultScreen.HomeButton", "wait 4", "MainScreen.Packs");
         Assert.Contains("SLOTS FILLED - 1 / 5", listed);
-        Assert.Contains("PackUnlockScreen/textList0: STEEL", listed);   // a beginner's pack
+        Assert.Contains("PackUnlockScreen/textList0: BRONZE", listed);   // drawn by a beginner's weights
         int owned = Owned(), credits = (int)Data.playerCredits;
-        Assert.Contains("PackUnlockScreen/textList3: 00h:59m", Play.Do("Pack.UnlockPack 0"));   // its timer counts down on its button
+        Assert.Contains("PackUnlockScreen/textList3: 02h:59m", Play.Do("Pack.UnlockPack 0"));   // its timer counts down on its button
         string offer = Play.Do("Pack.UnlockPack 0");
         Assert.Contains("UnlockPack/VideosRemainingText: WATCH 1 VIDEO TO OPEN PACK", offer);
         Assert.Contains("UnlockPack/useCoinsBtnText: UNAVAILABLE", offer);
         Play.Do("UnlockPackPopup.PayCoinsToUnlockNow");
         Assert.Equal((credits, 1), ((int)Data.playerCredits, Data.packData.Count));
-        Assert.Contains("You have unlocked <b>STEEL PACK!</b>", Play.Do("UnlockPackPopup.WatchVideosToUnlockNow"));
+        int cards = Data.boostCards.Sum(c => c.countAvail);
+        Assert.Contains("You have unlocked <b>BRONZE PACK!</b>", Play.Do("UnlockPackPopup.WatchVideosToUnlockNow"));
+        Assert.True(Data.boostCards.Sum(c => c.countAvail) >= cards + 2);   // the two boost cards that every such pack holds
         Assert.True(Owned() > owned);
         ProgressManager.instance.LoadPlayerDataLocal();   // what the phone kept
         Assert.Empty(Data.packData);
