@@ -50,7 +50,7 @@ public class PlayerProfilePopUp : Popup
 
 	void OnEnable()
 	{
-		// Both buttons start hidden on every open, and nothing in this class turns them back on.
+		// Both buttons start hidden on every open and are shown once all server data is retrieved.
 		deleteBtnObj.SetActive(false);
 		editBtnObj.SetActive(false);
 		currentLeagueIndex = ProgressManager.instance.data.playerCurrentLeagueIndex;
@@ -85,6 +85,8 @@ public class PlayerProfilePopUp : Popup
 			Log_Out_Button.GetComponent<Button>().transition = Selectable.Transition.SpriteSwap;
 			Log_Out_Button.GetComponent<Button>().interactable = true;
 			LogOutButtonText.text = LocalizationData.instance.getText(58);
+			editBtnObj.SetActive(true);
+			deleteBtnObj.SetActive(true);
 			if ((int)ProgressManager.instance.data.LoginType == 4 || (int)ProgressManager.instance.data.LoginType == 5)
 			{
 				deleteBtnObj.SetActive(false);
@@ -120,6 +122,8 @@ public class PlayerProfilePopUp : Popup
 				Log_Out_Button.GetComponent<Button>().interactable = true;
 				LogOutButtonText.fontSize = 30;
 				LogOutButtonText.text = LocalizationData.instance.getText(58);
+				editBtnObj.SetActive(true);
+				deleteBtnObj.SetActive(true);
 				if ((int)ProgressManager.instance.data.LoginType == 4 || (int)ProgressManager.instance.data.LoginType == 5)
 				{
 					deleteBtnObj.SetActive(false);
