@@ -131,9 +131,6 @@ public class ProgressManager : MonoBehaviour
             instance.data.boostcardsAvailableCount.Add(0);
         }
         LoadPlayerDataLocal();
-        // The season XP starts equal to lifetime XP on every launch, so any separately saved
-        // season value is overwritten here.
-        data.playerXPInCurrentSeason = data.playerXP;
     }
 
 	/// <summary>

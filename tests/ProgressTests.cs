@@ -54,6 +54,23 @@ public class ProgressTests
         Assert.Contains("Gameplay/UserWonSets: 1", Play.Do("ResumeMatchDisplayPopup.ResumeMatchORTournament", "wait 10"));
     }
 
+    // XP earned counts toward the season as well as the player's lifetime; the season's count stands when the game starts again.
+    [Fact]
+    public void TheSeasonsXpIsKeptWhenTheGameStartsAgain()
+    {
+        Play.Start(Play.FirstRun);
+        ProgressManager.instance.data.playerXP = 300;   // earned in earlier seasons
+        int season = ProgressManager.instance.data.playerXPInCurrentSeason;
+        ProgressManager.instance.playerXps = 50;
+        ProgressManager.instance.SavePlayerDataLocal();
+        UnityEngine.Application.Quit();
+        StubHost.Loop.Reset();
+        DG.Tweening.DOTween.KillAll();
+        Program.Start();
+        Play.Do("SplashScreenScript.loadTheNextScene", "wait 3");
+        Assert.Equal((350, season + 50), ((int)ProgressManager.instance.data.playerXP, (int)ProgressManager.instance.data.playerXPInCurrentSeason));
+    }
+
     [Fact]
     public void ALostKnockoutMatchEndsTheTournament()
     {
