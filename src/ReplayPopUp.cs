@@ -7,16 +7,21 @@ public class ReplayPopUp : Popup
 
 	private void Awake()
 	{
-		// Evaluated once in Awake, so a mode change afterwards does not re-show or hide the
-		// button.
+		// Evaluated in Awake and again on each showing, so the button follows the current
+		// mode.
 		if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || GameManager.instance.gameMode == GameManager.GameMode.Mutators || GameManager.instance.gameMode == GameManager.GameMode.Store || GameManager.instance.gameMode == GameManager.GameMode.Rings || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Mutators) || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Store))
 		{
 			replayBtn.gameObject.SetActive(false);
+		}
+		else
+		{
+			replayBtn.gameObject.SetActive(true);
 		}
 	}
 
 	void OnEnable()
 	{
+		Awake();
 		// Stays true after the popup closes; nothing in this class resets it.
 		GameManager.instance.IsCloseBtnDisabled = true;
 		ReplayData.instance.isReplayBtnDisplayedInPopup = true;
