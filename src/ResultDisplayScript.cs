@@ -24,8 +24,7 @@ public class ResultDisplayScript : MonoBehaviour
         // Taps stay blocked until the intro sequence ends, so the screen can't be dismissed
         // mid-animation.
         GetComponent<MultiImageButton> ().interactable = false;
-		if (GameManager.instance.tournamentComplete)
-			gameResultText.gameObject.SetActive(false);
+		gameResultText.gameObject.SetActive(!GameManager.instance.tournamentComplete);
 		animOnEnable ();
 		if (GameManager.Packinstance.isArcadeMode ())
 		{
