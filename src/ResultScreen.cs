@@ -608,6 +608,14 @@ public class ResultScreen : Screens
                 {
                     locationDetails.TablesPlayed.Add(GameManager.instance.TableIndex);
                 }
+                if (GameManager.instance.gameMode == GameManager.GameMode.QuickMatch
+                    && GameManager.instance.hardMode == GameManager.HardMode.Legendary
+                    && locationDetails.hrdMdsPlydInQikMth == 0)
+                {
+                    locationDetails.hrdMdsPlydInQikMth = 1;
+                    totalHardModesPlayedQuickMatch++;
+                    ProgressManager.instance.data.achievementData.lctnDtls[i] = locationDetails;
+                }
 				if (ProgressManager.instance.data.achievementData.isAchieved[87] == 0)
                 {
                     // The table count at this location is stored only when it grows, and the
@@ -1291,12 +1299,10 @@ public class ResultScreen : Screens
                 + LocalizationData.instance.removeTheLastWord(LocalizationData.instance.getText(CONTROLLER.LocationNames[tempLocationIndex])) + "!";
             gameResultScript.landScapeResultText = "<size=64><b>"
                 + LocalizationData.instance.getText((int)LocalizationData.textIndex.TXT_SORRY) + "!</b></size>"
-                    + "\n" + LocalizationData.instance.getText((int)LocalizationData.textIndex.TXT_YOUVEWONTHE) + " <b>"
-                    + LocalizationData.instance.getText((int)LocalizationData.textIndex.CAP_MATCH) + "</b> " + tempString;
+                    + "\n" + "YOU’VE <b>LOST</b> " + tempString;
             gameResultScript.portraitResultText = "<size=100><b>"
                 + LocalizationData.instance.getText((int)LocalizationData.textIndex.TXT_SORRY) + "!</b></size>"
-                    + "\n" + LocalizationData.instance.getText((int)LocalizationData.textIndex.TXT_YOUVEWONTHE) + " <b>"
-                    + LocalizationData.instance.getText((int)LocalizationData.textIndex.CAP_MATCH) + "</b> " + tempString;
+                    + "\n" + "YOU’VE <b>LOST</b> " + tempString;
 
 
         }
