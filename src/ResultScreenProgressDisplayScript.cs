@@ -780,10 +780,10 @@ public class ResultScreenProgressDisplayScript : MonoBehaviour
         AudioManager.instance.playExtraAudio(AudioManager.AudioIndex.CoinsCounter);
         startCoinDeductAnim();
         int coins = (int)ProgressManager.instance.data.playerCredits;
-        // If the fee is under 20, fee/20 is 0 and the loop never ends.
+        // If the fee is under 20, fee/20 is 0, so the step is kept at 1 or more.
         while (coins > ((int)ProgressManager.instance.data.playerCredits - GameManager.instance.FeeAmountToPay))
         {
-            coins -= GameManager.instance.FeeAmountToPay/20;
+            coins -= Mathf.Max(1, GameManager.instance.FeeAmountToPay/20);
             TotalCoinsTxt.text = " " + coins.ToString();
             yield return new WaitForSecondsRealtime(0.03f);
         }

@@ -178,6 +178,22 @@ public class MatchTests
         Assert.False(GameManager.Packinstance.isEarnedBoostCard);   // the next pack opens as a pack
     }
 
+    // A match of one set of seven points costs 10 coins: the restart counts them off and plays the match again.
+    [Fact]
+    public void ARestartAfterAMatchWithAFeeUnderTwentyCoinsPlaysItAgain()
+    {
+        Play.Start(Play.FirstRun);
+        Play.Do("MainScreen.QuickPlay", "LeagueScreen.PointsSelectButton 7");
+        Assert.Equal(10, GameManager.instance.FeeAmountToPay);
+        Play.Do(Play.ToTheMatch.Skip(1).ToArray());
+        BallController.instance.scoreManagerScript.AIScore = 6;
+        BallController.instance.scoreManagerScript.IncrementAIScore();   // lost
+        Assert.Contains("screen: ResultScreen", Play.Do("wait 10"));
+        string shown = Play.Do("ResultScreen.Restart", "wait 8");
+        Assert.DoesNotContain("screen: ResultScreen", shown);
+        Assert.Equal((0, 0), (BallController.instance.scoreManagerScript.PlayerScore, BallController.instance.scoreManagerScript.AIScore));
+    }
+
     [Fact]
     public void TheResultScreensReplayButtonPlaysTheLastPointAndComesBack()
     {
