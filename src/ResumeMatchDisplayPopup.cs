@@ -226,10 +226,9 @@ public class ResumeMatchDisplayPopup : Popup
                     UserScores[i].text = ProgressManager.instance.data.revengeResumeData.PScoreInEchSt[i].ToString();
                     OpntScores[i].text = ProgressManager.instance.data.revengeResumeData.OScoreInEchSt[i].ToString();
                 }
-                // The in-progress set score is read from quickPlayData here, not from
-                // revengeResumeData.
-                UserScores[ProgressManager.instance.data.revengeResumeData.PScoreInEchSt.Count].text = ProgressManager.instance.data.quickPlayData.playerScore.ToString();
-                OpntScores[ProgressManager.instance.data.revengeResumeData.OScoreInEchSt.Count].text = ProgressManager.instance.data.quickPlayData.aiScore.ToString();
+                // The in-progress set score is read from revengeResumeData.
+                UserScores[ProgressManager.instance.data.revengeResumeData.PScoreInEchSt.Count].text = ProgressManager.instance.data.revengeResumeData.playerScore.ToString();
+                OpntScores[ProgressManager.instance.data.revengeResumeData.OScoreInEchSt.Count].text = ProgressManager.instance.data.revengeResumeData.aiScore.ToString();
                 highLightIndex = ProgressManager.instance.data.revengeResumeData.PScoreInEchSt.Count;
                 OpntNameText.text = ProgressManager.instance.data.revengeResumeData.opntName;
                 count = ProgressManager.instance.data.revengeResumeData.setCount; break;
