@@ -45,6 +45,8 @@ public class RingSpawner : GSM {
     public float ringThickness;
     public float ringOuterRadius;
     public float ringInnerRadius;
+    // Inner radius of each spawned ring, keyed by its object.
+    Dictionary<GameObject, float> ringInnerRadii = new Dictionary<GameObject, float>();
     bool ringGoal;
 
     [HideInInspector]
@@ -259,7 +261,8 @@ public class RingSpawner : GSM {
             // the inner radius minus the ball radius, so the ball passes cleanly through.
             if (dist < (ringOuterRadius * ring.localScale.x + ballController.ballList[0].ballRadius)*warper || dist1 < (ringOuterRadius * ring.localScale.x + ballController.ballList[0].ballRadius)*warper)
             {
-                if (dist <= (ringInnerRadius - ballController.ballList[0].ballRadius)*warper &&  ballController.ballList[0].ballDirection == -1.0f)
+                float innerRadius = ringInnerRadii.ContainsKey(ring.gameObject) ? ringInnerRadii[ring.gameObject] : ringInnerRadius;
+                if (dist <= (innerRadius - ballController.ballList[0].ballRadius)*warper &&  ballController.ballList[0].ballDirection == -1.0f)
                 {
                     scoreManager.RingGoal(ballController.ballList[0], ring.gameObject.GetComponent<Ring>().ringType, ring, ring.transform.GetChild(0).gameObject.activeSelf, ringerBoostCardApplied);
                     if (ringerBoostCardApplied)
@@ -332,6 +335,7 @@ public class RingSpawner : GSM {
         ringInnerRadius = ringRadius[(int)value];
 
         instance = pooler.GetFromPool((PoolManager.ObjectList)(value), randomPos, new Quaternion());
+        ringInnerRadii[instance] = ringInnerRadius;
 
         GameObject demonRing = instance.transform.GetChild(0).gameObject;
         GameObject circus = instance.transform.GetChild(1).gameObject;
