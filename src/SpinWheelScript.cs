@@ -1155,6 +1155,8 @@ public class SpinWheelScript : Screens {
 		// The coin check is made earlier in GenerateNDisplaySpinItems. This line subtracts the
 		// cost without checking the balance again.
 		ProgressManager.instance.data.playerCredits -= spinningCoins [ProgressManager.instance.data.storeData.SpndCnt];
+		watchVideoObj.SetActive (false);
+		gameObjCenterButton.SetActive (true);
 		spinBtnActive = true;
 		textBlinkScript.enabled = true;
 		watchVideoAvailable = false;
