@@ -366,8 +366,10 @@ public class BlitzTournamentScript : Screens {
 
             for (int i = 0; i < 7; i++) {
 				// BnS is the number of sets shown; rows past it are hidden, and rows with no
-				// recorded set show a dash. Hidden rows are not re-enabled here.
+				// recorded set show a dash.
 				if(i<ProgressManager.instance.data.BlitzData.BnS){
+					player1Score [i].transform.parent.gameObject.SetActive(true);
+					player2Score [i].transform.parent.gameObject.SetActive(true);
 					if(i<BlitzMatchList[Num].PScore.Count){
 						player1Score [i].text = string.Empty + BlitzMatchList [Num].PScore [i];
 						player2Score [i].text = string.Empty + BlitzMatchList [Num].OppScore [i];

@@ -2534,12 +2534,12 @@ public class KnockOutTournamentScript : Screens
             p2Score[i].text = string.Empty + (0);
         }
         int KsetVAl = ProgressManager.instance.data.KnockOutData.KnS;
-        // Score columns from KnS to 6 are hidden. Example: KnS 5 hides columns 5 and 6 of the
-        // seven.
-        for (int i = KsetVAl; i <= 6; i++)
+        // Score columns up to KnS are shown and those from KnS to 6 hidden. Example: KnS 5 hides
+        // columns 5 and 6 of the seven.
+        for (int i = 0; i <= 6; i++)
         {
-            p1Score[i].transform.parent.gameObject.SetActive(false);
-            p2Score[i].transform.parent.gameObject.SetActive(false);
+            p1Score[i].transform.parent.gameObject.SetActive(i < KsetVAl);
+            p2Score[i].transform.parent.gameObject.SetActive(i < KsetVAl);
         }
         if (KnocOutPlayerNum>=0 && KnocOutPlayerNum<=7)
         {

@@ -1330,7 +1330,7 @@ public class TGroupMatchScreen : Screens {
 
     /// <summary>
     /// Loads the opponent for the current match and starts it. n = 1 shows the test win and lose
-    /// buttons. n = 2 goes to the loading screen. Only GMC values 0, 2 and 3 map to TournamentInfo
+    /// buttons. n = 2 goes to the loading screen. Only GMC values 0, 2 and 4 map to TournamentInfo
     /// codes 4 to 6, because those are the user's match slots.
     /// </summary>
     public void TesterChoice (int n)   
@@ -1340,7 +1340,7 @@ public class TGroupMatchScreen : Screens {
 
         // This takes the opponent from GP2n. The user's templated matches always put seed 0, the
         // user, on the left.
-        int Link = GData_List [UNum].InGroupMatchsLst [ByOrder].GP2n;
+        int Link = GData_List [PlayerInGroup].InGroupMatchsLst [ByOrder].GP2n;
         string SP = GP_List [Link].GPlayerCountry;
         int Num = QMScreenScript.FlagSwitchFunc (SP);
         GameManager.instance.OpponentName = GameManager.instance.NData.names [Num];
@@ -1361,7 +1361,7 @@ public class TGroupMatchScreen : Screens {
             case 2:
                 GameManager.instance.TournamentInfo (5);
                 break;
-            case 3:
+            case 4:
                 GameManager.instance.TournamentInfo (6);  
                 break;
             }
@@ -1808,6 +1808,11 @@ public class TGroupMatchScreen : Screens {
         }
 
         int SetNum = ProgressManager.instance.data.tournamentData.CnS;
+
+        for (int u = 0; u < SetNum; u++) {
+            P1Scores [u].transform.parent.gameObject.SetActive (true);
+            P2Scores [u].transform.parent.gameObject.SetActive (true);
+        }
 
         // For example, best of 5 hides cells 5 and 6.
         for (int u = SetNum; u <= 6; u++) {
