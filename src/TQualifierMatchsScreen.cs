@@ -1430,6 +1430,9 @@ public class TQualifierMatchsScreen : Screens
 
 			else if(FinalScoreSortArray [0,1] == FinalScoreSortArray [1,1] && FinalScoreSortArray [1,1] == FinalScoreSortArray [2,1] )
 			{
+				A = 0;
+				B = 0;
+				C = 0;
 				//Each one has battle between themselves
 				for(int j = 0; j < 10; j++)
 				{
@@ -1597,10 +1600,10 @@ public class TQualifierMatchsScreen : Screens
 		}
 
 		int k = ProgressManager.instance.data.tournamentData.CnS;
-		for (int i = k; i <= 6; i++) // Disabling the Scores Points for the Point  less than five
+		for (int i = 0; i <= 6; i++) // Disabling the Scores Points for the Point  less than five
 		{
-			P1Score [i].transform.parent.gameObject.SetActive (false);
-			P2Score [i].transform.parent.gameObject.SetActive (false);
+			P1Score [i].transform.parent.gameObject.SetActive (i < k);
+			P2Score [i].transform.parent.gameObject.SetActive (i < k);
 		}
 
 		QMatchCount = ProgressManager.instance.data.tournamentData.CQMc;
