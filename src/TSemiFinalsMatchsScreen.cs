@@ -561,12 +561,12 @@ public class TSemiFinalsMatchsScreen : Screens
 		{
 			if(ProgressManager.instance.data.RMCData.RWSt1)
 			{
-				LastMatch(0);
+				LastMatch(ProgressManager.instance.data.RMCData.RPn1 == ProgressManager.instance.data.semifinalData.UinSF ? 0 : 1);
 				IsTournamentComplete = true;
 			}
 			else if(ProgressManager.instance.data.RMCData.RWSt2)
 			{
-				LastMatch(1);
+				LastMatch(ProgressManager.instance.data.RMCData.RPn2 == ProgressManager.instance.data.semifinalData.UinSF ? 0 : 1);
 				IsTournamentComplete = true;
 			}
 		}
@@ -574,12 +574,12 @@ public class TSemiFinalsMatchsScreen : Screens
 		{
 			if(ProgressManager.instance.data.FMCData.F1st)
 			{
-				LastMatch(0);
+				LastMatch(ProgressManager.instance.data.FMCData.FP1n == ProgressManager.instance.data.semifinalData.UinSF ? 0 : 1);
 				IsTournamentComplete = true;
 			}
 			else if(ProgressManager.instance.data.FMCData.F2st)
 			{
-				LastMatch(1);
+				LastMatch(ProgressManager.instance.data.FMCData.FP2n == ProgressManager.instance.data.semifinalData.UinSF ? 0 : 1);
 				IsTournamentComplete = true;
 			}
 		}
@@ -818,9 +818,9 @@ public class TSemiFinalsMatchsScreen : Screens
 	public void UserPosition()
 	{
 		UserVal = ProgressManager.instance.data.groupData.GPLst[ProgressManager.instance.data.groupData.UnInG];
-		for (int i = 0 ; i <ProgressManager.instance.data.semifinalData.SFPLst.Count ; i++)
+		for (int i = 0 ; i < SFP_List.Count ; i++)
 		{
-			if(ProgressManager.instance.data.semifinalData.SFPLst[i] == UserVal)
+			if(TDataGenScript.ConvertRef(SFP_List[i].SF_PlayerCountry) == UserVal)
 			{
 				ProgressManager.instance.data.semifinalData.UNuminSF = i;
 			}
@@ -1392,12 +1392,12 @@ public class TSemiFinalsMatchsScreen : Screens
 			P2Scores[i].text = string.Empty + 0.ToString();
 		}
 		int lmt = ProgressManager.instance.data.tournamentData.CnS;
-		// Hides the set columns beyond the chosen set count. Example: CnS 5 hides columns 5 and 6
-		// of the seven.
-		for(int i = lmt;i <= 6;i++)
+		// Shows the set columns up to the chosen set count and hides the rest. Example: CnS 5 hides
+		// columns 5 and 6 of the seven.
+		for(int i = 0;i <= 6;i++)
 		{
-			P1Scores[i].transform.parent.gameObject.SetActive(false);
-			P2Scores[i].transform.parent.gameObject.SetActive(false);
+			P1Scores[i].transform.parent.gameObject.SetActive(i < lmt);
+			P2Scores[i].transform.parent.gameObject.SetActive(i < lmt);
 		}
 		string Name1 = string.Empty;
 		string Name2 = string.Empty;
