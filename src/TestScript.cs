@@ -14,6 +14,7 @@ public class TestScript : MonoBehaviour {
         }else
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
         
