@@ -84,6 +84,7 @@ public class Timer : MonoBehaviour
             if (!isTimerInitialized)
 			{
 				isCurrentTimeFetched = false;
+				StopAllCoroutines();
 				Initialize();
 			}
             if (IAPHandler.instance!=null && !IAPHandler.instance.isInitialized)
