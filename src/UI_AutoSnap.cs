@@ -30,6 +30,7 @@ public class UI_AutoSnap : MonoBehaviour
     public bool snap, touch, dirty;
     public Text orderName;
     public bool animRunning;
+    private bool settled;
 
     public static event snapBroadcasts snapFix;
 
@@ -38,9 +39,17 @@ public class UI_AutoSnap : MonoBehaviour
         mScrollRect = GetComponent<ScrollRect>();
         // The content is expected at child 0 of child 0 of this object.
         mContent = transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>();
-        // Index 0 is mContent itself and every descendant RectTransform counts, so the scan in
+        // Index 0 is mContent itself and each active direct child counts, so the scan in
         // OnValueChange starts at 1.
-        childRect = mContent.GetComponentsInChildren<RectTransform>();
+        var rects = new System.Collections.Generic.List<RectTransform> { mContent };
+        foreach (Transform child in mContent)
+        {
+            if (child.gameObject.activeInHierarchy && child is RectTransform)
+            {
+                rects.Add((RectTransform)child);
+            }
+        }
+        childRect = rects.ToArray();
         SetDirty();
         if (orderName != null)
         {
@@ -62,6 +71,7 @@ public class UI_AutoSnap : MonoBehaviour
             }
             snap = false;
             animRunning = false;
+            settled = false;
             mScrollRect.horizontal = true;
         }
         else if (Input.touchCount > 0)
@@ -94,7 +104,7 @@ public class UI_AutoSnap : MonoBehaviour
                 OnValueChange();
             }
 
-            if (dist != 0 && !animRunning)
+            if (dist != 0 && !animRunning && !settled)
             {
                 CenterOnItem(currTarget, currIndex);
             }
@@ -153,6 +163,7 @@ public class UI_AutoSnap : MonoBehaviour
     public void SetDirty()
     {
         dirty = true;
+        settled = false;
     }
 
     public void CenterOnItem(RectTransform target, int index, float animTime = 0.3f)
@@ -183,6 +194,7 @@ public class UI_AutoSnap : MonoBehaviour
             sqnce = null;
             snap = false;
             animRunning = false;
+            settled = true;
             mScrollRect.horizontal = true;
         });
         // Runs on unscaled time, so the snap still finishes when timeScale is 0.
