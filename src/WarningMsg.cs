@@ -36,6 +36,7 @@ public class WarningMsg : Popup
     private int tierIndex;
     private Color Ctemp;
     private bool logoutComplete, isNoBtnClicked;
+    private Coroutine logoutRoutine;
     private static Utilities.callback afp;
     /// <summary>
     /// Copies the caller's data into fields before base.OnShow, because OnEnable builds the text
@@ -409,15 +410,15 @@ public class WarningMsg : Popup
 
     /// <summary>
     /// true: warns that starting a new match or tournament ends the pending one. false: offers to
-    /// continue a match in progress, headed by the mode name in bold. For tournament modes with
-    /// false, no text is set here and the previous text stays.
+    /// continue a match in progress, headed by the mode name in bold. Tournament modes with false
+    /// get the same prompt with the tournament heading.
     /// </summary>
     void MissesResumeMatchWarningMsg(bool IsMatchMissingWarning)
     {
-        if (GameManager.instance.gameMode == GameManager.GameMode.Championship
+        if (IsMatchMissingWarning == true && (GameManager.instance.gameMode == GameManager.GameMode.Championship
            || GameManager.instance.gameMode == GameManager.GameMode.Knockout
            || GameManager.instance.gameMode == GameManager.GameMode.Blitz
-           || GameManager.instance.gameMode == GameManager.GameMode.WorldTour)
+           || GameManager.instance.gameMode == GameManager.GameMode.WorldTour))
         {
 
             if (IsMatchMissingWarning == true)
@@ -631,7 +632,7 @@ public class WarningMsg : Popup
                 GameManager.Packinstance.callLoadGameScene();
                 break;
             case 19:
-                StartCoroutine(LogoutButtonNext());
+                logoutRoutine = StartCoroutine(LogoutButtonNext());
                 break;
             case 20:
                 GameManager.RevengeInstance.discardRevengeMatch();
@@ -958,7 +959,10 @@ public class WarningMsg : Popup
 
         if (logoutComplete == false)
         {
-            StopCoroutine(LogoutButtonNext());
+            if (logoutRoutine != null)
+            {
+                StopCoroutine(logoutRoutine);
+            }
             GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.WarningPopUp);
             PopupManager.popupData temp;
             temp = new PopupManager.popupData();
