@@ -444,9 +444,9 @@ public class AchievementScreen : Screens {
 			{
 				GameManager.PopUpinstance.DisplayPopup (PopupManager.PopupName.PlayerProfilePopUp, default(PopupManager.popupData));
 
-				GameManager.PopUpinstance.PopupArray[14].GetComponent<PlayerProfilePopUp> ().LogoutButton ();
+				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PlayerProfilePopUp].GetComponent<PlayerProfilePopUp> ().LogoutButton ();
 
-				GameManager.PopUpinstance.PopupArray[16].GetComponent<WarningMsg> ().YesButton ();
+				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.WarningPopUp].GetComponent<WarningMsg> ().YesButton ();
 			}
 		}
 	}

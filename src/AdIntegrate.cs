@@ -328,13 +328,13 @@ public class AdIntegrate : MonoBehaviour
             // it is fetched from the screen array.
             if (ResultScreen.instance == null)
             {
-                ResultScreen.instance = GameManager.Screeninstance.ScreenArray[21].gameObject.GetComponent<ResultScreen>();
+                ResultScreen.instance = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.ResultScreen].gameObject.GetComponent<ResultScreen>();
             }
             ResultScreen.instance.closeOnVideoComplete();
         }
         else if (GameManager.instance.VideoType == 6)//login_bonus
         {
-            GameManager.PopUpinstance.PopupArray[37].gameObject.GetComponent<AchieveClaimXpCoinsPopUp>().afterDailyBonusWatchVideoComplete();
+            GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.CoinXpAchievementPopUp].gameObject.GetComponent<AchieveClaimXpCoinsPopUp>().afterDailyBonusWatchVideoComplete();
         }
         GameManager.instance.VideoType = -1;
         yield return null;

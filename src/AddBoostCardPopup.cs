@@ -39,7 +39,7 @@ public class AddBoostCardPopup : Popup
 	{
 		// Caches the component on screen slot 7 once; OnEnable dereferences it, so Awake must run
 		// first.
-		boostcardsScreen = GameManager.Screeninstance.ScreenArray[7].gameObject.GetComponent<BoostCardsCategory>();
+		boostcardsScreen = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.BoostCardsScreen1].gameObject.GetComponent<BoostCardsCategory>();
 	}
 
 	private void OnEnable()

@@ -84,7 +84,7 @@ public class BoostCards : Screens
         if (boosterManager == null)
             boosterManager =  FindObjectOfType<BoosterManager>();
 
-        boostcardsCategoryScript = GameManager.Screeninstance.ScreenArray[7].gameObject.GetComponent<BoostCardsCategory>();
+        boostcardsCategoryScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.BoostCardsScreen1].gameObject.GetComponent<BoostCardsCategory>();
     }
 
     void OnEnable()
@@ -605,7 +605,7 @@ public class BoostCards : Screens
     {
         if ((int)ProgressManager.instance.data.playerCash >= boostCardsCost)
         {
-            if (GameManager.PopUpinstance.PopupArray[6] == null)
+            if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] == null)
             {
                 var inst = Resources.Load("Prefabs/06PackClaim_Popup", typeof(GameObject)) as GameObject;
                 inst = Instantiate(inst, GameManager.PopUpinstance.gameObject.transform);
@@ -614,7 +614,7 @@ public class BoostCards : Screens
                 rT.anchorMax = Vector2.one;
                 rT.offsetMin = new Vector2(-100f, 0);
                 rT.offsetMax = new Vector2(100, 0);
-                GameManager.PopUpinstance.PopupArray[6] = inst.GetComponent<PackClaimPopup>();
+                GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] = inst.GetComponent<PackClaimPopup>();
                 GameManager.Packinstance.PackClaimScript = inst.GetComponent<PackClaimPopup>();
             }
 

@@ -1075,7 +1075,7 @@ public class GameManager : GSM
 			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] = p.GetComponent<PacksUnlockScreen>();
 
 		}
-		if (PopUpinstance.PopupArray[5] == null)
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] == null)
 		{
 			p = Resources.Load("Prefabs/05UnlockPack_Popup") as GameObject;
 			p = Instantiate(p, PopUpinstance.gameObject.transform) as GameObject;
@@ -1087,7 +1087,7 @@ public class GameManager : GSM
 			prt.anchorMax = Vector2.one;
 			prt.offsetMin = Vector2.zero;
 			prt.offsetMax = Vector2.zero;
-			PopUpinstance.PopupArray[5] = p.GetComponent<UnlockPackPopup>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] = p.GetComponent<UnlockPackPopup>();
 
 		}
 		if (Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.StoreScreen] == null)
@@ -1104,7 +1104,7 @@ public class GameManager : GSM
 			Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.StoreScreen] = p.GetComponent<StoreScreen>();
 			IAPHandler.instance.CheckControllerStatus(p);
 		}
-		if (PopUpinstance.PopupArray[6] == null)
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] == null)
 		{
 			p = Resources.Load("Prefabs/06PackClaim_Popup", typeof(GameObject)) as GameObject;
 			p = Instantiate(p, PopUpinstance.gameObject.transform) as GameObject;
@@ -1115,12 +1115,12 @@ public class GameManager : GSM
 			// The pack claim popup reaches 100 units past each side of its parent.
 			prt.offsetMin = new Vector2(-100f, 0f);
 			prt.offsetMax = new Vector2(100f, 0f);
-			PopUpinstance.PopupArray[6] = p.GetComponent<PackClaimPopup>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] = p.GetComponent<PackClaimPopup>();
 			// The pack manager is given the same PackClaimPopup as the popup slot.
 			Packinstance.PackClaimScript = p.GetComponent<PackClaimPopup>();
 
 		}
-		if (PopUpinstance.PopupArray[48] == null)//Mega Deal Popup
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.MegaDealPopUp] == null)//Mega Deal Popup
 		{
 			p = Resources.Load("Prefabs/48Mega_Deal_Popup", typeof(GameObject)) as GameObject;
 			p = Instantiate(p, PopUpinstance.gameObject.transform) as GameObject;
@@ -1129,9 +1129,9 @@ public class GameManager : GSM
 			prt.anchorMax = Vector2.one;
 			prt.offsetMin = new Vector2(0f, 0f);
 			prt.offsetMax = new Vector2(0, 0);
-			PopUpinstance.PopupArray[48] = p.GetComponent<PaymentScript>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.MegaDealPopUp] = p.GetComponent<PaymentScript>();
 		}
-		if (PopUpinstance.PopupArray[21] == null)//Payment Popup
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.PaymentStatusPopup] == null)//Payment Popup
 		{
 			p = Resources.Load("Prefabs/21PaymentStatusPopUp", typeof(GameObject)) as GameObject;
 			p = Instantiate(p, PopUpinstance.gameObject.transform) as GameObject;
@@ -1141,9 +1141,9 @@ public class GameManager : GSM
 			prt.anchorMax = Vector2.one;
 			prt.offsetMin = new Vector2(0f, 0f);
 			prt.offsetMax = new Vector2(0, 0);
-			PopUpinstance.PopupArray[21] = p.GetComponent<PaymentScript>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.PaymentStatusPopup] = p.GetComponent<PaymentScript>();
 		}
-		if (PopUpinstance.PopupArray[37] == null)
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.CoinXpAchievementPopUp] == null)
 		{
 			p = Resources.Load("Prefabs/37CoinXpAchieve_Popup", typeof(GameObject)) as GameObject;
 			p = Instantiate(p, PopUpinstance.gameObject.transform) as GameObject;
@@ -1152,9 +1152,9 @@ public class GameManager : GSM
 			prt.anchorMax = Vector2.one;
 			prt.offsetMin = new Vector2(0f, 0f);
 			prt.offsetMax = new Vector2(0, 0);
-			PopUpinstance.PopupArray[37] = p.GetComponent<AchieveClaimXpCoinsPopUp>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.CoinXpAchievementPopUp] = p.GetComponent<AchieveClaimXpCoinsPopUp>();
 		}
-		if (PopUpinstance.PopupArray[26] == null)
+		if (PopUpinstance.PopupArray[(int)PopupManager.PopupName.ErrorPopup] == null)
 		{
 			GameObject go = Resources.Load("Prefabs/26ErrorPopup", typeof(GameObject)) as GameObject;
 			go = Instantiate(go, PopUpinstance.gameObject.transform) as GameObject;
@@ -1164,7 +1164,7 @@ public class GameManager : GSM
 			prt.anchorMax = Vector2.one;
 			prt.offsetMin = new Vector2(0f, 0f);
 			prt.offsetMax = new Vector2(0, 0);
-			PopUpinstance.PopupArray[26] = go.GetComponent<ErrorPopup>();
+			PopUpinstance.PopupArray[(int)PopupManager.PopupName.ErrorPopup] = go.GetComponent<ErrorPopup>();
 		}
 	}
 	public void loadRevengeScreenFromResources()

@@ -177,11 +177,11 @@ public class GlobalTimer : MonoBehaviour
         // Popup slot 1 is the offers popup and slot 21 the payment popup. Comparing against their
         // background objects tells this timer which host it sits in, which then selects the text
         // format in Update.
-        if (GameManager.PopUpinstance.PopupArray[1] != null && gameObject == GameManager.PopUpinstance.PopupArray[1].gameObject.GetComponent<OffersDisplayPopup>().offerAvailableTimeDisplayBG) 
+        if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.OffersDisplayPopup] != null && gameObject == GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.OffersDisplayPopup].gameObject.GetComponent<OffersDisplayPopup>().offerAvailableTimeDisplayBG) 
         {
             isOffersPopupDisplaying = true;
         } 
-        else if (GameManager.PopUpinstance.PopupArray[21] != null && gameObject == GameManager.PopUpinstance.PopupArray[21].gameObject.GetComponent<PaymentScript>().dailyDealBG) 
+        else if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PaymentStatusPopup] != null && gameObject == GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PaymentStatusPopup].gameObject.GetComponent<PaymentScript>().dailyDealBG) 
         {
             isDailyDealPopupDisplaying = true;
         } 
@@ -547,7 +547,7 @@ public class GlobalTimer : MonoBehaviour
 
     void closeIfOfferPopupDisplayingAfterTimerComplete()
     {
-        if (GameManager.PopUpinstance.PopupArray[1] != null && gameObject == GameManager.PopUpinstance.PopupArray[1].gameObject.GetComponent<OffersDisplayPopup>().offerAvailableTimeDisplayBG)
+        if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.OffersDisplayPopup] != null && gameObject == GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.OffersDisplayPopup].gameObject.GetComponent<OffersDisplayPopup>().offerAvailableTimeDisplayBG)
         {
             GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.OffersDisplayPopup);
         }

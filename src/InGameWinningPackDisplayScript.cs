@@ -228,7 +228,7 @@ public class InGameWinningPackDisplayScript : MonoBehaviour {
 			StoreScreen.GetIds temGetIds;
 			temGetIds = new StoreScreen.GetIds();
 
-		    if(GameManager.PopUpinstance.PopupArray[6] == null){
+		    if(GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] == null){
 				var obj = Resources.Load("Prefabs/06PackClaim_Popup", typeof(GameObject)) as GameObject;
 				obj = Instantiate(obj, GameManager.PopUpinstance.gameObject.transform) as GameObject;
 				var objRectTransform = obj.GetComponent<RectTransform>();
@@ -238,7 +238,7 @@ public class InGameWinningPackDisplayScript : MonoBehaviour {
 				// right.
 				objRectTransform.offsetMin = new Vector2(-100, 0);
 				objRectTransform.offsetMax = new Vector2(100, 0);
-				GameManager.PopUpinstance.PopupArray[6] = obj.GetComponent<PackClaimPopup>();
+				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PackClaim] = obj.GetComponent<PackClaimPopup>();
 				GameManager.Packinstance.PackClaimScript = obj.GetComponent<PackClaimPopup>();
 			}
 			// Card rarity follows the match difficulty. At Legendary a common card is given once

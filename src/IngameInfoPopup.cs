@@ -71,7 +71,7 @@ public class IngameInfoPopup : Popup {
 		// A first-time user skips the boost card popup: its close handler is called directly and
 		// the flag is cleared. Revenge mode resumes the match timer instead.
 		if (GameManager.instance.isFirstTimeUser) {
-			GameManager.PopUpinstance.PopupArray [52].GetComponent<AddBoostCardPopup> ().addBoostCardsCloseBtn ();
+			GameManager.PopUpinstance.PopupArray [(int)PopupManager.PopupName.AddBoostCardPopup].GetComponent<AddBoostCardPopup> ().addBoostCardsCloseBtn ();
 			GameManager.instance.isFirstTimeUser = false;
 		} else {
 			if (GameManager.instance.gameMode != GameManager.GameMode.Revenge) {

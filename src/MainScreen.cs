@@ -1539,10 +1539,10 @@ public class MainScreen : Screens
 	{
 		if (DynamoDBInitializerScript.instance.CheckInternetConnection(true))
 		{
-			// The pack screen (slot 11) and unlock-pack popup (slot 5) are built from Resources on
+			// The pack screen and unlock-pack popup are built from Resources on
 			// first use and stretched to fill their parent. The screen must exist before
 			// DisplayScreen is called.
-			if (GameManager.Screeninstance.ScreenArray[11] == null)
+			if (GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] == null)
 			{
 				GameObject original = Resources.Load("Prefabs/11PackUnlockScreen") as GameObject;
 				GameObject obj = UnityEngine.Object.Instantiate(original, GameManager.Screeninstance.gameObject.transform);
@@ -1553,10 +1553,10 @@ public class MainScreen : Screens
 				component.anchorMax = Vector2.one;
 				component.offsetMin = Vector2.zero;
 				component.offsetMax = Vector2.zero;
-				GameManager.Screeninstance.ScreenArray[11] = obj.GetComponent<PacksUnlockScreen>();
+				GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] = obj.GetComponent<PacksUnlockScreen>();
 			}
 			GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.PackUnlockScreen);
-			if (GameManager.PopUpinstance.PopupArray[5] == null)
+			if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] == null)
 			{
 				GameObject original2 = Resources.Load("Prefabs/05UnlockPack_Popup") as GameObject;
 				GameObject obj2 = UnityEngine.Object.Instantiate(original2, GameManager.PopUpinstance.gameObject.transform);
@@ -1567,7 +1567,7 @@ public class MainScreen : Screens
 				component2.anchorMax = Vector2.one;
 				component2.offsetMin = Vector2.zero;
 				component2.offsetMax = Vector2.zero;
-				GameManager.PopUpinstance.PopupArray[5] = obj2.GetComponent<UnlockPackPopup>();
+				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] = obj2.GetComponent<UnlockPackPopup>();
 			}
 		}
 		else

@@ -199,7 +199,7 @@ public class PackManager : MonoBehaviour {
 	/// </summary>
 	public void ListPacks()  
 	{
-		if (GameManager.Screeninstance.ScreenArray[11] != null)
+		if (GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] != null)
 		{
 			// Cleared here and expected to be set again by a slot's Init when a running unlock is
 			// found.

@@ -177,7 +177,7 @@ public class ResultScreen : Screens
             pData.data = (int)WarningMsg.MsgType.PLAYSTORE_RATEUS;
             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.WarningPopUp, pData);
             // The popup object's scale is set here to full size after display.
-            GameManager.PopUpinstance.PopupArray[16].transform.localScale = Vector3.one;
+            GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.WarningPopUp].transform.localScale = Vector3.one;
             GameManager.Screeninstance.screenInteractionDisableBG.SetActive(false);
         }
         else

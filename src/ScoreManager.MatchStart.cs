@@ -31,7 +31,7 @@ public partial class ScoreManager : MonoBehaviour
                         // through its own CloseButton so its closing logic still runs.
                         GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.IngameInfoPopup);
                         if (GameManager.Packinstance.isArcadeMode())
-                            GameManager.PopUpinstance.PopupArray[18].gameObject.GetComponent<IngameInfoPopup>().CloseButton();
+                            GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.IngameInfoPopup].gameObject.GetComponent<IngameInfoPopup>().CloseButton();
                     }
                 }
                 else

@@ -1687,7 +1687,7 @@ public class TQualifierMatchsScreen : Screens
 		{
             if (MainScreen.instance == null)
             {
-                MainScreen.instance = GameManager.Screeninstance.ScreenArray[2].gameObject.GetComponent<MainScreen>();
+                MainScreen.instance = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.MainScreen].gameObject.GetComponent<MainScreen>();
             }
             if (!MainScreen.instance.displayPopupToPlayWithPrevSetup())
                 GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.TournamentInfoScreen);

@@ -134,10 +134,10 @@ public class UnfinishedTournamentPopUp : Popup
             // loading the screen first when slot 14 is still empty.
             if (WorldTourScript == null)
             {
-                if (GameManager.Screeninstance.ScreenArray[14] == null)
+                if (GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.WorldTourProgressScreen] == null)
                 { GameManager.Screeninstance.loadScreen(ScreenManager.ScreenName.WorldTourProgressScreen); }
 
-                WorldTourScript = GameManager.Screeninstance.ScreenArray[14].gameObject.GetComponent<WorldTourProgress>();
+                WorldTourScript = GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.WorldTourProgressScreen].gameObject.GetComponent<WorldTourProgress>();
             }
             WorldTourScript.RestartTournamentButton();
         }

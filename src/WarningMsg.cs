@@ -610,8 +610,7 @@ public class WarningMsg : Popup
                 GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.WarningPopUp);
                 MainScreen.instance.fromPrompt = true;
                 GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.PlayerProfilePopUp, new PopupManager.popupData());
-                // Relies on slot 14 of PopupArray holding the PlayerProfilePopUp.
-                GameManager.PopUpinstance.PopupArray[14].GetComponent<PlayerProfilePopUp>().LogoutButton();
+                GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.PlayerProfilePopUp].GetComponent<PlayerProfilePopUp>().LogoutButton();
                 break;
             case 16:
                 GameManager.PopUpinstance.HidePopup(PopupManager.PopupName.WarningPopUp);
