@@ -185,7 +185,7 @@ public class GlobalTimer : MonoBehaviour
         {
             isDailyDealPopupDisplaying = true;
         } 
-        else if (GameManager.Screeninstance.CurrentScreen == 12)
+        else if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.StoreScreen)
         {
             isStoreScreenOpen = true;
         }
@@ -197,9 +197,9 @@ public class GlobalTimer : MonoBehaviour
 
     void updateStarterPack() 
     {
-        // Screen 2 is the main screen. onceOnlyAfterExpire stops the button from reactivating once
+        // On the main screen, onceOnlyAfterExpire stops the button from reactivating once
         // after it hid itself on expiry, and is then cleared.
-        if(GameManager.Screeninstance.CurrentScreen == 2 && PlayerPrefs.GetString("RetrievedStoreData") == "true")
+        if(GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MainScreen && PlayerPrefs.GetString("RetrievedStoreData") == "true")
         {
             if(onceOnlyAfterExpire == false) 
             {
@@ -260,7 +260,7 @@ public class GlobalTimer : MonoBehaviour
 
             // The starter-pack button starts hidden on the main screen. updateStarterPack shows it
             // once the store data has been retrieved.
-            if(sessionName == SESSIONS.StarterPacks && GameManager.Screeninstance.CurrentScreen == 2 && !wasStarted)
+            if(sessionName == SESSIONS.StarterPacks && GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MainScreen && !wasStarted)
             {
                 gameObject.SetActive(false);
             }
@@ -491,7 +491,7 @@ public class GlobalTimer : MonoBehaviour
                     // expiry, while SessionEnd still runs on every expired frame.
                     if (onceOnlyAfterExpire == false) { 
                         CONTROLLER.isStarterPackActive = false;
-                        if (GameManager.Screeninstance.CurrentScreen == 12)
+                        if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.StoreScreen)
                         {
                             if (transform.GetChild(0).gameObject.activeSelf)
                             {
@@ -567,7 +567,7 @@ public class GlobalTimer : MonoBehaviour
                 if (sessionName.Equals(SESSIONS.DailyDeals))
                 {
 
-                    if (GameManager.Screeninstance.CurrentScreen == 12)
+                    if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.StoreScreen)
                     {
                         StoreScreen.instance.DailyDealsDisplay();
                     }
@@ -577,7 +577,7 @@ public class GlobalTimer : MonoBehaviour
                 {
                     if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplayLTCombos();
                     if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplaySpecialOfferCombo();
-                    if (GameManager.Screeninstance.CurrentScreen == 2)
+                    if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MainScreen)
                     {
                         // On the main screen the parent's offers display is re-run by hand to show
                         // the newly fetched offers.

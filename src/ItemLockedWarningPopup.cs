@@ -149,13 +149,13 @@ public class ItemLockedWarningPopup : Popup
 				displayPiecesUnlockingPopup (storeItemType, cardsReqToUnlock, objectid, subid);
 			}
 			ProgressManager.instance.data.playerCash -= paymentValue;
-			// Refreshes whichever of screens 4, 5 or 6 (locations, tables, paddle designs) opened
+			// Refreshes whichever of the location, table or paddle screens opened
 			// this popup.
-			if (GameManager.Screeninstance.PrevScreen == 4) {
+			if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.LocationScreen) {
 				GameManager.Locationinstance.refreshAfterPurchase ();
-			} else if (GameManager.Screeninstance.PrevScreen == 5) {
+			} else if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.TableScreen) {
 				GameManager.Tableinstance.refreshAfterPurchase ();
-			} else if (GameManager.Screeninstance.PrevScreen == 6) {
+			} else if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.PaddleScreen) {
 				GameManager.PaddleDesignInstance.refreshAfterPurchase ();
 			}
 		} else {
@@ -184,9 +184,9 @@ public class ItemLockedWarningPopup : Popup
 		if (DynamoDBInitializerScript.instance.CheckInternetConnection (false)) {
 			// Screen 4 shows location combos and screen 5 table combos in the store. Other screens
 			// leave the display type unchanged.
-			if (GameManager.Screeninstance.CurrentScreen == 4) {
+			if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.LocationScreen) {
 				StoreScreen.instance.comboDisplayType = 1;
-			} else if (GameManager.Screeninstance.CurrentScreen == 5) {
+			} else if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.TableScreen) {
 				StoreScreen.instance.comboDisplayType = 2;
 			}
 			GameManager.instance.storeTab = 1;

@@ -149,7 +149,7 @@ public class LeagueScreen : Screens
 
         nextBtn.SetActive(true);
 
-        if (GameManager.Screeninstance.PrevScreen == 4)
+        if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.LocationScreen)
             GameManager.Locationinstance.TurnOff();
         else
             GameManager.Locationinstance.EnableMainCamBG(1f);

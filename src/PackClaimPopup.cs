@@ -168,7 +168,7 @@ public class PackClaimPopup : Popup {
                         } else if (DataIndex >= 0) {
                             // Pre-selects the store tab shown on return, unless the previous
                             // screen is 12, in which case the existing selection is kept.
-                            if (GameManager.Screeninstance.PrevScreen != 12) {
+                            if (GameManager.Screeninstance.PrevScreen != (int)ScreenManager.ScreenName.StoreScreen) {
                                 StoreScreen.selectedIndex = 0;
                             }
                             ClaimedPackTitleText.text = string.Empty;
@@ -194,7 +194,7 @@ public class PackClaimPopup : Popup {
                                 ClaimedPackTitleText.text = string.Empty;
                             } else if (DataIndex >= 0) {
                                                                 
-                                if (GameManager.Screeninstance.PrevScreen != 12) {
+                                if (GameManager.Screeninstance.PrevScreen != (int)ScreenManager.ScreenName.StoreScreen) {
                                     StoreScreen.selectedIndex = 1;
                                 }
                                 ClaimedPackTitleText.text = string.Empty;
@@ -236,7 +236,7 @@ public class PackClaimPopup : Popup {
                             ClaimedPackTitleText.text = string.Empty;
                         } else if (DataIndex >= 0) {
                             
-                            if (GameManager.Screeninstance.PrevScreen != 12) {
+                            if (GameManager.Screeninstance.PrevScreen != (int)ScreenManager.ScreenName.StoreScreen) {
                                 StoreScreen.selectedIndex = 2;
                             }
                             ClaimedPackTitleText.text = string.Empty;
@@ -275,7 +275,7 @@ public class PackClaimPopup : Popup {
                         // Daily deal slots 3 to 6 are searched for the one matching objectID and
                         // SubID. If none matches, slot 3 is selected; if several match, the last
                         // one wins.
-                        if(GameManager.Screeninstance.PrevScreen!=12) {
+                        if(GameManager.Screeninstance.PrevScreen!=(int)ScreenManager.ScreenName.StoreScreen) {
                             int tempindex = 3;
                             for (int i = 3; i < 7; i++) {
                                 StoreScreen.StoreItemsData item = ProgressManager.instance.data.storeData.DlyDls[i];

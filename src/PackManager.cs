@@ -176,7 +176,7 @@ public class PackManager : MonoBehaviour {
 		}
 		else
 		{
-			if (GameManager.Screeninstance.CurrentScreen == 11)
+			if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.PackUnlockScreen)
 			{
 				ListPacks();
 			}
@@ -1602,19 +1602,19 @@ public class PackManager : MonoBehaviour {
 				bool needToDisplay = false;
 				int currentScreen = GameManager.Screeninstance.CurrentScreen;
 				if(PlayerPrefs.GetInt("freeAssetType") == 1 && ProgressManager.instance.data.locationsUnlocked.Count < 16) {
-					if(currentScreen == 2 || currentScreen == 4) {
+					if(currentScreen == (int)ScreenManager.ScreenName.MainScreen || currentScreen == (int)ScreenManager.ScreenName.LocationScreen) {
 						needToDisplay = true;
 					}
 				}
 				else if(PlayerPrefs.GetInt("freeAssetType") == 2 && ProgressManager.instance.data.tablesUnlocked.Count < 15) {
-					if(currentScreen == 2 || currentScreen == 5) {
+					if(currentScreen == (int)ScreenManager.ScreenName.MainScreen || currentScreen == (int)ScreenManager.ScreenName.TableScreen) {
 						needToDisplay = true;
 					}
 				}
 				else if(PlayerPrefs.GetInt("freeAssetType") == 3) {
 					int totalPossibleUnlockableItems = ProgressManager.instance.data.PaddleShapesUnlocked.Count + ProgressManager.instance.data.PaddleMaterialsUnlocked.Count + ProgressManager.instance.data.PaddleStickersUnlocked.Count;
 					if(totalPossibleUnlockableItems < 86) {
-						if(currentScreen == 2 || currentScreen == 6) {
+						if(currentScreen == (int)ScreenManager.ScreenName.MainScreen || currentScreen == (int)ScreenManager.ScreenName.PaddleScreen) {
 							needToDisplay = true;
 						}
 					}

@@ -172,7 +172,7 @@ public class PaddleConfiguratorScreen : Screens
         GetProgressList();
         LoadRacketModel();
 
-        if (GameManager.Screeninstance.PrevScreen == 5)
+        if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.TableScreen)
             GameManager.Locationinstance.TurnOff();
         else
             GameManager.Locationinstance.EnableMainCamBG(1f);

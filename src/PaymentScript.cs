@@ -591,13 +591,13 @@ public class PaymentScript : Popup
 
 	/// <summary>
 	/// Offers the rest of a partly bought item. The offer only appears for daily deals, never for
-	/// entire-item purchases, and only on screens 4, 5 and 6.
+	/// entire-item purchases, and only on the location, table and paddle screens.
 	/// </summary>
 	private void displayToBuyEntireItem(){
 		if (!isBuyingEntireItem) {
-			if (GameManager.Screeninstance.CurrentScreen == 4 ||
-               GameManager.Screeninstance.CurrentScreen == 5 ||
-               GameManager.Screeninstance.CurrentScreen == 6) {
+			if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.LocationScreen ||
+               GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.TableScreen ||
+               GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.PaddleScreen) {
 
 				PopupManager.popupData temp = new PopupManager.popupData ();
 				temp.isData = true;

@@ -141,7 +141,7 @@ public partial class ScoreManager : MonoBehaviour
     /// </summary>
     public void ResetPlayersService()
     {
-        if (GameManager.Screeninstance.CurrentScreen != 16)
+        if (GameManager.Screeninstance.CurrentScreen != (int)ScreenManager.ScreenName.LoadingScreen)
         {
             if (ballController.activeBalls == 1)
             {
@@ -291,7 +291,7 @@ public partial class ScoreManager : MonoBehaviour
             InstructionSqnce.Append(InstructionBG.DOFade(0, 0.5f));
             InstructionSqnce.Insert(0, instructionText.DOFade(0, 0.5f));
             setComplete = false;
-            if (GameManager.Screeninstance.CurrentScreen != 16)
+            if (GameManager.Screeninstance.CurrentScreen != (int)ScreenManager.ScreenName.LoadingScreen)
             {
                 GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.SetCompletePopup, new PopupManager.popupData { });
             }
@@ -434,7 +434,7 @@ public partial class ScoreManager : MonoBehaviour
                 // during a replay.
                 StartCoroutine(DelayCode(() =>
                 {
-                    if (GameManager.Screeninstance.CurrentScreen != 16)
+                    if (GameManager.Screeninstance.CurrentScreen != (int)ScreenManager.ScreenName.LoadingScreen)
                     {
                         ReplayData.instance.replayButtonClickedScreen = 1;
                         if (!ReplayData.instance.isReplay)
@@ -711,7 +711,7 @@ public partial class ScoreManager : MonoBehaviour
                 updateDataForLeagueProgression(false);
                 StartCoroutine(DelayCode(() =>
                 {
-                    if (GameManager.Screeninstance.CurrentScreen != 16)
+                    if (GameManager.Screeninstance.CurrentScreen != (int)ScreenManager.ScreenName.LoadingScreen)
                     {
                         // The order of the checks matters. The retry check runs only for
                         // tournaments, and it changes progress data as a side effect.

@@ -219,7 +219,7 @@ public class StoreScreen : Screens
 
         if (SceneManager.GetActiveScene().buildIndex == 1)
         {
-            if (GameManager.Screeninstance.PrevScreen == 4 || GameManager.Screeninstance.PrevScreen == 5)
+            if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.LocationScreen || GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.TableScreen)
                 GameManager.Locationinstance.TurnOff();
             else
                 GameManager.Locationinstance.EnableMainCamBG(1f);

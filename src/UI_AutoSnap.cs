@@ -127,7 +127,7 @@ public class UI_AutoSnap : MonoBehaviour
 
         // Shift from the childRect index, where 0 is the content, to the item index.
         currIndex = currIndex - 1;
-        if (GameManager.Screeninstance.CurrentScreen == 17)
+        if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.TournamentCountySelectionScreen)
         {
             DisplayNameOrder();
         }

@@ -769,7 +769,7 @@ public class WarningMsg : Popup
                 ProgressManager.instance.data.playerCash = (int)ProgressManager.instance.data.playerCash - purchaseAmount;
                 // Screen 6 is taken to be the paddle design screen, whose list is refreshed after
                 // buying.
-                if (GameManager.Screeninstance.PrevScreen == 6)
+                if (GameManager.Screeninstance.PrevScreen == (int)ScreenManager.ScreenName.PaddleScreen)
                 {
                     GameManager.PaddleDesignInstance.refreshAfterPurchase();
                 }
