@@ -441,38 +441,38 @@ public class MainScreen : Screens
 	/// </summary>
 	private void checkAndUpdateModesUnlockedForSafety()
 	{
-		int num = ProgressManager.instance.data.totalMatchesWon + ProgressManager.instance.data.totalMatchesLost;
-		if (num >= 2 && !ProgressManager.instance.data.WorldTourUnlocked)
+		int matchesPlayed = ProgressManager.instance.data.totalMatchesWon + ProgressManager.instance.data.totalMatchesLost;
+		if (matchesPlayed >= 2 && !ProgressManager.instance.data.WorldTourUnlocked)
 		{
 			ProgressManager.instance.data.WorldTourUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_World", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 4 && !ProgressManager.instance.data.isChampioshipTournamentUnlocked)
+		if (matchesPlayed >= 4 && !ProgressManager.instance.data.isChampioshipTournamentUnlocked)
 		{
 			ProgressManager.instance.data.isChampioshipTournamentUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Champ", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 3 && !ProgressManager.instance.data.isKnockoutTournamentUnlocked)
+		if (matchesPlayed >= 3 && !ProgressManager.instance.data.isKnockoutTournamentUnlocked)
 		{
 			ProgressManager.instance.data.isKnockoutTournamentUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Knock", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 5 && !ProgressManager.instance.data.isBlitzTournamentUnlocked)
+		if (matchesPlayed >= 5 && !ProgressManager.instance.data.isBlitzTournamentUnlocked)
 		{
 			ProgressManager.instance.data.isBlitzTournamentUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Blitz", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 1 && !ProgressManager.instance.data.isMutatorModeUnlocked)
+		if (matchesPlayed >= 1 && !ProgressManager.instance.data.isMutatorModeUnlocked)
 		{
 			ProgressManager.instance.data.isMutatorModeUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Mutators", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 1 && !ProgressManager.instance.data.isRingModeUnlocked)
+		if (matchesPlayed >= 1 && !ProgressManager.instance.data.isRingModeUnlocked)
 		{
 			ProgressManager.instance.data.isRingModeUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Rings", "Progress", ProgressManager.instance.data.playerID);
 		}
-		if (num >= 1 && !ProgressManager.instance.data.isTowerModeUnlocked)
+		if (matchesPlayed >= 1 && !ProgressManager.instance.data.isTowerModeUnlocked)
 		{
 			ProgressManager.instance.data.isTowerModeUnlocked = true;
 			AnalyticsManager.instance.logEvent("Unlock_Towers", "Progress", ProgressManager.instance.data.playerID);
@@ -904,7 +904,7 @@ public class MainScreen : Screens
 	/// </summary>
 	private bool hasCoinsToPlayPrevMatchSetup()
 	{
-		int num = 0;
+		int feeToPay = 0;
 		bool result = false;
 		switch (GameManager.instance.gameMode)
 		{
@@ -914,15 +914,15 @@ public class MainScreen : Screens
 				ProgressManager.instance.data.quickPlayData.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
 				ProgressManager.instance.data.quickPlayData.GameFeePaid = GameManager.instance.getEntryFee((int)ProgressManager.instance.data.quickPlayData.hardMode, ProgressManager.instance.data.quickPlayData.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.quickPlayData.pointCount));
 			}
-			num = ProgressManager.instance.data.quickPlayData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.quickPlayData.GameFeePaid;
 			result = ProgressManager.instance.data.quickPlayData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Towers:
-			num = ProgressManager.instance.data.towerData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.towerData.GameFeePaid;
 			result = ProgressManager.instance.data.towerData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Rings:
-			num = ProgressManager.instance.data.ringerData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.ringerData.GameFeePaid;
 			result = ProgressManager.instance.data.ringerData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Championship:
@@ -931,7 +931,7 @@ public class MainScreen : Screens
 				ProgressManager.instance.data.tournamentData.RsmeDta.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
 				ProgressManager.instance.data.tournamentData.RsmeDta.GameFeePaid = GameManager.instance.getEntryFee((int)ProgressManager.instance.data.tournamentData.RsmeDta.hardMode, ProgressManager.instance.data.tournamentData.RsmeDta.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.tournamentData.RsmeDta.pointCount));
 			}
-			num = ProgressManager.instance.data.tournamentData.RsmeDta.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.tournamentData.RsmeDta.GameFeePaid;
 			result = ProgressManager.instance.data.tournamentData.RsmeDta.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Exhibition:
@@ -940,15 +940,15 @@ public class MainScreen : Screens
 				ProgressManager.instance.data.exhibitionData.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
 				ProgressManager.instance.data.exhibitionData.GameFeePaid = GameManager.instance.getEntryFee((int)ProgressManager.instance.data.exhibitionData.hardMode, ProgressManager.instance.data.exhibitionData.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.exhibitionData.pointCount));
 			}
-			num = ProgressManager.instance.data.exhibitionData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.exhibitionData.GameFeePaid;
 			result = ProgressManager.instance.data.exhibitionData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Mutators:
-			num = ProgressManager.instance.data.mutatorData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.mutatorData.GameFeePaid;
 			result = ProgressManager.instance.data.mutatorData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Revenge:
-			num = ProgressManager.instance.data.revengeResumeData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.revengeResumeData.GameFeePaid;
 			break;
 		case GameManager.GameMode.WorldTour:
 			if (ProgressManager.instance.data.worldTourData.worldTourHardMode > ProgressManager.instance.data.playerCurrentLeagueIndex)
@@ -957,7 +957,7 @@ public class MainScreen : Screens
 			}
 			// World Tour always works out its fee again, even when the difficulty was not lowered.
 			ProgressManager.instance.data.worldTourData.RsmData.GameFeePaid = GameManager.instance.getEntryFee(ProgressManager.instance.data.worldTourData.worldTourHardMode, ProgressManager.instance.data.worldTourData.RsmData.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.worldTourData.RsmData.pointCount));
-			num = ProgressManager.instance.data.worldTourData.RsmData.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.worldTourData.RsmData.GameFeePaid;
 			result = ProgressManager.instance.data.worldTourData.RsmData.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Blitz:
@@ -966,7 +966,7 @@ public class MainScreen : Screens
 				ProgressManager.instance.data.BlitzData.RsmeDta.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
 				ProgressManager.instance.data.BlitzData.RsmeDta.GameFeePaid = GameManager.instance.getEntryFee((int)ProgressManager.instance.data.BlitzData.RsmeDta.hardMode, ProgressManager.instance.data.BlitzData.RsmeDta.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.BlitzData.RsmeDta.pointCount));
 			}
-			num = ProgressManager.instance.data.BlitzData.RsmeDta.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.BlitzData.RsmeDta.GameFeePaid;
 			result = ProgressManager.instance.data.BlitzData.RsmeDta.canDisplayPrevSetUp;
 			break;
 		case GameManager.GameMode.Knockout:
@@ -975,17 +975,17 @@ public class MainScreen : Screens
 				ProgressManager.instance.data.KnockOutData.RsmeDta.hardMode = (GameManager.HardMode)ProgressManager.instance.data.playerCurrentLeagueIndex;
 				ProgressManager.instance.data.KnockOutData.RsmeDta.GameFeePaid = GameManager.instance.getEntryFee((int)ProgressManager.instance.data.KnockOutData.RsmeDta.hardMode, ProgressManager.instance.data.KnockOutData.RsmeDta.setCount, GameManager.instance.getPointIndex(ProgressManager.instance.data.KnockOutData.RsmeDta.pointCount));
 			}
-			num = ProgressManager.instance.data.KnockOutData.RsmeDta.GameFeePaid;
+			feeToPay = ProgressManager.instance.data.KnockOutData.RsmeDta.GameFeePaid;
 			result = ProgressManager.instance.data.KnockOutData.RsmeDta.canDisplayPrevSetUp;
 			break;
 		}
 		// When it succeeds, the fee to charge is stored in FeeAmountToPay for the next step to
 		// use.
-		if (num > ProgressManager.instance.playerMoney || !result)
+		if (feeToPay > ProgressManager.instance.playerMoney || !result)
 		{
 			return false;
 		}
-		GameManager.instance.FeeAmountToPay = num;
+		GameManager.instance.FeeAmountToPay = feeToPay;
 		return true;
 	}
 
@@ -1145,17 +1145,17 @@ public class MainScreen : Screens
 	/// </summary>
 	private string warningMsgForUnlock(int matchesToBePlayed)
 	{
-		string text = "Play # matches to unlock\n$\nYou can check progress in your Profile.";
+		string message;
 		if (matchesToBePlayed == 1)
 		{
-			text = "Play 1 match to unlock\n$\nYou can check progress in your Profile.";
+			message = "Play 1 match to unlock\n$\nYou can check progress in your Profile.";
 		}
 		else
 		{
-			text = "Play # matches to unlock\n$\nYou can check progress in your Profile.";
-			text = text.Replace("#", matchesToBePlayed.ToString());
+			message = "Play # matches to unlock\n$\nYou can check progress in your Profile.";
+			message = message.Replace("#", matchesToBePlayed.ToString());
 		}
-		return text;
+		return message;
 	}
 
 	public void MutatorsChallengeButton()
@@ -1323,8 +1323,7 @@ public class MainScreen : Screens
 			// waits.
 			yield return new WaitUntil(delegate
 			{
-				bool flag = true;
-				return PlayerPrefs.HasKey("RetrievedChampionshipData") || DynamoDBInitializerScript.instance.RetrievedChampionshipData == flag;
+				return PlayerPrefs.HasKey("RetrievedChampionshipData") || DynamoDBInitializerScript.instance.RetrievedChampionshipData;
 			});
 			if (!PlayerPrefs.HasKey("RetrievedChampionshipData"))
 			{
@@ -1377,8 +1376,7 @@ public class MainScreen : Screens
 		{
 			yield return new WaitUntil(delegate
 			{
-				bool flag5 = true;
-				return PlayerPrefs.HasKey("RetrievedBlitzData") || DynamoDBInitializerScript.instance.RetrievedBlitzData == flag5;
+				return PlayerPrefs.HasKey("RetrievedBlitzData") || DynamoDBInitializerScript.instance.RetrievedBlitzData;
 			});
 			if (!PlayerPrefs.HasKey("RetrievedBlitzData"))
 			{
@@ -1427,8 +1425,7 @@ public class MainScreen : Screens
 		{
 			yield return new WaitUntil(delegate
 			{
-				bool flag3 = true;
-				return PlayerPrefs.HasKey("RetrievedKnockOutData") || DynamoDBInitializerScript.instance.RetrievedKnockOutData == flag3;
+				return PlayerPrefs.HasKey("RetrievedKnockOutData") || DynamoDBInitializerScript.instance.RetrievedKnockOutData;
 			});
 			if (!PlayerPrefs.HasKey("RetrievedKnockOutData"))
 			{
@@ -1490,8 +1487,7 @@ public class MainScreen : Screens
 		{
 			yield return new WaitUntil(delegate
 			{
-				bool flag = true;
-				return PlayerPrefs.HasKey("RetrievedWorldData") || DynamoDBInitializerScript.instance.RetrievedWorldData == flag;
+				return PlayerPrefs.HasKey("RetrievedWorldData") || DynamoDBInitializerScript.instance.RetrievedWorldData;
 			});
 			if (!PlayerPrefs.HasKey("RetrievedWorldData"))
 			{
@@ -1544,30 +1540,30 @@ public class MainScreen : Screens
 			// DisplayScreen is called.
 			if (GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] == null)
 			{
-				GameObject original = Resources.Load("Prefabs/11PackUnlockScreen") as GameObject;
-				GameObject obj = UnityEngine.Object.Instantiate(original, GameManager.Screeninstance.gameObject.transform);
-				RectTransform component = obj.GetComponent<RectTransform>();
-				component.localPosition = Vector3.zero;
-				component.localScale = Vector3.one;
-				component.anchorMin = Vector2.zero;
-				component.anchorMax = Vector2.one;
-				component.offsetMin = Vector2.zero;
-				component.offsetMax = Vector2.zero;
-				GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] = obj.GetComponent<PacksUnlockScreen>();
+				GameObject screenPrefab = Resources.Load("Prefabs/11PackUnlockScreen") as GameObject;
+				GameObject screenObject = UnityEngine.Object.Instantiate(screenPrefab, GameManager.Screeninstance.gameObject.transform);
+				RectTransform screenRect = screenObject.GetComponent<RectTransform>();
+				screenRect.localPosition = Vector3.zero;
+				screenRect.localScale = Vector3.one;
+				screenRect.anchorMin = Vector2.zero;
+				screenRect.anchorMax = Vector2.one;
+				screenRect.offsetMin = Vector2.zero;
+				screenRect.offsetMax = Vector2.zero;
+				GameManager.Screeninstance.ScreenArray[(int)ScreenManager.ScreenName.PackUnlockScreen] = screenObject.GetComponent<PacksUnlockScreen>();
 			}
 			GameManager.Screeninstance.DisplayScreen(ScreenManager.ScreenName.PackUnlockScreen);
 			if (GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] == null)
 			{
-				GameObject original2 = Resources.Load("Prefabs/05UnlockPack_Popup") as GameObject;
-				GameObject obj2 = UnityEngine.Object.Instantiate(original2, GameManager.PopUpinstance.gameObject.transform);
-				RectTransform component2 = obj2.GetComponent<RectTransform>();
-				component2.localPosition = Vector3.zero;
-				component2.localScale = Vector3.one;
-				component2.anchorMin = Vector2.zero;
-				component2.anchorMax = Vector2.one;
-				component2.offsetMin = Vector2.zero;
-				component2.offsetMax = Vector2.zero;
-				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] = obj2.GetComponent<UnlockPackPopup>();
+				GameObject popupPrefab = Resources.Load("Prefabs/05UnlockPack_Popup") as GameObject;
+				GameObject popupObject = UnityEngine.Object.Instantiate(popupPrefab, GameManager.PopUpinstance.gameObject.transform);
+				RectTransform popupRect = popupObject.GetComponent<RectTransform>();
+				popupRect.localPosition = Vector3.zero;
+				popupRect.localScale = Vector3.one;
+				popupRect.anchorMin = Vector2.zero;
+				popupRect.anchorMax = Vector2.one;
+				popupRect.offsetMin = Vector2.zero;
+				popupRect.offsetMax = Vector2.zero;
+				GameManager.PopUpinstance.PopupArray[(int)PopupManager.PopupName.UnlockPack] = popupObject.GetComponent<UnlockPackPopup>();
 			}
 		}
 		else
@@ -1905,15 +1901,15 @@ public class MainScreen : Screens
 
 	public void activateRewardLogoAnim()
 	{
-		float num = 1f;
+		float punchDuration = 1f;
 		// Any previous loop is killed first so repeated calls do not stack rotations. Each punch
 		// lasts 1 s, so one loop takes 2 s.
 		rewardLogoSequence?.Kill();
 		rewardLogoSequence = DOTween.Sequence();
-		RectTransform component = rewardLogo.GetComponent<RectTransform>();
-		component.localEulerAngles = Vector3.zero;
-		rewardLogoSequence.Append(component.DOPunchRotation(Vector3.forward * 10f, num, 1, 1f));
-		rewardLogoSequence.Append(component.DOPunchRotation(Vector3.back * 10f, num, 1, 1f));
+		RectTransform rewardLogoRect = rewardLogo.GetComponent<RectTransform>();
+		rewardLogoRect.localEulerAngles = Vector3.zero;
+		rewardLogoSequence.Append(rewardLogoRect.DOPunchRotation(Vector3.forward * 10f, punchDuration, 1, 1f));
+		rewardLogoSequence.Append(rewardLogoRect.DOPunchRotation(Vector3.back * 10f, punchDuration, 1, 1f));
 		rewardLogoSequence.SetLoops(-1);
 	}
 
