@@ -201,9 +201,9 @@ public partial class ScoreManager : MonoBehaviour
 		}
 		if (BonusXP > 0)
 		{
-			int num = BonusXP;
-			BonusXP = Mathf.FloorToInt((float)BonusXP * xpMultiplierAmount);
-			xpEarnedThroughBoostcardInGame += BonusXP - num;
+			int xpBeforeMultiplier = BonusXP;
+			BonusXP = Mathf.FloorToInt(BonusXP * xpMultiplierAmount);
+			xpEarnedThroughBoostcardInGame += BonusXP - xpBeforeMultiplier;
 			ProgressManager.instance.playerXps = BonusXP;
 			TotalXPEarnedInThisMatch += BonusXP;
 			if (isNeedAnimation)
@@ -286,7 +286,7 @@ public partial class ScoreManager : MonoBehaviour
 			item.rarity = 3;
 			break;
 		}
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; i < boostcardsCollected.Count; i++)
 		{
 			if (boostcardsCollected[i].ID == item.ID && boostcardsCollected[i].SUBID == item.SUBID)
@@ -294,37 +294,37 @@ public partial class ScoreManager : MonoBehaviour
 				StoreScreen.GetIds value = boostcardsCollected[i];
 				value.maxProgress++;
 				boostcardsCollected[i] = value;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			item.maxProgress = 1;
 			boostcardsCollected.Add(item);
 		}
-		flag = false;
+		found = false;
 		for (int j = 0; j < ProgressManager.instance.data.boostCards.Count; j++)
 		{
-			BoosterManager.BoosterCard value2 = ProgressManager.instance.data.boostCards[j];
-			if (value2.categoryID == item.ID && value2.subID == item.SUBID)
+			BoosterManager.BoosterCard ownedCard = ProgressManager.instance.data.boostCards[j];
+			if (ownedCard.categoryID == item.ID && ownedCard.subID == item.SUBID)
 			{
-				value2.countAvail++;
-				ProgressManager.instance.data.boostCards[j] = value2;
+				ownedCard.countAvail++;
+				ProgressManager.instance.data.boostCards[j] = ownedCard;
 				ProgressManager.instance.data.boostcardsAvailableCount[item.ID]++;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
-			BoosterManager.BoosterCard item2 = new BoosterManager.BoosterCard
+			BoosterManager.BoosterCard newCard = new BoosterManager.BoosterCard
 			{
 				categoryID = item.ID,
 				subID = item.SUBID,
 				countAvail = 1
 			};
-			ProgressManager.instance.data.boostCards.Add(item2);
+			ProgressManager.instance.data.boostCards.Add(newCard);
 			ProgressManager.instance.data.boostcardsAvailableCount[item.ID]++;
 		}
 	}
@@ -509,47 +509,47 @@ public partial class ScoreManager : MonoBehaviour
 			matchData.DeviceID = CONTROLLER.DeviceID;
 			// First match means no combination has ever been stored.
 			matchData.IsFirstMatch = ProgressManager.instance.data.matchSelectedCombination.Count <= 0;
-			string text = GameManager.instance.gameMode.ToString();
+			string modeName = GameManager.instance.gameMode.ToString();
 			if (GameManager.instance.gameMode == GameManager.GameMode.QuickMatch)
 			{
-				text = "QuickPlay";
+				modeName = "QuickPlay";
 			}
 			// The key joins mode, difficulty, sets and points, e.g. "QuickPlay" + hardMode +
 			// SetVal + PointVal. A stored combination keeps its recorded attempt count; a new one
 			// starts at 1.
-			string combDetails = text + GameManager.instance.hardMode + GameManager.instance.SetVal + GameManager.instance.PointVal;
-			int num = 0;
+			string combDetails = modeName + GameManager.instance.hardMode + GameManager.instance.SetVal + GameManager.instance.PointVal;
+			int attemptNumber = 0;
 			for (int i = 0; i < ProgressManager.instance.data.matchSelectedCombination.Count; i++)
 			{
 				if (ProgressManager.instance.data.matchSelectedCombination[i].combinationDetails == combDetails)
 				{
-					num = ProgressManager.instance.data.matchSelectedCombination[i].attempts;
+					attemptNumber = ProgressManager.instance.data.matchSelectedCombination[i].attempts;
 					break;
 				}
 			}
-			if (num <= 0)
+			if (attemptNumber <= 0)
 			{
 				ProgressManager.matchCombination matchCombination = new ProgressManager.matchCombination();
 				matchCombination.combinationDetails = combDetails;
 				matchCombination.attempts = 1;
-				num = 1;
+				attemptNumber = 1;
 				ProgressManager.instance.data.matchSelectedCombination.Add(matchCombination);
 			}
 			matchData.MatchID = Guid.NewGuid().ToString();
 			matchData.PlayerID = ProgressManager.instance.data.playerID;
-			matchData.Mode = text;
+			matchData.Mode = modeName;
 			matchData.Difficulty = (int)GameManager.instance.hardMode;
 			matchData.Sets = GameManager.instance.SetVal;
 			matchData.Points = GameManager.instance.PointVal;
-			matchData.AttemptNumber = num;
+			matchData.AttemptNumber = attemptNumber;
 			matchData.StartTime = timeSpan.TotalSeconds.ToString();
 			if (GameManager.instance.isTournament())
 			{
 				string tournamentMatch = null;
 				if (GameManager.instance.gameMode == GameManager.GameMode.WorldTour)
 				{
-					int num2 = ProgressManager.instance.data.worldTourData.worldTourLocationsList.IndexOf(GameManager.instance.SelectedWorldTourLocationID);
-					tournamentMatch = "Location " + (num2 + 1);
+					int locationIndex = ProgressManager.instance.data.worldTourData.worldTourLocationsList.IndexOf(GameManager.instance.SelectedWorldTourLocationID);
+					tournamentMatch = "Location " + (locationIndex + 1);
 				}
 				else if (GameManager.instance.gameMode == GameManager.GameMode.Championship)
 				{
@@ -609,21 +609,21 @@ public partial class ScoreManager : MonoBehaviour
 	/// </summary>
 	public void checkAndDisplayTableExpander()
 	{
-		bool flag = false;
-		int num = 0;
+		bool expanderRunning = false;
+		int expanderCardIndex = 0;
 		for (int i = 0; i < userSelectedBoostCards.Count; i++)
 		{
 			if (userSelectedBoostCards[i].categoryID == 6)
 			{
 				if (userSelectedBoostCards[i].runBoostTimer)
 				{
-					flag = true;
+					expanderRunning = true;
 				}
-				num = i;
+				expanderCardIndex = i;
 				break;
 			}
 		}
-		if (!flag)
+		if (!expanderRunning)
 		{
 			return;
 		}
@@ -657,11 +657,11 @@ public partial class ScoreManager : MonoBehaviour
 		}
 		// Each rarity step adds 0.08 to the width and 0.04 to the half-length. For rarity 3 the
 		// step is 4, giving width 0.833 + 0.32 = 1.153 and length 1 + 0.16 = 1.16.
-		int num2 = 1 + GameManager.instance.CData.CardTypes[userSelectedBoostCards[num].categoryID].card[userSelectedBoostCards[num].subID].rarity;
+		int rarityStep = 1 + GameManager.instance.CData.CardTypes[userSelectedBoostCards[expanderCardIndex].categoryID].card[userSelectedBoostCards[expanderCardIndex].subID].rarity;
 		float tableWidth = 0.833f;
 		float tableHalfLength = 1f;
-		float num3 = 0.08f;
-		float scaleValue = num3 * (float)num2;
+		float widthStepPerRarity = 0.08f;
+		float scaleValue = widthStepPerRarity * rarityStep;
 		ballController.gameplayScreen.tableExpander.transform.localScale = new Vector3(tableWidth + scaleValue, ballController.gameplayScreen.tableExpander.transform.localScale.y, tableHalfLength + scaleValue / 2f);
 		// The grow animation plays only when the expander first appears. It animates From the base
 		// size to the widened one on unscaled time.
