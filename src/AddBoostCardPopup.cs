@@ -48,12 +48,12 @@ public class AddBoostCardPopup : Popup
 		boostcardsScreen.CardsDisplayScript.nextBtnObj.SetActive(value: false);
 		// Counts cards usable in the current mode. Slots 0, 3, 4, 5 and 8 are skipped here and
 		// added back below only for the modes that allow them.
-		int num = 0;
+		int totalCards = 0;
 		for (int i = 0; i < ProgressManager.instance.data.boostcardsAvailableCount.Count; i++)
 		{
 			if (i != 0 && i != 3 && i != 4 && i != 5 && i != 8)
 			{
-				num += ProgressManager.instance.data.boostcardsAvailableCount[i];
+				totalCards += ProgressManager.instance.data.boostcardsAvailableCount[i];
 			}
 		}
 		// WorldTour adds to the running sum; standalone Mutators, Rings and Standard replace it
@@ -62,41 +62,41 @@ public class AddBoostCardPopup : Popup
 		{
 			if (GameManager.instance.gameMode == GameManager.GameMode.WorldTour)
 			{
-				num += ProgressManager.instance.data.boostcardsAvailableCount[3];
-				num += ProgressManager.instance.data.boostcardsAvailableCount[0];
+				totalCards += ProgressManager.instance.data.boostcardsAvailableCount[3];
+				totalCards += ProgressManager.instance.data.boostcardsAvailableCount[0];
 			}
 			else
 			{
 				// Overwrites the sum, so the loop result is discarded in standalone Mutators mode.
-				num = ProgressManager.instance.data.boostcardsAvailableCount[3] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
+				totalCards = ProgressManager.instance.data.boostcardsAvailableCount[3] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
 			}
 		}
 		else if (GameManager.instance.gameMode == GameManager.GameMode.Rings)
 		{
-			num = ProgressManager.instance.data.boostcardsAvailableCount[4] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
+			totalCards = ProgressManager.instance.data.boostcardsAvailableCount[4] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
 		}
 		else if (GameManager.instance.gameMode == GameManager.GameMode.Standard || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Standard))
 		{
 			if (GameManager.instance.gameMode == GameManager.GameMode.WorldTour)
 			{
-				num += ProgressManager.instance.data.boostcardsAvailableCount[5];
-				num += ProgressManager.instance.data.boostcardsAvailableCount[0];
+				totalCards += ProgressManager.instance.data.boostcardsAvailableCount[5];
+				totalCards += ProgressManager.instance.data.boostcardsAvailableCount[0];
 			}
 			else
 			{
-				num = ProgressManager.instance.data.boostcardsAvailableCount[5] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
+				totalCards = ProgressManager.instance.data.boostcardsAvailableCount[5] + ProgressManager.instance.data.boostcardsAvailableCount[6] + ProgressManager.instance.data.boostcardsAvailableCount[7];
 			}
 		}
 		else
 		{
 			// Any other mode adds slot 8 and slot 0 to the loop sum.
-			num += ProgressManager.instance.data.boostcardsAvailableCount[8];
-			num += ProgressManager.instance.data.boostcardsAvailableCount[0];
+			totalCards += ProgressManager.instance.data.boostcardsAvailableCount[8];
+			totalCards += ProgressManager.instance.data.boostcardsAvailableCount[0];
 		}
 		// Tournament play subtracts slot 9; nothing here stops the total going below zero.
 		if (GameManager.instance.isTournament())
 		{
-			num -= ProgressManager.instance.data.boostcardsAvailableCount[9];
+			totalCards -= ProgressManager.instance.data.boostcardsAvailableCount[9];
 		}
 		closeBtn.SetActive(value: true);
 		boostCard.SetActive(value: true);
@@ -117,11 +117,11 @@ public class AddBoostCardPopup : Popup
 		CameraMovement.orientationChanged += updateScreenPos;
 		GameManager.instance.IsCloseBtnDisabled = false;
 		AudioManager.instance.playExtraAudio(AudioManager.AudioIndex.UseBoostCard);
-		bool flag = AdIntegrate.instance.hasRewardedVideoAdLoaded();
+		bool hasRewardedVideo = AdIntegrate.instance.hasRewardedVideoAdLoaded();
 		count.transform.parent.gameObject.SetActive(value: false);
 		// Video mode needs both a loaded ad and exactly zero cards; with no ad loaded the popup
 		// shows the use layout even at zero.
-		if (flag && num == 0)
+		if (hasRewardedVideo && totalCards == 0)
 		{
 			isWatchVideoToGetCards = true;
 			useORGetFreeBoostCardsImage.sprite = getFreeBoostCardsSprite;
@@ -135,11 +135,11 @@ public class AddBoostCardPopup : Popup
 		else
 		{
 			// The count badge appears only for a positive total, though its text is always set.
-			if (num > 0)
+			if (totalCards > 0)
 			{
 				count.transform.parent.gameObject.SetActive(value: true);
 			}
-			count.text = "Total Cards: " + num;
+			count.text = "Total Cards: " + totalCards;
 			isWatchVideoToGetCards = false;
 			useORGetFreeBoostCardsImage.sprite = useBoostCardSprite;
 			useORGetFreeBoostCardsImage.transform.parent.GetChild(0).gameObject.SetActive(value: true);

@@ -24,9 +24,8 @@ public class BiggerSizeWarningPopup : Popup
 
 	private void OnEnable()
 	{
-		int num = msgIndex;
 		// Only index 0 shows the supplied message; other indices leave the text as it was.
-		if (num == 0)
+		if (msgIndex == 0)
 		{
 			warningMsgText.text = msg;
 		}

@@ -135,9 +135,9 @@ public class ErrorPopup : Popup
 					{
 						ContainsThisIndex = false;
 						// Paddle max count depends on header 0 shape, 1 material, 2 sticker; any
-						// other header leaves num at 0 and may carry piecesRemaining from a
+						// other header leaves maxPieces at 0 and may carry piecesRemaining from a
 						// previous showing.
-						int num = 0;
+						int maxPieces = 0;
 						for (int k = 0; k < ProgressManager.instance.data.PaddleDesignProgress.Count; k++)
 						{
 							if (GameManager.PaddleDesignInstance.selectedHeaderIndex == ProgressManager.instance.data.PaddleDesignProgress[k].objectID && GameManager.PaddleDesignInstance.selectedINDEX == ProgressManager.instance.data.PaddleDesignProgress[k].SubID)
@@ -146,17 +146,17 @@ public class ErrorPopup : Popup
 								if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 0)
 								{
 									piecesRemaining = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX] - ProgressManager.instance.data.PaddleDesignProgress[k].progress;
-									num = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+									maxPieces = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 								}
 								else if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 1)
 								{
 									piecesRemaining = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX] - ProgressManager.instance.data.PaddleDesignProgress[k].progress;
-									num = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+									maxPieces = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 								}
 								else if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 2)
 								{
 									piecesRemaining = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX] - ProgressManager.instance.data.PaddleDesignProgress[k].progress;
-									num = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+									maxPieces = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 								}
 							}
 						}
@@ -165,20 +165,20 @@ public class ErrorPopup : Popup
 							if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 0)
 							{
 								piecesRemaining = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
-								num = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+								maxPieces = CONTROLLER.PaddleShapesMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 							}
 							else if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 1)
 							{
 								piecesRemaining = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
-								num = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+								maxPieces = CONTROLLER.PaddleMaterialsMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 							}
 							else if (GameManager.PaddleDesignInstance.selectedHeaderIndex == 2)
 							{
 								piecesRemaining = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
-								num = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
+								maxPieces = CONTROLLER.PaddleStickersMaxProgressCount[GameManager.PaddleDesignInstance.selectedINDEX];
 							}
 						}
-						if (piecesRemaining >= num)
+						if (piecesRemaining >= maxPieces)
 						{
 							data.msg = "This Paddle design is locked.\nTo unlock, get # cards or visit store for offers.";
 						}

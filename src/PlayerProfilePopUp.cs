@@ -177,8 +177,8 @@ public class PlayerProfilePopUp : Popup
 		// Each league takes 0.239 of the bar plus a 0.025 start offset; league 2 gives 0.503
 		// before the win progress is added.
 		playersLeagueProgressBar.fillAmount = (float)currentLeagueIndex * 0.239f + 0.025f;
-		float num = 0f;
-		// League index 4 is treated as the top league: the bar is full and num stays 0, so the
+		float winFraction = 0f;
+		// League index 4 is treated as the top league: the bar is full and winFraction stays 0, so the
 		// shine sits at the league's base position.
 		if (currentLeagueIndex == 4)
 		{
@@ -188,15 +188,15 @@ public class PlayerProfilePopUp : Popup
 		{
 			// Wins over the promotion requirement, scaled to a quarter of the bar: 3 of 6 wins
 			// gives 0.5 / 4 = 0.125. A requirement of 0 here divides by zero.
-			num = (float)ProgressManager.instance.data.matchesWonInCurrentLeague * 1f / (float)CONTROLLER.MIN_MATCHES_TO_WIN_FOR_LEAGUE_PROMOTION[currentLeagueIndex];
-			num /= 4f;
-			playersLeagueProgressBar.fillAmount += num;
+			winFraction = (float)ProgressManager.instance.data.matchesWonInCurrentLeague / (float)CONTROLLER.MIN_MATCHES_TO_WIN_FOR_LEAGUE_PROMOTION[currentLeagueIndex];
+			winFraction /= 4f;
+			playersLeagueProgressBar.fillAmount += winFraction;
 		}
-		float num2 = num * progressBarWidth;
+		float shineOffsetX = winFraction * progressBarWidth;
 		Vector2 anchoredPosition = progressShineRect.anchoredPosition;
-		// Shine x runs from -width/2 at league 0; with width 400, league 1 and num 0.125 it is 100
+		// Shine x runs from -width/2 at league 0; with width 400, league 1 and winFraction 0.125 it is 100
 		// - 200 + 50 = -50.
-		anchoredPosition.x = ((float)currentLeagueIndex * (progressBarWidth / 4f) - progressBarWidth / 2f + num2);
+		anchoredPosition.x = ((float)currentLeagueIndex * (progressBarWidth / 4f) - progressBarWidth / 2f + shineOffsetX);
 		progressShineRect.anchoredPosition = anchoredPosition;
 		currentLeagueTitle.text = playerLeagueLevel.text + " " + LocalizationData.instance.getText(99);
 		currentLeagueWins.text = ProgressManager.instance.data.matchesWonInCurrentLeague + "";

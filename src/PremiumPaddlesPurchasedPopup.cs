@@ -45,22 +45,22 @@ public class PremiumPaddlesPurchasedPopup : Popup
 		// Progress is written before the UI is filled, so it is recorded every time this popup is
 		// shown, including a repeat showing of the same paddle.
 		updatePaddlesUnlockData();
-		string text = "PremiumPaddles_2D/" + GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].sprite_ResourceName;
-		paddleImage.sprite = (Sprite)Resources.Load(text, typeof(Sprite));
+		string spritePath = "PremiumPaddles_2D/" + GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].sprite_ResourceName;
+		paddleImage.sprite = (Sprite)Resources.Load(spritePath, typeof(Sprite));
 		paddleImage.SetNativeSize();
 		// Display amounts map onto the upper half of the bar: 6 gives 0.6, so fill 0.5 + 0.3 =
 		// 0.8, shown as 80.
-		float num = (float)(int)GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].spinDisplayAmount * 1f / 10f;
-		spinFillImage.fillAmount = 0.5f + num / 2f;
-		num = (float)(int)GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].speedDisplayAmount * 1f / 10f;
-		speedFillImage.fillAmount = 0.5f + num / 2f;
+		float displayFraction = (int)GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].spinDisplayAmount / 10f;
+		spinFillImage.fillAmount = 0.5f + displayFraction / 2f;
+		displayFraction = (int)GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].speedDisplayAmount / 10f;
+		speedFillImage.fillAmount = 0.5f + displayFraction / 2f;
 		spinPercentage.text = string.Empty + spinFillImage.fillAmount * 100f;
 		speedPercentage.text = string.Empty + speedFillImage.fillAmount * 100f;
 		// Each durability point is worth 250 shots, so 4 gives "1000/1000"; the same factor is
 		// used when storing durability.
-		int num2 = GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].durabilty * 250;
+		int maxShots = GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].durabilty * 250;
 		durabiltyFillImage.fillAmount = 1f;
-		durabilityShots.text = string.Empty + num2 + "/" + num2;
+		durabilityShots.text = string.Empty + maxShots + "/" + maxShots;
 		if (isTrailPaddle)
 		{
 			unlockedText.text = "YOU'VE EARNED A FREE TRIAL FOR <b>" + GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].paddleTitle + "</b> PREMIUM PADDLE";
@@ -98,10 +98,10 @@ public class PremiumPaddlesPurchasedPopup : Popup
 			premiumPaddlesProgress.currentDurability = GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].durabilty * 250;
 			premiumPaddlesProgress.status = 0;
 			// Removing any existing entry first keeps a single progress entry per tier and paddle.
-			int num = GameManager.instance.premiumPaddleProgressIndex(tierIndex, paddleIndex);
-			if (num > -1)
+			int progressIndex = GameManager.instance.premiumPaddleProgressIndex(tierIndex, paddleIndex);
+			if (progressIndex > -1)
 			{
-				ProgressManager.instance.data.premiumPaddlesProgress.RemoveAt(num);
+				ProgressManager.instance.data.premiumPaddlesProgress.RemoveAt(progressIndex);
 			}
 			ProgressManager.instance.data.premiumPaddlesProgress.Add(premiumPaddlesProgress);
 			string theString = Utilities.ToTitleCase(GameManager.instance.premiumPaddlesData.tierData[tierIndex].tierPaddles[paddleIndex].paddleTitle);
