@@ -149,7 +149,8 @@ public static class SceneBuilder
         ["UserRegistrationScript.InvalidFormText"] = "UniqueUserNameErrorPopUp/Message", ["UserRegistrationScript.InvalidFormTextFBGL"] = "UniqueUsernameFBGLPopUp/Message",
         ["UserRegistrationScript.InvalidLoginText"] = "ErrorPopupForCustomLogin/Message",
     };
-    static readonly Dictionary<string, object> onPopup = new Dictionary<string, object>();
+    // The objects made for those references so far (each popup object is made once per scene).
+    static readonly Dictionary<string, object> madeOnPopup = new Dictionary<string, object>();
 
     // Objects laid out hidden, shown by the code: the input blocker (while an animation runs), the tutorial's popups, hints and hands.
     static readonly HashSet<string> Hidden = new HashSet<string>
@@ -251,7 +252,7 @@ public static class SceneBuilder
     public static void Build(int index, string name)
     {
         scene = index;
-        onPopup.Clear();
+        madeOnPopup.Clear();
         built = Loop.AllObjects().SelectMany(g => g.GetComponents<Component>()).ToList();
         List<GameObject> roots = new List<GameObject>();
         foreach (Type t in SceneRoots[index])
@@ -413,7 +414,7 @@ public static class SceneBuilder
     {
         if (type == typeof(string)) return "";
         if (OnPopup.TryGetValue(key, out string at) && built.FirstOrDefault(c => c is Popup && c && c.name == at.Split('/')[0]) is Component popup)
-            return onPopup.TryGetValue(at, out object made) ? made : onPopup[at] = Make(type, at.Split('/')[1], "", popup, depth);
+            return madeOnPopup.TryGetValue(at, out object made) ? made : madeOnPopup[at] = Make(type, at.Split('/')[1], "", popup, depth);
         if (!type.IsArray && Typed.TryGetValue(key, out Type[] typed)) return MakeData(typed[0], depth);
         if (type.IsArray) return MakeArray(type.GetElementType(), name, key, owner, depth);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
