@@ -1465,7 +1465,7 @@ private bool isCollideWithTower(Vector3 toPosition)
 			int cardArrayIndexValue = 0;
 			for (int i = 0; i < ballController.scoreManagerScript.userSelectedBoostCards.Count; i++)
 			{
-				if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == 7)
+				if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Net_Magnet)
 				{
 					isNetMagnetApplied = ballController.scoreManagerScript.userSelectedBoostCards[i].runBoostTimer;
 					cardArrayIndexValue = i;
@@ -3436,7 +3436,7 @@ private bool isCollideWithTower(Vector3 toPosition)
 				int cardArrayIndexValue = 0;
 				for (int i = 0; i < ballController.scoreManagerScript.userSelectedBoostCards.Count; i++)
 				{
-					if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == 6)
+					if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Table_Expander)
 					{
 						cardArrayIndexValue = ballController.scoreManagerScript.userSelectedBoostCards[i].subID;
 						break;
@@ -3466,7 +3466,7 @@ private bool isCollideWithTower(Vector3 toPosition)
 				int cardArrayIndexValue = 0;
 				for (int i = 0; i < ballController.scoreManagerScript.userSelectedBoostCards.Count; i++)
 				{
-					if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == 6)
+					if (ballController.scoreManagerScript.userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Table_Expander)
 					{
 						cardArrayIndexValue = ballController.scoreManagerScript.userSelectedBoostCards[i].subID;
 						break;

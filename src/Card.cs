@@ -203,7 +203,7 @@ public class Card : MonoBehaviour
             {
                 if (tempCard.isFired)
                 {
-                    if (cardDetails.categoryID == 0)
+                    if (cardDetails.categoryID == (int)BoostCardsCategory.BoostCardsType.Point_Lead)
                     {
                         count++;
                         tempCard.usage = count;
@@ -233,7 +233,7 @@ public class Card : MonoBehaviour
                                     // timer expiry.
                                     if (GameManager.instance.gameMode == GameManager.GameMode.Rings || GameManager.instance.gameMode == GameManager.GameMode.Mutators || GameManager.instance.gameMode == GameManager.GameMode.StreetTennis)
                                     {
-                                        if (cardDetails.categoryID == 6 || cardDetails.categoryID == 7)
+                                        if (cardDetails.categoryID == (int)BoostCardsCategory.BoostCardsType.Table_Expander || cardDetails.categoryID == (int)BoostCardsCategory.BoostCardsType.Net_Magnet)
                                         {
                                             count = maxCount;
                                         }

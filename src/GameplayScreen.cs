@@ -645,7 +645,7 @@ public class GameplayScreen : Screens
         if (i < scoreManager.userSelectedBoostCards.Count)
         {
             // Category 6 drives the table expander, so its expiry also shrinks the table back.
-            if (scoreManager.userSelectedBoostCards[i].categoryID == 6)
+            if (scoreManager.userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Table_Expander)
             {
                 hideTableExpander();
             }

@@ -613,7 +613,7 @@ public partial class ScoreManager : MonoBehaviour
 		int expanderCardIndex = 0;
 		for (int i = 0; i < userSelectedBoostCards.Count; i++)
 		{
-			if (userSelectedBoostCards[i].categoryID == 6)
+			if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Table_Expander)
 			{
 				if (userSelectedBoostCards[i].runBoostTimer)
 				{

@@ -246,17 +246,17 @@ public partial class ScoreManager : MonoBehaviour
                     // result leaves the previous text unchanged.
                     int leftCount = userSelectedBoostCards[i].dissolverAmount - userSelectedBoostCards[i].usage;
 
-                    if (userSelectedBoostCards[i].categoryID == 5)
+                    if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Invinci_Ball)
                     {
                         if (leftCount >= 0)
                             boostCardActiveTimeDisplayText[i].text = "Hits Left: " + leftCount;
                     }
-                    else if (userSelectedBoostCards[i].categoryID == 8)
+                    else if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Coin_Drop)
                     {
                         if (leftCount >= 0)
                             boostCardActiveTimeDisplayText[i].text = "Points Left: " + leftCount;
                     }
-                    else if (userSelectedBoostCards[i].categoryID == 3)
+                    else if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Mutator_Shield)
                     {
                         if (leftCount >= 0)
                         {
@@ -268,17 +268,17 @@ public partial class ScoreManager : MonoBehaviour
                                 boostCardActiveTimeDisplayText[i].text = "Points Left: " + leftCount;
                         }
                     }
-                    else if (userSelectedBoostCards[i].categoryID == 4)
+                    else if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Ringer)
                     {
                         if (leftCount >= 0)
                             boostCardActiveTimeDisplayText[i].text = "Rings Left: " + leftCount;
                     }
-                    else if (userSelectedBoostCards[i].categoryID == 0)
+                    else if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Point_Lead)
                     {
                         if (leftCount >= 0)
                             boostCardActiveTimeDisplayText[i].text = "Sets Left: " + leftCount;
                     }
-                    else if (userSelectedBoostCards[i].categoryID == 9 || userSelectedBoostCards[i].categoryID == 10)
+                    else if (userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.Coin_JackPot || userSelectedBoostCards[i].categoryID == (int)BoostCardsCategory.BoostCardsType.XP_Jackpot)
                     {
                         // Categories 9 and 10 have no counter and always read "All sets".
                         boostCardActiveTimeDisplayText[i].text = "All sets";
