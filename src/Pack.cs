@@ -1031,77 +1031,77 @@ public class Pack : MonoBehaviour
 	{
 		if(unlocktype == "location")
 		{
-			if(ProgressManager.instance.data.achievementData.isAchieved[83] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi84_Pack_Collector] == 0)
 			{
-				NotificationManager.instance.getDetailsToDisplayNotification(83);
-				ProgressManager.instance.data.achievementData.isAchieved[83] = 1;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi84_Pack_Collector);
+				ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi84_Pack_Collector] = 1;
 			}
 			
-			if(ProgressManager.instance.data.achievementData.isAchieved[84] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi85_Serial_Collector] == 0)
 			{
-				ProgressManager.instance.data.achievementData.AchievedVals[84]++;
-				NotificationManager.instance.getDetailsToDisplayNotification(84,5);
-				if(ProgressManager.instance.data.achievementData.AchievedVals[84] >= 5)
-					ProgressManager.instance.data.achievementData.isAchieved[84] = 1;
+				ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi85_Serial_Collector]++;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi85_Serial_Collector,5);
+				if(ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi85_Serial_Collector] >= 5)
+					ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi85_Serial_Collector] = 1;
 			}
 			
-			if(ProgressManager.instance.data.achievementData.isAchieved[98] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi99_World_Tourist] == 0)
 			{
 				// This one is awarded when the unlocked world-tour locations reach the full
 				// world-tour list.
 				if(GameManager.instance.noOfWorldTourLocationsUnlocked() >= CONTROLLER.WorldTourLocationIndices.Count)
 				{
-					NotificationManager.instance.getDetailsToDisplayNotification(98);
-					ProgressManager.instance.data.achievementData.isAchieved[98] = 1;
+					NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi99_World_Tourist);
+					ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi99_World_Tourist] = 1;
 				}
 			}
 		}
 		
 		else if(unlocktype == "table")
 		{
-			if(ProgressManager.instance.data.achievementData.isAchieved[81]==0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi82_Fancy_Collector]==0)
 			{
-				NotificationManager.instance.getDetailsToDisplayNotification(81);
-				ProgressManager.instance.data.achievementData.isAchieved[81]=1;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi82_Fancy_Collector);
+				ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi82_Fancy_Collector]=1;
 			}
 			
-			if(ProgressManager.instance.data.achievementData.isAchieved[82] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi83_Epic_Collector] == 0)
 			{
-				ProgressManager.instance.data.achievementData.AchievedVals[82]++;
-				NotificationManager.instance.getDetailsToDisplayNotification(82,10);
-				if(ProgressManager.instance.data.achievementData.AchievedVals[82] >= 10)
-					ProgressManager.instance.data.achievementData.isAchieved[82] = 1;
+				ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi83_Epic_Collector]++;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi83_Epic_Collector,10);
+				if(ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi83_Epic_Collector] >= 10)
+					ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi83_Epic_Collector] = 1;
 			}
 		}
 		else if(unlocktype == "paddledesign"){
 			
-			if(ProgressManager.instance.data.achievementData.isAchieved[89] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi90_Look_Collector] == 0)
 			{
-				NotificationManager.instance.getDetailsToDisplayNotification(89);
-				ProgressManager.instance.data.achievementData.isAchieved[89] = 1;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi90_Look_Collector);
+				ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi90_Look_Collector] = 1;
 			}
 
-			if(ProgressManager.instance.data.achievementData.isAchieved[90]==0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi91_Amazing_In_Look]==0)
 			{
-				ProgressManager.instance.data.achievementData.AchievedVals[90]++;
-				NotificationManager.instance.getDetailsToDisplayNotification(90,5);
-				if(ProgressManager.instance.data.achievementData.AchievedVals[90] >= 5)
-					ProgressManager.instance.data.achievementData.isAchieved[90] = 1;
+				ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi91_Amazing_In_Look]++;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi91_Amazing_In_Look,5);
+				if(ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi91_Amazing_In_Look] >= 5)
+					ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi91_Amazing_In_Look] = 1;
 			}
 		}
 		else if(unlocktype == "paddlematerial")
 		{
-			if(ProgressManager.instance.data.achievementData.isAchieved[91] == 0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi92_Material_Collector] == 0)
 			{
-				NotificationManager.instance.getDetailsToDisplayNotification(91);
-				ProgressManager.instance.data.achievementData.isAchieved[91] = 1;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi92_Material_Collector);
+				ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi92_Material_Collector] = 1;
 			}
-			if(ProgressManager.instance.data.achievementData.isAchieved[92]==0)
+			if(ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi93_Amazing_In_Material]==0)
 			{
-				ProgressManager.instance.data.achievementData.AchievedVals[92]++;
-				NotificationManager.instance.getDetailsToDisplayNotification(92,5);
-				if(ProgressManager.instance.data.achievementData.AchievedVals[92] >= 5)
-					ProgressManager.instance.data.achievementData.isAchieved[92] = 1;
+				ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi93_Amazing_In_Material]++;
+				NotificationManager.instance.getDetailsToDisplayNotification((int)Constants.achievementEnum.Achi93_Amazing_In_Material,5);
+				if(ProgressManager.instance.data.achievementData.AchievedVals[(int)Constants.achievementEnum.Achi93_Amazing_In_Material] >= 5)
+					ProgressManager.instance.data.achievementData.isAchieved[(int)Constants.achievementEnum.Achi93_Amazing_In_Material] = 1;
 			}
 		}		
 	}
