@@ -675,13 +675,13 @@ public class NwStopWatch : MonoBehaviour
 							{
 								if(BallController.instance.ballList[b].ballDirection == -1f)
 								{
-									if(ProgressManager.instance.data.achievementData.isAchieved[67] == 0)
+									if(ProgressManager.instance.data.achievementData.isAchieved[(int)AchievementData.achievementType.MutatorTableRustler] == 0)
 									{
-										ProgressManager.instance.data.achievementData.AchievedVals[67]++;
-										NotificationManager.instance.getDetailsToDisplayNotification(67, 100f);
-										if(ProgressManager.instance.data.achievementData.AchievedVals[67] >= 100)
+										ProgressManager.instance.data.achievementData.AchievedVals[(int)AchievementData.achievementType.MutatorTableRustler]++;
+										NotificationManager.instance.getDetailsToDisplayNotification((int)AchievementData.achievementType.MutatorTableRustler, 100f);
+										if(ProgressManager.instance.data.achievementData.AchievedVals[(int)AchievementData.achievementType.MutatorTableRustler] >= 100)
 										{
-											ProgressManager.instance.data.achievementData.isAchieved[67] = 1;
+											ProgressManager.instance.data.achievementData.isAchieved[(int)AchievementData.achievementType.MutatorTableRustler] = 1;
                                         }
                                     }
                                 }
