@@ -349,12 +349,12 @@ public partial class ScoreManager : MonoBehaviour
             }
             if(GameManager.instance.gameMode == GameManager.GameMode.Championship)
             {
-                if (ProgressManager.instance.data.achievementData.isAchieved[41] == 0)
+                if (ProgressManager.instance.data.achievementData.isAchieved[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] == 0)
                 {
                     // A Championship loss resets the achievement 41 progress, but only once CTn is
                     // past 6.
                     if (ProgressManager.instance.data.tournamentData.CTn > 6)
-                        ProgressManager.instance.data.achievementData.AchievedVals[41] = 0;
+                        ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] = 0;
                 }
             }
         }

@@ -733,24 +733,24 @@ public partial class ScoreManager : MonoBehaviour
                     }
                 }
                 
-                if (ProgressManager.instance.data.achievementData.isAchieved[41] == 0)
+                if (ProgressManager.instance.data.achievementData.isAchieved[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] == 0)
                 {
-                    ProgressManager.instance.data.achievementData.AchievedVals[41] += 1;
-                    NotificationManager.instance.getDetailsToDisplayNotification(41, 10);
-                    if (ProgressManager.instance.data.achievementData.AchievedVals[41] >= 10)
+                    ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] += 1;
+                    NotificationManager.instance.getDetailsToDisplayNotification((int)ProgressManager.AchievementsNamesChamp.ChampionTitle, 10);
+                    if (ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] >= 10)
                     {
-                        ProgressManager.instance.data.achievementData.isAchieved[41] = 1;
+                        ProgressManager.instance.data.achievementData.isAchieved[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] = 1;
                     }
 
                 }
             }
             else
             {
-                // A Championship finished below Legendary resets the progress of achievement 41 to
+                // A Championship finished below Legendary resets the progress of the champion title to
                 // 0, so its 10 count has to be reached in a row.
-                if (ProgressManager.instance.data.achievementData.isAchieved[41] == 0)
+                if (ProgressManager.instance.data.achievementData.isAchieved[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] == 0)
                 {
-                    ProgressManager.instance.data.achievementData.AchievedVals[41] = 0;
+                    ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] = 0;
                 }
             }
             if (ProgressManager.instance.data.tournamentData.isBstCrdActvtd == false)

@@ -251,7 +251,7 @@ public class TQualifierMatchsScreen : Screens
             {
 
                 TrnmntRsltText.text = "YOU'VE LOST THE TOURNAMENT";
-                ProgressManager.instance.data.achievementData.AchievedVals[41] = 0;
+                ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] = 0;
                 
             }
             enableRdisableBtns(false);
@@ -954,7 +954,7 @@ public class TQualifierMatchsScreen : Screens
                 TrnmntRstrtBtn.SetActive(true);
                 TrnmntResultBG.SetActive(true);
                 TrnmntRsltText.text = "YOU'VE LOST THE TOURNAMENT";
-                ProgressManager.instance.data.achievementData.AchievedVals[41] = 0;
+                ProgressManager.instance.data.achievementData.AchievedVals[(int)ProgressManager.AchievementsNamesChamp.ChampionTitle] = 0;
                 enableRdisableBtns(false);
             }
         }
