@@ -1600,7 +1600,7 @@ public class TQualifierMatchsScreen : Screens
 		}
 
 		int k = ProgressManager.instance.data.tournamentData.CnS;
-		for (int i = 0; i <= 6; i++) // Disabling the Scores Points for the Point  less than five
+		for (int i = 0; i <= 6; i++) // Shows the score columns of the chosen sets and hides the rest
 		{
 			P1Score [i].transform.parent.gameObject.SetActive (i < k);
 			P2Score [i].transform.parent.gameObject.SetActive (i < k);
