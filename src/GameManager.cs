@@ -357,20 +357,14 @@ public class GameManager : GSM
     private void OnEnable()
     {
         TransitionKit.onScreenObscured += onScreenObscured;
-        onTransitionComplete += handleTransitionComplete;
     }
 
     private void OnDisable()
     {
         TransitionKit.onScreenObscured -= onScreenObscured;
-        onTransitionComplete -= handleTransitionComplete;
     }
 
     void onScreenObscured()
-    {
-    }
-
-    private void handleTransitionComplete()
     {
     }
 

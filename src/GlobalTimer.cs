@@ -575,8 +575,11 @@ public class GlobalTimer : MonoBehaviour
                 }
                 else if (sessionName.Equals(SESSIONS.SpecialOffers))
                 {
-                    if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplayLTCombos();
-                    if (StoreScreen.instance != null) StoreScreen.instance.checkNDisplaySpecialOfferCombo();
+                    if (StoreScreen.instance != null)
+                    {
+                        StoreScreen.instance.checkNDisplayLTCombos();
+                        StoreScreen.instance.checkNDisplaySpecialOfferCombo();
+                    }
                     if (GameManager.Screeninstance.CurrentScreen == (int)ScreenManager.ScreenName.MainScreen)
                     {
                         // On the main screen the parent's offers display is re-run by hand to show

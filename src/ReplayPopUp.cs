@@ -5,10 +5,9 @@ public class ReplayPopUp : Popup
 {
 	public Button replayBtn;
 
-	private void Awake()
+	void OnEnable()
 	{
-		// Evaluated in Awake and again on each showing, so the button follows the current
-		// mode.
+		// Evaluated on each showing, so the button follows the current mode.
 		if (GameManager.instance.gameMode == GameManager.GameMode.Tutorial || GameManager.instance.gameMode == GameManager.GameMode.Mutators || GameManager.instance.gameMode == GameManager.GameMode.Store || GameManager.instance.gameMode == GameManager.GameMode.Rings || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Mutators) || (GameManager.instance.gameMode == GameManager.GameMode.WorldTour && GameManager.instance.worldTourGameMode == GameManager.GameMode.Store))
 		{
 			replayBtn.gameObject.SetActive(false);
@@ -17,11 +16,6 @@ public class ReplayPopUp : Popup
 		{
 			replayBtn.gameObject.SetActive(true);
 		}
-	}
-
-	void OnEnable()
-	{
-		Awake();
 		// Stays true after the popup closes; nothing in this class resets it.
 		GameManager.instance.IsCloseBtnDisabled = true;
 		ReplayData.instance.isReplayBtnDisplayedInPopup = true;
