@@ -275,8 +275,8 @@ public partial class ScoreManager : MonoBehaviour
                         if (stageProgress.stars == 0)
                         {
                             stageProgress.stars = 1;
-                            checkAchievementsEarnedAfterWorldTourStarGain();
                             ProgressManager.instance.data.worldTourData.WorldTourTotalAvlStarCount += 1;
+                            checkAchievementsEarnedAfterWorldTourStarGain();
                             // The completion achievements fire only when the star comes from the
                             // last slot (index 20) and the total has reached at least 14 stars.
                             if (ProgressManager.instance.data.worldTourData.WorldTourTotalAvlStarCount >= 14 && MatchNo == 20)
@@ -541,8 +541,8 @@ public partial class ScoreManager : MonoBehaviour
 
     /// <summary>
     /// Called once for each star gained. Achievement 32 counts toward 2100, and 31 needs all 21
-    /// stars. The caller adds the new star to the total only after this call, so the check on 31
-    /// sees the count before that star.
+    /// stars. The caller adds the new star to the total before this call, so the check on 31
+    /// counts that star.
     /// </summary>
     void checkAchievementsEarnedAfterWorldTourStarGain()
     {

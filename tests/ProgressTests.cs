@@ -150,6 +150,20 @@ public class ProgressTests
         Assert.Equal(tour.worldTourLocationsList[1], ProgressManager.instance.data.worldTourNewStageUnlockedID);
     }
 
+    // The win that brings the 21st star, all of the tour's, grants the all-stars achievement (31).
+    [Fact]
+    public void TheTwentyFirstWorldTourStarGrantsItsAchievement()
+    {
+        Play.Veteran();
+        Play.Do("MainScreen.WonderWorldTour", "wait 2", "TInfoPanel.NextScreen", "LeagueScreen.DoneButton", "wait 4");
+        ProgressManager.instance.data.worldTourData.WorldTourTotalAvlStarCount = 20;
+        DynamoDBInitializerScript.instance.CallPutWorldTourData();   // kept as the game keeps it
+        Play.Do("WorldTourProgress.NextButton", "WorldTourMatchInfoPopup.ProceedToMatch", "wait 2");
+        Finish(true);
+        Assert.Equal(21, ProgressManager.instance.data.worldTourData.WorldTourTotalAvlStarCount);
+        Assert.Equal(1, ProgressManager.instance.data.achievementData.isAchieved[31]);
+    }
+
     static string QuickMatchWon()
     {
         Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.ContinueButton",
