@@ -508,6 +508,9 @@ public class PaymentScript : Popup
 				checkDailyDealsNRefresh();
 				// Called last, so the backup includes every balance and deal change made above.
 				DynamoDBInitializerScript.instance.CallPutPlayerProgressData();//secure backup to cloud
+			}else if (itemType == 1 || itemType == 2 || itemType == 3){
+                // Location, table and paddle deals are priced in cash: the cash popup that StoreScreen.BuyDailyDeal shows.
+                GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.ErrorPopup, new PopupManager.popupData("INSUFFICIENT CASH", "You're short of cash.\nVisit the STORE for offers on cash packs.", "CASH", (int)PopupManager.ErrorType.insuffiecient_cash, 0, true, false, 0));
 			}else{
                 //display insufficient funds popup
                 int resultedFund = ProgressManager.instance.data.storeData.DlyDls[itemType - 1].prchsAmt - (int)ProgressManager.instance.data.playerCredits;

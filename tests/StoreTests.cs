@@ -79,6 +79,18 @@ public class StoreTests
         Assert.Equal((credits, 5), ((int)Data.playerCredits, (int)Data.playerCash));
     }
 
+    // The location deal offered on the location screen is priced in cash: paying it with too little cash shows the cash error.
+    [Fact]
+    public void LocationDealWithTooLittleCashShowsTheCashErrorAndChangesNothing()
+    {
+        Play.Start(Play.FirstRun);
+        int credits = (int)Data.playerCredits, cash = Data.storeData.DlyDls[0].prchsAmt - 1;
+        Data.playerCash = cash;
+        string shown = Play.Do("MainScreen.QuickPlay", "LeagueScreen.DoneButton", "wait 3", "LocationSelectionScreen.OfferButtonNext", "PaymentScript.PaymentStatus True");
+        Assert.Contains("INSUFFICIENT CASH", shown);
+        Assert.Equal((credits, cash), ((int)Data.playerCredits, (int)Data.playerCash));
+    }
+
     // Daily deals from slot 3 on are boost cards paid in coins; a bought deal can't be bought again that day.
     [Fact]
     public void DailyDealIsPaidInCoinsGrantsItsCardsAndSellsOnce()
