@@ -557,12 +557,11 @@ public class AdIntegrate : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing VideoType means a reward event arriving after the player leaves the app grants
-    /// nothing.
+    /// VideoType is kept, so a reward event arriving after the player leaves the app (tapping the
+    /// ad) still grants the reward.
     /// </summary>
     void OnRewardedVideoLeavingApplicationEvent(string adUnitId)
     {
-        GameManager.instance.VideoType = -1;
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
