@@ -55,8 +55,6 @@ public class InAppProductNativeAd : MonoBehaviour {
                     }
                     else
                     {
-                        CONTROLLER.SOLVIRA_NATIVEAD0_URL = string.Empty;
-
                         this.gameObject.SetActive(true);
 
                         StartCoroutine(loadImage(downloadImg1, CONTROLLER.SOLVIRA_NATIVEAD0_URL));
