@@ -663,7 +663,7 @@ public partial class DynamoDBInitializerScript : MonoBehaviour
                         if (res.Exception == null)
                         {
                             //Send Mail to Player informing the password change
-                            StartCoroutine(SendChangedPasswordToPlayer(EmailID, password));
+                            StartCoroutine(SendChangedPasswordToPlayer(EmailID));
                             ProgressManager.instance.data.playerPassword = Password;
                             GameManager.PopUpinstance.DisplayPopup(PopupManager.PopupName.PasswordSuccessPopup);
                         }

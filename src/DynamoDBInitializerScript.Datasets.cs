@@ -11,11 +11,12 @@ using UnityEngine;
 public partial class DynamoDBInitializerScript : MonoBehaviour
 {
 	#region Test
-	IEnumerator SendChangedPasswordToPlayer(string Email, string password)
+	IEnumerator SendChangedPasswordToPlayer(string Email)
 	{
 		if (CheckInternetConnection(false))
 		{
-			string PostData = "{\"action\":\"changedpassword\",\"PlayerID\":\"" + EscapeJsonString(ProgressManager.instance.data.playerID) + "\",\"playername\":\"" + EscapeJsonString(ProgressManager.instance.data.playerName) + "\",\"email\":\"" + EscapeJsonString(Email) + "\",\"password\":\"" + EscapeJsonString(password) + "\"}";
+			// The mail tells of the change; the new password is not sent.
+			string PostData = "{\"action\":\"changedpassword\",\"PlayerID\":\"" + EscapeJsonString(ProgressManager.instance.data.playerID) + "\",\"playername\":\"" + EscapeJsonString(ProgressManager.instance.data.playerName) + "\",\"email\":\"" + EscapeJsonString(Email) + "\"}";
 			var headers = new Dictionary<string, string>();
 			headers.Add("Content-Type", "application/json");
 			byte[] pData = System.Text.Encoding.UTF8.GetBytes(PostData.ToCharArray());
